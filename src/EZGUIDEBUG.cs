@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds no fields or methods.
+/// </summary>
+public class EZGUIDEBUG : MonoBehaviour {
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no behaviour at present.
+/// </summary>
+public class MinionCheat : MonoBehaviour 
+{
+	// Use this for initialization
+	void Start () 
+	{
+	}
+}

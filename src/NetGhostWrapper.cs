@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty marker component; it only tags the object it sits on.
+/// </summary>
+public class NetGhostWrapper : MonoBehaviour {
+
+
+
+}

@@ -1,0 +1,8 @@
+using UnityEngine; 
+
+/// <summary>
+/// Script para gerenciar item de área de buff por tempo limitado
+/// </summary>
+public class NetItemAreaBuffAndHealthOverTime : MonoBehaviour{
+	
+}

@@ -1,0 +1,8 @@
+using UnityEngine; 
+
+/// <summary>
+/// Script para gerenciar item de regeneração de vida contínua durante determinado tempo
+/// </summary>
+public class NetItemHealthOverTime : MonoBehaviour{
+	
+}

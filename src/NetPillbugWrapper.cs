@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds no behaviour; only the component type exists.
+/// </summary>
+public class NetPillbugWrapper : MonoBehaviour {
+}

@@ -1,0 +1,7 @@
+namespace Sellefen
+{
+    // Coroutine handles
+    public sealed class CoroutineHandle
+    {
+    }
+}
