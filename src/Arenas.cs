@@ -59,11 +59,12 @@ public class ArenaInfoLoader {
 	[XmlArray("SECONDARY_OBJECTIVES")]
 	[XmlArrayItem("OBJECTIVE")]
 	public SecondaryObjective[] secondaryObjectives = new SecondaryObjective[0];
+	[XmlType("ArenaSecondaryObjective")]
 	public class SecondaryObjective {
 		[XmlAttribute("OBJECTIVE")]
 		public MapInfoLoader.SecondaryObjective objective = MapInfoLoader.SecondaryObjective.DOMINANCE;
 		[XmlAttribute("QUANTITY")]
-		public Nullable<byte> quantity = null;
+		public byte quantity;
 		[XmlAttribute("HERO")]
 		public string  hero = null;
 	}
@@ -131,8 +132,8 @@ public class ArenaInfoLoader {
 	}
 	public byte towersCount {
 		get {
-			// Five towers means one tower per lane, otherwise two: a two-lane map gives 2 or 4.
-			return (byte)((mapInfo.towersAmount == MapInfoLoader.TowersAmount.FIVE_TOWERS ? 1 : 2) * lanesCount);
+			// INNER or OUTER layouts keep one tower per lane, ALL keeps two: a two-lane map gives 2 or 4.
+			return (byte)((mapInfo.towersAmount != MapInfoLoader.TowersAmount.ALL ? 1 : 2) * lanesCount);
 		}
 	}
 	public byte lanesCount {
@@ -190,7 +191,7 @@ public class ArenaInfoLoader {
 		mapsAttributes.towersAmount = arena.mapInfo.towersAmount;
 
 		// Objetivo principal
-		mapsAttributes.primaryObjective = (arena.objective == 0) ? MapInfoLoader.PrimaryObjective.DESTROY_BLUE_SOURCE : arena.objective;
+		mapsAttributes.primaryObjective = (arena.objective == 0) ? MapInfoLoader.PrimaryObjective.SOURCE : arena.objective;
 
 		// Objetivos secundários
 		byte secondaryObjectivesLength = (byte)arena.secondaryObjectives.Length;

@@ -1,3 +1,4 @@
+using ParameterType = EZButtonParameters.ParameterType;
 using UnityEngine;
 
 /// <summary>

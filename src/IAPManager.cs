@@ -7,7 +7,7 @@ using UnityEngine.Purchasing;
 using Melmera.Game;
 using Melmera;
 using Melmera.IAP;
-using Selletix;
+using Sellefen;
 
 /// <summary>
 /// Singleton to manage the In App Purchase, which is the <b>IAP funcionality</b> in this game.

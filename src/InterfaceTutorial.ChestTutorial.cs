@@ -69,7 +69,7 @@ public partial class InterfaceTutorial
 				}
 			}
 			else
-			if (Game.GameDataManager.GetDataBase<Loot.LootChestData>().GetChest(Profile.instance.GetChest((byte)m_chestSlot).id).openSecconds <= 0)
+			if (Melmera.Game.GameDataManager.GetDataBase<Loot.LootChestData>().GetChest(Profile.instance.GetChest((byte)m_chestSlot).id).openSecconds <= 0)
 			{
 				m_currPass = 2;
 				ChestTutorialTargetChest((byte)m_chestSlot);

@@ -37,7 +37,7 @@ public partial class InterfaceTutorial
 						case 0:
 							// A chest that opens instantly needs no unlock flow, so the tutorial
 							// finishes and opens the slot.
-							if (Game.GameDataManager.GetDataBase<Loot.LootChestData>().GetChest(Profile.instance.GetChest((byte)m_chestSlot).id).openSecconds <= 0)
+							if (Melmera.Game.GameDataManager.GetDataBase<Loot.LootChestData>().GetChest(Profile.instance.GetChest((byte)m_chestSlot).id).openSecconds <= 0)
 							{
 								CompleteChestTutorial(true);
 							}
@@ -69,14 +69,14 @@ public partial class InterfaceTutorial
 
 							// At 5 seconds or less, the tutorial waits for the slot-ready event
 							// instead of offering a skip.
-							if (Game.GameDataManager.GetDataBase<Loot.LootChestData>().GetChest(Profile.instance.GetChest((byte)m_chestSlot).id).openSecconds <= 5)
+							if (Melmera.Game.GameDataManager.GetDataBase<Loot.LootChestData>().GetChest(Profile.instance.GetChest((byte)m_chestSlot).id).openSecconds <= 5)
 							{
 								HideHighlight();
 								ToggleNoClick();
 								NGSetupMatch.instance.chestUI.onChestSlotReady += ChestTutorialListener;
 							}
 							else
-							if (Game.GameDataManager.GetDataBase<Loot.LootChestData>().GetChest(Profile.instance.GetChest((byte)m_chestSlot).id).id == 3
+							if (Melmera.Game.GameDataManager.GetDataBase<Loot.LootChestData>().GetChest(Profile.instance.GetChest((byte)m_chestSlot).id).id == 3
 									&& ! Constants.NO_ADS_BUTTON
 							) // first chest
 							{
@@ -90,7 +90,7 @@ public partial class InterfaceTutorial
 							}
 							break;
 						case 2:
-							if (Game.GameDataManager.GetDataBase<Loot.LootChestData>().GetChest(Profile.instance.GetChest((byte)m_chestSlot).id).id == 3) // first chest
+							if (Melmera.Game.GameDataManager.GetDataBase<Loot.LootChestData>().GetChest(Profile.instance.GetChest((byte)m_chestSlot).id).id == 3) // first chest
 							{
 								CompleteChestTutorial(true);
 								AdsManager.DisplayRewardVideo("skip-timer", null, true);

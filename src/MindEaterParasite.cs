@@ -208,10 +208,7 @@ public class MindEaterParasite : MonoBehaviour
 
 			if(applyDamage == true)
 			{
-				// Adds the fixed step each frame rather than the frame time, so real wait time
-				// depends on frame rate: at 0.02 per frame and 60 frames a second, a 2 s stun plus
-				// 1 s is reached after 150 frames, 2.5 s.
-				timerDuration += Time.fixedDeltaTime;
+				timerDuration += Time.deltaTime;
 				if(timerDuration >=  effectDuration + 1f)
 				{
 					timerDuration = 0f;

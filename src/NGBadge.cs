@@ -35,7 +35,7 @@ public class NGBadge : MonoBehaviour
         }
     }
 
-    public void Play(Action onComplete)
+    public void Play(Action onComplete = null)
     {
         // Turning the effect off and on restarts it even when it is already playing.
         m_fxGO.SetActive(false);

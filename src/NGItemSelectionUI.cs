@@ -75,7 +75,7 @@ public class NGItemSelectionUI : AbsNGUIPanel
 	/// A selected id of -1 means nothing is selected.
 	/// </summary>
 	public bool itemSelected {	get { return selectedItemAutoID >= 0; }	}
-	public sbyte selectedItemAutoID { get { return m_selectedItem == null ? (sbyte) -1 : m_selectedItem.ItemAutoID; } }
+	public sbyte selectedItemAutoID { get { return m_selectedItem == null ? (sbyte) -1 : (sbyte) m_selectedItem.ItemAutoID; } }
 
 	public UIWidget plusIcon { get { return m_plusIcon; } }
 

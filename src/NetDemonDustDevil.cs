@@ -179,7 +179,7 @@ public class NetDemonDustDevil : MonoBehaviour
 
 		Invoke("PlaySound", 0.0f);
 
-		this.StunEffect(this.myOpponent.GetComponent<AttributesController>());
+		this.StunEffect(this.myOpponent.GetComponent<NetAttributesController>());
 		// iTween calls UpdatePosition with each interpolated position; it moves the opponent only
 		// while the skill is in use and the opponent is not invincible.
 		iTween.ValueTo(base.gameObject, iTween.Hash(new object[]
@@ -233,7 +233,7 @@ public class NetDemonDustDevil : MonoBehaviour
 
 	private void UpdatePosition(Vector3 newPosition)
 	{
-		if (this.isUsed && !this.myOpponent.GetComponent<AttributesController>().isInvincible)
+		if (this.isUsed && !this.myOpponent.GetComponent<NetAttributesController>().isInvincible)
 		{
 			this.myOpponent.transform.position = newPosition;
 		}
@@ -244,7 +244,7 @@ public class NetDemonDustDevil : MonoBehaviour
 	/// for the "Morto" layer. An agent mid-skill has that skill reset first so it does not keep
 	/// running under the stun. The stun lasts 2.6 s.
 	/// </summary>
-	private void StunEffect(AttributesController agent)
+	private void StunEffect(NetAttributesController agent)
 	{
 		if (agent.behavior.ActiveStateName == "Waiting Respawn" || agent.behavior.ActiveStateName == "Dead" || agent.behavior.ActiveStateName == "Zero HP" || agent.behavior.ActiveStateName == "Spawn" || agent.behavior.ActiveStateName == "Check Idle" || agent.behavior.ActiveStateName == "start")
 		{
@@ -260,7 +260,7 @@ public class NetDemonDustDevil : MonoBehaviour
 			{
 				if (agent.behavior.ActiveStateName == "Skill")
 				{
-					agent.GetComponent<SkillController>().skill[agent.behavior.Fsm.GetFsmInt("indexSkill").Value].SendMessage("ResetScript");
+					agent.GetComponent<NetSkillController>().skill[agent.behavior.Fsm.GetFsmInt("indexSkill").Value].SendMessage("ResetScript");
 				}
 				agent.behavior.Fsm.GetFsmFloat("stunTime").Value = 2.6f;
 				agent.behavior.Fsm.Event("ToStun");

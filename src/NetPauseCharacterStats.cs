@@ -172,7 +172,7 @@ public class NetPauseCharacterStats : MonoBehaviour
             heroLevelNextDamage.Text = (hero.damage + hero.damageIncreasePerLevel).ToString();
             heroLevelNextHealth.Text = (hero.hpMax + hero.hpMaxIncreasePerLevel).ToString();
             heroLevelNextMovement.Text = (hero.movement + hero.movementIncreasePerLevel).ToString();
-            heroLevelNextRange.Text = (hero.attackRange + hero.attackRange).ToString();
+            heroLevelNextRange.Text = (hero.attackRange + hero.attackIncreasePerLevel).ToString();
         }
         else
         {

@@ -264,7 +264,7 @@ public class NetSkillPosition : MonoBehaviour {
 	/// and WaveOpponent follow parent through isParent.
 	/// </summary>
 	public void SetPositions() {
-		if(positionType == NetSkill.typePosition.Stay) {
+		if(positionType == NetSkill.typePosition.HeroStay) {
 			if(hero == null) {
 				return;
 			} else {
@@ -298,9 +298,9 @@ public class NetSkillPosition : MonoBehaviour {
 	}
 	
 	void SetRotationTarget () {
-		if(positionType == NetSkill.typePosition.Stay || positionType == NetSkill.typePosition.WaveRotation) {
+		if(positionType == NetSkill.typePosition.HeroStay || positionType == NetSkill.typePosition.WaveRotation) {
 			if(hero.GetComponent<NetAttributesController>().isPlayer) {
-				if(positionType == NetSkill.typePosition.Stay || positionType == NetSkill.typePosition.WaveRotation) {
+				if(positionType == NetSkill.typePosition.HeroStay || positionType == NetSkill.typePosition.WaveRotation) {
 					if(!hero.GetComponent<NetAttributesController>().isPlayer) {
 						if(!skill.isItem) {
 							this.canUseSkill = false;
@@ -378,7 +378,7 @@ public class NetSkillPosition : MonoBehaviour {
 			return;
 		}
 		
-		if(positionType == NetSkill.typePosition.Stay) {
+		if(positionType == NetSkill.typePosition.HeroStay) {
 		} else if(positionType == NetSkill.typePosition.WaveRotation) {
 		}
 		
@@ -441,7 +441,7 @@ public class NetSkillPosition : MonoBehaviour {
 			} else {
 				SetLocationTarget();
 			}
-		} else if(positionType == NetSkill.typePosition.Stay || positionType == NetSkill.typePosition.WaveRotation) {
+		} else if(positionType == NetSkill.typePosition.HeroStay || positionType == NetSkill.typePosition.WaveRotation) {
 			rayHUD = cameraGUI.ScreenPointToRay(NetInputController.instance.TouchPosition());
 			
 			if(Physics.Raycast(rayHUD, out hit, 10.0f, (int)NetInputController.instance.skillMask)) {

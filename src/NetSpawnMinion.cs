@@ -65,10 +65,8 @@ public class NetSpawnMinion : MonoBehaviour
     {
         blueSideLayer = LayerMask.NameToLayer("BlueSide");
         redSideLayer = LayerMask.NameToLayer("RedSide");
-        // maxMinions / 2 is integer division, so the ceiling never rounds up: 10 gives 5 and 11
-        // also gives 5. This local hides the totalSpawns field, which stays at zero until
-        // PopulaMinion sets it.
-        int totalSpawns = Mathf.CeilToInt(maxMinions / 2);
+        // This local hides the totalSpawns field, which stays at zero until PopulaMinion sets it.
+        int totalSpawns = Mathf.CeilToInt(maxMinions / 2f);
         // Each lane and side gets maxMinions / 2 spawn slots. PopulaSpawnPoints fills them, and a
         // minion's index in its spawn wave picks which slot it uses.
         laneA_Red = new Transform[totalSpawns]; //5
@@ -235,7 +233,7 @@ public class NetSpawnMinion : MonoBehaviour
     /// </summary>
     public int PopulaMinion(NetAttributesController minion)
     {
-        totalSpawns = Mathf.CeilToInt(maxMinions / 2);
+        totalSpawns = Mathf.CeilToInt(maxMinions / 2f);
 
         // minionSide 2 is handled as red and 1 as blue, matching the layers Spawn assigns.
         if (minion.minionSide == 2)

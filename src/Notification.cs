@@ -3,12 +3,17 @@ using Assets.SimpleAndroidNotifications;
 
 public class Notification : MonoBehaviour {
 
+    // Reminder ids; ChestUI also uses 1, 4 and 5 for the chest slots and 9 to 12 for new cards.
+    public enum IDs : byte { AD_FREECHEST = 0, CHEST = 2, BADGE = 3 }
+    public static class Identifiers { public const IDs BADGE = IDs.BADGE; }
+    public static class Type { public const int CHEST = (int)IDs.CHEST, CHEST_BADGE = (int)IDs.BADGE; }
+
     public static void CancelNotification(int id)
     {
         NotificationManager.Cancel(id);
     }
 
-    public static void SetNotification(int id, System.TimeSpan span, string title, string message)
+    public static void SetNotification(int id, System.TimeSpan span, string title, string message = "")
     {
                 // Nothing is scheduled unless the saved setting is exactly 1.
                 if (Profile.instance.RestoreInt(SaveKey.CONFIG_NOTIFICATION_ON) != 1)

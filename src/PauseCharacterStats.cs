@@ -209,7 +209,7 @@ public class PauseCharacterStats : MonoBehaviour
 			heroLevelNextDamage.Text = (unitStats.damage + unitStats.damageIncreasePerLevel).ToString();
 			heroLevelNextHealth.Text = (unitStats.hpMax + unitStats.hpMaxIncreasePerLevel).ToString();
 			heroLevelNextMovement.Text = (unitStats.movement + unitStats.movementIncreasePerLevel).ToString();
-			heroLevelNextRange.Text = (unitStats.attackRange + unitStats.attackRange).ToString();
+			heroLevelNextRange.Text = (unitStats.attackRange + unitStats.attackIncreasePerLevel).ToString();
         }
         else
         {

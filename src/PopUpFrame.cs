@@ -435,7 +435,7 @@ public class PopUpFrame : MonoBehaviour
 	/// Sizes a pop-up around body text and a row of buttons. The title is blanked, and popHeight is
 	/// added to the computed height.
 	/// </summary>
-	public void CreatePopUpButtons(string title, string description, float width, float textOffset, float popHeight = 0f)
+	public void CreatePopUpButtons(string title, string description, float width, float textOffset = 0f, float popHeight = 0f)
 	{
 		if (this.okText != null)
 		{

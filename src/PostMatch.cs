@@ -1021,7 +1021,7 @@ public class PostMatch : Melmera.Singleton<PostMatch> {
 			}
 			if (Profile.instance.RestoreInt(SaveKey.GAMEFLOW_VICTORIES_IN_A_ROW) > Profile.instance.RestoreInt(SaveKey.LEADERBOARD_VICTORIES_IN_A_ROW)) {
 				sendVictories = true;
-				Profile.instance.Save(SaveKey.GAMEFLOW_VICTORIES_IN_A_ROW, Profile.instance.RestoreInt(SaveKey.GAMEFLOW_VICTORIES_IN_A_ROW));
+				Profile.instance.Save(SaveKey.LEADERBOARD_VICTORIES_IN_A_ROW, Profile.instance.RestoreInt(SaveKey.GAMEFLOW_VICTORIES_IN_A_ROW), true);
 			}
 		}
 		GameCenter.instance.SendScore("LEADERBOARD_ID_HEROES_KILLED", (long)Profile.instance.RestoreInt(SaveKey.LEADERBOARD_HEROES_KILLED));

@@ -38,25 +38,25 @@ public class QualitySettings : MonoBehaviour {
 		{
 			// normalTexture and winterTexture must be at least as long as materials, aligned by
 			// index.
-			materials[i].mainTexture = (MapInfoLoader.weather == MapInfoLoader.MapWeather.NORMAL) ? normalTexture[i] : winterTexture[i] ;
+			materials[i].mainTexture = (MapInfoLoader.weather == MapInfoLoader.Weather.NORMAL) ? normalTexture[i] : winterTexture[i] ;
 		}
 		
 		if (baseMaterial != null)
 		{
 			// Terrain texture arrays need four entries: 0-1 for the base layers and 2-3 for the
 			// altar layers.
-			baseMaterial.SetTexture("_Layer1", (MapInfoLoader.weather == MapInfoLoader.MapWeather.NORMAL) ? normalTerrainTexture[0] : winterTerrainTexture[0] );
-			baseMaterial.SetTexture("_Layer2", (MapInfoLoader.weather == MapInfoLoader.MapWeather.NORMAL) ? normalTerrainTexture[1] : winterTerrainTexture[1] );
+			baseMaterial.SetTexture("_Layer1", (MapInfoLoader.weather == MapInfoLoader.Weather.NORMAL) ? normalTerrainTexture[0] : winterTerrainTexture[0] );
+			baseMaterial.SetTexture("_Layer2", (MapInfoLoader.weather == MapInfoLoader.Weather.NORMAL) ? normalTerrainTexture[1] : winterTerrainTexture[1] );
 		}
 
 		if (altarMaterial != null)
 		{
-			altarMaterial.SetTexture("_Layer1", (MapInfoLoader.weather == MapInfoLoader.MapWeather.NORMAL) ? normalTerrainTexture[2] : winterTerrainTexture[2] );
-			altarMaterial.SetTexture("_Layer2", (MapInfoLoader.weather == MapInfoLoader.MapWeather.NORMAL) ? normalTerrainTexture[3] : winterTerrainTexture[3] );
+			altarMaterial.SetTexture("_Layer1", (MapInfoLoader.weather == MapInfoLoader.Weather.NORMAL) ? normalTerrainTexture[2] : winterTerrainTexture[2] );
+			altarMaterial.SetTexture("_Layer2", (MapInfoLoader.weather == MapInfoLoader.Weather.NORMAL) ? normalTerrainTexture[3] : winterTerrainTexture[3] );
 		}
 
-		// Any illumination other than DAWN is treated as night.
-		if( MapInfoLoader.illumination == MapInfoLoader.MapIllumination.DAWN )
+		// Any illumination other than DAY is treated as night.
+		if( MapInfoLoader.illumination == MapInfoLoader.IluminationKind.DAY )
 		{
 			//Effects day / night
 			if (dayDetails != null)

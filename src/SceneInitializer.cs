@@ -841,7 +841,7 @@ public class SceneInitializer : MonoBehaviour
                 aiStats.enemyNexusDestroyed = true;
             }
 
-            if (MapInfoLoader.primaryObjective == MapInfoLoader.PrimaryObjective.DESTROY_NEXO || MapInfoLoader.primaryObjective == MapInfoLoader.PrimaryObjective.TIMEDSOURCE)
+            if (MapInfoLoader.primaryObjective == MapInfoLoader.PrimaryObjective.SOURCE || MapInfoLoader.primaryObjective == MapInfoLoader.PrimaryObjective.TIMEDSOURCE)
             {
                 OnMatchOver(true, false);
             }
@@ -855,7 +855,7 @@ public class SceneInitializer : MonoBehaviour
         }
         else if (layer == LayerMask.NameToLayer("BlueStructures"))
         {
-            if (MapInfoLoader.primaryObjective == MapInfoLoader.PrimaryObjective.DESTROY_NEXO || MapInfoLoader.primaryObjective == MapInfoLoader.PrimaryObjective.TIMEDSOURCE || MapInfoLoader.primaryObjective == MapInfoLoader.PrimaryObjective.TIME_ATTACK)
+            if (MapInfoLoader.primaryObjective == MapInfoLoader.PrimaryObjective.SOURCE || MapInfoLoader.primaryObjective == MapInfoLoader.PrimaryObjective.TIMEDSOURCE || MapInfoLoader.primaryObjective == MapInfoLoader.PrimaryObjective.TIME_ATTACK)
             {
                 OnMatchOver(false, false);
             }

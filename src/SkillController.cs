@@ -149,7 +149,7 @@ public class SkillController : MonoBehaviour
 		{	
 			skill[i] = skillScripts[i].gameObject;
 			
-			InputController.instance.SetSkillCastIcon(i, gray: false, makeVisible: true);
+			InputController.instance.SetSkillCastIcon(i, grey: false, updateMaterial: true);
 				
 			if (i == 3)
 				maxSkillLevels[i] = 6;
@@ -322,9 +322,9 @@ public class SkillController : MonoBehaviour
 		}
 		
 		if (setGray) {
-			InputController.instance.SetSkillCastIcon((byte)index, gray: true, makeVisible: false);
+			InputController.instance.SetSkillCastIcon((byte)index, grey: true, updateMaterial: false);
 		}else {
-			InputController.instance.SetSkillCastIcon((byte)index, gray: false, makeVisible: false);
+			InputController.instance.SetSkillCastIcon((byte)index, grey: false, updateMaterial: false);
 		}
 	}
 	
@@ -332,7 +332,7 @@ public class SkillController : MonoBehaviour
 	{	
 		for (byte i = 0; i < 4; i++)
 		{
-		    InputController.instance.SetSkillCancelIcon(i, makeVisible: false);
+		    InputController.instance.SetSkillCancelIcon(i, value: false);
 		}
 	}
 }

@@ -204,11 +204,11 @@ public class SkillTargets : MonoBehaviour {
     }
 
     /// <summary>
-    /// For Target skills a request to use the skill clears both lists and starts a half-second
+    /// For Stay skills a request to use the skill clears both lists and starts a half-second
     /// timer.
     /// </summary>
     void Update () {
-        if(skillType == Skill.typeSkill.Target) {
+        if(skillType == Skill.typeSkill.Stay) {
             if (canUseSkill) {
                 canUseSkill = false;
                 redTeam.Clear();

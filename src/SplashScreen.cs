@@ -306,7 +306,7 @@ public class SplashScreen : MonoBehaviour
         bool verified = false;
         // Only the Google store checks the subscription here; result 0 means active and -2 marks a
         // failed check; any other value means inactive.
-        if (!Constants.NO_IAP && Constants.IAP_VERSION == Constants.IAP_VERSIONS.GOOGLE && Melmera.IAP.IAPManager.initialized)
+        if (!Constants.NO_IAP && Constants.IAP_VERSION == Constants.IAP_VERSIONS.GOOGLE && IAPManager.initialized)
         {
             int result = IAPManager.instance.CheckSubscriptions("lh_unlock_heroes_subscription_02");
             if (Melmera.DebugU.enabled) Debug.LogWarning("FIRST CHECK SUB " + result);

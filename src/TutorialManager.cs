@@ -251,8 +251,7 @@ public class TutorialManager : MonoBehaviour
 			changeHeroButtons[i].GetComponent<EZButtonParameters>().Target = gameObject;
 		}
 		
-		// Invoked by name, so renaming DisableButtons silently stops this call.
-		Invoke("DisableButtons", 0.5f);
+		Invoke("DisableSkillLevelUpButtons", 0.5f);
 
 		GameObject[] aux = GameObject.FindGameObjectsWithTag("Minion");
 		for(int i = 0, maxI = aux.Length; i < maxI; i++)

@@ -1,0 +1,9 @@
+/// <summary>
+/// Easing curve kinds for MathU.LerpDamper.
+/// </summary>
+public enum DamperType
+{
+    Inverted,
+    LogBack,
+    RepeatedIterationQuadratic
+}

@@ -1,0 +1,8 @@
+// InterfaceTutorial*.cs import these namespaces; no type of theirs is used, so they stay empty.
+namespace Melmera.Popup
+{
+}
+
+namespace Popup
+{
+}

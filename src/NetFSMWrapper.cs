@@ -1,0 +1,100 @@
+using UnityEngine;
+
+/// <summary>
+/// Sends FSM changes of a multiplayer unit. On the game server a change is applied to the unit's
+/// own PlayMaker graph and replicated to the clients; requests from a client go to the server.
+/// This build has no connection, so every change is applied to the local graph.
+/// </summary>
+public class NetFSMWrapper : MonoBehaviour
+{
+    const string OPPONENT = "Opponent";
+    const string TARGET = "target";
+    const string SET_CHASE = "SetChase";
+    const string TARGET_SET = "Target Set";
+
+    PlayMakerFSM m_fsm;
+    NetAttributesController m_attributes;
+
+    PlayMakerFSM Behavior()
+    {
+        if (m_attributes == null)
+        {
+            m_attributes = GetComponent<NetAttributesController>();
+        }
+        if (m_attributes != null && m_attributes.behavior != null)
+        {
+            m_fsm = m_attributes.behavior;
+        }
+        else if (m_fsm == null)
+        {
+            m_fsm = GetComponent<PlayMakerFSM>();
+        }
+        return m_fsm;
+    }
+
+    public void NetEvent(string eventName)
+    {
+        PlayMakerFSM fsm = Behavior();
+        if (fsm != null)
+        {
+            fsm.Fsm.Event(eventName);
+        }
+    }
+
+    public void SetNetBool(string variableName, bool value)
+    {
+        PlayMakerFSM fsm = Behavior();
+        if (fsm != null)
+        {
+            fsm.FsmVariables.GetFsmBool(variableName).Value = value;
+        }
+    }
+
+    /// <summary>
+    /// Gives the unit a new opponent and sends it chasing it.
+    /// </summary>
+    public void SetNetOpponent(GameObject opponent)
+    {
+        PlayMakerFSM fsm = Behavior();
+        if (fsm == null)
+            return;
+
+        fsm.FsmVariables.GetFsmGameObject(OPPONENT).Value = opponent;
+        if (m_attributes != null)
+        {
+            m_attributes.netOpponent = opponent;
+        }
+
+        if (opponent != null)
+        {
+            if (m_attributes != null && m_attributes.target != null)
+            {
+                m_attributes.target.transform.position = opponent.transform.position;
+            }
+            fsm.Fsm.Event(SET_CHASE);
+        }
+    }
+
+    /// <summary>
+    /// Moves the unit's target marker to the position and has the unit chase it.
+    /// </summary>
+    public void SetChaseOnServer(Vector3 position)
+    {
+        PlayMakerFSM fsm = Behavior();
+        if (fsm == null || m_attributes == null || m_attributes.target == null)
+            return;
+
+        GameObject target = m_attributes.target;
+        target.transform.position = position;
+        fsm.FsmVariables.GetFsmGameObject(TARGET).Value = target;
+        fsm.FsmVariables.GetFsmGameObject(OPPONENT).Value = null;
+
+        NetInteraction_Chase chase = GetComponent<NetInteraction_Chase>();
+        if (chase != null)
+        {
+            chase.SetChaseTarget(target);
+        }
+
+        fsm.Fsm.Event(TARGET_SET);
+    }
+}

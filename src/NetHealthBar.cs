@@ -1,0 +1,58 @@
+using UnityEngine;
+
+/// <summary>
+/// Sits on a multiplayer unit's health bar: it takes the colour of the unit's side, and while
+/// deactiveBar is set (the HUD is hidden) it is hidden; clearing it shows again the bars this hid.
+/// </summary>
+public class NetHealthBar : MonoBehaviour
+{
+    public static bool deactiveBar;
+
+    public Material blueMaterial;
+    public Material redMaterial;
+
+    Renderer barRenderer;
+    bool hiddenByHUD;
+
+    void Awake()
+    {
+        barRenderer = GetComponent<Renderer>();
+    }
+
+    public void SetLayerSide()
+    {
+        if (barRenderer == null)
+            barRenderer = GetComponent<Renderer>();
+
+        NetAttributesController unit = GetComponentInParent<NetAttributesController>();
+        if (barRenderer == null || unit == null)
+            return;
+
+        // Blue units get the blue bar; anything else (red side, structures) the red one.
+        Material sideMaterial = unit.myLayer == LayerMask.NameToLayer("BlueSide") || unit.myLayer == LayerMask.NameToLayer("BlueStructures") ? blueMaterial : redMaterial;
+        if (sideMaterial != null)
+        {
+            barRenderer.material = sideMaterial;
+        }
+    }
+
+    void LateUpdate()
+    {
+        if (barRenderer == null)
+            return;
+
+        if (deactiveBar)
+        {
+            if (barRenderer.enabled)
+            {
+                barRenderer.enabled = false;
+                hiddenByHUD = true;
+            }
+        }
+        else if (hiddenByHUD)
+        {
+            barRenderer.enabled = true;
+            hiddenByHUD = false;
+        }
+    }
+}

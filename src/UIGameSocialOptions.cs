@@ -1,0 +1,12 @@
+/// <summary>
+/// Indexes of NGMainMenu's social buttons.
+/// </summary>
+public enum UIGameSocialOptions : byte
+{
+    SIGNIN,
+    SIGNOFF,
+    ACHIEVEMENTS,
+    LEADERBOARDS,
+    TWITTER,
+    FACEBOOK
+}

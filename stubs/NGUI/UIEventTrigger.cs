@@ -1,0 +1,26 @@
+// Stand-in for NGUI's UIEventTrigger, not the real one.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UIEventTrigger : MonoBehaviour
+{
+    public List<EventDelegate> onPress = new List<EventDelegate>();
+    public List<EventDelegate> onRelease = new List<EventDelegate>();
+    public List<EventDelegate> onClick = new List<EventDelegate>();
+    public List<EventDelegate> onDragStart = new List<EventDelegate>();
+
+    void OnPress(bool pressed)
+    {
+        EventDelegate.Execute(pressed ? onPress : onRelease);
+    }
+
+    void OnClick()
+    {
+        EventDelegate.Execute(onClick);
+    }
+
+    void OnDragStart()
+    {
+        EventDelegate.Execute(onDragStart);
+    }
+}

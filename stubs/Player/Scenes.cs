@@ -1,0 +1,53 @@
+// Stands in for the game's Unity scenes and prefabs: each builder makes just the GameObjects and
+// components the code finds by name or type or reaches through a serialized field, with the values
+// an inspector would have set. Engine scenes are not written as scene files.
+using System;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public static partial class Scenes
+{
+    public const string First = "Boot";
+
+    public static void Register()
+    {
+        SceneManager.RegisterScene(First, BuildFirst);
+        RegisterMore();
+    }
+
+    static partial void RegisterMore();
+
+    public static void LoadFirst()
+    {
+        SceneManager.LoadScene(First);
+    }
+
+    /// <summary>The first build scene: the splash logo and the managers that live across scenes.</summary>
+    static void BuildFirst()
+    {
+        GameObject splash = Go("LoadSplash");
+        GameObject logo = Go("Logo", splash);
+        var logoRenderer = logo.AddComponent<MeshRenderer>();
+        logoRenderer.enabled = false;
+        ScreenView.watched.Add(logoRenderer);
+        splash.AddComponent<LoadSplash>().logoRenderer = logoRenderer;
+        BuildManagers();
+    }
+
+    static partial void BuildManagers();
+
+    /// <summary>A new GameObject, under parent when one is given.</summary>
+    public static GameObject Go(string name, GameObject parent = null)
+    {
+        var go = new GameObject(name);
+        if (parent != null)
+            go.transform.SetParent(parent.transform, false);
+        return go;
+    }
+
+    /// <summary>A new child GameObject holding component T.</summary>
+    public static T Add<T>(string name, GameObject parent = null) where T : Component
+    {
+        return Go(name, parent).AddComponent<T>();
+    }
+}

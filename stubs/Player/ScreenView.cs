@@ -1,0 +1,45 @@
+// What the player shows for the `screen` command: the active labels, sprites, buttons and the
+// renderers a scene marks as seen. Nothing is drawn.
+using System.Collections.Generic;
+using UnityEngine;
+
+public static class ScreenView
+{
+    /// <summary>Renderers whose on/off state counts as what the screen shows (a logo, a splash).</summary>
+    public static List<Renderer> watched = new List<Renderer>();
+
+    public static List<string> Snapshot()
+    {
+        var o = new List<string>();
+        foreach (Renderer r in watched)
+            if (r != null && r.gameObject.activeInHierarchy && r.enabled)
+                o.Add("shown " + r.gameObject.name);
+        foreach (UILabel l in Object.FindObjectsOfType<UILabel>())
+            if (l.enabled && !string.IsNullOrEmpty(l.text))
+                o.Add("label " + l.gameObject.name + ": " + l.text);
+        foreach (SpriteText l in Object.FindObjectsOfType<SpriteText>())
+            if (!string.IsNullOrEmpty(l.Text))
+                o.Add("text " + l.gameObject.name + ": " + l.Text);
+        foreach (UIButton b in Object.FindObjectsOfType<UIButton>())
+            o.Add("button " + b.gameObject.name + (b.isEnabled ? string.Empty : " (disabled)"));
+        foreach (EZGUIButton b in Object.FindObjectsOfType<EZGUIButton>())
+            o.Add("button " + b.gameObject.name + (b.controlState != EZGUIButton.CONTROL_STATE.Disabled ? string.Empty : " (disabled)"));
+        foreach (UISprite s in Object.FindObjectsOfType<UISprite>())
+            if (s.enabled && !string.IsNullOrEmpty(s.spriteName) && s.GetComponent<UIButton>() == null)
+                o.Add("sprite " + s.gameObject.name + ": " + s.spriteName);
+        o.Sort(System.StringComparer.Ordinal);
+        return o;
+    }
+
+    /// <summary>The active GameObject with that name, as a finger would reach it.</summary>
+    public static GameObject FindActive(string name)
+    {
+        GameObject found = GameObject.Find(name);
+        if (found != null)
+            return found;
+        foreach (Transform t in Object.FindObjectsOfType<Transform>())
+            if (t.name == name && t.gameObject.activeInHierarchy)
+                return t.gameObject;
+        return null;
+    }
+}

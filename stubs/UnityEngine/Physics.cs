@@ -1,0 +1,239 @@
+// Stand-in for Unity's Physics (not the real engine): overlap tests, raycasts and trigger/collision messages, no dynamics
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+
+namespace UnityEngine
+{
+    public static class Physics
+    {
+        public const int IgnoreRaycastLayer = 1 << 2;
+        public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
+        public const int AllLayers = ~0;
+        // Unity's default contact offset: bodies this close count as touching for collision messages
+        private const float contactOffset = 0.01f;
+
+        private struct Pair
+        {
+            public Collider a;
+            public Collider b;
+
+            public Pair(Collider a, Collider b)
+            {
+                this.a = a;
+                this.b = b;
+            }
+
+            public override bool Equals(object obj)
+            {
+                Pair o = (Pair)obj;
+                return (ReferenceEquals(a, o.a) && ReferenceEquals(b, o.b)) || (ReferenceEquals(a, o.b) && ReferenceEquals(b, o.a));
+            }
+
+            public override int GetHashCode()
+            {
+                return RuntimeHelpers.GetHashCode(a) ^ RuntimeHelpers.GetHashCode(b);
+            }
+        }
+
+        private static Dictionary<Pair, bool> contacts = new Dictionary<Pair, bool>();
+        private static HashSet<Pair> ignored = new HashSet<Pair>();
+
+        // called by every new Collider: keeps exactly one subscription to the fixed step
+        internal static void Hook()
+        {
+            EngineHost.afterFixedUpdate -= Step;
+            EngineHost.afterFixedUpdate += Step;
+        }
+
+        public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore = true)
+        {
+            Pair p = new Pair(collider1, collider2);
+            if (ignore)
+            {
+                ignored.Add(p);
+                contacts.Remove(p);
+            }
+            else
+            {
+                ignored.Remove(p);
+            }
+        }
+
+        public static Collider[] OverlapSphere(Vector3 position, float radius)
+        {
+            return OverlapSphere(position, radius, AllLayers);
+        }
+
+        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask)
+        {
+            List<Collider> found = new List<Collider>();
+            foreach (Collider c in Live())
+            {
+                if (InMask(c, layerMask) && (c.Nearest(position) - position).sqrMagnitude <= radius * radius)
+                {
+                    found.Add(c);
+                }
+            }
+            return found.ToArray();
+        }
+
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo)
+        {
+            return Raycast(ray, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers);
+        }
+
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
+        {
+            return Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers);
+        }
+
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
+        {
+            hitInfo = new RaycastHit();
+            bool any = false;
+            Vector3 dir = ray.direction.normalized;
+            foreach (Collider c in Live())
+            {
+                float d;
+                Vector3 n;
+                if (InMask(c, layerMask) && c.Cast(ray, out d, out n) && d <= maxDistance && (!any || d < hitInfo.distance))
+                {
+                    any = true;
+                    hitInfo.collider = c;
+                    hitInfo.distance = d;
+                    hitInfo.normal = n;
+                    hitInfo.point = ray.origin + dir * d;
+                }
+            }
+            return any;
+        }
+
+        private static bool InMask(Collider c, int layerMask)
+        {
+            return (layerMask & (1 << c.gameObject.layer)) != 0;
+        }
+
+        private static List<Collider> Live()
+        {
+            List<Collider> live = new List<Collider>();
+            foreach (Collider c in Object.FindObjectsOfType<Collider>())
+            {
+                if (c.alive)
+                {
+                    live.Add(c);
+                }
+            }
+            return live;
+        }
+
+        private static bool Touch(Collider a, Collider b, float margin)
+        {
+            SphereCollider s = a as SphereCollider;
+            Collider other = b;
+            if (s == null)
+            {
+                s = b as SphereCollider;
+                other = a;
+            }
+            if (s != null)
+            {
+                Vector3 c = s.worldCenter;
+                float r = s.worldRadius + margin;
+                return (other.Nearest(c) - c).sqrMagnitude <= r * r;
+            }
+            Bounds ba = a.bounds;
+            Bounds bb = b.bounds;
+            Vector3 m = new Vector3(margin, margin, margin);
+            Vector3 minA = ba.min - m, maxA = ba.max + m, minB = bb.min, maxB = bb.max;
+            return minA.x <= maxB.x && maxA.x >= minB.x && minA.y <= maxB.y && maxA.y >= minB.y && minA.z <= maxB.z && maxA.z >= minB.z;
+        }
+
+        // One fixed step: a trigger pair needs a Rigidbody on either side (kinematic or not), a collision
+        // pair a non-kinematic one, as in Unity; colliders of the same Rigidbody never pair.
+        // A pair that ends because a side was disabled, deactivated or destroyed gets no Exit.
+        private static void Step()
+        {
+            List<Collider> live = Live();
+            Rigidbody[] bodies = new Rigidbody[live.Count];
+            for (int i = 0; i < live.Count; i++)
+            {
+                bodies[i] = live[i].attachedRigidbody;
+            }
+            Dictionary<Pair, bool> now = new Dictionary<Pair, bool>();
+            for (int i = 0; i < live.Count; i++)
+            {
+                for (int j = i + 1; j < live.Count; j++)
+                {
+                    Rigidbody ra = bodies[i];
+                    Rigidbody rb = bodies[j];
+                    if (ra != null && ReferenceEquals(ra, rb))
+                    {
+                        continue;
+                    }
+                    bool trigger = live[i].isTrigger || live[j].isTrigger;
+                    if (trigger ? (ra == null && rb == null) : !((ra != null && !ra.isKinematic) || (rb != null && !rb.isKinematic)))
+                    {
+                        continue;
+                    }
+                    Pair p = new Pair(live[i], live[j]);
+                    if (ignored.Contains(p) || !Touch(live[i], live[j], trigger ? 0f : contactOffset))
+                    {
+                        continue;
+                    }
+                    now[p] = trigger;
+                }
+            }
+            Dictionary<Pair, bool> before = contacts;
+            contacts = now;
+            foreach (KeyValuePair<Pair, bool> kv in now)
+            {
+                bool stay = before.ContainsKey(kv.Key);
+                if (kv.Value)
+                {
+                    SendBoth(kv.Key, stay ? "OnTriggerStay" : "OnTriggerEnter", true);
+                }
+                else
+                {
+                    SendBoth(kv.Key, stay ? "OnCollisionStay" : "OnCollisionEnter", false);
+                }
+            }
+            foreach (KeyValuePair<Pair, bool> kv in before)
+            {
+                if (!now.ContainsKey(kv.Key) && kv.Key.a.alive && kv.Key.b.alive)
+                {
+                    SendBoth(kv.Key, kv.Value ? "OnTriggerExit" : "OnCollisionExit", kv.Value);
+                }
+            }
+        }
+
+        private static void SendBoth(Pair p, string message, bool trigger)
+        {
+            Send(p.a, p.b, message, trigger);
+            Send(p.b, p.a, message, trigger);
+        }
+
+        // to the collider's GameObject, and to its Rigidbody's GameObject when that is another one
+        private static void Send(Collider self, Collider other, string message, bool trigger)
+        {
+            if (self == null || other == null)
+            {
+                return;
+            }
+            object arg = other;
+            if (!trigger)
+            {
+                Collision collision = new Collision();
+                collision.collider = other;
+                collision.rigidbody = other.attachedRigidbody;
+                arg = collision;
+            }
+            GameObject go = self.gameObject;
+            go.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
+            Rigidbody body = self.attachedRigidbody;
+            if (body != null && body.gameObject != go)
+            {
+                body.gameObject.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
+            }
+        }
+    }
+}
