@@ -12,10 +12,17 @@ public static partial class Scenes
     public static void Register()
     {
         SceneManager.RegisterScene(First, BuildFirst);
-        RegisterMore();
+        RegisterBoot();
+        RegisterMenu();
+        RegisterMatch();
+        RegisterNet();
     }
 
-    static partial void RegisterMore();
+    // Each part of the game registers its scenes and prefabs in its own file.
+    static partial void RegisterBoot();
+    static partial void RegisterMenu();
+    static partial void RegisterMatch();
+    static partial void RegisterNet();
 
     public static void LoadFirst()
     {
