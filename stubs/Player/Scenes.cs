@@ -24,6 +24,9 @@ public static partial class Scenes
     static partial void RegisterMatch();
     static partial void RegisterNet();
 
+    /// <summary>The menu's other screens (chests, shop, options, popups), built into MainMenu_03/MainMenu_03ngui by their own file.</summary>
+    static partial void BuildMenuExtras(GameObject menuRoot, GameObject nguiRoot);
+
     public static void LoadFirst()
     {
         SceneManager.LoadScene(First);
