@@ -1,4 +1,4 @@
-// Stand-in for the native store bridge (not the real plug-in). It lives in src/ because its
+// Stand-in for the native store bridge (not the real plug-in). It compiles with the game because its
 // signatures name the project's own types (CatalogItemData, IPurchaseListener, SubscriptionData).
 // The store answers unpaid: products have metadata, every purchase fails as cancelled, no
 // subscription is active. Only CompleteNextPurchaseForTest, called by a test, lets one through.
