@@ -261,7 +261,7 @@ public static class Constants
     public static bool USE_MULTI_HEROES = true;
     public static bool NO_ADS_BUTTON = false;
     public static bool NO_IAP = false;
-    public static bool MULTIPLAYER_ON = false;
+    public static bool MULTIPLAYER_ON = true;
     public static bool MULTIPLAYER_BETA = false;
     public static bool SUBSCRIPTION_ACTIVE = false;
     public static bool IAP_SUB_FAILED = false;

@@ -63,6 +63,10 @@ public class LobbyClient : MonoBehaviour
 	private string displayHudMessage = string.Empty;
 	private int eloRating = 0;
 	private int freeMatchesRemaining = 0;
+	private int matchPrice = 0;
+	private DateTime expireDate;
+	private byte myPhotonId;
+	private const string MATCH_SCENE = "MultiplayerMatch";
 	private int spaceBeforeLowerButtons = 60;
 	public MultiplayerSetupMatch multiplayerSetupMatch;
 	
@@ -88,12 +92,12 @@ public class LobbyClient : MonoBehaviour
 		return accountID;
 	}
 	/// <summary>
-	/// Always null here, so GetPhotonId, team and selectedHero throw NullReferenceException when
-	/// read.
+	/// The local player's entry, under the photon id the lobby gave it in the room.
 	/// </summary>
 	InternalPlayer mePlayer {
 		get {
 			InternalPlayer result = null;
+			internalPlayers.TryGetValue(myPhotonId, out result);
             return result;
 		}
 	}
@@ -119,6 +123,7 @@ public class LobbyClient : MonoBehaviour
 
 	#region Unity built-in methods
 	void Awake() {
+		m_rpc = gameObject.AddComponent<LobbyClientRPC>().Init(this);
 	}
 	void Start() {
 		// A client already marked started skips looking up the setup object again.
@@ -136,8 +141,96 @@ public class LobbyClient : MonoBehaviour
         }
     }
 	
-	void UpdateLobbyStatus() {        
-		Debug.Log("TODO: update lobby");
+	void Update() {
+		UpdateLobbyStatus();
+	}
+
+	/// <summary>
+	/// Applies the lobby server's calls that arrived since the last frame.
+	/// </summary>
+	void UpdateLobbyStatus() {
+		if (connected && !m_rpc.Connected) {
+			connected = false;
+			connectionStatus = "disconnected";
+			if (!forceDisconnect && m_lobbyState > LobbyClientState.MainMenu && m_lobbyState < LobbyClientState.ConnectingToGameServer)
+				multiplayerSetupMatch.ShowMessage(Strings.MULTIPLAYER_MSG_CANT_CONNECT);
+		}
+		foreach (string[] call in m_rpc.Received()) {
+			switch (call[0]) {
+			case "LOGIN_OK":
+				freeMatchesRemaining = int.Parse(call[1]);
+				matchPrice = int.Parse(call[2]);
+				expireDate = new DateTime(long.Parse(call[3]), DateTimeKind.Utc);
+				BringMenu();
+				m_lobbyState = LobbyClientState.MainMenu;
+				break;
+			case "MATCH":
+				internalPlayers.Clear();
+				myPhotonId = byte.Parse(call[2]);
+				internalPlayers[myPhotonId] = new InternalPlayer(myPhotonId);
+				EnteringMatchAccessSequence(call[1]);
+				break;
+			case "JOINED":
+				byte joined = byte.Parse(call[1]);
+				if (!internalPlayers.ContainsKey(joined))
+					internalPlayers[joined] = new InternalPlayer(joined);
+				multiplayerSetupMatch.AddToTeam(joined, PlayerData.TEAM_COLOR.NONE, -1, -1, -1);
+				break;
+			case "LEFT":
+				RemoveOtherClient(byte.Parse(call[1]));
+				break;
+			case "TEAM":
+				byte member = byte.Parse(call[1]);
+				if (internalPlayers.ContainsKey(member)) {
+					internalPlayers[member].team = (TeamMember)byte.Parse(call[2]);
+					internalPlayers[member].selectedHero = HeroType.None;
+				}
+				multiplayerSetupMatch.AddToTeam(member, (PlayerData.TEAM_COLOR)byte.Parse(call[2]), -1, -1, -1);
+				break;
+			case "HERO":
+				byte picker = byte.Parse(call[1]);
+				HeroType hero = (HeroType)int.Parse(call[2]);
+				if (internalPlayers.ContainsKey(picker))
+					internalPlayers[picker].selectedHero = hero;
+				int heroListIndex = multiplayerSetupMatch.heroStatList.FindIndex(h => h.AutoID == (int)hero);
+				if (heroListIndex >= 0)
+					multiplayerSetupMatch.HeroSelected(picker, (byte)heroListIndex);
+				break;
+			case "HERO_TAKEN":
+				multiplayerSetupMatch.HeroNotAvailable();
+				break;
+			case "PLAYER":
+				byte id = byte.Parse(call[1]);
+				if (!internalPlayers.ContainsKey(id))
+					internalPlayers[id] = new InternalPlayer(id);
+				internalPlayers[id].team = (TeamMember)byte.Parse(call[3]);
+				internalPlayers[id].selectedHero = (HeroType)int.Parse(call[4]);
+				internalPlayers[id].ready = true;
+				break;
+			case "GAME":
+				gameServerHostName = call[1];
+				gameServerPort = int.Parse(call[2]);
+				ConnectToGameServer();
+				break;
+			case "ERROR":
+				errorFromServer = call[1];
+				break;
+			}
+		}
+	}
+
+	/// <summary>
+	/// The lobby handed over the game server: the match scene is loaded with the room's players.
+	/// </summary>
+	void ConnectToGameServer() {
+		m_lobbyState = LobbyClientState.ConnectingToGameServer;
+		playerTeam = team;
+		heroIndex = selectedHero;
+		isMatchActive = true;
+		List<PlayerData> players = new List<PlayerData>();
+		foreach (InternalPlayer p in internalPlayers.Values)
+			players.Add(new PlayerData(p.photonId == myPhotonId ? accountID : string.Empty, p.photonId, (PlayerData.TEAM_COLOR)p.team, -1));
+		LoadingManager.instance.SetLoadingMultiplayerLevel(MATCH_SCENE, true, players.ToArray());
 	}
 	#endregion
     
@@ -145,11 +238,26 @@ public class LobbyClient : MonoBehaviour
 	public void StartClient(string accountID, bool connectSilently) {
 		this.connectSilently = connectSilently;
 		isMatchActive = false;
+		this.accountID = accountID;
+		forceDisconnect = false;
+		m_lobbyState = LobbyClientState.Connecting;
+		connected = m_rpc.Connect(lobbyServerHost, lobbyServerPort);
+		if (!connected) {
+			connectionStatus = "connection failed";
+			m_lobbyState = LobbyClientState.ConnectionFailed;
+			return;
+		}
+		connectionStatus = "connected";
+		m_rpc.Send("LOGIN", accountID);
+		m_lobbyState = LobbyClientState.WaitingForLoginOK;
 	}
 	
 	public void QueuePlayNow() {
+		m_rpc.Send("QUEUE");
+		m_lobbyState = LobbyClientState.QueuedToMatch;
 	}
 	public void PlayNow() {
+		m_rpc.Send("QUEUE");
 		m_lobbyState = LobbyClientState.QueuedToMatch;
 	}
 	public void TryToFindMatchServer() {
@@ -158,9 +266,11 @@ public class LobbyClient : MonoBehaviour
 		sendInvites = accountID + "," + sendInvites;
 	}
 	public void SetReady() {
+		m_rpc.Send("READY");
 		m_lobbyState = LobbyClientState.Ready;
 	}
 	public void QuitServer() {
+		m_rpc.Send("LEAVE");
 		ResetToMainMenuState();
 	}
 	
@@ -185,40 +295,52 @@ public class LobbyClient : MonoBehaviour
 	}
 	
 	public void JoinBlueTeam() {
+		m_rpc.Send("TEAM", (byte)TeamMember.Blue);
 	}
 	public void JoinRedTeam() {
+		m_rpc.Send("TEAM", (byte)TeamMember.Red);
 	}
 	public void SwichToBlueTeam() {
+		m_rpc.Send("TEAM", (byte)TeamMember.Blue);
 	}
 	public void SwitchToRedTeam() {
+		m_rpc.Send("TEAM", (byte)TeamMember.Red);
 	}
     //called right before selecting the character
     public void SetCharacterSelection() {
         m_lobbyState = LobbyClientState.CharacterSelection;
     }
 	public void SelectHero(HeroType hero) {
+		m_rpc.Send("HERO", (int)hero);
 	}
 	public void SelectSkin(int index) {
 		SkinIndex = index;
+		m_rpc.Send("SKIN", index);
 	}
 	public void ForceDisconnect() {
+		forceDisconnect = true;
+		connected = false;
+		m_rpc.Disconnect();
+		m_lobbyState = LobbyClientState.Connecting;
 	}
     public void UpdateExpireDate(TimeSpan days) {
+		m_rpc.Send("EXPIRE", days.Days);
     }
 	
 	void BringMenu() {
 		// Server time is taken from the local UTC clock.
 		MultiplayerSetupMatch.ServerTime = DateTime.UtcNow;
-        accountID = "test";
 		multiplayerSetupMatch.ChangeAccountID(accountID);
             m_lobbyState = LobbyClientState.Validating;
             eloRating = 0;
-            freeMatchesRemaining = 10;
-            multiplayerSetupMatch.LoadExpireData(DateTime.UtcNow);
+            // The lobby reports the free matches (10 for a new account) and the access expiry.
+            Profile.instance.Save(SaveKey.MULTIPLAYER_FREE_MATCHS_REMAINING, freeMatchesRemaining);
+            Profile.instance.Save(SaveKey.MULTIPLAYER_CRYSTAL_MATCH_PRICE, matchPrice);
+            multiplayerSetupMatch.LoadExpireData(expireDate);
             // Silent connects and timed-out setups skip showing the match setup screen; the state
             // still moves on to LoginScreen.
             if (!connectSilently && !multiplayerSetupMatch.didTimeout) {
-                multiplayerSetupMatch.BringMultiplayerSetupMatch(10, freeMatchesRemaining);
+                multiplayerSetupMatch.BringMultiplayerSetupMatch(matchPrice, freeMatchesRemaining);
             }
             m_lobbyState = LobbyClientState.LoginScreen;
 	}

@@ -65,6 +65,21 @@ public class MultiplayerHeroIconTemplate : MonoBehaviour
         return unavailable[index];
     }
 
+    void PickHero0() { PickHero(0); }
+    void PickHero1() { PickHero(1); }
+    void PickHero2() { PickHero(2); }
+    void PickHero3() { PickHero(3); }
+
+    /// <summary>
+    /// A tap on a slot picks its hero, unless a teammate already has it.
+    /// </summary>
+    void PickHero(int index)
+    {
+        if (heroes[index] == null || CheckHeroPickup(index))
+            return;
+        GameObject.Find("MultiplayerSetupMatch").GetComponent<MultiplayerSetupMatch>().SelectHero(heroes[index]);
+    }
+
     public void SetHeroAvailable(int index)
     {
         unavailable[index] = false;

@@ -975,6 +975,7 @@ public class Options : MonoBehaviour
                 // "_||||||_" and the nickname.
                 full_account_ID = "_|#|#|#|#|_" + Time.realtimeSinceStartup + rand.Next().ToString() + "_||||||_" + this.inputName;
             }
+            GameObject.Find("MultiplayerSetupMatch").GetComponent<MultiplayerSetupMatch>().StartClient(full_account_ID);
             DismissLogin();
         }
     }

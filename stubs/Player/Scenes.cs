@@ -16,6 +16,7 @@ public static partial class Scenes
         RegisterMenu();
         RegisterMatch();
         RegisterNet();
+        RegisterTutorial();
     }
 
     // Each part of the game registers its scenes and prefabs in its own file.
@@ -23,6 +24,7 @@ public static partial class Scenes
     static partial void RegisterMenu();
     static partial void RegisterMatch();
     static partial void RegisterNet();
+    static partial void RegisterTutorial();
 
     /// <summary>The menu's other screens (chests, shop, options, popups), built into MainMenu_03/MainMenu_03ngui by their own file.</summary>
     static partial void BuildMenuExtras(GameObject menuRoot, GameObject nguiRoot);
