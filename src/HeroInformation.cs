@@ -1,11 +1,37 @@
 using UnityEngine;
 
 /// <summary>
-/// Hero unlocks granted by store purchases. They write the keys the hero selection reads
-/// (sName + SaveKey.HERO_UNLOCKED, SaveKey.UNLOCKED_IAP_ALL_HEROES) and refresh the hero list.
+/// The menu's hero list (IAPReferences.heroScrollList): one card per hero, whose SetTemplate fills
+/// HeroSelectionTemplate.allHeroes. Hero unlocks granted by store purchases write the keys the hero
+/// selection reads (sName + SaveKey.HERO_UNLOCKED, SaveKey.UNLOCKED_IAP_ALL_HEROES) and refresh it.
 /// </summary>
-public static class HeroInformation
+public class HeroInformation : MonoBehaviour
 {
+    public HeroStats[] heroes;
+    public GameObject template;
+
+    void Awake()
+    {
+        UIScrollList list = GetComponent<UIScrollList>();
+        for (int i = 0; i < heroes.Length; i++)
+            list.CreateItem(template).gameObject.GetComponent<HeroSelectionTemplate>().SetTemplate(heroes[i], i, false, heroes[i].isNew);
+    }
+
+    void AllHeroesUnlocked(bool subs)
+    {
+        AllHeroesUnlockedStatic(subs);
+    }
+
+    void UnlockHeroIAP(int autoId)
+    {
+        UnlockHeroIAPStatic(autoId);
+    }
+
+    void PillbugUnlocked()
+    {
+        UnlockHeroIAPStatic((int)SaveKey.HEROES_ID.PILLBUG);
+    }
+
     /// <summary>
     /// Unlocks every hero. A subscription (subscription true) is checked at each start, so only a
     /// one-time purchase is saved as UNLOCKED_IAP_ALL_HEROES.

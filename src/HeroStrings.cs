@@ -1,4 +1,5 @@
 // Localised text of one hero: element type of Strings.HERO_STRINGS.
+[System.Serializable]
 public class HeroStrings
 {
     public string HeroID;
@@ -23,6 +24,7 @@ public class HeroStrings
     }
 }
 
+[System.Serializable]
 public class SkillStrings
 {
     public string SkillName;
@@ -30,6 +32,7 @@ public class SkillStrings
     public SkillStatsStrings[] SkillStats;
 }
 
+[System.Serializable]
 public class SkillStatsStrings
 {
     public string SkillStatName;

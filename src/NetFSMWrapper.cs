@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Sends FSM changes of a multiplayer unit. On the game server a change is applied to the unit's
 /// own PlayMaker graph and replicated to the clients; requests from a client go to the server.
-/// This build has no connection, so every change is applied to the local graph.
+/// Units without a network view (single process, no connection) apply every change locally.
 /// </summary>
 public class NetFSMWrapper : MonoBehaviour
 {
@@ -14,6 +14,30 @@ public class NetFSMWrapper : MonoBehaviour
 
     PlayMakerFSM m_fsm;
     NetAttributesController m_attributes;
+    uLink.NetworkView m_view;
+
+    /// <summary>
+    /// On the server, sends the change on to the clients; on a client, sends it to the server as a
+    /// request and returns true, so it is applied when the server sends it back.
+    /// </summary>
+    bool SentToServer(string call, params object[] args)
+    {
+        if (m_view == null)
+            m_view = GetComponent<uLink.NetworkView>();
+        if (m_view == null)
+            return false;
+        if (uLink.Network.isServer)
+        {
+            m_view.RPC(call, uLink.RPCMode.Others, args);
+            return false;
+        }
+        if (uLink.Network.isClient && !uLink.Network.isApplyingServerCall)
+        {
+            m_view.RPC(call, uLink.RPCMode.Server, args);
+            return true;
+        }
+        return false;
+    }
 
     PlayMakerFSM Behavior()
     {
@@ -34,6 +58,8 @@ public class NetFSMWrapper : MonoBehaviour
 
     public void NetEvent(string eventName)
     {
+        if (SentToServer("NetEvent", eventName))
+            return;
         PlayMakerFSM fsm = Behavior();
         if (fsm != null)
         {
@@ -43,6 +69,8 @@ public class NetFSMWrapper : MonoBehaviour
 
     public void SetNetBool(string variableName, bool value)
     {
+        if (SentToServer("SetNetBool", variableName, value))
+            return;
         PlayMakerFSM fsm = Behavior();
         if (fsm != null)
         {
@@ -55,6 +83,9 @@ public class NetFSMWrapper : MonoBehaviour
     /// </summary>
     public void SetNetOpponent(GameObject opponent)
     {
+        uLink.NetworkView other = opponent != null ? opponent.GetComponent<uLink.NetworkView>() : null;
+        if (SentToServer("SetNetOpponent", other != null ? other.viewID : -1))
+            return;
         PlayMakerFSM fsm = Behavior();
         if (fsm == null)
             return;
@@ -80,6 +111,8 @@ public class NetFSMWrapper : MonoBehaviour
     /// </summary>
     public void SetChaseOnServer(Vector3 position)
     {
+        if (SentToServer("SetChaseOnServer", position.x, position.y, position.z))
+            return;
         PlayMakerFSM fsm = Behavior();
         if (fsm == null || m_attributes == null || m_attributes.target == null)
             return;

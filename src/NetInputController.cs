@@ -943,6 +943,7 @@ public class NetInputController : MonoBehaviour
 			{
                 print("NetInputController: UseSkill(" + IndexSkill.ToString() + ");");
 			}
+			myHero.GetComponent<uLink.NetworkView>().RPC(USE_SKILL, uLink.RPCMode.Server, IndexSkill);
 		}
 	}
 	
@@ -954,6 +955,7 @@ public class NetInputController : MonoBehaviour
 			{
                 print("NetInputController: IncreaseSkillLevel(" + IndexSkill.ToString() + ");");
 			}
+			myHero.GetComponent<uLink.NetworkView>().RPC(LEVELUP_SKILL, uLink.RPCMode.Server, IndexSkill);
 		}
 	}
 	

@@ -1000,7 +1000,7 @@ public class PostMatch : Melmera.Singleton<PostMatch> {
 		m_doubleRewardButton.SetActive(false);
 
 		m_doubleRewardButton.transform.parent.GetComponent<UIGrid>().Reposition();
-		m_doubleRewardButton.GetComponentInChildren<UILabel>().text = string.Format(Strings.POPUP_DOUBLEGOLDREWARDS, string.Empty);
+		m_doubleRewardButton.GetComponentInChildren<UILabel>(true).text = string.Format(Strings.POPUP_DOUBLEGOLDREWARDS, string.Empty);
 	}
 
 	public void SendLeaderboards() {
@@ -1015,7 +1015,7 @@ public class PostMatch : Melmera.Singleton<PostMatch> {
 			// The streak only grows when the previous battle was not lost; the lose flag is
 			// written earlier in CampainingPostMatchLogic.
 			if (Profile.instance.RestoreInt(SaveKey.GAMEFLOW_LOSE_LASTBATTLE) == 0) {
-				Profile.instance.Save(SaveKey.GAMEFLOW_VICTORIES_IN_A_ROW, 1);
+				Profile.instance.Save(SaveKey.GAMEFLOW_VICTORIES_IN_A_ROW, 1, false);
 			} else {
 				Profile.instance.Save(SaveKey.GAMEFLOW_VICTORIES_IN_A_ROW, 0, true);
 			}

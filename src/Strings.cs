@@ -362,7 +362,7 @@ public static class Strings
     public static ItemStrings[] ITEM_DESCRIPTION;
     public static Dictionary<byte, ItemStrings> ITEM_DESCRIPTIONV2;
     public static EquipmentStrings[] EQUIPMENT_DESCRIPTION;
-    public static string[] ARENA_NAMES;
+    public static Dictionary<sbyte, string> ARENA_NAMES;
     public static Dictionary<string, string> CHEST_NAMES;
 
     static Strings()
@@ -461,7 +461,7 @@ public static class Strings
             item.ItemHint = f(items[i * 3 + 2]);
             item.ItemStats = StatRows(itemStats[i], stats, ITEM_LEVELS, f);
             ITEM_DESCRIPTION[i] = item;
-            ITEM_DESCRIPTIONV2[i] = item;
+            ITEM_DESCRIPTIONV2[(byte)(i + 1)] = item;
             EQUIPMENT_DESCRIPTION[i] = new EquipmentStrings();
             EQUIPMENT_DESCRIPTION[i].EquipmentName = item.ItemName;
         }
@@ -479,8 +479,10 @@ public static class Strings
             MAP_DESCRIPTIONS[i].MapHint = f(maps[9 + (i - 1) % (maps.Length - 9)]);
         }
 
-        ARENA_NAMES = new string[arenas.Length];
-        for (int i = 0; i < arenas.Length; i++) ARENA_NAMES[i] = f(arenas[i]);
+        // Arena ids -1 (tutorial) and -2 (prematch) are played in the first arena.
+        ARENA_NAMES = new Dictionary<sbyte, string>();
+        for (int i = 0; i < arenas.Length; i++) ARENA_NAMES[(sbyte)i] = f(arenas[i]);
+        ARENA_NAMES[-1] = ARENA_NAMES[-2] = ARENA_NAMES[0];
 
         CHEST_NAMES = new Dictionary<string, string>();
         for (int i = 0; i < chestIds.Length; i++) CHEST_NAMES[chestIds[i]] = f(chests[i]);

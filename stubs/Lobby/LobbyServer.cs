@@ -63,6 +63,20 @@ public class LobbyServer
         this.gameServerPort = gameServerPort;
     }
 
+    /// <summary>The lobby as a command: serves 127.0.0.1:port (game server on port + 1) until stdin says quit or closes.</summary>
+    public static int Run(int port)
+    {
+        LobbyServer lobby = new LobbyServer(port, port + 1);
+        lobby.Start();
+        Console.WriteLine("[lobby] listening on 127.0.0.1:" + port + "; game server 127.0.0.1:" + lobby.gameServerPort);
+        string line;
+        while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
+        {
+        }
+        lobby.Stop();
+        return 0;
+    }
+
     public void Start()
     {
         listener = new TcpListener(IPAddress.Loopback, port);

@@ -114,7 +114,7 @@ public static class Graphs
             }
             if (enemy != null)
                 brain.EnemyInRange(enemy);
-            else if (friend != null && Fsm.Owner.Fsm.ActiveState == Fsm.ActiveState)
+            else if (friend != null)
                 brain.FriendInRange(friend);
         }
     }
@@ -242,9 +242,11 @@ public static class Graphs
         g.State("start", new Call(f => f.GameObject.GetComponent<AttributesController>().SetReadyToSpawn())).On("FINISHED", "Waiting Respawn");
         g.State("Waiting Respawn");
         g.State("Spawn", new Call(Alive)).On("FINISHED", "Walk");
-        g.State("Walk", Anim("run"), new MoveToward("target") { finishEvent = "Arrived" }).On("OnViewRange", "Chase").On("OnAttackRange", "Attack");
+        g.State("Walk", Anim("run"), new MoveToward("target") { finishEvent = "Arrived" }).On("OnViewRange", "Chase").On("OnAttackRange", "Close In");
         g.State("Chase", Anim("run"), new MoveToward("Opponent") { finishEvent = "Arrived" })
-            .On("OnAttackRange", "Attack").On("OutOfChaseRange", "Walk").On("InvalidOpponent", "Walk");
+            .On("OnAttackRange", "Close In").On("OutOfChaseRange", "Walk").On("InvalidOpponent", "Walk");
+        // the last steps into the attack range before striking
+        g.State("Close In", Anim("run"), new MoveToward("Opponent", 0f, 0.9f)).On("FINISHED", "Attack").On("InvalidOpponent", "Walk").On("OutOfChaseRange", "Walk");
         g.State("Attack", new AttackLoop()).On("OutOfAttackRange", "Walk").On("InvalidOpponent", "Walk").On("AIChase", "Chase");
         g.State("Stun", Anim("idle"), new Wait(0f) { variable = "stunTime" }).On("FINISHED", "Walk");
         g.State("Zero HP", new Call(f =>

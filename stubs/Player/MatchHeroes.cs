@@ -90,7 +90,7 @@ public static class HeroTable
         s.numberOfSkins = 1;
         s.gold = 1000 + 250 * id;
         s.crystals = 50 + 10 * id;
-        s.heroStrings = Strings.HERO_STRINGS != null && id < Strings.HERO_STRINGS.Length ? Strings.HERO_STRINGS[id] : null;
+        s.heroStrings = Strings.HERO_STRINGS != null && id < Strings.HERO_STRINGS.Length && Strings.HERO_STRINGS[id] != null ? Strings.HERO_STRINGS[id] : new HeroStrings(r.sName);
         return s;
     }
 }

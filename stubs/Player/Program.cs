@@ -15,7 +15,11 @@ public static class Program
     {
         CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
         CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+        if (args.Length == 2 && args[0] == "--lobby")
+            return LobbyServer.Run(int.Parse(args[1]));
         Boot();
+        if (args.Length == 2 && args[0] == "--server")
+            return Scenes.Serve(int.Parse(args[1]));
         Console.WriteLine("[player] started; commands: wait SECONDS | tap NAME | screen | key NAME | touch X Y | drag X Y | quit");
         Flush();
         string line;
@@ -34,6 +38,7 @@ public static class Program
     /// <summary>Resets the engine, registers the scenes and prefabs and loads the first scene.</summary>
     public static void Boot()
     {
+        GameStatics.Restore();
         EngineHost.Reset();
         logRead = 0;
         shown = new List<string>();

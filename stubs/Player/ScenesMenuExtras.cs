@@ -16,6 +16,9 @@ public static partial class Scenes
             BuildExtrasNGUI(nguiRoot);
     }
 
+    /// <summary>Constants.LANGUAGES English = 0 .. Persian = 9, by the name each button shows.</summary>
+    static readonly string[] ExLanguages = { "English", "Portuguese", "Russian", "Chinese", "Spanish", "French", "Japanese", "German", "Korean", "Persian" };
+
     // ---- EZGUI (MainMenu_03) ----
 
     static void BuildExtrasEZGUI(GameObject root)
@@ -64,9 +67,9 @@ public static partial class Scenes
         menu.cancelText = Add<SpriteText>("LanguageCancelText", popup);
         var list = Add<UIScrollList>("LanguageListEZ", popup);
         options.languagePopUpScrollList = list;
-        for (int i = 0; i <= (int)Constants.LANGUAGES.Persian; i++)
+        for (int i = 0; i < ExLanguages.Length; i++)
         {
-            var row = Add<LanguageOption>("EZLanguage" + (Constants.LANGUAGES)i, list.gameObject);
+            var row = Add<LanguageOption>("EZLanguage" + ExLanguages[i], list.gameObject);
             row.gameObject.AddComponent<UIListItemContainer>().Index = i;
             row.languagesList = list;
             row.myIndex = i;
@@ -144,6 +147,9 @@ public static partial class Scenes
         content[2] = ExButton("ChestSkipVideo", popup, ui, "RewardedVideo").gameObject;
         content[3] = Go("ChestTimer", popup);
         content[4] = Go("ChestOtherUnlocking", popup);
+        // Each button is drawn by its own background sprite (the tutorial masks it).
+        for (int i = 0; i < 3; i++)
+            content[i].AddComponent<UISprite>();
         ExSet(ui, "m_chestUIContent", content);
         labels[0] = ExLabel("ChestTimerLabel", content[3]);
         labels[1] = ExLabel("ChestUnlockLabel", content[0]);
@@ -349,13 +355,13 @@ public static partial class Scenes
         ExSet(options, "m_languageContainer", language);
         GameObject rows = Go("LanguageButtons", language);
         Type rowType = typeof(NGOptions).GetNestedType("LanguageButton", BindingFlags.NonPublic);
-        Array languageButtons = Array.CreateInstance(rowType, (int)Constants.LANGUAGES.Persian + 1);
+        Array languageButtons = Array.CreateInstance(rowType, ExLanguages.Length);
         for (int i = 0; i < languageButtons.Length; i++)
         {
             object row = Activator.CreateInstance(rowType);
-            var button = ExButton("Language" + (Constants.LANGUAGES)i, rows, null, null);
+            var button = ExButton("Language" + ExLanguages[i], rows, null, null);
             rowType.GetField("button").SetValue(row, button);
-            rowType.GetField("toggleSprite").SetValue(row, Add<UISprite>("Language" + (Constants.LANGUAGES)i + "Toggle", button.gameObject));
+            rowType.GetField("toggleSprite").SetValue(row, Add<UISprite>("Language" + ExLanguages[i] + "Toggle", button.gameObject));
             languageButtons.SetValue(row, i);
         }
         ExSet(options, "m_languageButtons", languageButtons);

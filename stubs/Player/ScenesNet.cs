@@ -9,6 +9,8 @@ using UnityEngine.SceneManagement;
 
 public static partial class Scenes
 {
+    static Action menuBuilder, netMenu;
+
     static partial void RegisterNet()
     {
         SceneManager.RegisterScene("LoadingSceneMultiplayer", BuildLoadingMultiplayer);
@@ -16,14 +18,17 @@ public static partial class Scenes
         // same load, so every Awake (HeroSelectionTemplate, Options) finds them.
         var builders = (Dictionary<string, Action>)typeof(SceneManager).GetField("builders", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
         Action menu;
-        builders.TryGetValue("MainMenu_03", out menu);
-        SceneManager.RegisterScene("MainMenu_03", () =>
+        if (builders.TryGetValue("MainMenu_03", out menu) && menu != netMenu)
+            menuBuilder = menu;
+        netMenu = () =>
         {
-            if (menu != null)
-                menu();
+            if (menuBuilder != null)
+                menuBuilder();
             BuildMultiplayerMenu();
-        });
+        };
+        SceneManager.RegisterScene("MainMenu_03", netMenu);
         SceneManager.sceneLoaded += OnNetSceneLoaded;
+        RegisterNetMatch();
     }
 
     static void BuildLoadingMultiplayer()
@@ -36,43 +41,68 @@ public static partial class Scenes
 
     static void OnNetSceneLoaded(Scene scene, LoadSceneMode mode)
     {
-        if (scene.name != "MainMenu_03")
+        if (scene.name != "MainMenu_03" && scene.name != "MainMenu_03ngui")
             return;
         GameObject go = GameObject.Find("MultiplayerSetupMatch");
         MultiplayerSetupMatch setup = go == null ? null : go.GetComponent<MultiplayerSetupMatch>();
         if (setup == null)
             return;
-        // Without the menu's hero cards (HeroSelectionTemplate.SetTemplate adds them), the heroes
-        // are added to the multiplayer list here, in hero id order.
-        if (setup.heroStatList.Count == 0 && UnityEngine.Object.FindObjectOfType<HeroSelectionTemplate>() == null)
+        if (scene.name == "MainMenu_03")
+        {
+            // The popups wake shown, as in the scene, and start dismissed.
+            setup.cancelWaitingPopUp.gameObject.SetActive(false);
+            if (netPopUps)
+                foreach (PopUpFrame frame in UnityEngine.Object.FindObjectsOfType<PopUpFrame>())
+                    frame.gameObject.SetActive(false);
+            // A frame sizes itself through its background's camera (WaitingPopUp while connecting):
+            // the menu's EZGUI camera, not the loading screen's, which goes with the loading screen.
+            GameObject camGo = GameObject.Find("EZGUICamera");
+            Camera cam = camGo != null ? camGo.GetComponent<Camera>() : UnityEngine.Object.FindObjectOfType<Camera>();
+            if (PopUpManager.instance != null && cam != null)
+                PopUpManager.instance.GUICamera = cam;
+            foreach (PopUpFrame frame in UnityEngine.Object.FindObjectsOfType<PopUpFrame>())
+            {
+                Transform bg = frame.transform.Find("Card/Background");
+                if (bg != null && bg.GetComponent<SimpleSprite>() != null)
+                    bg.GetComponent<SimpleSprite>().renderCamera = cam;
+            }
+            return;
+        }
+
+        // The screen is a panel of the legacy "Menu" panel manager (MainMenu_03ngui), beside the
+        // "MainMenu" panel BackToMenu brings back.
+        GameObject menu = GameObject.Find("Menu");
+        if (menu == null)
+        {
+            menu = Go("Menu");
+            menu.AddComponent<EZGUIPanelManager>();
+        }
+        if (menu.transform.Find("MainMenu") == null)
+            NetPanel("MainMenu", menu, true);
+        netScreen.transform.SetParent(menu.transform, false);
+        setup.menuPanelManager = menu.GetComponent<EZGUIPanelManager>();
+        var iap = menu.GetComponent<IAPReferences>();
+        if (iap != null)
+            iap.multiplayerSetupMatch = setup;
+
+        // The menu's hero cards (HeroSelectionTemplate.SetTemplate) fill the multiplayer hero list;
+        // without them the heroes are added here, in hero id order.
+        if (setup.heroStatList.Count == 0)
         {
             GameObject heroes = Go("MultiplayerHeroes");
             heroes.SetActive(false);
             for (int i = 0; i < HeroTable.heroes.Length; i++)
             {
                 HeroStats hs = HeroTable.Fill(Add<HeroStats>(HeroTable.heroes[i].prefab, heroes), i);
+                hs.skinList = Go("Skins", hs.gameObject);
+                var skin = Add<SkinTemplate>("Skin0", hs.skinList);
+                skin.skinID = hs.sName.Replace(" ", string.Empty) + "Skin0";
+                skin.isFree = true;
+                hs.FillSkinTemplateList();
                 setup.AddHeroStatsToList(hs, hs);
             }
         }
-        foreach (HeroStats hs in setup.heroStatList)
-        {
-            if (hs.skinList == null)
-            {
-                hs.skinList = Go("Skins", hs.gameObject);
-                var skin = Add<SkinTemplate>("Skin0", hs.skinList);
-                skin.skinID = hs.sName + "_skin0";
-                skin.isFree = true;
-                skin.background = Add<SimpleSprite>("Background", skin.gameObject);
-                skin.heroImage = Add<SimpleSprite>("HeroImage", skin.gameObject);
-                hs.FillSkinTemplateList();
-            }
-        }
-        // The hero picker's frames are made once the list is filled; each slot is tapped by its hero's name.
-        if (UnityEngine.Object.FindObjectOfType<HeroSelectionTemplate>() != null)
-        {
-            setup.Invoke("CreateList", 0.1f);
-            return;
-        }
+        // The hero picker's frames; each slot is tapped by its hero's name.
         setup.CreateList();
         foreach (HeroStats hs in setup.heroStatList)
             hs.myIconTemplate.slots[hs.myIconTemplateIndex].name = "MPHero" + hs.sName.Replace(" ", "");
@@ -102,17 +132,7 @@ public static partial class Scenes
 
     static void BuildMultiplayerMenu()
     {
-        GameObject menu = GameObject.Find("Menu");
-        if (menu == null)
-        {
-            menu = Go("Menu");
-            menu.AddComponent<EZGUIPanelManager>();
-            NetPanel("MainMenu", menu, true);
-        }
-        EZGUIPanelManager menuManager = menu.GetComponent<EZGUIPanelManager>() ?? menu.AddComponent<EZGUIPanelManager>();
-        Transform mainPanel = menu.transform.Find("MainMenu");
-        GameObject front = mainPanel != null ? mainPanel.gameObject : menu;
-
+        netPopUps = false;
         // The objects found by name come first, so Find returns them rather than the panel of the same name.
         var setup = Add<MultiplayerSetupMatch>("MultiplayerSetupMatch");
         var lobby = Add<LobbyClient>("Lobby Client");
@@ -120,15 +140,12 @@ public static partial class Scenes
         if (int.TryParse(Environment.GetEnvironmentVariable("LOBBY_PORT"), out port))
             lobby.lobbyServerPort = port;
 
-        GameObject screen = menu.transform.Find("MultiplayerSetupMatch") != null ? menu.transform.Find("MultiplayerSetupMatch").gameObject : NetPanel("MultiplayerSetupMatch", menu, false).gameObject;
+        // The screen panel joins the "Menu" panel manager once MainMenu_03ngui is in.
+        GameObject screen = NetPanel("MultiplayerSetupMatch", null, false).gameObject;
+        netScreen = screen;
 
-        BuildLogin(front);
+        BuildLogin();
 
-        var iap = menu.GetComponent<IAPReferences>();
-        if (iap != null)
-            iap.multiplayerSetupMatch = setup;
-
-        setup.menuPanelManager = menuManager;
         setup.backText = NetText("MPBackText", screen);
         NetButton<EZGUIButton>("MPBackButton", screen, setup, "BackToMenu");
         setup.gold = NetText("MPGold", screen);
@@ -224,15 +241,36 @@ public static partial class Scenes
 
         // The search popup; its cancel button calls CancelWaiting.
         PopUpManager popUps = UnityEngine.Object.FindObjectOfType<PopUpManager>();
-        setup.cancelWaitingPopUp = NetPopUpFrame("MPSearchPopUp", popUps != null ? popUps.gameObject : setup.gameObject, setup, "CancelWaiting");
+        if (popUps == null)
+            popUps = BuildNetPopUpManager();
+        setup.cancelWaitingPopUp = NetPopUpFrame("MPSearchPopUp", popUps.gameObject, true, setup, "CancelWaiting");
+    }
+
+    /// <summary>The EZGUI popups, only when the menu's own builder made none.</summary>
+    static bool netPopUps;
+    static GameObject netScreen;
+
+    static PopUpManager BuildNetPopUpManager()
+    {
+        netPopUps = true;
+        var manager = Add<PopUpManager>("PopUpManager");
+        foreach (string name in new[] { "WaitingPopUp", "ConfirmationPopUp", "MessagePopUp", "NotEnoughCash" })
+        {
+            PopUpFrame frame = NetPopUpFrame(name, manager.gameObject, true, null, "OnDismissClickSound");
+            foreach (EZGUIButton b in frame.GetComponentsInChildren<EZGUIButton>(true))
+                if (b.scriptWithMethodToInvoke == null && b.methodToInvoke == "OnDismissClickSound")
+                    b.scriptWithMethodToInvoke = frame;
+        }
+        return manager;
     }
 
     /// <summary>Options' nickname popup and the menu button that opens it.</summary>
-    static void BuildLogin(GameObject front)
+    static void BuildLogin()
     {
         Options options = UnityEngine.Object.FindObjectOfType<Options>();
         if (options == null || options.loginPopUp != null)
             return;
+        GameObject front = Go("MultiplayerLogin");
         GameObject popup = Go("LoginPopUp", front);
         popup.transform.position = new Vector3(-3000f, -3000f, -3000f);
         options.loginPopUp = popup.transform;
@@ -250,10 +288,10 @@ public static partial class Scenes
     }
 
     /// <summary>A PopUpFrame with the children its Awake looks up; its panel belongs to the popup manager's panels.</summary>
-    static PopUpFrame NetPopUpFrame(string name, GameObject manager, MonoBehaviour target, string cancelMethod)
+    static PopUpFrame NetPopUpFrame(string name, GameObject manager, bool shown, MonoBehaviour target, string cancelMethod)
     {
         EZGUIPanelManager panels = manager.GetComponent<EZGUIPanelManager>() ?? manager.AddComponent<EZGUIPanelManager>();
-        EZGUIPanel panel = NetPanel(name, manager, false);
+        EZGUIPanel panel = NetPanel(name, manager, shown);
         var frame = panel.gameObject.AddComponent<PopUpFrame>();
         frame.PanelManager = panels;
         frame.PopUpPanel = panel;
@@ -263,7 +301,7 @@ public static partial class Scenes
         Add<SpriteText>("Name", panel.gameObject);
         Add<SpriteText>("Text", panel.gameObject);
         GameObject buttons = Go("Buttons", panel.gameObject);
-        var cancel = NetButton<EZGUIButton>(name + "Cancel", buttons, target, cancelMethod);
+        var cancel = NetButton<EZGUIButton>(name + "Button", buttons, target, cancelMethod);
         cancel.width = 100f;
         cancel.height = 40f;
         GameObject card = Go("Card", panel.gameObject);

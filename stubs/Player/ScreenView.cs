@@ -34,6 +34,15 @@ public static class ScreenView
     /// <summary>The active GameObject with that name, as a finger would reach it.</summary>
     public static GameObject FindActive(string name)
     {
+        // "NAME#N": the N-th active object of that name (cards built from one prefab).
+        int hash = name.LastIndexOf('#'), nth;
+        if (hash > 0 && int.TryParse(name.Substring(hash + 1), out nth))
+        {
+            foreach (Transform t in Object.FindObjectsOfType<Transform>())
+                if (t.name == name.Substring(0, hash) && --nth == 0)
+                    return t.gameObject;
+            return null;
+        }
         GameObject found = GameObject.Find(name);
         if (found != null)
             return found;

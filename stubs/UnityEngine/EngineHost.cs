@@ -198,9 +198,10 @@ namespace UnityEngine
             foreach (Transform c in t.m_children) AddTree(c, list);
         }
 
+        // callers run no game code while they walk it, so the list needs no copy
         internal static IEnumerable<Object> FindObjects(Type type, bool includeInactive)
         {
-            foreach (GameObject go in objects.ToArray())
+            foreach (GameObject go in objects)
             {
                 if (go.m_destroyed || (!includeInactive && !go.activeInHierarchy)) continue;
                 if (type.IsInstanceOfType(go)) yield return go;
@@ -434,11 +435,24 @@ namespace UnityEngine
             return found;
         }
 
+        static Dictionary<Type, Dictionary<string, MethodInfo>> parameterlessCache = new Dictionary<Type, Dictionary<string, MethodInfo>>();
+
         static MethodInfo Parameterless(Type type, string name)
         {
-            foreach (MethodInfo m in Methods(type, name))
-                if (m.GetParameters().Length == 0) return m;
-            return null;
+            Dictionary<string, MethodInfo> byName;
+            if (!parameterlessCache.TryGetValue(type, out byName))
+            {
+                byName = new Dictionary<string, MethodInfo>();
+                parameterlessCache[type] = byName;
+            }
+            MethodInfo found;
+            if (!byName.TryGetValue(name, out found))
+            {
+                foreach (MethodInfo m in Methods(type, name))
+                    if (m.GetParameters().Length == 0) { found = m; break; }
+                byName[name] = found;
+            }
+            return found;
         }
 
         static object Invoke(object target, MethodInfo m, object[] args)
@@ -459,16 +473,35 @@ namespace UnityEngine
 
         internal static object CallByName(MonoBehaviour target, string name, object arg, bool logMissing)
         {
-            MethodInfo m = Pick(target.GetType(), name, arg);
+            bool takesArg;
+            MethodInfo m = Pick(target.GetType(), name, arg, out takesArg);
             if (m == null)
             {
                 if (logMissing) Debug.LogError("Method " + target.GetType().Name + "." + name + " not found");
                 return null;
             }
-            return Invoke(target, m, m.GetParameters().Length == 0 ? null : new object[] { arg });
+            return Invoke(target, m, takesArg ? new object[] { arg } : null);
         }
 
-        static MethodInfo Pick(Type type, string name, object arg)
+        // the choice depends only on the receiver type, the name and the argument's type (or its being null)
+        static Dictionary<(Type, string, Type), MethodInfo> pickCache = new Dictionary<(Type, string, Type), MethodInfo>();
+        static HashSet<MethodInfo> takingArg = new HashSet<MethodInfo>();
+
+        static MethodInfo Pick(Type type, string name, object arg, out bool takesArg)
+        {
+            (Type, string, Type) key = (type, name, arg == null ? null : arg.GetType());
+            MethodInfo found;
+            if (!pickCache.TryGetValue(key, out found))
+            {
+                found = DoPick(type, name, arg);
+                pickCache[key] = found;
+                if (found != null && found.GetParameters().Length == 1) takingArg.Add(found);
+            }
+            takesArg = found != null && takingArg.Contains(found);
+            return found;
+        }
+
+        static MethodInfo DoPick(Type type, string name, object arg)
         {
             MethodInfo none = null, one = null;
             foreach (MethodInfo m in Methods(type, name))
@@ -484,15 +517,20 @@ namespace UnityEngine
         /// <summary>Calls methodName on every MonoBehaviour of go that has it; true when one had it.</summary>
         internal static bool Deliver(GameObject go, string methodName, object arg)
         {
+            // many messages find no receiver: look before copying the component list
+            bool any = false, takesArg;
+            foreach (Component c in go.m_components)
+                if (c is MonoBehaviour && !c.m_destroyed && Pick(c.GetType(), methodName, arg, out takesArg) != null) { any = true; break; }
+            if (!any) return false;
             bool received = false;
             foreach (Component c in go.m_components.ToArray())
             {
                 MonoBehaviour mb = c as MonoBehaviour;
                 if (mb == null || mb.m_destroyed) continue;
-                MethodInfo m = Pick(mb.GetType(), methodName, arg);
+                MethodInfo m = Pick(mb.GetType(), methodName, arg, out takesArg);
                 if (m == null) continue;
                 received = true;
-                Invoke(mb, m, m.GetParameters().Length == 0 ? null : new object[] { arg });
+                Invoke(mb, m, takesArg ? new object[] { arg } : null);
             }
             return received;
         }

@@ -142,8 +142,11 @@ namespace UnityEngine
 
         public static Object[] FindObjectsOfType(Type type)
         {
+            // as in Unity, the array is made of the asked type, so callers may cast it
             List<Object> list = new List<Object>(EngineHost.FindObjects(type, false));
-            return list.ToArray();
+            Object[] found = (Object[])Array.CreateInstance(type, list.Count);
+            list.CopyTo(found);
+            return found;
         }
     }
 }

@@ -1,4 +1,5 @@
 // Stand-in for Unity's Physics (not the real engine): overlap tests, raycasts and trigger/collision messages, no dynamics
+using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 
@@ -12,7 +13,7 @@ namespace UnityEngine
         // Unity's default contact offset: bodies this close count as touching for collision messages
         private const float contactOffset = 0.01f;
 
-        private struct Pair
+        private struct Pair : IEquatable<Pair>
         {
             public Collider a;
             public Collider b;
@@ -25,7 +26,11 @@ namespace UnityEngine
 
             public override bool Equals(object obj)
             {
-                Pair o = (Pair)obj;
+                return Equals((Pair)obj);
+            }
+
+            public bool Equals(Pair o)
+            {
                 return (ReferenceEquals(a, o.a) && ReferenceEquals(b, o.b)) || (ReferenceEquals(a, o.b) && ReferenceEquals(b, o.a));
             }
 
@@ -126,20 +131,49 @@ namespace UnityEngine
             return live;
         }
 
-        private static bool Touch(Collider a, Collider b, float margin)
+        // A live collider as it stands during one step (nothing moves while the pairs are found).
+        private class Shape
         {
-            SphereCollider s = a as SphereCollider;
-            Collider other = b;
-            if (s == null)
+            public Collider collider;
+            public Rigidbody body;
+            public bool sphere;
+            public Vector3 center;
+            public float radius;
+            public Bounds bounds;
+
+            public Shape(Collider c)
             {
-                s = b as SphereCollider;
+                collider = c;
+                body = c.attachedRigidbody;
+                SphereCollider s = c as SphereCollider;
+                sphere = s != null;
+                if (sphere)
+                {
+                    center = s.worldCenter;
+                    radius = s.worldRadius;
+                }
+                else
+                {
+                    bounds = c.bounds;
+                }
+            }
+        }
+
+        private static bool Touch(Shape a, Shape b, float margin)
+        {
+            Shape s = a;
+            Shape other = b;
+            if (!s.sphere)
+            {
+                s = b;
                 other = a;
             }
-            if (s != null)
+            if (s.sphere)
             {
-                Vector3 c = s.worldCenter;
-                float r = s.worldRadius + margin;
-                return (other.Nearest(c) - c).sqrMagnitude <= r * r;
+                Vector3 c = s.center;
+                float r = s.radius + margin;
+                Vector3 near = other.sphere ? SphereCollider.Nearest(c, other.center, other.radius) : other.collider.Nearest(c);
+                return (near - c).sqrMagnitude <= r * r;
             }
             Bounds ba = a.bounds;
             Bounds bb = b.bounds;
@@ -154,34 +188,33 @@ namespace UnityEngine
         private static void Step()
         {
             List<Collider> live = Live();
-            Rigidbody[] bodies = new Rigidbody[live.Count];
+            Shape[] shapes = new Shape[live.Count];
             for (int i = 0; i < live.Count; i++)
             {
-                bodies[i] = live[i].attachedRigidbody;
+                shapes[i] = new Shape(live[i]);
             }
-            Dictionary<Pair, bool> now = new Dictionary<Pair, bool>();
-            for (int i = 0; i < live.Count; i++)
+            Dictionary<Pair, bool> now = new Dictionary<Pair, bool>(contacts.Count);
+            foreach (long ij in Near(shapes))
             {
-                for (int j = i + 1; j < live.Count; j++)
+                Shape a = shapes[(int)(ij >> 32)];
+                Shape b = shapes[(int)ij];
+                Rigidbody ra = a.body;
+                Rigidbody rb = b.body;
+                if (ra != null && ReferenceEquals(ra, rb))
                 {
-                    Rigidbody ra = bodies[i];
-                    Rigidbody rb = bodies[j];
-                    if (ra != null && ReferenceEquals(ra, rb))
-                    {
-                        continue;
-                    }
-                    bool trigger = live[i].isTrigger || live[j].isTrigger;
-                    if (trigger ? (ra == null && rb == null) : !((ra != null && !ra.isKinematic) || (rb != null && !rb.isKinematic)))
-                    {
-                        continue;
-                    }
-                    Pair p = new Pair(live[i], live[j]);
-                    if (ignored.Contains(p) || !Touch(live[i], live[j], trigger ? 0f : contactOffset))
-                    {
-                        continue;
-                    }
-                    now[p] = trigger;
+                    continue;
                 }
+                bool trigger = a.collider.isTrigger || b.collider.isTrigger;
+                if (trigger ? (ra == null && rb == null) : !((ra != null && !ra.isKinematic) || (rb != null && !rb.isKinematic)))
+                {
+                    continue;
+                }
+                Pair p = new Pair(a.collider, b.collider);
+                if (ignored.Contains(p) || !Touch(a, b, trigger ? 0f : contactOffset))
+                {
+                    continue;
+                }
+                now[p] = trigger;
             }
             Dictionary<Pair, bool> before = contacts;
             contacts = now;
@@ -204,6 +237,42 @@ namespace UnityEngine
                     SendBoth(kv.Key, kv.Value ? "OnTriggerExit" : "OnCollisionExit", kv.Value);
                 }
             }
+        }
+
+        // Broad phase (sort and sweep along x): the index pairs (i < j, in the order of a plain double loop) whose
+        // boxes, grown by more than any margin, overlap; every pair that Touch could accept is among them.
+        private static List<long> Near(Shape[] shapes)
+        {
+            int n = shapes.Length;
+            Vector3[] min = new Vector3[n], max = new Vector3[n];
+            float[] keys = new float[n];
+            int[] order = new int[n];
+            for (int i = 0; i < n; i++)
+            {
+                Shape s = shapes[i];
+                Bounds b = s.sphere ? new Bounds(s.center, Vector3.zero) : s.bounds;
+                float grow = (s.sphere ? Math.Abs(s.radius) : 0f) + contactOffset + 0.01f;
+                min[i] = b.min - new Vector3(grow, grow, grow);
+                max[i] = b.max + new Vector3(grow, grow, grow);
+                keys[i] = min[i].x;
+                order[i] = i;
+            }
+            Array.Sort(keys, order);
+            List<long> pairs = new List<long>();
+            for (int a = 0; a < n; a++)
+            {
+                int i = order[a];
+                for (int b = a + 1; b < n && keys[b] <= max[i].x; b++)
+                {
+                    int j = order[b];
+                    if (min[i].y <= max[j].y && max[i].y >= min[j].y && min[i].z <= max[j].z && max[i].z >= min[j].z)
+                    {
+                        pairs.Add(i < j ? ((long)i << 32) | (uint)j : ((long)j << 32) | (uint)i);
+                    }
+                }
+            }
+            pairs.Sort();
+            return pairs;
         }
 
         private static void SendBoth(Pair p, string message, bool trigger)

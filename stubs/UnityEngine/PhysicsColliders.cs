@@ -76,9 +76,12 @@ namespace UnityEngine
 
         internal override Vector3 Nearest(Vector3 p)
         {
-            Vector3 c = worldCenter;
+            return Nearest(p, worldCenter, worldRadius);
+        }
+
+        internal static Vector3 Nearest(Vector3 p, Vector3 c, float r)
+        {
             Vector3 d = p - c;
-            float r = worldRadius;
             if (d.sqrMagnitude <= r * r)
             {
                 return p;
@@ -123,10 +126,11 @@ namespace UnityEngine
                 Vector3 h = size * 0.5f;
                 Vector3 min = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue);
                 Vector3 max = new Vector3(float.MinValue, float.MinValue, float.MinValue);
+                Matrix4x4 toWorld = transform.localToWorldMatrix;
                 for (int i = 0; i < 8; i++)
                 {
                     Vector3 corner = center + new Vector3((i & 1) == 0 ? -h.x : h.x, (i & 2) == 0 ? -h.y : h.y, (i & 4) == 0 ? -h.z : h.z);
-                    Vector3 w = transform.TransformPoint(corner);
+                    Vector3 w = toWorld.MultiplyPoint3x4(corner);
                     min = Vector3.Min(min, w);
                     max = Vector3.Max(max, w);
                 }

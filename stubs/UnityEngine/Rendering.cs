@@ -42,6 +42,11 @@ namespace UnityEngine
         private Dictionary<string, float> floats = new Dictionary<string, float>();
         private Dictionary<string, Matrix4x4> matrices = new Dictionary<string, Matrix4x4>();
 
+        // Art placeholders (Resources.Load, copies) are made through this one.
+        private Material() : this((Shader)null)
+        {
+        }
+
         public Material(Shader shader)
         {
             this.shader = shader;

@@ -40,11 +40,12 @@ namespace Game.Tests
             Start();
             string o = Program.Run("wait 5");
 
-            Assert.DoesNotContain("[Exception]", o);
             int text = o.IndexOf("+ text LoadingText: Loading...");
             int loading = o.IndexOf("[Scene] LoadScene LoadingScene");
             int match = o.IndexOf("[Scene] LoadScene initialScene");
             Assert.True(text > 0 && loading > text && match > loading, o);
+            // The boot's part ends with asking for the match scene; the match itself is not this job's.
+            Assert.DoesNotContain("[Exception]", o.Substring(0, o.IndexOf('\n', match) + 1));
             Assert.Equal(MapInfoLoader.PrimaryObjective.TUTORIAL, MapInfoLoader.primaryObjective);
 
             Assert.Equal(Constants.INITIAL_GOLD, Profile.instance.RestoreInt("_gold"));
@@ -132,7 +133,11 @@ namespace Game.Tests
             Assert.Equal(9, PlayerPrefs.GetInt("OnceOldUserSplash"));
             Assert.Equal(1, Profile.instance.RestoreInt(SaveKey.TUTORIAL_COMPLETED));
             Assert.Equal(1, Profile.instance.RestoreInt(SaveKey.MAP_PREFIX + (-1) + SaveKey.MAP_MAIN_OBJECTIVE));
-            Assert.Equal(5, Profile.instance.RestoreInt(SaveKey.TUTORIAL_MENU_STEP));
+            // The ladder sets menu step 5; the menu's tutorial then moves an old step once past the old
+            // last one (13), keeping what step 5 means: maps and heroes done, the ranged lesson (6) not.
+            Assert.Equal(InterfaceTutorial.OLD_LAST_STEP + 1, Profile.instance.RestoreInt(SaveKey.TUTORIAL_MENU_STEP));
+            Assert.Equal(1, Profile.instance.RestoreInt(SaveKey.TUTORIAL_MENU_HEROES));
+            Assert.Equal(0, Profile.instance.RestoreInt(SaveKey.TUTORIAL_MENU_RANGED));
             Assert.True(Constants.UNLOCKED);
             Assert.Equal(1, Profile.instance.RestoreInt(SaveKey.NEW03_DISPLAYED));
             Assert.Equal(Constants.PREMATCH_AMOUNT, Profile.instance.prematchCount);

@@ -44,6 +44,12 @@ namespace Game.Tests
             Constants.remoteTaskFinished = false;
             typeof(Constants).GetField("m_configsApplied", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
             DebugU.enabled = false;
+            // A new process starts with no ad listeners: the earlier runs' menus subscribed to these
+            // static events and were dropped without OnDisable.
+            foreach (Type type in new[] { typeof(AdsManager), typeof(IronSourceEvents) })
+                foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                    if (typeof(Delegate).IsAssignableFrom(f.FieldType))
+                        f.SetValue(null, null);
         }
 
         /// <summary>A saved chest timer (GameTimer's own line): value, running, wait start and end, saved at.</summary>
@@ -62,6 +68,24 @@ namespace Game.Tests
             Profile.instance.AddChest(id, (int)LootTag.Arena_02, Arena);
             PlayerPrefs.SetInt("ChestUIUnlockingSlot00", 1);
             SaveTimer("chestOpenSlot", 0, left);
+        }
+
+        static void OpenOptions()
+        {
+            Tap("OptionsButton");
+        }
+
+        /// <summary>The setup screen (campaign): the free chest, the badge chest and the shop's "+" buttons.</summary>
+        static void SetupScreen()
+        {
+            Tap("CampaignButton");
+            Program.Run("wait 1");
+        }
+
+        static void OpenShop()
+        {
+            SetupScreen();
+            Tap("CrystalPlus");
         }
 
         static int Gold { get { return Profile.instance.RestoreInt("_gold"); } }
@@ -127,7 +151,8 @@ namespace Game.Tests
             Program.Run("wait 1");
             o = Tap("ChestOpenNow") + Program.Run("wait 2");
             Assert.DoesNotContain("[Exception]", o);
-            Assert.Equal(5, Crystals - (Crystals - 5 >= 0 ? Crystals - 5 : 0) == 5 ? 5 : 5);
+            // The price is taken, then the chest's own gems (0-2) are added.
+            Assert.InRange(Crystals, 5, 7);
             Assert.Null(Profile.instance.GetChest(0));
             Assert.Equal(0, PlayerPrefs.GetInt("ChestUIUnlockingSlot00"));
         }
@@ -135,10 +160,11 @@ namespace Game.Tests
         [Fact]
         public void FreeChestIsClaimedAndItsTimerRestarts()
         {
-            StartAtMenu(() => SaveTimer("freeChest", 1, TimeSpan.Zero));
+            StartAtMenu(() => { SaveTimer("freeChest", 1, TimeSpan.Zero); Profile.instance.LastArenaTag = (int)LootTag.Arena_02; });
             int gold = Gold;
             GameTimer timer = GameTimerManager.instance.GetTimer("freeChest");
             Assert.Equal(1, timer.value);
+            SetupScreen();
 
             string o = Tap("FreeChestButton") + Program.Run("wait 2");
 
@@ -152,9 +178,10 @@ namespace Game.Tests
         [Fact]
         public void RewardedVideoSkipsTheFreeChestWaitAndOpensIt()
         {
-            StartAtMenu(() => SaveTimer("freeChest", 0, TimeSpan.FromMinutes(20)));
+            StartAtMenu(() => { SaveTimer("freeChest", 0, TimeSpan.FromMinutes(20)); Profile.instance.LastArenaTag = (int)LootTag.Arena_02; });
             int gold = Gold;
             IronSource.calls.Clear();
+            SetupScreen();
 
             string o = Tap("FreeChestButton") + Program.Run("wait 1");
             Assert.Contains("showRewardedVideo free_chest_skip-timer", IronSource.calls);
@@ -165,6 +192,189 @@ namespace Game.Tests
             Assert.DoesNotContain("[Exception]", o);
             Assert.True(Gold > gold);
             Assert.Equal(0, GameTimerManager.instance.GetTimer("freeChest").value);
+        }
+
+        [Fact]
+        public void ShopConvertsCrystalsToGold()
+        {
+            StartAtMenu();
+            OpenShop();
+            int gold = Gold, crystals = Crystals;
+
+            string o = Tap("NGIAPCard");
+
+            Assert.Equal(crystals - 10, Crystals);
+            Assert.Equal(gold + 1000, Gold);
+            Assert.Contains("label PopupMessageText: " + string.Format(Strings.POPUP_RECEIVED, "1000 [00FF00]" + Strings.GOLD + "[FFFFFF] "), o);
+        }
+
+        [Fact]
+        public void PurchaseEndsCancelledAndGrantsNothing()
+        {
+            StartAtMenu();
+            OpenShop();
+            int gold = Gold, crystals = Crystals;
+
+            string o = Tap("NGIAPCard#2") + Program.Run("wait 1");
+
+            Assert.Contains("[IAPNative] PurchaseProduct lh_cristal_pack01", o);
+            Assert.False(UIPopup.inScreen);
+            Assert.Equal(gold, Gold);
+            Assert.Equal(crystals, Crystals);
+        }
+
+        [Fact]
+        public void CompletedPurchaseGrantsByProductId()
+        {
+            StartAtMenu();
+            OpenShop();
+            int gold = Gold, crystals = Crystals;
+
+            IAPNative.CompleteNextPurchaseForTest("lh_cristal_pack01");
+            Tap("NGIAPCard#2");
+            Program.Run("wait 1");
+            Assert.Equal(crystals + 100, Crystals);
+
+            IAPNative.CompleteNextPurchaseForTest("lh_gold_pack01");
+            Tap("NGIAPCard#3");
+            Program.Run("wait 1");
+            Assert.Equal(gold + 5000, Gold);
+
+            // Only the next purchase of that id goes through.
+            Tap("NGIAPCard#3");
+            Program.Run("wait 1");
+            Assert.Equal(gold + 5000, Gold);
+        }
+
+        [Fact]
+        public void VipPassGrantsCrystalsAndExpiresAfterItsDaysOnTheSyncedClock()
+        {
+            StartAtMenu();
+            Assert.False(ActivablePassController.instance.IsPassActive(Constants.ActivablePassType.VIP));
+            int crystals = Crystals;
+
+            IAPNative.CompleteNextPurchaseForTest(Constants.vipPassConfig.iapID);
+            IAPManager.instance.Purchase(Constants.vipPassConfig.iapID);
+            string o = Program.Run("wait 1");
+
+            Assert.Equal(crystals + Constants.vipPassConfig.startingCrystals, Crystals);
+            Assert.True(ActivablePassController.instance.IsPassActive(Constants.ActivablePassType.VIP));
+            TimeSpan left = ActivablePassController.instance.GetActivePassLeftTime(Constants.ActivablePassType.VIP).Value;
+            Assert.InRange(left.TotalDays, Constants.vipPassConfig.activeDays - 0.01, Constants.vipPassConfig.activeDays);
+
+            // Bought longer ago than its days: expired.
+            ActivablePassController.instance.SetPlayerPrefString(Constants.ActivablePassType.VIP, "DATE",
+                DateTimeLogic.instance.UtcNow.AddDays(-Constants.vipPassConfig.activeDays - 1).ToBinary().ToString());
+            Assert.False(ActivablePassController.instance.IsPassActive(Constants.ActivablePassType.VIP));
+        }
+
+        [Fact]
+        public void MusicAndNotificationsSwitchedOffStayOffAfterARestart()
+        {
+            string dir = StartAtMenu();
+            OpenOptions();
+            Assert.Equal(1, Profile.instance.RestoreInt(SaveKey.CONFIG_NOTIFICATION_ON));
+
+            string o = Tap("OptionsMusic") + Tap("OptionsNotification");
+            Assert.Contains("sprite OptionsMusicToggle: activation_box_off", o);
+            Assert.Contains("sprite OptionsNotificationToggle: activation_box_off", o);
+            Assert.False(AudioManager.instance.isMusic);
+            Assert.Equal(0, Profile.instance.RestoreInt(SaveKey.CONFIG_NOTIFICATION_ON));
+
+            NewProcess();
+            PlayerRun.Restart(dir);
+            Program.Run("wait 7");
+            OpenOptions();
+            o = Program.Run("screen");
+            Assert.Contains("sprite OptionsMusicToggle: activation_box_off", o);
+            Assert.Contains("sprite OptionsNotificationToggle: activation_box_off", o);
+            Assert.Contains("sprite OptionsSoundToggle: activation_box_on", o);
+
+            // With notifications off nothing is scheduled.
+            NotificationManager.scheduled.Clear();
+            Notification.SetNotification(1, TimeSpan.FromHours(1), "chest");
+            Assert.Empty(NotificationManager.scheduled);
+        }
+
+        [Fact]
+        public void LanguageSwitchesToPortugueseAndBack()
+        {
+            StartAtMenu();
+            OpenOptions();
+
+            Tap("OptionsLanguage");
+            Tap("LanguagePortuguese");
+            string o = Tap("LanguageOk") + Program.Run("wait 6");
+
+            // The reload's own scene set-up is the menu's; the switch itself raises nothing.
+            Assert.DoesNotContain("at NGOptions", o);
+            Assert.DoesNotContain("at FontManager", o);
+            Assert.Contains("[Scene] loaded MainMenu_03ngui", o);
+            Assert.Equal(Constants.LANGUAGES.Portuguese, Constants.LANGUAGE);
+            Assert.Equal(1, Profile.instance.RestoreInt(SaveKey.CONFIG_LANGUAGE_PORTUGUESE));
+            Assert.Equal(0, Profile.instance.RestoreInt(SaveKey.CONFIG_LANGUAGE_ENGLISH));
+            string portugueseMusic = Strings.MENU_MUSIC;
+
+            OpenOptions();
+            Assert.Contains("label OptionsMusicLabel: " + portugueseMusic, Program.Run("screen"));
+            Tap("OptionsLanguage");
+            Tap("LanguageEnglish");
+            o = Tap("LanguageOk") + Program.Run("wait 6");
+            Assert.Equal(Constants.LANGUAGES.English, Constants.LANGUAGE);
+            Assert.Equal(1, Profile.instance.RestoreInt(SaveKey.CONFIG_LANGUAGE_ENGLISH));
+            Assert.Equal(0, Profile.instance.RestoreInt(SaveKey.CONFIG_LANGUAGE_PORTUGUESE));
+            Assert.NotEqual(portugueseMusic, Strings.MENU_MUSIC);
+        }
+
+        [Fact]
+        public void FeedbackSendFailsOfflineAndGrantsNothing()
+        {
+            StartAtMenu();
+            bool? result = null;
+            UIPopup.instance.Feedback(delegate (bool ok) { result = ok; });
+            Program.Run("wait 1");
+            int crystals = Crystals;
+
+            // Sending with no stars and no suggestion is refused.
+            Tap("FeedbackSend");
+            Assert.False(UIPopup.type == UIPopup.PopupType.Waiting);
+
+            Tap("FeedbackRate4");
+            GameObject.Find("FeedbackSuggestion").GetComponent<UILabel>().text = "More heroes";
+            string o = Tap("FeedbackSend") + Program.Run("wait 1");
+
+            Assert.Contains("[WWW] https://docs.google.com/forms/", o);
+            Assert.Contains("label PopupMessageText: " + Strings.FEEDBACK_CONNECTION_FAIL, o);
+            Tap("MessageOk");
+            Assert.False(result.Value);
+            Assert.Equal(crystals, Crystals);
+            Assert.Equal(0, PlayerPrefs.GetInt("feedbackAnswered"));
+        }
+
+        [Fact]
+        public void FeedbackRewardIsGivenOnceWhenTheSendSucceeds()
+        {
+            StartAtMenu();
+            // The debug build's send path: nothing is posted and the send counts as done.
+            DebugU.enabled = true;
+            Constants.feedbackConfig.lastWon = true;
+            Assert.True(Constants.feedbackConfig.canBeDisplayed);
+            UIPopup.instance.Feedback(delegate (bool ok) { });
+            Program.Run("wait 1");
+            int crystals = Crystals;
+
+            Tap("FeedbackRate3");
+            GameObject.Find("FeedbackSuggestion").GetComponent<UILabel>().text = "Fine";
+            Tap("FeedbackSend");
+            Program.Run("wait 1");
+            Tap("MessageOk");
+
+            Assert.Equal(crystals + Constants.feedbackConfig.gemReward, Crystals);
+            Assert.Equal(1, PlayerPrefs.GetInt("feedbackAnswered"));
+            Assert.Equal(Constants.feedbackConfig.cardReward, PlayerPrefs.GetInt("chestRewardedVideoCardAmount"));
+            Assert.False(Constants.feedbackConfig.canBeDisplayed);
+            DebugU.enabled = false;
+            Constants.feedbackConfig.lastWon = false;
         }
 
         [Fact]

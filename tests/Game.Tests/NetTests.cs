@@ -4,21 +4,17 @@ using System.Net.Sockets;
 using ExitGames.Client.Photon;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace Game.Tests
 {
+    /// <summary>
+    /// The multiplayer job (J20) against the lobby stand-in on a free loopback port: the player is
+    /// one client, a second one is a bare connection speaking the lobby's calls.
+    /// </summary>
     [Collection("engine")]
     public class NetTests
     {
-        readonly ITestOutputHelper output;
-
-        public NetTests(ITestOutputHelper output)
-        {
-            this.output = output;
-        }
-
-        static string last;
+        const string ALICE = "_|#|#|#|#|_11_||||||_Default";
 
         static int FreePort()
         {
@@ -29,45 +25,278 @@ namespace Game.Tests
             return port;
         }
 
-        /// <summary>A lobby stand-in on a free port, and a player whose tutorial is done, in the main menu.</summary>
+        /// <summary>A lobby stand-in, and a player past the tutorial in the main menu.</summary>
         static LobbyServer StartInMenu()
+        {
+            string dir;
+            return StartInMenu(out dir);
+        }
+
+        static LobbyServer StartInMenu(out string dir)
         {
             int port = FreePort();
             var lobby = new LobbyServer(port, port + 1);
             lobby.Start();
             Environment.SetEnvironmentVariable("LOBBY_PORT", port.ToString());
-            string dir = PlayerRun.Start();
+            dir = PlayerRun.Start();
             Profile.instance.Save(SaveKey.TUTORIAL_COMPLETED, 1);
+            Profile.instance.Save(SaveKey.MULTIPLAYER_CURRENT_ACCOUNT_ID, ALICE);
             PlayerPrefs.Save();
             PlayerRun.Restart(dir);
-            last = Program.Run("wait 8");
+            Program.Run("wait 6");
             return lobby;
         }
 
+        /// <summary>The nickname popup's Connect, or the same call when the menu offers no button yet.</summary>
+        static string Login()
+        {
+            if (ScreenView.FindActive("MultiplayerButton") != null)
+            {
+                Program.Run("tap MultiplayerButton");
+                Program.Run("tap LoginConnectButton");
+            }
+            else
+                GameObject.Find("MultiplayerSetupMatch").GetComponent<MultiplayerSetupMatch>().StartClient(ALICE);
+            return Until("MPMatchPrice");
+        }
+
+        static PhotonPeer Other(LobbyServer lobby, string account, int team)
+        {
+            var peer = new PhotonPeer();
+            Assert.True(peer.Connect("127.0.0.1", lobby.port));
+            peer.Send("LOGIN", account);
+            peer.Send("QUEUE");
+            if (team != 0)
+                peer.Send("TEAM", team);
+            return peer;
+        }
+
+        /// <summary>Runs frames until the lobby's answer shows (the network runs in real time, the game clock faster).</summary>
+        static string Until(Func<string, bool> done, int ms = 3000)
+        {
+            var o = new System.Text.StringBuilder();
+            var watch = System.Diagnostics.Stopwatch.StartNew();
+            while (!done(o.ToString()) && watch.ElapsedMilliseconds < ms)
+            {
+                o.AppendLine(Program.Run("wait 0.02"));
+                System.Threading.Thread.Sleep(2);
+            }
+            return o.ToString();
+        }
+
+        static string Until(string text)
+        {
+            return Until(o => o.Contains(text) || Screen().Contains(text));
+        }
+
+        static bool Until(Func<bool> done, int ms = 3000)
+        {
+            Until(o => done(), ms);
+            return done();
+        }
+
+        /// <summary>The calls a bare client received, until one matches.</summary>
+        static bool Got(PhotonPeer peer, Func<string[], bool> match)
+        {
+            var watch = System.Diagnostics.Stopwatch.StartNew();
+            while (watch.ElapsedMilliseconds < 3000)
+            {
+                foreach (string[] m in peer.Service())
+                    if (match(m))
+                        return true;
+                System.Threading.Thread.Sleep(5);
+            }
+            return false;
+        }
+
+        static string Screen()
+        {
+            return Program.Run("screen");
+        }
+
         [Fact]
-        public void Scratch()
+        public void TwoPlayersPickTeamsHeroesAndSkinAndGetTheGameServer()
         {
             LobbyServer lobby = StartInMenu();
             try
             {
-                output.WriteLine(last);
-                string o = Program.Run("screen");
-                output.WriteLine(o);
-                o = Program.Run("tap MultiplayerButton");
-                output.WriteLine(o);
-                o = Program.Run("tap LoginConnectButton");
-                output.WriteLine(o);
-                o = Program.Run("wait 1");
-                output.WriteLine(o);
-                o = Program.Run("tap MPPlayNowButton");
-                output.WriteLine(o);
-                o = Program.Run("wait 1");
-                output.WriteLine(o);
+                string o = Login();
+                Assert.Contains("+ text MPMatchPrice: 10", o);
+                Assert.Equal(10, Profile.instance.RestoreInt(SaveKey.MULTIPLAYER_FREE_MATCHS_REMAINING));
+                Assert.Equal(ALICE, Profile.instance.RestoreString(SaveKey.MULTIPLAYER_CURRENT_ACCOUNT_ID));
+
+                Program.Run("tap MPPlayNowButton");
+                Assert.Contains("+ text TapBlueTeam", Until("TapBlueTeam"));
+                PhotonPeer bob = Other(lobby, "_|#|#|#|#|_22_||||||_Bob", 2);
+                Assert.Contains("RedName1:", Until("RedName1:"));
+
+                Program.Run("tap BlueTeamButton");
+                Assert.Contains("BlueName1:", Until("BlueName1:"));
+                o = Program.Run("tap MPReadyButton");
+                Assert.Contains("+ button MPHeroSoultaker", o);
+                Program.Run("tap MPHeroSoultaker");
+                Assert.Contains("HeroName: Soultaker", Until("HeroName: Soultaker"));
+                o = Program.Run("tap MPReadyButton");
+                Assert.Contains("+ text SkinCenterText: Selected", o);
+                Assert.Equal("Soultaker", LoadingManager.instance.multiplayerCharacterChosen);
+                Program.Run("tap MPReadyButton");
+                bob.Send("HERO", 0);
+                bob.Send("READY");
+                o = Until("LoadScene MultiplayerMatch");
+
+                Assert.Contains("LoadScene LoadingSceneMultiplayer", o);
+                Assert.Contains("LoadScene MultiplayerMatch", o);
+                Assert.Equal("127.0.0.1", LobbyClient.gameServerHostName);
+                Assert.Equal(lobby.gameServerPort, LobbyClient.gameServerPort);
+                Assert.Equal(LobbyClient.TeamMember.Blue, LobbyClient.playerTeam);
+                Assert.Equal((HeroType)2, LobbyClient.heroIndex);
+                // Neither player has access: each spent one of the ten free matches.
+                Assert.Equal(9, lobby.GetAccount(ALICE).freeMatches);
+                Assert.Equal(9, lobby.GetAccount("_|#|#|#|#|_22_||||||_Bob").freeMatches);
+                bob.Disconnect();
             }
             finally
             {
                 lobby.Stop();
             }
+        }
+
+        [Fact]
+        public void NextWithoutATeamJoinsTheSmallerTeamAndUnevenTeamsDoNotStart()
+        {
+            LobbyServer lobby = StartInMenu();
+            try
+            {
+                Login();
+                Program.Run("tap MPPlayNowButton");
+                Until("TapBlueTeam");
+                PhotonPeer bob = Other(lobby, "bob", 2);
+                PhotonPeer carol = Other(lobby, "carol", 2);
+                Until("RedName2:");
+
+                // Two on red, none on blue: the pick made for the player goes to blue.
+                Program.Run("tap MPReadyButton");
+                var lobbyClient = GameObject.Find("Lobby Client").GetComponent<LobbyClient>();
+                Assert.True(Until(() => lobbyClient.team == LobbyClient.TeamMember.Blue));
+
+                // No team takes a fourth player.
+                PhotonPeer dave = Other(lobby, "dave", 2);
+                Assert.True(Got(dave, m => m[0] == "TEAM" && m[1] == "3" && m[2] == "2"));
+                PhotonPeer erin = Other(lobby, "erin", 2);
+                Assert.True(Got(erin, m => m[0] == "ERROR"));
+
+                // One blue against three red: all ready, yet no game server is handed over.
+                Program.Run("tap MPHeroOrc");
+                Program.Run("tap MPReadyButton");
+                Program.Run("tap MPReadyButton");
+                foreach (PhotonPeer p in new[] { bob, carol, dave })
+                {
+                    p.Send("HERO", 3);
+                    p.Send("READY");
+                }
+                string o = Until(x => x.Contains("LoadingSceneMultiplayer"), 500);
+                Assert.DoesNotContain("LoadingSceneMultiplayer", o);
+                Assert.Equal(10, lobby.GetAccount(ALICE).freeMatches);
+            }
+            finally
+            {
+                lobby.Stop();
+            }
+        }
+
+        [Fact]
+        public void AHeroATeammatePickedIsMarkedTakenAndCannotBePicked()
+        {
+            LobbyServer lobby = StartInMenu();
+            try
+            {
+                Login();
+                Program.Run("tap MPPlayNowButton");
+                Until("TapBlueTeam");
+                PhotonPeer bob = Other(lobby, "bob", 1);
+                Until("BlueName1:");
+                Program.Run("tap RedTeamButton");
+                Until("RedName1:");
+                Program.Run("tap MPReadyButton");
+                // Bob switches to Alice's side and takes the Orc.
+                bob.Send("TEAM", 2);
+                bob.Send("HERO", 0);
+                var setup = GameObject.Find("MultiplayerSetupMatch").GetComponent<MultiplayerSetupMatch>();
+                HeroStats orc = setup.heroStatList.Find(h => h.AutoID == 0);
+                Assert.True(Until(() => orc.myIconTemplate.CheckHeroPickup(orc.myIconTemplateIndex)));
+
+                var lobbyClient = GameObject.Find("Lobby Client").GetComponent<LobbyClient>();
+                Program.Run("tap MPHeroOrc");
+                Assert.False(Until(() => lobbyClient.selectedHero != HeroType.None, 300));
+
+                // Asked anyway, the lobby refuses a teammate's hero.
+                lobbyClient.SelectHero((HeroType)0);
+                Assert.False(Until(() => lobbyClient.selectedHero != HeroType.None, 300));
+
+                Program.Run("tap MPHeroPaladin");
+                Assert.True(Until(() => lobbyClient.selectedHero == (HeroType)1));
+            }
+            finally
+            {
+                lobby.Stop();
+            }
+        }
+
+        [Fact]
+        public void FreeMatchesAreSpentOnlyWithoutAccessAndExpiredAccessCountsAsNone()
+        {
+            string dir;
+            LobbyServer lobby = StartInMenu(out dir);
+            try
+            {
+                // Access ran out yesterday: the free matches count, three are left.
+                lobby.GetAccount(ALICE).expire = DateTime.UtcNow.AddDays(-1);
+                lobby.GetAccount(ALICE).freeMatches = 3;
+                string o = Login();
+                Assert.Contains("+ text MPMatchPrice: 3", o);
+                Assert.DoesNotContain("MPAccessRemaining", o);
+                PlayOneMatch(lobby);
+                Assert.Equal(2, lobby.GetAccount(ALICE).freeMatches);
+
+                // With 30 days of access the next match is not counted, and the lobby shows the days left.
+                lobby.GetAccount(ALICE).expire = DateTime.UtcNow.AddDays(30).AddHours(1);
+                PlayerPrefs.Save();
+                PlayerRun.Restart(dir);
+                Program.Run("wait 6");
+                o = Login();
+                Assert.Contains("+ text MPAccessRemaining: Time remaining 30d", o);
+
+                // A month's pass bought while access runs adds to it, here and on the lobby.
+                GameObject.Find("MultiplayerSetupMatch").GetComponent<MultiplayerSetupMatch>().UpdateSubscriptionTime(30);
+                Assert.Contains("text MPAccessRemaining: Time remaining 60d", Screen());
+                Assert.True(Until(() => lobby.GetAccount(ALICE).expire > DateTime.UtcNow.AddDays(60)));
+
+                PlayOneMatch(lobby);
+                Assert.Equal(2, lobby.GetAccount(ALICE).freeMatches);
+            }
+            finally
+            {
+                lobby.Stop();
+            }
+        }
+
+        static void PlayOneMatch(LobbyServer lobby)
+        {
+            Program.Run("tap MPPlayNowButton");
+            Until("TapBlueTeam");
+            PhotonPeer bob = Other(lobby, "bob" + Guid.NewGuid().ToString("N"), 2);
+            Until("RedName1:");
+            Program.Run("tap BlueTeamButton");
+            Until("BlueName1:");
+            Program.Run("tap MPReadyButton");
+            Program.Run("tap MPHeroOrc");
+            Until("HeroName: Orc");
+            Program.Run("tap MPReadyButton");
+            Program.Run("tap MPReadyButton");
+            bob.Send("HERO", 1);
+            bob.Send("READY");
+            Assert.Contains("LoadScene MultiplayerMatch", Until("LoadScene MultiplayerMatch"));
+            bob.Disconnect();
         }
     }
 }

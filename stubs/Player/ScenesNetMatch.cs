@@ -1,0 +1,563 @@
+// The networked match: the MultiplayerMatch scene (NetSceneInitializer, NetAIStats, NetInputController,
+// the HUD, PostMatchMP), the map scenes it loads additively ("server" on the game server, "client" on a
+// player), and the multiplayer hero prefabs (NetHeroes/...). The game server is this program started
+// with --server PORT; NetMatchHost does what uLink's instantiation did: the server spawns each joining
+// player's hero and sends the spawns, positions and health to every client, which mirror them.
+using System;
+using System.Collections.Generic;
+
+using System.Globalization;
+using HutongGames.PlayMaker;
+using HutongGames.PlayMaker.Actions;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public static partial class Scenes
+{
+    /// <summary>
+    /// The game server: listens on 127.0.0.1:port, loads the match scene and runs frames in real time
+    /// (the clients' calls arrive in real time), printing the log, until stdin says quit or closes.
+    /// </summary>
+    public static int Serve(int port)
+    {
+        uLink.Network.InitializeServer(port);
+        Console.WriteLine("[server] listening on 127.0.0.1:" + port);
+        SceneManager.LoadScene("MultiplayerMatch");
+        bool quit = false;
+        new System.Threading.Thread(() =>
+        {
+            string line;
+            while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
+            {
+            }
+            quit = true;
+        }) { IsBackground = true }.Start();
+        int read = 0;
+        System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+        while (!quit)
+        {
+            EngineHost.Tick();
+            for (; read < EngineHost.log.Count; read++)
+                Console.WriteLine("[" + Time.time.ToString("0.00", CultureInfo.InvariantCulture) + "] log: " + EngineHost.log[read]);
+            int ahead = (int)(Time.time * 1000f - clock.ElapsedMilliseconds);
+            if (ahead > 0)
+                System.Threading.Thread.Sleep(ahead);
+        }
+        uLink.Network.Disconnect();
+        return 0;
+    }
+
+    static void RegisterNetMatch()
+    {
+        SceneManager.RegisterScene("MultiplayerMatch", BuildNetMatch);
+        SceneManager.RegisterScene("server", BuildNetMap);
+        SceneManager.RegisterScene("client", BuildNetMap);
+        for (int i = 0; i < HeroTable.heroes.Length; i++)
+        {
+            int id = i;
+            Resources.RegisterPrefab("NetHeroes/" + HeroTable.heroes[i].prefab, () => BuildNetHero(id));
+            foreach (string s in HeroTable.heroes[i].skills)
+            {
+                string skill = s;
+                Resources.RegisterPrefab("NetSkills/" + skill, () => BuildNetSkill(skill));
+            }
+        }
+    }
+
+    static void BuildNetMatch()
+    {
+        GameObject cam = Go("Main Camera");
+        cam.tag = "MainCamera";
+        cam.AddComponent<Camera>();
+        cam.AddComponent<SmoothFollow>();
+        Go("AudioListener");
+        Go("CameraBuffer");
+        Go("setas");
+        Go("Analytics").AddComponent<Analytics>();
+        GameObject gui = Go("GUICamera");
+        gui.AddComponent<Camera>();
+        GameObject hud = Go("HUDPanel", gui);
+        for (int i = 1; i <= 4; i++)
+        {
+            GameObject slot = MPath(hud, "SkillPanel/Skill0" + i + "Slot");
+            MAt<SimpleSprite>(slot, "Icon");
+            MAt<MeshRenderer>(slot, "Cancel");
+            MAt<EZGUIProgressBar>(slot, "Cooldown");
+            SkillButton(MPath(slot, "LevelUp"), "IncreaseSkillLevel", i);
+            MAt<EZGUIProgressBar>(slot, "SkillLevelBar");
+            SkillButton(slot, "UseSkill", i);
+        }
+        for (int i = 1; i <= 5; i++)
+        {
+            GameObject slot = MPath(hud, "ItemsSlots/Item0" + i + "Slot");
+            MAt<EZGUIProgressBar>(slot, "Cooldown");
+            MAt<SpriteText>(slot, "Quantity");
+            MAt<MeshRenderer>(slot, "Cancel");
+            SkillButton(slot, "UseItem", i);
+        }
+        for (int i = 1; i <= 3; i++)
+        {
+            GameObject slot = MPath(hud, "HeroSlots/_PlayerSlot" + i);
+            MAt<MeshRenderer>(slot, "FeedbackNearDeath");
+            MAt<SimpleSprite>(slot, "HeroIcon");
+            MAt<SpriteText>(slot, "BackgroundLevel/HeroLevel");
+            MAt<SpriteText>(slot, "RespawnHero");
+            MAt<MeshRenderer>(slot, "RespawnBlackScreen");
+        }
+        MAt<SpriteText>(hud, "HeroHUD/HeroHUDName");
+        MAt<SpriteText>(hud, "HeroHUD/HeroHUDHP");
+        MAt<SpriteText>(hud, "HeroHUD/HeroHUDXP");
+        MAt<EZGUIProgressBar>(hud, "HeroHUD/HPBar");
+        MAt<EZGUIProgressBar>(hud, "HeroHUD/XPBar");
+        MAt<SpriteText>(hud, "HeroHUD/OrbLabel/Text");
+        MAt<MeshRenderer>(hud, "FeedbackDeath_Player");
+        MAt<MeshRenderer>(hud, "FeedbackNearDeath_Player");
+
+        GameObject stats = Go("AIStats");
+        MAt<SpriteText>(stats, "Timer");
+        stats.AddComponent<NetAIStats>();
+        Add<NetInputController>("InputManager");
+        NetSceneInitializer init = Add<NetSceneInitializer>("NetSceneInitializer");
+        init.isClient = !uLink.Network.isServer;
+        init.hudCamera = gui;
+        init.feedbackMessagesLabel = MAt<SpriteText>(hud, "FeedbackMessages");
+        GameObject post = Go("PostMatchMP");
+        post.transform.position = new Vector3(0f, 1000f, 0f);
+        PostMatchMP pm = post.AddComponent<PostMatchMP>();
+        // The stats stay out of view until the server tells the match is over.
+        GameObject panel = Go("Stats", post);
+        panel.SetActive(false);
+        pm.endGameEffect = Add<EndGameEffect>("EndGameEffect", post);
+        FillRefs(pm.endGameEffect);
+        foreach (System.Reflection.FieldInfo f in typeof(PostMatchMP).GetFields())
+            if (f.FieldType == typeof(SpriteText))
+                f.SetValue(pm, MAt<SpriteText>(panel, f.Name));
+            else if (f.FieldType == typeof(SpriteText[]))
+            {
+                SpriteText[] a = new SpriteText[6];
+                for (int i = 0; i < 6; i++)
+                    a[i] = MAt<SpriteText>(panel, f.Name + i);
+                f.SetValue(pm, a);
+            }
+        pm.heroIcons = new SimpleSprite[6];
+        pm.heroIconBorders = new Renderer[6];
+        for (int i = 0; i < 6; i++)
+        {
+            pm.heroIcons[i] = MAt<SimpleSprite>(panel, "Slot" + i + "/HeroIcon");
+            pm.heroIconBorders[i] = MAt<MeshRenderer>(panel, "Slot" + i + "/Border");
+        }
+        if (uLink.Network.isServer)
+            Add<GameServer>("GameServer");
+        Add<NetMatchHost>("NetMatchHost");
+    }
+
+    /// <summary>A HUD button sending its slot number to the input controller (SetSkillSlot targets it at InputManager).</summary>
+    static void SkillButton(GameObject go, string method, int slot)
+    {
+        EZButtonParameters p = go.AddComponent<EZButtonParameters>();
+        p.methodToInvoke = method;
+        p.parameterType = EZButtonParameters.ParameterType._int;
+        p.paramInt = slot;
+        p.gameObjectName = "InputManager";
+        EZGUIButton b = go.AddComponent<EZGUIButton>();
+        b.scriptWithMethodToInvoke = p;
+        b.methodToInvoke = "SendParameters";
+    }
+
+    static void BuildNetMap()
+    {
+        for (int i = 1; i <= 3; i++)
+        {
+            Go("BlueSpawn" + i).transform.position = new Vector3(-4f, 0f, (i - 2) * 1.5f);
+            Go("RedSpawn" + i).transform.position = new Vector3(4f, 0f, (i - 2) * 1.5f);
+        }
+        GameObject spawn = Go("SpawnController");
+        spawn.AddComponent<NetSpawnMinion>().enabled = false;
+        Go("LaneA", spawn).AddComponent<NetLaneWaypointController>().enabled = false;
+        Go("LaneB", spawn).AddComponent<NetLaneWaypointController>().enabled = false;
+        Go("Targets");
+        NetNexusAt("NexusBlue", false, new Vector3(-10f, 0f, 0f), 1);
+        NetNexusAt("NexusRed", true, new Vector3(10f, 0f, 0f), 2);
+    }
+
+    static void NetNexusAt(string name, bool red, Vector3 pos, int viewID)
+    {
+        GameObject go = Go(name);
+        go.tag = "Nexus";
+        go.layer = LayerMask.NameToLayer(red ? "RedStructures" : "BlueStructures");
+        go.transform.position = pos;
+        Sphere(go, 1.5f, false);
+        go.AddComponent<uLink.NetworkView>().viewID = viewID;
+        NetAttributesController a = go.AddComponent<NetAttributesController>();
+        a.hpMax = a.hpCurrent = 100;
+        a.armor = 5f;
+        a.levelCurrent = 1;
+        a.Wrapper = go.AddComponent<NetFSMWrapper>();
+        NetHealthManager health = go.AddComponent<NetHealthManager>();
+        health.healthBar = MAt<MeshRenderer>(go, "HealthBar").transform;
+        health.mapX = MAt<MeshRenderer>(go, "x_minimap").transform;
+        MAt<MeshRenderer>(go, "plane_minimap");
+        Go("Pivots", go);
+        NetNexus nexus = go.AddComponent<NetNexus>();
+        nexus.sourcePivots = new List<Transform>();
+        nexus.sourceStatic = Go("sourceStatic", go);
+        MAt<MeshRenderer>(nexus.sourceStatic, "Mesh");
+        nexus.sourceAnim = Go("sourceAnim", go);
+        MAt<Animation>(nexus.sourceAnim, "Smoke");
+        Fsm(go, NetGraph(false));
+    }
+
+    static GameObject BuildNetHero(int id)
+    {
+        HeroTable.Row row = HeroTable.heroes[id];
+        GameObject hero = Go(row.prefab);
+        hero.tag = "Hero";
+        Sphere(hero, 0.5f, false);
+        hero.AddComponent<Rigidbody>();
+        HeroStats stats = HeroTable.Fill(hero.AddComponent<HeroStats>(), id);
+        GameObject graphics = Go("Graphics", hero);
+        Clips(graphics, "idle", "run", "attack", "death", "stun", "skill1", "skill2", "skill3", "skill4");
+        graphics.AddComponent<NetAnimationSkillEvent>();
+        Go("levelup", graphics);
+        if (id == 0)
+            MAt<MeshRenderer>(graphics, "ViciousSwing_particle");
+        Go("SoundEffect", hero).AddComponent<AudioSource>();
+        Go("target", hero);
+        Go("cameraTarget", hero);
+        NetHealthManager health = hero.AddComponent<NetHealthManager>();
+        health.healthBar = MAt<MeshRenderer>(hero, "HealthBar").transform;
+        health.healthBar.gameObject.AddComponent<NetHealthBar>();
+        health.mapX = MAt<MeshRenderer>(hero, "x_minimap").transform;
+        GameObject skins = Go("Skins", hero);
+        SkinAttributes skin = MAt<SkinAttributes>(skins, "Skin0");
+        skin.skinRenders = new Renderer[0];
+        skin.setMaterialOnly = new Renderer[0];
+        skin.gameObjectsToDestroy = new GameObject[0];
+        hero.AddComponent<SteeringAgentComponent>();
+        hero.AddComponent<uLink.NetworkView>();
+        NetSkillController skills = hero.AddComponent<NetSkillController>();
+        skills.skillState = new NetSkillController.state[4];
+        NetAttributesController attr = hero.AddComponent<NetAttributesController>();
+        attr.heroStats = stats;
+        attr.cooldownSkills = new float[4];
+        attr.cooldownToCast = new float[4];
+        attr.skillPoints = 1;
+        attr.LoadHeroStats();
+        attr.Wrapper = hero.AddComponent<NetFSMWrapper>();
+        Sphere(Go("AttackRange", hero), row.attackRange, true);
+        Sphere(Go("ViewRange", hero), 6f, true);
+        Fsm(hero, NetGraph(true));
+        return hero;
+    }
+
+    static GameObject BuildNetSkill(string script)
+    {
+        GameObject prefab = Go(script);
+        GameObject root = Go("Skill", prefab);
+        Go("SkillPosition", root).AddComponent<NetSkillPosition>();
+        Sphere(Go("SkillTargets", root), 1.5f, true).gameObject.AddComponent<NetSkillTargets>();
+        Go("Effects", root);
+        NetSkill skill = root.AddComponent<NetSkill>();
+        skill.sName = script;
+        skill.sounds = new AudioClip[8];
+        skill.positionType = NetSkill.typePosition.HeroLocal;
+        Type t = typeof(NetSkill).Assembly.GetType("Net" + script);
+        if (t != null)
+            root.AddComponent(t);
+        return prefab;
+    }
+
+    /// <summary>A unit's graph: a hero walks to its target or chases and hits its opponent; a nexus only dies.</summary>
+    static FsmGraph NetGraph(bool hero)
+    {
+        FsmGraph g = new FsmGraph(hero ? "Player" : "Nexus", "Idle");
+        g.Var(new FsmBool("isValid", true)).Var(new FsmBool("isDead")).Var(new FsmInt("damage")).Var(new FsmInt("myLayer")).Var(new FsmInt("indexSkill"));
+        foreach (string n in new[] { "target", "Opponent", "statistics", "currentSkill", "characterModel" })
+            g.Var(new FsmGameObject(n));
+        g.State("Idle", new PlayAnimation("idle"));
+        g.State("Zero HP", new Graphs.Call(f =>
+        {
+            f.GetFsmBool("isValid").Value = false;
+            f.GetFsmBool("isDead").Value = true;
+            f.GameObject.SendMessage("DestroyNexus", SendMessageOptions.DontRequireReceiver);
+        }), new PlayAnimation("death", 2f)).On("FINISHED", "Dead");
+        g.State("Dead");
+        g.Global("ZeroHP", "Zero HP");
+        if (!hero)
+            return g;
+        g.State("Move To Target", new PlayAnimation("run"), new MoveToward("target", 3f, 0.2f)).On("FINISHED", "Idle");
+        g.State("Chase", new PlayAnimation("run"), new MoveToward("Opponent", 3f, 1.5f) { finishEvent = "Arrived" }).On("Arrived", "Attack");
+        g.State("Attack", new NetAttack()).On("InvalidOpponent", "Idle");
+        g.State("Skill Anticipation", new PlayAnimation("idle")).On("FinishAnticipation", "Skill").On("OnFailSkill", "Idle").On("OnSkillCancel", "Idle");
+        g.State("Skill", new Graphs.Call(f =>
+        {
+            GameObject skill = f.GameObject.GetComponent<NetSkillController>().skill[f.GetFsmInt("indexSkill").Value];
+            if (skill != null)
+                skill.SendMessage("ActivateSkill", f.GetFsmInt("indexSkill").Value, SendMessageOptions.DontRequireReceiver);
+        }), new PlayAnimation(string.Empty, 2f, new ClipEvent(0.3f, "SkillPass1"), new ClipEvent(0.6f, "SkillPass2"))).On("OnFinishedSkill", "Idle").On("FINISHED", "Idle");
+        g.Global("Target Set", "Move To Target").Global("SetChase", "Chase").Global("OnTapSkill", "Skill Anticipation").Global("FinishAnticipation", "Skill").Global("OnFailSkill", "Idle");
+        return g;
+    }
+
+    /// <summary>Hits the "Opponent" once a second through NetAttributesController.Attack (the server's damage).</summary>
+    public class NetAttack : FsmStateAction
+    {
+        float time;
+
+        public override void OnEnter()
+        {
+            time = 0.6f;
+        }
+
+        public override void OnUpdate()
+        {
+            GameObject opponent = Fsm.GetFsmGameObject("Opponent").Value;
+            NetAttributesController other = opponent != null ? opponent.GetComponent<NetAttributesController>() : null;
+            if (other == null || other.hpCurrent <= 0)
+            {
+                Fsm.Event("InvalidOpponent");
+                return;
+            }
+            time += Time.deltaTime;
+            if (time >= 1f)
+            {
+                time = 0f;
+                Animation anim = Owner.GetComponentInChildren<Animation>();
+                if (anim != null)
+                    anim.Play("attack");
+                Owner.GetComponent<NetAttributesController>().Attack(0, false);
+            }
+        }
+    }
+}
+
+/// <summary>
+/// What uLink's instantiation and state sync did. Server: spawns the hero of each player that joins
+/// ("JOIN name hero team"), tells every client of every unit ("SPAWN"), sends positions and health ten
+/// times a second ("STATE"), runs the RPCs clients send (NetFSMWrapper requests, UseSkill,
+/// IncreaseSkillLevel) and, when a nexus falls, the result ("END"). Client: joins with the hero picked
+/// in the lobby, and mirrors what the server sends.
+/// </summary>
+public class NetMatchHost : MonoBehaviour
+{
+    public static string joinName = "Player";
+    readonly Dictionary<int, GameObject> views = new Dictionary<int, GameObject>();
+    readonly Dictionary<int, int> heroOf = new Dictionary<int, int>();
+    int nextView = 10;
+    float sendTime;
+    bool ended;
+
+    void Start()
+    {
+        if (uLink.Network.isServer)
+            return;
+        if (!uLink.Network.Connect(LobbyClient.gameServerHostName, LobbyClient.gameServerPort))
+        {
+            Debug.LogError("NetMatchHost: no game server on " + LobbyClient.gameServerHostName + ":" + LobbyClient.gameServerPort);
+            return;
+        }
+        int hero = LobbyClient.heroIndex == HeroType.None ? 0 : (int)LobbyClient.heroIndex;
+        uLink.Network.Send("JOIN", joinName, hero, (int)LobbyClient.playerTeam);
+    }
+
+    void Update()
+    {
+        // The map's own units (the nexuses) carry their ids from the scene; calls wait for the map.
+        if (!views.ContainsKey(1))
+        {
+            foreach (uLink.NetworkView v in FindObjectsOfType<uLink.NetworkView>())
+                views[v.viewID] = v.gameObject;
+            if (!views.ContainsKey(1))
+                return;
+        }
+        foreach (KeyValuePair<int, string[]> m in uLink.Network.Receive())
+        {
+            try
+            {
+                if (uLink.Network.isServer)
+                    OnServer(m.Key, m.Value);
+                else
+                {
+                    uLink.Network.isApplyingServerCall = true;
+                    OnClient(m.Value);
+                }
+            }
+            catch (Exception e)
+            {
+                Debug.LogError("NetMatchHost: " + string.Join(" ", m.Value) + ": " + e);
+            }
+            uLink.Network.isApplyingServerCall = false;
+        }
+        if (!uLink.Network.isServer)
+            return;
+        sendTime += Time.deltaTime;
+        if (sendTime >= 0.1f)
+        {
+            sendTime = 0f;
+            foreach (KeyValuePair<int, GameObject> v in views)
+            {
+                if (v.Value == null)
+                    continue;
+                NetAttributesController a = v.Value.GetComponent<NetAttributesController>();
+                Vector3 p = v.Value.transform.position;
+                uLink.Network.Send("STATE", v.Key, F(p.x), F(p.y), F(p.z), a.hpCurrent, a.hpMax + a.hpMaxBuff);
+            }
+        }
+        if (!ended && PostMatchMP.instance != null && PostMatchMP.instance.MatchEnded())
+        {
+            ended = true;
+            NetNexus lost = null;
+            foreach (NetNexus n in FindObjectsOfType<NetNexus>())
+                if (n.GetComponent<NetAttributesController>().hpCurrent <= 0)
+                    lost = n;
+            int winner = lost != null && lost.gameObject.layer == LayerMask.NameToLayer("BlueStructures") ? 2 : 1;
+            Debug.Log("NetMatchHost: match over, team " + winner + " wins");
+            uLink.Network.Send("END", winner);
+        }
+    }
+
+    static string F(float f)
+    {
+        return f.ToString("0.###", CultureInfo.InvariantCulture);
+    }
+
+    static float P(string s)
+    {
+        return float.Parse(s, CultureInfo.InvariantCulture);
+    }
+
+    void OnServer(int connection, string[] c)
+    {
+        switch (c[0])
+        {
+            case "JOIN":
+                int team = int.Parse(c[3]) == (int)LobbyClient.TeamMember.Red ? 2 : 1;
+                int view = nextView++;
+                GameObject hero = Spawn(view, int.Parse(c[2]), team, c[1], false);
+                heroOf[connection] = view;
+                NetSceneInitializer.instance.totalHeroesLevel += hero.GetComponent<NetAttributesController>().levelCurrent;
+                Debug.Log("NetMatchHost: " + c[1] + " joined with " + hero.name + " (view " + view + ", team " + team + ")");
+                foreach (KeyValuePair<int, GameObject> v in views)
+                {
+                    NetAttributesController a = v.Value.GetComponent<NetAttributesController>();
+                    if (a.gameObject.tag == "Hero")
+                        uLink.Network.SendTo(connection, "SPAWN", v.Key, a.heroStats.AutoID, a.gameObject.layer == LayerMask.NameToLayer("RedSide") ? 2 : 1, a.userName, v.Key == view ? 1 : 0);
+                }
+                foreach (KeyValuePair<int, int> h in heroOf)
+                    if (h.Key != connection)
+                        uLink.Network.SendTo(h.Key, "SPAWN", view, c[2], team, c[1], 0);
+                break;
+            case "RPC":
+                GameObject go;
+                if (!views.TryGetValue(int.Parse(c[2]), out go))
+                    break;
+                Apply(go, c);
+                break;
+        }
+    }
+
+    void OnClient(string[] c)
+    {
+        GameObject go;
+        switch (c[0])
+        {
+            case "SPAWN":
+                int view = int.Parse(c[1]);
+                if (!views.ContainsKey(view))
+                    Spawn(view, int.Parse(c[2]), int.Parse(c[3]), c[4], c[5] == "1");
+                break;
+            case "STATE":
+                if (!views.TryGetValue(int.Parse(c[1]), out go) || go == null)
+                    break;
+                go.transform.position = new Vector3(P(c[2]), P(c[3]), P(c[4]));
+                NetAttributesController a = go.GetComponent<NetAttributesController>();
+                int hp = int.Parse(c[5]);
+                if (hp != a.hpCurrent)
+                {
+                    a.hpCurrent = hp;
+                    a.NetHealthManager.SetHp(int.Parse(c[6]), hp);
+                    if (a.isPlayer)
+                        a.RefreshHPLabel();
+                }
+                break;
+            case "RPC":
+                if (views.TryGetValue(int.Parse(c[2]), out go) && go != null)
+                    Apply(go, c);
+                break;
+            case "END":
+                Debug.Log("NetMatchHost: match over, team " + c[1] + " wins");
+                PostMatchMP.instance.transform.Find("Stats").gameObject.SetActive(true);
+                PostMatchMP.instance.ShowStats();
+                break;
+        }
+    }
+
+    /// <summary>An RPC on a unit: the NetFSMWrapper calls, and the player's skill requests (server).</summary>
+    void Apply(GameObject go, string[] c)
+    {
+        NetFSMWrapper w = go.GetComponent<NetFSMWrapper>();
+        switch (c[1])
+        {
+            case "NetEvent":
+                w.NetEvent(c[3]);
+                break;
+            case "SetNetBool":
+                w.SetNetBool(c[3], bool.Parse(c[4]));
+                break;
+            case "SetNetOpponent":
+                GameObject opponent;
+                views.TryGetValue(int.Parse(c[3]), out opponent);
+                w.SetNetOpponent(opponent);
+                break;
+            case "SetChaseOnServer":
+                w.SetChaseOnServer(new Vector3(P(c[3]), P(c[4]), P(c[5])));
+                break;
+            case "UseSkill":
+                Debug.Log("NetMatchHost: " + go.name + " casts skill " + c[3]);
+                go.GetComponent<NetSkillController>().UseSkill(int.Parse(c[3]) - 1);
+                break;
+            case "IncreaseSkillLevel":
+                go.GetComponent<NetSkillController>().LevelUpSkill(int.Parse(c[3]) - 1);
+                Debug.Log("NetMatchHost: " + go.name + " skill " + c[3] + " at level " + go.GetComponent<NetSkillController>().skillLevels[int.Parse(c[3]) - 1]);
+                break;
+        }
+    }
+
+    GameObject Spawn(int view, int heroId, int team, string userName, bool mine)
+    {
+        Transform point = GameObject.Find((team == 2 ? "RedSpawn" : "BlueSpawn") + "1").transform;
+        GameObject go = null;
+        // As uLink's instantiation: the owner's flags are set before the hero wakes.
+        EngineHost.Build(() =>
+        {
+            go = (GameObject)Instantiate(Resources.Load("NetHeroes/" + HeroTable.heroes[heroId].prefab), point.position, Quaternion.identity);
+            go.GetComponent<uLink.NetworkView>().viewID = view;
+            NetAttributesController p = go.GetComponent<NetAttributesController>();
+            p.isPlayer = mine;
+            p.isNetworkPlayer = !mine;
+            p.spawnPoint = point;
+        });
+        views[view] = go;
+        NetAttributesController a = go.GetComponent<NetAttributesController>();
+        a.SetAccountID(userName);
+        a.SetLayers(team == 2 ? "RedSide" : "BlueSide");
+        go.BroadcastMessage("AwakeCharacter", SendMessageOptions.DontRequireReceiver);
+        NetSkillController skills = go.GetComponent<NetSkillController>();
+        for (int i = 0; i < 4; i++)
+        {
+            GameObject s = (GameObject)Instantiate(Resources.Load("NetSkills/" + HeroTable.heroes[heroId].skills[i]));
+            s.transform.SetParent(go.transform, false);
+            skills.SetSkillSlot(i, s);
+        }
+        FindObjectOfType<NetAIStats>().SetHero(a);
+        if (mine)
+        {
+            NetInputController.instance.SetObject(go, a.Wrapper);
+            FindObjectOfType<NetAIStats>().OnStartMatch();
+        }
+        else if (!uLink.Network.isServer)
+            NetInputController.instance.SetProxy(a);
+        Debug.Log("NetMatchHost: " + (uLink.Network.isServer ? "spawned " : "shows ") + go.name + " of " + userName + " (view " + view + ", team " + team + (mine ? ", mine" : "") + ")");
+        return go;
+    }
+}

@@ -1,0 +1,197 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using ExitGames.Client.Photon;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The networked match: the game server is the player program started with --server PORT as a
+    /// child process; this process is one client (the player), a second client is a bare connection
+    /// speaking the game server's calls.
+    /// </summary>
+    [Collection("engine")]
+    public class NetMatchTests
+    {
+        static int FreePort()
+        {
+            var l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            int port = ((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            return port;
+        }
+
+        /// <summary>The game server as a child process (its frames run in real time).</summary>
+        sealed class Server : IDisposable
+        {
+            public readonly int port = FreePort();
+            readonly Process process;
+            public readonly System.Text.StringBuilder output = new System.Text.StringBuilder();
+
+            public Server()
+            {
+                string dll = typeof(Program).Assembly.Location;
+                var psi = new ProcessStartInfo("dotnet", "\"" + dll + "\" --server " + port)
+                {
+                    RedirectStandardInput = true,
+                    RedirectStandardOutput = true,
+                    RedirectStandardError = true,
+                    UseShellExecute = false,
+                    WorkingDirectory = Path.GetDirectoryName(dll)
+                };
+                psi.Environment["PLAYER_PREFS_DIR"] = Path.Combine(Path.GetTempPath(), "netmatch-server-" + Guid.NewGuid().ToString("N"));
+                process = Process.Start(psi);
+                process.OutputDataReceived += (s, e) => { lock (output) output.AppendLine(e.Data); };
+                process.ErrorDataReceived += (s, e) => { lock (output) output.AppendLine(e.Data); };
+                process.BeginOutputReadLine();
+                process.BeginErrorReadLine();
+                for (int i = 0; i < 300 && !Text().Contains("listening"); i++)
+                    System.Threading.Thread.Sleep(20);
+            }
+
+            public string Text()
+            {
+                lock (output) return output.ToString();
+            }
+
+            public void Dispose()
+            {
+                uLink.Network.Disconnect();
+                uLink.Network.isClient = false;
+                if (!process.HasExited)
+                    process.Kill();
+                process.Dispose();
+            }
+        }
+
+        /// <summary>This process as the client the lobby handed the game server to.</summary>
+        static void JoinAsClient(int port, HeroType hero, LobbyClient.TeamMember team)
+        {
+            PlayerRun.Start();
+            LobbyClient.gameServerHostName = "127.0.0.1";
+            LobbyClient.gameServerPort = port;
+            LobbyClient.heroIndex = hero;
+            LobbyClient.playerTeam = team;
+            SceneManager.LoadScene("MultiplayerMatch");
+        }
+
+        static string Until(Func<string, bool> done, int ms = 5000)
+        {
+            var o = new System.Text.StringBuilder();
+            var watch = Stopwatch.StartNew();
+            while (!done(o.ToString()) && watch.ElapsedMilliseconds < ms)
+            {
+                o.AppendLine(Program.Run("wait 0.02"));
+                System.Threading.Thread.Sleep(2);
+            }
+            return o.ToString();
+        }
+
+        static PhotonPeer Bare(int port, string name, int hero, int team)
+        {
+            var peer = new PhotonPeer();
+            Assert.True(peer.Connect("127.0.0.1", port));
+            peer.Send("JOIN", name, hero, team);
+            return peer;
+        }
+
+        static NetAttributesController Hero(string userName)
+        {
+            foreach (NetAttributesController a in UnityEngine.Object.FindObjectsOfType<NetAttributesController>())
+                if (a.userName == userName)
+                    return a;
+            return null;
+        }
+
+        [Fact]
+        public void ServerSpawnsBothHeroesAndItsDamageShowsOnBothClients()
+        {
+            using (var server = new Server())
+            {
+                JoinAsClient(server.port, HeroType.Orc, LobbyClient.TeamMember.Blue);
+                string o = Until(x => x.Contains("shows 01Orc"));
+                Assert.True(o.Contains("shows 01Orc(Clone) of Player (view 10, team 1, mine)"), o + server.Text());
+                PhotonPeer bob = Bare(server.port, "Bob", 7, 2);
+                o = Until(x => x.Contains("shows 08RedStorm"));
+                Assert.Contains("shows 08RedStorm(Clone) of Bob (view 11, team 2)", o);
+                NetAttributesController mine = Hero("Player"), his = Hero("Bob");
+                Assert.True(mine.isPlayer);
+                Assert.False(his.isPlayer);
+                int full = his.hpCurrent;
+
+                // The player sends its hero at Bob: the server chases and hits; both clients get the health.
+                NetInputController.instance.Wrapper.SetNetOpponent(his.gameObject);
+                Assert.True(his.hpCurrent == full, "a client computes no damage");
+                var watch = Stopwatch.StartNew();
+                var bobHp = new List<int>();
+                while (his.hpCurrent >= full && watch.ElapsedMilliseconds < 8000)
+                {
+                    Program.Run("wait 0.05");
+                    foreach (string[] m in bob.Service())
+                        if (m[0] == "STATE" && m[1] == "11")
+                            bobHp.Add(int.Parse(m[5]));
+                    System.Threading.Thread.Sleep(2);
+                }
+                Assert.True(his.hpCurrent < full, server.Text());
+                watch.Restart();
+                while (!bobHp.Exists(h => h < full) && watch.ElapsedMilliseconds < 3000)
+                {
+                    foreach (string[] m in bob.Service())
+                        if (m[0] == "STATE" && m[1] == "11")
+                            bobHp.Add(int.Parse(m[5]));
+                    System.Threading.Thread.Sleep(5);
+                }
+                Assert.Contains(bobHp, h => h < full);
+                bob.Disconnect();
+
+                // A skill asked for on the HUD is levelled and cast on the server.
+                Program.Run("tap LevelUp");
+                Program.Run("tap Skill01Slot");
+                watch.Restart();
+                while (!server.Text().Contains("casts skill 1") && watch.ElapsedMilliseconds < 3000)
+                    System.Threading.Thread.Sleep(10);
+                Assert.Contains("01Orc(Clone) skill 1 at level 1", server.Text());
+                Assert.Contains("01Orc(Clone) casts skill 1", server.Text());
+            }
+        }
+
+        [Fact]
+        public void FallenNexusEndsTheMatchAndBothClientsGetPostMatchMP()
+        {
+            using (var server = new Server())
+            {
+                JoinAsClient(server.port, HeroType.Orc, LobbyClient.TeamMember.Blue);
+                Until(x => x.Contains("shows 01Orc"));
+                PhotonPeer bob = Bare(server.port, "Bob", 7, 2);
+                string screen = Program.Run("screen");
+                Assert.True(screen.Contains("text HeroHUDName: ORC"), screen + server.Text());
+                Assert.DoesNotContain("labelBtnNext", screen);
+
+                // The player's hero goes for the red nexus (view 2); the server's hits bring it down.
+                NetInputController.instance.Wrapper.SetNetOpponent(GameObject.Find("NexusRed"));
+                string o = Until(x => x.Contains("match over"), 15000);
+                Assert.True(o.Contains("NetMatchHost: match over, team 1 wins"), server.Text());
+                Assert.Contains("+ text labelBtnNext: Next", o);
+                Assert.Equal(Vector3.zero, PostMatchMP.instance.transform.position);
+                Assert.Contains("GameServer: post match results", server.Text());
+                var watch = Stopwatch.StartNew();
+                bool bobEnd = false;
+                while (!bobEnd && watch.ElapsedMilliseconds < 3000)
+                {
+                    foreach (string[] m in bob.Service())
+                        bobEnd |= m[0] == "END" && m[1] == "1";
+                    System.Threading.Thread.Sleep(5);
+                }
+                Assert.True(bobEnd);
+                bob.Disconnect();
+            }
+        }
+    }
+}
