@@ -428,7 +428,7 @@ public class InputController : MonoBehaviour
     {
         hero = myHeroes[curIndexHero].gameObject;
         heroInfo = myHeroes[curIndexHero];
-        playMakerFSM = myHeroes[curIndexHero].behavior;
+        playMakerFSM = myHeroes[curIndexHero].behaviorPlayer;
 
         interaction_Chase = hero.GetComponent<Interaction_Chase>();
 

@@ -45,7 +45,8 @@ public class LobbyServer
         public bool started;
     }
 
-    public readonly int port;
+    /// <summary>The port served; 0 asks the system for a free one, which Start puts here.</summary>
+    public int port;
     public string gameServerHost = "127.0.0.1";
     public int gameServerPort;
 
@@ -81,6 +82,7 @@ public class LobbyServer
     {
         listener = new TcpListener(IPAddress.Loopback, port);
         listener.Start();
+        port = ((IPEndPoint)listener.LocalEndpoint).Port;
         running = true;
         new Thread(AcceptLoop) { IsBackground = true }.Start();
         new Thread(ServiceLoop) { IsBackground = true }.Start();

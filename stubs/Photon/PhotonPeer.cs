@@ -53,11 +53,12 @@ namespace ExitGames.Client.Photon
             writer = new StreamWriter(client.GetStream(), new UTF8Encoding(false)) { AutoFlush = true, NewLine = "\n" };
             connected = true;
             StreamReader reader = new StreamReader(client.GetStream(), new UTF8Encoding(false));
-            Thread t = new Thread(() => ReadLoop(reader)) { IsBackground = true };
+            Thread t = new Thread(() => ReadLoop(c, reader)) { IsBackground = true };
             t.Start();
         }
 
-        void ReadLoop(StreamReader reader)
+        /// <summary>Queues the lines of connection c; its end closes the peer only while c is still the peer's connection.</summary>
+        void ReadLoop(TcpClient c, StreamReader reader)
         {
             try
             {
@@ -74,7 +75,8 @@ namespace ExitGames.Client.Photon
             catch (ObjectDisposedException)
             {
             }
-            connected = false;
+            if (client == c)
+                connected = false;
         }
 
         /// <summary>Sends one call: its name and arguments.</summary>

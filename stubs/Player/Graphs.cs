@@ -165,14 +165,15 @@ public static class Graphs
                 if (skill != null)
                     skill.SendMessage("ActivateSkill", f.GetFsmInt("indexSkill").Value, SendMessageOptions.DontRequireReceiver);
             }),
-            new PlayAnimation(string.Empty, 3f, new ClipEvent(0.3f, "SkillPass1") { intVariable = "indexSkill" }, new ClipEvent(0.6f, "SkillPass2") { intVariable = "indexSkill" }),
+            new Scenes.SkillClip(),
         };
     }
 
     /// <summary>A hero's graph: "AI" (driven by Brain) or "Player" (driven by InputController).</summary>
     public static FsmGraph Hero(bool player)
     {
-        FsmGraph g = Vars(new FsmGraph(player ? "Player" : "AI", player ? "Idle" : "start"), false);
+        // the player graph takes over a live hero, so it starts valid
+        FsmGraph g = Vars(new FsmGraph(player ? "Player" : "AI", player ? "Idle" : "start"), player);
         g.State("start", new Wait(0.1f)).On("FINISHED", "Spawn");
         g.State("Spawn", new Call(f =>
         {

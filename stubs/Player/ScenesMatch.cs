@@ -180,13 +180,7 @@ public static partial class Scenes
         Go("levelup", graphics);
         Go("altarEffect", graphics);
         MAt<MeshRenderer>(graphics, "_high/body");
-        if (id < kitParts.Length)
-            foreach (string part in kitParts[id])
-            {
-                GameObject p = MPath(hero, part);
-                p.AddComponent<MeshRenderer>();
-                p.AddComponent<ParticleSystem>();
-            }
+        KitParts(hero, row.prefab);
         GameObject minimap = Go("x_minimap", hero);
         minimap.AddComponent<MeshRenderer>();
         Go("target", hero);
@@ -220,6 +214,7 @@ public static partial class Scenes
         attr.LaneNumber = 1;
         attr.laneWayPoint = 1;
         attr.isBoss = boss;
+        attr.shadow = MAt<MeshRenderer>(hero, "shadow");
         attr.skillController = skills;
         attr.LoadHeroStats();
         Sphere(Go("AttackRange", hero), row.attackRange, true).gameObject.AddComponent<TriggerControllers>().range = TriggerControllers.tipo.Attack;
@@ -288,14 +283,11 @@ public static partial class Scenes
         position.transform.localScale = new Vector3(3f, 1f, 3f);
         position.AddComponent<MeshRenderer>();
         position.AddComponent<SkillPosition>();
-        GameObject targets = Sphere(Go("SkillTargets", root), 1.5f, true).gameObject;
-        targets.AddComponent<AudioSource>();
-        targets.AddComponent<SkillTargets>();
-        GameObject effects = Go("Effects", root);
-        SkillEffectSpec[] specs;
-        if (kitEffects.TryGetValue(script, out specs))
-            foreach (SkillEffectSpec spec in specs)
-                spec.Build(Go("Effect", effects).AddComponent<SkillEffect>());
+        // the area's trigger is on the SkillPosition (SkillPosition arms its own SkillTargets)
+        Sphere(position, 0.5f, true);
+        position.AddComponent<AudioSource>();
+        position.AddComponent<SkillTargets>();
+        Go("Effects", root);
         if (t != null)
         {
             Component c = root.AddComponent(t);
@@ -308,6 +300,7 @@ public static partial class Scenes
                 else if (f.FieldType == typeof(GameObject) && (GameObject)f.GetValue(c) == null)
                     f.SetValue(c, Effect(script + f.Name));
             }
+            KitSkill(root, c);
         }
         return prefab;
     }
@@ -320,56 +313,6 @@ public static partial class Scenes
         fx.AddComponent<ParticleSystem>();
         return fx;
     }
-
-    /// <summary>A skill's SkillEffect as its inspector sets it: whom it hits, the health change or buff per level, a stun.</summary>
-    class SkillEffectSpec
-    {
-        public SkillEffect.typeTarget target;
-        public float health, buff, duration, stun, interval;
-        public int times = 1;
-        public AttributesController.BuffType buffType;
-        public bool overTime;
-
-        public void Build(SkillEffect e)
-        {
-            e.targetType = target;
-            e.effectHealthValue = Levels(health, 0.15f);
-            e.effectBuffValue = Levels(buff, 0.1f);
-            e.effectDuration = Levels(duration, 0f);
-            e.stunDuration = Levels(stun, 0f);
-            e.StunTarget = stun > 0f;
-            e.isHealthOverTime = overTime;
-            e.applicationTimes = new[] { times, times, times, times, times, times, times, times };
-            e.applicationIntervals = Levels(interval, 0f);
-            e.buffType = buffType;
-            e.calculationType = AttributesController.BuffCalculationType.Percentage;
-            e.effectManagement = duration > 0f ? AttributesController.EffectManagement.Duration : AttributesController.EffectManagement.Permanent;
-            e.ignoreArmor = false;
-        }
-
-        static float[] Levels(float first, float step)
-        {
-            float[] a = new float[8];
-            for (int i = 0; i < 8; i++)
-                a[i] = first * (1f + step * i);
-            return a;
-        }
-    }
-
-    // The skills' effects (placeholder numbers of the right scale; the art prefabs are missing).
-    static readonly System.Collections.Generic.Dictionary<string, SkillEffectSpec[]> kitEffects = new System.Collections.Generic.Dictionary<string, SkillEffectSpec[]>
-    {
-        { "OrcViciousSwing", new[] { new SkillEffectSpec { target = SkillEffect.typeTarget.EnemyTeam, health = -80f } } },
-        { "OrcLeap", new[] { new SkillEffectSpec { target = SkillEffect.typeTarget.EnemyTeam, health = -50f, stun = 1f } } },
-        { "OrcRegeneration", new[] { new SkillEffectSpec { target = SkillEffect.typeTarget.CasterOnly, health = 20f, overTime = true, times = 5, interval = 1f } } },
-        { "OrcPossession", new[] { new SkillEffectSpec { target = SkillEffect.typeTarget.CasterOnly, buffType = AttributesController.BuffType.DamageBuff, buff = 30f, duration = 6f } } },
-    };
-
-    // The children each hero's skill scripts look up under the hero (effects the skills switch on and off).
-    static readonly string[][] kitParts =
-    {
-        new[] { "Graphics/ViciousSwing_particle" },
-    };
 
     // ---------------------------------------------------------------- initialScene
 
@@ -426,7 +369,8 @@ public static partial class Scenes
         GameObject joy = Go("JoystickPanel", ui);
         UICircleSlider move = MAt<UICircleSlider>(joy, "MovementJoystick");
         move.body = MPath(move.gameObject, "Body");
-        MAt<UISprite>(move.body, "Base");
+        move.body.AddComponent<UISprite>();
+        move.gameObject.AddComponent<MatchStick>();
         GameObject buttons = MPath(joy, "ButtonsContainer");
         MAt<UIEventTrigger>(buttons, "AttackMainBtn").gameObject.AddComponent<UISprite>().spriteName = "attack";
         MAt<UIEventTrigger>(buttons, "AttackLeftBtn");
@@ -441,7 +385,7 @@ public static partial class Scenes
             MAt<UIPanel>(btn, "IconPanel");
             MAt<UISprite>(btn, "IconPanel/Icon");
             MAt<UISprite>(btn, "IconPanel/Icon/Cooldown");
-            MAt<UIEventTrigger>(buttons, "Skill" + n + "LvlUpBtn");
+            MAt<UIEventTrigger>(buttons, "Skill" + n + "LvlUpBtn").gameObject.AddComponent<UISprite>().spriteName = "levelup";
             MAt<UISprite>(buttons, "SkillBorderPanel/Skill" + n + "Border");
         }
         GameObject grid = MPath(ui, "ItemPanel/Grid");
@@ -496,9 +440,12 @@ public static partial class Scenes
         GameObject range = GameObject.CreatePrefab("RangeFeedback");
         Go("Ring", range).AddComponent<MeshRenderer>();
         SetField(ic, "m_rangePrefab", range);
+        SetField(ic, "m_rangeFeedbackColors", new[] { new Color32(255, 96, 64, 255) });
         SetField(ic, "m_labels", new[] { MAt<UILabel>(ui, "JoystickPanel/ButtonsContainer/CancelBtn/Label") });
         SetField(ic, "m_xpRelated", new[] { MPath(hud, "HeroHUD/XPBar") });
         SetField(ic, "m_skillIconAtlas", MAt<UIAtlas>(ui, "SkillIconAtlas"));
+        ic.movementMask = 1 << LayerMask.NameToLayer("Default");
+        ic.skillMask = LayerMask.GetMask("BlueSide", "RedSide", "GUI");
         ic.setas = MPath(input, "Setas");
         MAt<MeshRenderer>(ic.setas, "Arrow");
 
@@ -689,6 +636,10 @@ public static partial class Scenes
         NexusAt(structures, "NexusRed", true, new Vector3(28f, 0f, 0f));
 
         Go("Targets");
+        // the walkable ground the movement probes hit, below everything so it touches no unit
+        BoxCollider ground = Go("Ground").AddComponent<BoxCollider>();
+        ground.transform.position = new Vector3(0f, -20f, 0f);
+        ground.size = new Vector3(80f, 1f, 40f);
         FillRefs(Add<QualitySettings>("QualitySettings"));
         if (map == "Map1")
         {
@@ -733,6 +684,11 @@ public static partial class Scenes
     {
         GameObject holder = Go(name, parent);
         holder.transform.position = pos;
+        // the holder is the tower the tutorial and ConfigureTowers find by tag and name (BlueTower1...);
+        // its unit is the one AIStats.SetLevels levels by name (BlueTower/RedTower)
+        holder.tag = "Tower";
+        holder.layer = LayerMask.NameToLayer(red ? "RedStructures" : "BlueStructures");
+        holder.AddComponent<AttributesController>().enabled = false;
         GameObject unit = Go(red ? "RedTower" : "BlueTower", holder);
         unit.tag = "Tower";
         unit.layer = LayerMask.NameToLayer(red ? "RedStructures" : "BlueStructures");

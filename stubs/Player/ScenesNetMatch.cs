@@ -17,11 +17,12 @@ public static partial class Scenes
     /// <summary>
     /// The game server: listens on 127.0.0.1:port, loads the match scene and runs frames in real time
     /// (the clients' calls arrive in real time), printing the log, until stdin says quit or closes.
+    /// Port 0 takes a free port, which the "listening" line tells.
     /// </summary>
     public static int Serve(int port)
     {
         uLink.Network.InitializeServer(port);
-        Console.WriteLine("[server] listening on 127.0.0.1:" + port);
+        Console.WriteLine("[server] listening on 127.0.0.1:" + uLink.Network.listenPort);
         SceneManager.LoadScene("MultiplayerMatch");
         bool quit = false;
         new System.Threading.Thread(() =>

@@ -165,6 +165,12 @@ public static partial class Scenes
     {
         GameObject minion = Object.Instantiate(Resources.Load("Minions/MinionRed", typeof(GameObject)) as GameObject);
         minion.name = "TutorialMinion";
+        // as weak as AwakeTutorial makes the lane minions
+        AttributesController a = minion.GetComponent<AttributesController>();
+        a.levelCurrent = 0;
+        a.hpMax = a.hpCurrent = 15;
+        a.damage = 0.1f;
+        a.armor = 0f;
         PlayMakerFSM fsm = minion.GetComponent<PlayMakerFSM>();
         FsmGraph graph = Graphs.Minion();
         foreach (FsmState state in graph.states)
@@ -210,7 +216,7 @@ public static partial class Scenes
         for (int i = 0; i < points.Length; i++)
         {
             points[i] = Go("SpawnPoint" + i, spawns).transform;
-            points[i].position = i < 9 ? new Vector3(-31f + 2f * (i % 3), 0f, -3f + 3f * (i / 3)) : outOfBase.transform.position;
+            points[i].position = i < 9 ? new Vector3(-31f + 2f * (i % 3), 0f, -3f + 3f * (i / 3)) : new Vector3(-27f, 0f, -8f);
         }
         if (tm != null)
             TutorialField(tm, "minionsSpawnPoints", points);

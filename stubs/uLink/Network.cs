@@ -25,6 +25,9 @@ namespace uLink
 		/// <summary>True while the host applies calls that came from the server (a client does not send them back).</summary>
 		public static bool isApplyingServerCall;
 
+		/// <summary>The port the server listens on (InitializeServer with port 0 takes a free one).</summary>
+		public static int listenPort;
+
 		static TcpListener listener;
 		static readonly List<PhotonPeer> peers = new List<PhotonPeer>();
 		static PhotonPeer server;
@@ -35,6 +38,7 @@ namespace uLink
 			Disconnect();
 			listener = new TcpListener(IPAddress.Loopback, port);
 			listener.Start();
+			listenPort = ((IPEndPoint)listener.LocalEndpoint).Port;
 			isServer = true;
 			TcpListener l = listener;
 			new Thread(() =>

@@ -2,8 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
+using System.Text.RegularExpressions;
 using ExitGames.Client.Photon;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -19,26 +18,20 @@ namespace Game.Tests
     [Collection("engine")]
     public class NetMatchTests
     {
-        static int FreePort()
-        {
-            var l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            int port = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-            return port;
-        }
-
-        /// <summary>The game server as a child process (its frames run in real time).</summary>
+        /// <summary>
+        /// The game server as a child process (its frames run in real time) on a port the system
+        /// picks, which its "listening" line tells; the tests connect only once that line is out.
+        /// </summary>
         sealed class Server : IDisposable
         {
-            public readonly int port = FreePort();
+            public readonly int port;
             readonly Process process;
             public readonly System.Text.StringBuilder output = new System.Text.StringBuilder();
 
             public Server()
             {
                 string dll = typeof(Program).Assembly.Location;
-                var psi = new ProcessStartInfo("dotnet", "\"" + dll + "\" --server " + port)
+                var psi = new ProcessStartInfo("dotnet", "\"" + dll + "\" --server 0")
                 {
                     RedirectStandardInput = true,
                     RedirectStandardOutput = true,
@@ -48,12 +41,27 @@ namespace Game.Tests
                 };
                 psi.Environment["PLAYER_PREFS_DIR"] = Path.Combine(Path.GetTempPath(), "netmatch-server-" + Guid.NewGuid().ToString("N"));
                 process = Process.Start(psi);
-                process.OutputDataReceived += (s, e) => { lock (output) output.AppendLine(e.Data); };
-                process.ErrorDataReceived += (s, e) => { lock (output) output.AppendLine(e.Data); };
-                process.BeginOutputReadLine();
-                process.BeginErrorReadLine();
-                for (int i = 0; i < 300 && !Text().Contains("listening"); i++)
-                    System.Threading.Thread.Sleep(20);
+                try
+                {
+                    process.OutputDataReceived += (s, e) => { lock (output) output.AppendLine(e.Data); };
+                    process.ErrorDataReceived += (s, e) => { lock (output) output.AppendLine(e.Data); };
+                    process.BeginOutputReadLine();
+                    process.BeginErrorReadLine();
+                    var listening = Regex.Match(Text(), @"listening on 127\.0\.0\.1:(\d+)");
+                    var watch = Stopwatch.StartNew();
+                    while (!listening.Success && !process.HasExited && watch.ElapsedMilliseconds < 60000)
+                    {
+                        System.Threading.Thread.Sleep(20);
+                        listening = Regex.Match(Text(), @"listening on 127\.0\.0\.1:(\d+)");
+                    }
+                    Assert.True(listening.Success, "the game server did not start listening: " + Text());
+                    port = int.Parse(listening.Groups[1].Value);
+                }
+                catch
+                {
+                    Stop();
+                    throw;
+                }
             }
 
             public string Text()
@@ -61,13 +69,25 @@ namespace Game.Tests
                 lock (output) return output.ToString();
             }
 
+            void Stop()
+            {
+                try
+                {
+                    if (!process.HasExited)
+                        process.Kill(true);
+                    process.WaitForExit(10000);
+                }
+                catch (InvalidOperationException)
+                {
+                }
+                process.Dispose();
+            }
+
             public void Dispose()
             {
                 uLink.Network.Disconnect();
                 uLink.Network.isClient = false;
-                if (!process.HasExited)
-                    process.Kill();
-                process.Dispose();
+                Stop();
             }
         }
 
@@ -82,16 +102,27 @@ namespace Game.Tests
             SceneManager.LoadScene("MultiplayerMatch");
         }
 
-        static string Until(Func<string, bool> done, int ms = 5000)
+        /// <summary>
+        /// Runs frames until done, or ms of real time pass. The server runs in real time: the
+        /// client's game clock is kept at most a second ahead of it, as a device's would be.
+        /// </summary>
+        static string Until(Func<string, bool> done, int ms = 30000)
         {
             var o = new System.Text.StringBuilder();
             var watch = Stopwatch.StartNew();
+            float start = Time.unscaledTime;
             while (!done(o.ToString()) && watch.ElapsedMilliseconds < ms)
-            {
-                o.AppendLine(Program.Run("wait 0.02"));
-                System.Threading.Thread.Sleep(2);
-            }
+                o.AppendLine(Frame(0.02f, start, watch));
             return o.ToString();
+        }
+
+        /// <summary>Runs `wait seconds`, then sleeps while the game clock (since start) is over a second ahead of the watch.</summary>
+        static string Frame(float seconds, float start, Stopwatch watch)
+        {
+            string o = Program.Run("wait " + seconds.ToString(System.Globalization.CultureInfo.InvariantCulture));
+            long ahead = (long)((Time.unscaledTime - start - 1f) * 1000f) - watch.ElapsedMilliseconds;
+            System.Threading.Thread.Sleep((int)Math.Max(2, ahead));
+            return o;
         }
 
         static PhotonPeer Bare(int port, string name, int hero, int team)
@@ -130,18 +161,18 @@ namespace Game.Tests
                 NetInputController.instance.Wrapper.SetNetOpponent(his.gameObject);
                 Assert.True(his.hpCurrent == full, "a client computes no damage");
                 var watch = Stopwatch.StartNew();
+                float start = Time.unscaledTime;
                 var bobHp = new List<int>();
-                while (his.hpCurrent >= full && watch.ElapsedMilliseconds < 8000)
+                while (his.hpCurrent >= full && watch.ElapsedMilliseconds < 30000)
                 {
-                    Program.Run("wait 0.05");
+                    Frame(0.05f, start, watch);
                     foreach (string[] m in bob.Service())
                         if (m[0] == "STATE" && m[1] == "11")
                             bobHp.Add(int.Parse(m[5]));
-                    System.Threading.Thread.Sleep(2);
                 }
                 Assert.True(his.hpCurrent < full, server.Text());
                 watch.Restart();
-                while (!bobHp.Exists(h => h < full) && watch.ElapsedMilliseconds < 3000)
+                while (!bobHp.Exists(h => h < full) && watch.ElapsedMilliseconds < 20000)
                 {
                     foreach (string[] m in bob.Service())
                         if (m[0] == "STATE" && m[1] == "11")
@@ -155,7 +186,7 @@ namespace Game.Tests
                 Program.Run("tap LevelUp");
                 Program.Run("tap Skill01Slot");
                 watch.Restart();
-                while (!server.Text().Contains("casts skill 1") && watch.ElapsedMilliseconds < 3000)
+                while (!server.Text().Contains("casts skill 1") && watch.ElapsedMilliseconds < 20000)
                     System.Threading.Thread.Sleep(10);
                 Assert.Contains("01Orc(Clone) skill 1 at level 1", server.Text());
                 Assert.Contains("01Orc(Clone) casts skill 1", server.Text());
@@ -176,14 +207,18 @@ namespace Game.Tests
 
                 // The player's hero goes for the red nexus (view 2); the server's hits bring it down.
                 NetInputController.instance.Wrapper.SetNetOpponent(GameObject.Find("NexusRed"));
-                string o = Until(x => x.Contains("match over"), 15000);
+                string o = Until(x => x.Contains("match over"), 90000);
                 Assert.True(o.Contains("NetMatchHost: match over, team 1 wins"), server.Text());
                 Assert.Contains("+ text labelBtnNext: Next", o);
                 Assert.Equal(Vector3.zero, PostMatchMP.instance.transform.position);
-                Assert.Contains("GameServer: post match results", server.Text());
+                // The server prints its log after its frame, so the line may come after the END call.
                 var watch = Stopwatch.StartNew();
+                while (!server.Text().Contains("GameServer: post match results") && watch.ElapsedMilliseconds < 20000)
+                    System.Threading.Thread.Sleep(10);
+                Assert.Contains("GameServer: post match results", server.Text());
+                watch.Restart();
                 bool bobEnd = false;
-                while (!bobEnd && watch.ElapsedMilliseconds < 3000)
+                while (!bobEnd && watch.ElapsedMilliseconds < 20000)
                 {
                     foreach (string[] m in bob.Service())
                         bobEnd |= m[0] == "END" && m[1] == "1";

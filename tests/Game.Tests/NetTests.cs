@@ -1,6 +1,9 @@
 using System;
+using System.Diagnostics;
 using System.Net;
 using System.Net.Sockets;
+using System.Text;
+using System.Threading;
 using ExitGames.Client.Photon;
 using UnityEngine;
 using Xunit;
@@ -16,16 +19,16 @@ namespace Game.Tests
     {
         const string ALICE = "_|#|#|#|#|_11_||||||_Default";
 
-        static int FreePort()
-        {
-            var l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            int port = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-            return port;
-        }
+        /// <summary>
+        /// The game server port the lobby hands over: bound and never listening, so the match
+        /// scene's connection is refused rather than reaching another process.
+        /// </summary>
+        static Socket noGameServer;
 
-        /// <summary>A lobby stand-in, and a player past the tutorial in the main menu.</summary>
+        /// <summary>What the commands printed since the last Until, which starts from it: a reply can land within a tap's own frame.</summary>
+        static readonly StringBuilder printed = new StringBuilder();
+
+        /// <summary>A lobby stand-in on a port the system picks, and a player past the tutorial in the main menu.</summary>
         static LobbyServer StartInMenu()
         {
             string dir;
@@ -34,26 +37,43 @@ namespace Game.Tests
 
         static LobbyServer StartInMenu(out string dir)
         {
-            int port = FreePort();
-            var lobby = new LobbyServer(port, port + 1);
+            noGameServer = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+            noGameServer.Bind(new IPEndPoint(IPAddress.Loopback, 0));
+            var lobby = new LobbyServer(0, ((IPEndPoint)noGameServer.LocalEndPoint).Port);
             lobby.Start();
-            Environment.SetEnvironmentVariable("LOBBY_PORT", port.ToString());
+            Environment.SetEnvironmentVariable("LOBBY_PORT", lobby.port.ToString());
             dir = PlayerRun.Start();
             Profile.instance.Save(SaveKey.TUTORIAL_COMPLETED, 1);
             Profile.instance.Save(SaveKey.MULTIPLAYER_CURRENT_ACCOUNT_ID, ALICE);
             PlayerPrefs.Save();
             PlayerRun.Restart(dir);
-            Program.Run("wait 6");
+            printed.Clear();
+            Run("wait 6");
             return lobby;
+        }
+
+        static void Stop(LobbyServer lobby)
+        {
+            lobby.Stop();
+            noGameServer.Close();
+            Environment.SetEnvironmentVariable("LOBBY_PORT", null);
+        }
+
+        static string Run(string command)
+        {
+            string o = Program.Run(command);
+            printed.AppendLine(o);
+            return o;
         }
 
         /// <summary>The nickname popup's Connect, or the same call when the menu offers no button yet.</summary>
         static string Login()
         {
+            printed.Clear();
             if (ScreenView.FindActive("MultiplayerButton") != null)
             {
-                Program.Run("tap MultiplayerButton");
-                Program.Run("tap LoginConnectButton");
+                Run("tap MultiplayerButton");
+                Run("tap LoginConnectButton");
             }
             else
                 GameObject.Find("MultiplayerSetupMatch").GetComponent<MultiplayerSetupMatch>().StartClient(ALICE);
@@ -71,15 +91,22 @@ namespace Game.Tests
             return peer;
         }
 
-        /// <summary>Runs frames until the lobby's answer shows (the network runs in real time, the game clock faster).</summary>
-        static string Until(Func<string, bool> done, int ms = 3000)
+        /// <summary>
+        /// Runs frames until the lobby's answer shows, or ms of real time pass. The network runs in
+        /// real time: the game clock is kept at most a second ahead of it, so no game timer (the
+        /// 25 s lobby connection timeout) runs out on a busy machine before a reply can arrive.
+        /// </summary>
+        static string Until(Func<string, bool> done, int ms = 20000)
         {
-            var o = new System.Text.StringBuilder();
-            var watch = System.Diagnostics.Stopwatch.StartNew();
+            var o = new StringBuilder(printed.ToString());
+            printed.Clear();
+            var watch = Stopwatch.StartNew();
+            float start = Time.unscaledTime;
             while (!done(o.ToString()) && watch.ElapsedMilliseconds < ms)
             {
                 o.AppendLine(Program.Run("wait 0.02"));
-                System.Threading.Thread.Sleep(2);
+                long ahead = (long)((Time.unscaledTime - start - 1f) * 1000f) - watch.ElapsedMilliseconds;
+                Thread.Sleep((int)Math.Max(2, ahead));
             }
             return o.ToString();
         }
@@ -89,7 +116,7 @@ namespace Game.Tests
             return Until(o => o.Contains(text) || Screen().Contains(text));
         }
 
-        static bool Until(Func<bool> done, int ms = 3000)
+        static bool Until(Func<bool> done, int ms = 20000)
         {
             Until(o => done(), ms);
             return done();
@@ -98,13 +125,13 @@ namespace Game.Tests
         /// <summary>The calls a bare client received, until one matches.</summary>
         static bool Got(PhotonPeer peer, Func<string[], bool> match)
         {
-            var watch = System.Diagnostics.Stopwatch.StartNew();
-            while (watch.ElapsedMilliseconds < 3000)
+            var watch = Stopwatch.StartNew();
+            while (watch.ElapsedMilliseconds < 20000)
             {
                 foreach (string[] m in peer.Service())
                     if (match(m))
                         return true;
-                System.Threading.Thread.Sleep(5);
+                Thread.Sleep(5);
             }
             return false;
         }
@@ -125,21 +152,21 @@ namespace Game.Tests
                 Assert.Equal(10, Profile.instance.RestoreInt(SaveKey.MULTIPLAYER_FREE_MATCHS_REMAINING));
                 Assert.Equal(ALICE, Profile.instance.RestoreString(SaveKey.MULTIPLAYER_CURRENT_ACCOUNT_ID));
 
-                Program.Run("tap MPPlayNowButton");
+                Run("tap MPPlayNowButton");
                 Assert.Contains("+ text TapBlueTeam", Until("TapBlueTeam"));
                 PhotonPeer bob = Other(lobby, "_|#|#|#|#|_22_||||||_Bob", 2);
                 Assert.Contains("RedName1:", Until("RedName1:"));
 
-                Program.Run("tap BlueTeamButton");
+                Run("tap BlueTeamButton");
                 Assert.Contains("BlueName1:", Until("BlueName1:"));
-                o = Program.Run("tap MPReadyButton");
+                o = Run("tap MPReadyButton");
                 Assert.Contains("+ button MPHeroSoultaker", o);
-                Program.Run("tap MPHeroSoultaker");
+                Run("tap MPHeroSoultaker");
                 Assert.Contains("HeroName: Soultaker", Until("HeroName: Soultaker"));
-                o = Program.Run("tap MPReadyButton");
+                o = Run("tap MPReadyButton");
                 Assert.Contains("+ text SkinCenterText: Selected", o);
                 Assert.Equal("Soultaker", LoadingManager.instance.multiplayerCharacterChosen);
-                Program.Run("tap MPReadyButton");
+                Run("tap MPReadyButton");
                 bob.Send("HERO", 0);
                 bob.Send("READY");
                 o = Until("LoadScene MultiplayerMatch");
@@ -157,7 +184,7 @@ namespace Game.Tests
             }
             finally
             {
-                lobby.Stop();
+                Stop(lobby);
             }
         }
 
@@ -168,14 +195,14 @@ namespace Game.Tests
             try
             {
                 Login();
-                Program.Run("tap MPPlayNowButton");
+                Run("tap MPPlayNowButton");
                 Until("TapBlueTeam");
                 PhotonPeer bob = Other(lobby, "bob", 2);
                 PhotonPeer carol = Other(lobby, "carol", 2);
                 Until("RedName2:");
 
                 // Two on red, none on blue: the pick made for the player goes to blue.
-                Program.Run("tap MPReadyButton");
+                Run("tap MPReadyButton");
                 var lobbyClient = GameObject.Find("Lobby Client").GetComponent<LobbyClient>();
                 Assert.True(Until(() => lobbyClient.team == LobbyClient.TeamMember.Blue));
 
@@ -186,9 +213,10 @@ namespace Game.Tests
                 Assert.True(Got(erin, m => m[0] == "ERROR"));
 
                 // One blue against three red: all ready, yet no game server is handed over.
-                Program.Run("tap MPHeroOrc");
-                Program.Run("tap MPReadyButton");
-                Program.Run("tap MPReadyButton");
+                Run("tap MPHeroOrc");
+                Until("HeroName: Orc");
+                Run("tap MPReadyButton");
+                Run("tap MPReadyButton");
                 foreach (PhotonPeer p in new[] { bob, carol, dave })
                 {
                     p.Send("HERO", 3);
@@ -200,7 +228,7 @@ namespace Game.Tests
             }
             finally
             {
-                lobby.Stop();
+                Stop(lobby);
             }
         }
 
@@ -211,13 +239,13 @@ namespace Game.Tests
             try
             {
                 Login();
-                Program.Run("tap MPPlayNowButton");
+                Run("tap MPPlayNowButton");
                 Until("TapBlueTeam");
                 PhotonPeer bob = Other(lobby, "bob", 1);
                 Until("BlueName1:");
-                Program.Run("tap RedTeamButton");
+                Run("tap RedTeamButton");
                 Until("RedName1:");
-                Program.Run("tap MPReadyButton");
+                Run("tap MPReadyButton");
                 // Bob switches to Alice's side and takes the Orc.
                 bob.Send("TEAM", 2);
                 bob.Send("HERO", 0);
@@ -226,19 +254,19 @@ namespace Game.Tests
                 Assert.True(Until(() => orc.myIconTemplate.CheckHeroPickup(orc.myIconTemplateIndex)));
 
                 var lobbyClient = GameObject.Find("Lobby Client").GetComponent<LobbyClient>();
-                Program.Run("tap MPHeroOrc");
+                Run("tap MPHeroOrc");
                 Assert.False(Until(() => lobbyClient.selectedHero != HeroType.None, 300));
 
                 // Asked anyway, the lobby refuses a teammate's hero.
                 lobbyClient.SelectHero((HeroType)0);
                 Assert.False(Until(() => lobbyClient.selectedHero != HeroType.None, 300));
 
-                Program.Run("tap MPHeroPaladin");
+                Run("tap MPHeroPaladin");
                 Assert.True(Until(() => lobbyClient.selectedHero == (HeroType)1));
             }
             finally
             {
-                lobby.Stop();
+                Stop(lobby);
             }
         }
 
@@ -262,7 +290,7 @@ namespace Game.Tests
                 lobby.GetAccount(ALICE).expire = DateTime.UtcNow.AddDays(30).AddHours(1);
                 PlayerPrefs.Save();
                 PlayerRun.Restart(dir);
-                Program.Run("wait 6");
+                Run("wait 6");
                 o = Login();
                 Assert.Contains("+ text MPAccessRemaining: Time remaining 30d", o);
 
@@ -276,23 +304,23 @@ namespace Game.Tests
             }
             finally
             {
-                lobby.Stop();
+                Stop(lobby);
             }
         }
 
         static void PlayOneMatch(LobbyServer lobby)
         {
-            Program.Run("tap MPPlayNowButton");
+            Run("tap MPPlayNowButton");
             Until("TapBlueTeam");
             PhotonPeer bob = Other(lobby, "bob" + Guid.NewGuid().ToString("N"), 2);
             Until("RedName1:");
-            Program.Run("tap BlueTeamButton");
+            Run("tap BlueTeamButton");
             Until("BlueName1:");
-            Program.Run("tap MPReadyButton");
-            Program.Run("tap MPHeroOrc");
+            Run("tap MPReadyButton");
+            Run("tap MPHeroOrc");
             Until("HeroName: Orc");
-            Program.Run("tap MPReadyButton");
-            Program.Run("tap MPReadyButton");
+            Run("tap MPReadyButton");
+            Run("tap MPReadyButton");
             bob.Send("HERO", 1);
             bob.Send("READY");
             Assert.Contains("LoadScene MultiplayerMatch", Until("LoadScene MultiplayerMatch"));
