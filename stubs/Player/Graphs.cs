@@ -203,6 +203,8 @@ public static class Graphs
             g.State("Move To Target", Anim("run")).On("OnNavigationRequestSucceeded", "Idle").On("OnNavigationRequestFailed", "Idle");
             g.State("Chase", Anim("run"), new MoveToward("Opponent")).On("OnPlayerAttackRange", "Attack").On("FINISHED", "Attack");
             g.Global("Target Set", "Move To Target").Global("SetChase", "Chase").Global("OnPlayerAttackRange", "Attack");
+            // an opponent that died or went invalid is forgotten, as the attack loop does, so TriggerPlayer stops reporting it
+            g.State("Lost Opponent", new Call(f => f.GetFsmGameObject("Opponent").Value = null)).On("FINISHED", "Idle");
         }
         else
         {
@@ -213,7 +215,7 @@ public static class Graphs
             g.Global("AIAttack", "Attack").Global("AIFollowMinions", "Follow Minions").Global("AIFindMinions", "Find Minions");
             g.Global("AIChase", "Chase").Global("AIIdle", "Idle").Global("AIFlee", "Flee").Global("Target Set", "Find Minions");
         }
-        g.State("Attack", ai(new FsmStateAction[] { new AttackLoop() })).On("InvalidOpponent", "Idle").On("OutOfAttackRange", player ? "Idle" : "Chase");
+        g.State("Attack", ai(new FsmStateAction[] { new AttackLoop() })).On("InvalidOpponent", player ? "Lost Opponent" : "Idle").On("OutOfAttackRange", player ? "Idle" : "Chase");
         g.State("Skill Anticipation", Anim("idle"), new SetIsKinematic(true))
             .On("FinishAnticipation", "Skill").On("OnFailSkill", "Idle").On("OnSkillCancel", "Idle").On("InvalidOpponent", "Idle").On("OutOfSkillRange", "Skill Chase");
         g.State("Skill Chase", Anim("run"), new MoveToward("target") { finishEvent = "Arrived" })

@@ -433,6 +433,8 @@ public static partial class Scenes
         }
         SetField(stats, "badgeEffectBlue", blueBadges);
         SetField(stats, "badgeEffectRed", redBadges);
+        // the blue and red badge counters' pop when a badge lands
+        stats.tweenScales = new UITweener[] { MAt<TweenScale>(badges, "BlueCounter"), MAt<TweenScale>(badges, "RedCounter") };
         FillRefs(stats);
 
         GameObject input = Go("InputController");
