@@ -813,6 +813,7 @@ public static partial class Scenes
         position.AddComponent<AudioSource>();
         Add<SkillEffect>("Effect", Go("Effects", go));
         MnFill(behaviour, Go("Graphics", go));
+        KitItem(behaviour);
         return go;
     }
 
