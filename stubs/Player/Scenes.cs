@@ -11,6 +11,7 @@ public static partial class Scenes
 
     public static void Register()
     {
+        ApplyProjectSettings();
         SceneManager.RegisterScene(First, BuildFirst);
         RegisterBoot();
         RegisterMenu();

@@ -222,7 +222,8 @@ public static partial class Scenes
         Sphere(Go("ViewRange", hero), 6f, true).gameObject.AddComponent<TriggerControllers>().range = TriggerControllers.tipo.View;
         Go("AISensor", hero).AddComponent<AISensor>();
         MAt<MeshRenderer>(hero, "plane_minimap");
-        Sphere(Go("MinimapController", hero), 4f, true).gameObject.AddComponent<MinimapController>();
+        // MinimapController reads its own layer as TriggerRed or TriggerBlue; the one hero prefab serves both sides
+        Sphere(Go("MinimapController", hero), 4f, true).gameObject.AddComponent<MinimapController>().gameObject.layer = LayerMask.NameToLayer("TriggerRed");
         Fsm(hero, Graphs.Hero(false));
         Fsm(hero, Graphs.Hero(true)).enabled = false;
         return hero;
@@ -262,6 +263,9 @@ public static partial class Scenes
         Sphere(Go("ChaseRange", m), a.chaseRange, true).gameObject.AddComponent<TriggerControllers>().range = TriggerControllers.tipo.Chase;
         MAt<MeshRenderer>(m, "plane_minimap");
         Sphere(Go("MinimapController", m), 4f, true).gameObject.AddComponent<MinimapController>();
+        // the side prefab's spheres are on its trigger layer, as SetLayers puts a hero's ranges and MinimapController reads
+        foreach (string n in new[] { "AttackRange", "ViewRange", "ChaseRange", "MinimapController" })
+            m.transform.Find(n).gameObject.layer = LayerMask.NameToLayer(red ? "TriggerRed" : "TriggerBlue");
         Fsm(m, Graphs.Minion());
         return m;
     }

@@ -133,7 +133,7 @@ public static partial class Scenes
             tm.interfaceHighLights.Add(ring.transform);
         }
         tm.directionPointer = Go("DirectionPointer", tm.gameObject).transform;
-        tm.animatedCameraTarget = Go("AnimatedCameraTarget").transform;
+        tm.animatedCameraTarget = Go("AnimatedCameraTarget", tm.gameObject).transform;
         // The camera tour target is what the CameraWaypoint zones see passing (TutorialTriggerHeroEvents looks for a "Hero").
         tm.animatedCameraTarget.gameObject.tag = "Hero";
         SphereCollider look = tm.animatedCameraTarget.gameObject.AddComponent<SphereCollider>();

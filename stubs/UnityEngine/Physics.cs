@@ -42,6 +42,9 @@ namespace UnityEngine
 
         private static Dictionary<Pair, bool> contacts = new Dictionary<Pair, bool>();
         private static HashSet<Pair> ignored = new HashSet<Pair>();
+        // the layer collision matrix, a project setting (kept across scenes and EngineHost.Reset):
+        // bit l2 of ignoredLayers[l1] set = layers l1 and l2 never pair
+        private static int[] ignoredLayers = new int[32];
 
         // called by every new Collider: keeps exactly one subscription to the fixed step
         internal static void Hook()
@@ -62,6 +65,33 @@ namespace UnityEngine
             {
                 ignored.Remove(p);
             }
+        }
+
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            if (layer1 < 0 || layer1 > 31 || layer2 < 0 || layer2 > 31)
+            {
+                throw new ArgumentException("layer numbers must be >= 0 and < 32");
+            }
+            if (ignore)
+            {
+                ignoredLayers[layer1] |= 1 << layer2;
+                ignoredLayers[layer2] |= 1 << layer1;
+            }
+            else
+            {
+                ignoredLayers[layer1] &= ~(1 << layer2);
+                ignoredLayers[layer2] &= ~(1 << layer1);
+            }
+        }
+
+        public static bool GetIgnoreLayerCollision(int layer1, int layer2)
+        {
+            if (layer1 < 0 || layer1 > 31 || layer2 < 0 || layer2 > 31)
+            {
+                throw new ArgumentException("layer numbers must be >= 0 and < 32");
+            }
+            return (ignoredLayers[layer1] & (1 << layer2)) != 0;
         }
 
         public static Collider[] OverlapSphere(Vector3 position, float radius)
@@ -183,7 +213,8 @@ namespace UnityEngine
         }
 
         // One fixed step: a trigger pair needs a Rigidbody on either side (kinematic or not), a collision
-        // pair a non-kinematic one, as in Unity; colliders of the same Rigidbody never pair.
+        // pair a non-kinematic one, as in Unity; colliders of the same Rigidbody never pair, nor do layers the
+        // matrix keeps apart (a pair parted by a layer change or a matrix change gets its Exit, as in Unity).
         // A pair that ends because a side was disabled, deactivated or destroyed gets no Exit.
         private static void Step()
         {
@@ -210,7 +241,7 @@ namespace UnityEngine
                     continue;
                 }
                 Pair p = new Pair(a.collider, b.collider);
-                if (ignored.Contains(p) || !Touch(a, b, trigger ? 0f : contactOffset))
+                if (ignored.Contains(p) || GetIgnoreLayerCollision(a.collider.gameObject.layer, b.collider.gameObject.layer) || !Touch(a, b, trigger ? 0f : contactOffset))
                 {
                     continue;
                 }

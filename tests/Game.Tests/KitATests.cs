@@ -103,9 +103,9 @@ namespace Game.Tests
         public void SandQueenKit()
         {
             Launch(3);
-            // Claim Life: drains 60 from the enemy, and heals the hero 30 per unit of another side the
-            // area met plus once more (the physics stand-in has no layer collision matrix, so the
-            // heroes' range triggers count as met too: at least the enemy and the extra one)
+            // Claim Life: drains 60 from the enemy, and heals the hero 30 per collider of another layer the
+            // area met plus once more (the tutorial's camera tour target, a "Hero" trigger left at the
+            // map's middle, counts as met too: at least the enemy and the extra one)
             player.SetCurrentHealth(-450, true);
             int heroHp = player.hpCurrent;
             int hp = enemy.hpCurrent;
@@ -127,7 +127,7 @@ namespace Game.Tests
 
             // Storm: on landing (0.6 s), and each full second the hero stands in it until it ends
             // (3 s), the storm heals the hero 15 and hits the enemies in it for 20: three times
-            player.SetCurrentHealth(-300, true);
+            player.SetCurrentHealth(-100, true);
             heroHp = player.hpCurrent;
             hp = enemy.hpCurrent;
             Cast(3, 3.5f);

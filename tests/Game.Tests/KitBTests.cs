@@ -102,14 +102,16 @@ namespace Game.Tests
         {
             Launch(6);
             // Chakram: thrown at SkillPass2, it flies over the targets its area gathered (numberOfTargets of
-            // them) and comes back; the skill cools down. Its hit on the enemy is not checked: the area's
-            // SetTarget also gathers the enemy's range triggers, which have no layer matrix to keep them out.
+            // them) and comes back; the skill cools down. The area gathered the enemy and the throw appends
+            // the opponent again, so the enemy is hit twice for 45
+            int hp = enemy.hpCurrent;
             Use(1, 1.2f);
             Exceptions();
             Assert.True(Until(() => Cooling(1), 2f));
+            Assert.Equal(hp + 2 * AfterArmor(enemy, -45f), enemy.hpCurrent);
 
             // Firebomb: the hero rolls onto the enemy (30 on touch, 70 on the explosion) and jumps back
-            int hp = enemy.hpCurrent;
+            hp = enemy.hpCurrent;
             Vector3 start = player.transform.position;
             Use(2, 0.3f);
             float closest = float.MaxValue;

@@ -78,6 +78,40 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void LayersTheMatrixKeepsApartNeverPairAndAMoveIntoSuchALayerExits()
+        {
+            EngineHost.Reset();
+            SphereCollider zone = Sphere("zone", Vector3.zero, 1f);
+            zone.isTrigger = true;
+            zone.gameObject.layer = 20;
+            PhysicsTriggerLog zoneLog = zone.gameObject.AddComponent<PhysicsTriggerLog>();
+            SphereCollider mover = Sphere("mover", new Vector3(0.5f, 0f, 0f), 0.5f);
+            mover.gameObject.AddComponent<Rigidbody>().isKinematic = true;
+            mover.gameObject.layer = 21;
+            Physics.IgnoreLayerCollision(21, 20);
+            try
+            {
+                Assert.True(Physics.GetIgnoreLayerCollision(20, 21));
+                Assert.False(Physics.GetIgnoreLayerCollision(20, 20));
+                EngineHost.Tick();
+                Assert.Empty(zoneLog.events);
+
+                mover.gameObject.layer = 22;
+                EngineHost.Tick();
+                Assert.Equal(new[] { "Enter mover" }, zoneLog.events);
+
+                mover.gameObject.layer = 21;
+                EngineHost.Tick();
+                Assert.Equal(new[] { "Enter mover", "Exit mover" }, zoneLog.events);
+            }
+            finally
+            {
+                Physics.IgnoreLayerCollision(20, 21, false);
+            }
+            Assert.False(Physics.GetIgnoreLayerCollision(21, 20));
+        }
+
+        [Fact]
         public void TriggerNeedsARigidbodyOnOneSide()
         {
             EngineHost.Reset();
