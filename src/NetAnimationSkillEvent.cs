@@ -1,8 +1,18 @@
 using UnityEngine;
 
 /// <summary>
-/// Has no members, so it adds nothing to its GameObject beyond a component of this type.
+/// Animation event receiver on a child of the object holding the NetSkillController; the event's int
+/// picks the skill slot.
 /// </summary>
 public class NetAnimationSkillEvent : MonoBehaviour {
-
+    private NetSkillController skillController;
+    void Start () {
+        skillController = transform.parent.GetComponent<NetSkillController>();
+    }
+    private void SkillPass1(int i){
+        skillController.skill[i].BroadcastMessage("SkillPass1");
+    }
+    private void SkillPass2(int i) {
+        skillController.skill[i].BroadcastMessage("SkillPass2");
+    }
 }

@@ -262,10 +262,40 @@ public static partial class Scenes
         skill.sName = script;
         skill.sounds = new AudioClip[8];
         skill.positionType = NetSkill.typePosition.HeroLocal;
+        skill.redTeam = new List<GameObject>();
+        skill.blueTeam = new List<GameObject>();
         Type t = typeof(NetSkill).Assembly.GetType("Net" + script);
         if (t != null)
-            root.AddComponent(t);
+        {
+            Component c = root.AddComponent(t);
+            foreach (System.Reflection.FieldInfo f in t.GetFields())
+                if (f.FieldType == typeof(float[]) && f.GetValue(c) == null)
+                    f.SetValue(c, new float[] { 8f, 7.5f, 7f, 6.5f, 6f, 5.5f, 5f, 4.5f });
+            if (script == "OrcViciousSwing")
+                NetViciousSwingKit(skill, (NetOrcViciousSwing)c);
+        }
         return prefab;
+    }
+
+    /// <summary>
+    /// The Orc's Vicious Swing on the Net prefab, with the single-player kit's timing and hit: a swing
+    /// around the hero (Stay: whoever its area takes in when SkillPass2 places it is hit once, on the
+    /// server, through NetSkillEffect's health change).
+    /// </summary>
+    static void NetViciousSwingKit(NetSkill skill, NetOrcViciousSwing swing)
+    {
+        SkillKit kit = SkillKitOf("OrcViciousSwing");
+        swing.timeToEffect = 0.7f;
+        swing.timeToFinish = 1f;
+        skill.skillType = NetSkill.typeSkill.Stay;
+        NetSkillEffect e = Go("Effect", skill.transform.Find("Effects").gameObject).AddComponent<NetSkillEffect>();
+        e.targetType = NetSkillEffect.typeTarget.EnemyTeam;
+        e.isHealthOverTime = true;
+        e.effectManagement = NetAttributesController.EffectManagement.Duration;
+        e.effectHealthValue = new float[8];
+        e.effectDuration = Fill(1f);
+        for (int i = 0; i < 8; i++)
+            e.effectHealthValue[i] = kit.effects[0].health * (1f + 0.15f * i);
     }
 
     /// <summary>A unit's graph: a hero walks to its target or chases and hits its opponent; a nexus only dies.</summary>
@@ -295,9 +325,28 @@ public static partial class Scenes
             GameObject skill = f.GameObject.GetComponent<NetSkillController>().skill[f.GetFsmInt("indexSkill").Value];
             if (skill != null)
                 skill.SendMessage("ActivateSkill", f.GetFsmInt("indexSkill").Value, SendMessageOptions.DontRequireReceiver);
-        }), new PlayAnimation(string.Empty, 2f, new ClipEvent(0.3f, "SkillPass1"), new ClipEvent(0.6f, "SkillPass2"))).On("OnFinishedSkill", "Idle").On("FINISHED", "Idle");
+        }), new NetSkillClip()).On("OnFinishedSkill", "Idle").On("FINISHED", "Idle");
         g.Global("Target Set", "Move To Target").Global("SetChase", "Chase").Global("OnTapSkill", "Skill Anticipation").Global("FinishAnticipation", "Skill").Global("OnFailSkill", "Idle");
         return g;
+    }
+
+    /// <summary>The hero's skill clip in the "Skill" state: 2 s, sending the cast skill's clip events (its kit's SkillPass times) to NetAnimationSkillEvent.</summary>
+    public class NetSkillClip : PlayAnimation
+    {
+        public NetSkillClip() : base(string.Empty, 2f)
+        {
+        }
+
+        public override void OnEnter()
+        {
+            GameObject skill = Owner.GetComponent<NetSkillController>().skill[Fsm.GetFsmInt("indexSkill").Value];
+            SkillKit kit = skill != null ? SkillKitOf(skill.GetComponent<NetSkill>().sName) : null;
+            float[] times = kit != null ? kit.clip : new float[0];
+            events = new ClipEvent[times.Length];
+            for (int i = 0; i < times.Length; i++)
+                events[i] = new ClipEvent(times[i], "SkillPass" + (i + 1)) { intVariable = "indexSkill" };
+            base.OnEnter();
+        }
     }
 
     /// <summary>Hits the "Opponent" once a second through NetAttributesController.Attack (the server's damage).</summary>
@@ -515,7 +564,20 @@ public class NetMatchHost : MonoBehaviour
                 break;
             case "UseSkill":
                 Debug.Log("NetMatchHost: " + go.name + " casts skill " + c[3]);
-                go.GetComponent<NetSkillController>().UseSkill(int.Parse(c[3]) - 1);
+                int index = int.Parse(c[3]) - 1;
+                NetSkillController skills = go.GetComponent<NetSkillController>();
+                skills.UseSkill(index);
+                NetSkill skill = skills.skill[index].GetComponent<NetSkill>();
+                // A skill aimed at the hero itself needs no aim from the owner: once the server has
+                // started its anticipation, it is placed and the hero (here and on the clients) goes to "Skill".
+                if (skill.indexSkill == index && skill.GetDidFinishAnticipation() && (skill.positionType == NetSkill.typePosition.HeroLocal || skill.positionType == NetSkill.typePosition.HeroStay))
+                {
+                    skill.SetSkillPosType(skill.positionType);
+                    PlayMakerFSM fsm = go.GetComponent<NetAttributesController>().behavior;
+                    fsm.Fsm.GetFsmGameObject("currentSkill").Value = skill.gameObject;
+                    fsm.Fsm.GetFsmInt("indexSkill").Value = index;
+                    w.NetEvent("FinishAnticipation");
+                }
                 break;
             case "IncreaseSkillLevel":
                 go.GetComponent<NetSkillController>().LevelUpSkill(int.Parse(c[3]) - 1);
@@ -543,12 +605,15 @@ public class NetMatchHost : MonoBehaviour
         a.SetAccountID(userName);
         a.SetLayers(team == 2 ? "RedSide" : "BlueSide");
         go.BroadcastMessage("AwakeCharacter", SendMessageOptions.DontRequireReceiver);
+        // The skills start as NetSkillController.StartMe starts them; that loop is not reached here, as
+        // its item slots want the in-match store, which this scene does not build.
         NetSkillController skills = go.GetComponent<NetSkillController>();
         for (int i = 0; i < 4; i++)
         {
             GameObject s = (GameObject)Instantiate(Resources.Load("NetSkills/" + HeroTable.heroes[heroId].skills[i]));
             s.transform.SetParent(go.transform, false);
             skills.SetSkillSlot(i, s);
+            s.BroadcastMessage("StartMe", SendMessageOptions.DontRequireReceiver);
         }
         FindObjectOfType<NetAIStats>().SetHero(a);
         if (mine)

@@ -194,6 +194,44 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void NetworkedSkillHitIsComputedOnTheServerAndShownOnBothClients()
+        {
+            using (var server = new Server())
+            {
+                JoinAsClient(server.port, HeroType.Orc, LobbyClient.TeamMember.Blue);
+                Until(x => x.Contains("shows 01Orc"));
+                PhotonPeer bob = Bare(server.port, "Bob", 7, 2);
+                string o = Until(x => x.Contains("shows 08RedStorm"));
+                Assert.True(o.Contains("shows 08RedStorm"), o + server.Text());
+                NetAttributesController mine = Hero("Player"), his = Hero("Bob");
+                int full = his.hpCurrent;
+
+                // The Orc walks up to Bob's hero (no attack on the way), then levels and casts Vicious Swing.
+                NetInputController.instance.Wrapper.SetChaseOnServer(his.transform.position + new Vector3(-1f, 0f, 0f));
+                Until(x => Vector3.Distance(mine.transform.position, his.transform.position) < 1.4f);
+                Assert.True(Vector3.Distance(mine.transform.position, his.transform.position) < 1.4f, mine.transform.position + " " + his.transform.position + "\n" + server.Text());
+                Assert.Equal(full, his.hpCurrent);
+                Program.Run("tap LevelUp");
+                Program.Run("tap Skill01Slot");
+                var watch = Stopwatch.StartNew();
+                float start = Time.unscaledTime;
+                var bobHp = new List<int>();
+                while ((his.hpCurrent >= full || !bobHp.Exists(h => h < full)) && watch.ElapsedMilliseconds < 30000)
+                {
+                    Frame(0.05f, start, watch);
+                    foreach (string[] m in bob.Service())
+                        if (m[0] == "STATE" && m[1] == "11")
+                            bobHp.Add(int.Parse(m[5]));
+                }
+                // The swing's hit at level 1 (80, armor ignored) on the server; both clients get that health.
+                Assert.True(his.hpCurrent == full - 80, his.hpCurrent + " of " + full + "\n" + server.Text());
+                Assert.Equal(full - 80, bobHp.Find(h => h < full));
+                Assert.Contains("01Orc(Clone) casts skill 1", server.Text());
+                bob.Disconnect();
+            }
+        }
+
+        [Fact]
         public void FallenNexusEndsTheMatchAndBothClientsGetPostMatchMP()
         {
             using (var server = new Server())
