@@ -51,6 +51,7 @@ public static partial class Scenes
         Skill skill = behaviour.GetComponent<Skill>();
         skill.redTeam = new List<GameObject>();
         skill.blueTeam = new List<GameObject>();
+        ItemKit(behaviour);
         ItemTeleport teleport = behaviour as ItemTeleport;
         if (teleport == null)
             return;
