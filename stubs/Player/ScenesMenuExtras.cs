@@ -379,7 +379,8 @@ public static partial class Scenes
         GameObject go = shop.gameObject;
         var scroll = Add<UIScrollView>("ShopScroll", go);
         ExSet(shop, "m_scroll", scroll);
-        ExSet(shop, "m_grid", Add<UIGrid>("ShopGrid", scroll.gameObject));
+        var grid = Add<UIGrid>("ShopGrid", scroll.gameObject);
+        ExSet(shop, "m_grid", grid);
         ExSet(shop, "m_currencyLabels", new UILabel[] { ExLabel("ShopGold", go), ExLabel("ShopGems", go) });
         ExSet(shop, "m_cardPrefab", EngineHost.BuildPrefab(ShopCardPrefab));
         TextAsset catalogue = Resources.Load<TextAsset>("Shop/ShopItems");
@@ -387,12 +388,51 @@ public static partial class Scenes
             ExSet(shop, field, catalogue);
         ExButton("ShopBack", go, shop, "BackFromStore");
 
+        BuildDailyDeals(go, grid);
+
         var starter = Add<NGShopStarterPack>("NGShopStarterPack", go);
         GameObject starterContent = Go("StarterPackContent", starter.gameObject);
         ExSet(starter, "m_content", starterContent);
 
         go.SetActive(false);
         return shop;
+    }
+
+    /// <summary>
+    /// The daily hero-card deals over the shop's cards: a hero icon per deal with its amount, price and
+    /// buy button (DailyDeal1Buy..), and dummies that keep their room in the shop's card grid.
+    /// </summary>
+    static void BuildDailyDeals(GameObject go, UIGrid grid)
+    {
+        var deals = Add<NGShopCard>("NGShopCard", go);
+        GameObject container = Go("DailyDeals", deals.gameObject);
+        ExSet(deals, "m_container", container);
+        ExSet(deals, "m_gridDummies", new GameObject[] { Go("DailyDealsDummy1", grid.gameObject), Go("DailyDealsDummy2", grid.gameObject) });
+        ExSet(deals, "m_cardsGrid", grid);
+        const int count = 3;
+        var cards = new NGHeroSelectionIcon[count];
+        var buttons = new UIButton[count];
+        var prices = new UILabel[count];
+        var amounts = new UILabel[count];
+        for (int i = 0; i < count; i++)
+        {
+            string n = "DailyDeal" + (i + 1);
+            GameObject card = Go(n, container);
+            cards[i] = card.AddComponent<NGHeroSelectionIcon>();
+            var bar = Add<UIProgressBar>(n + "CardsBar", card);
+            ExSet(cards[i], "m_sprites", new UISprite[] { Add<UISprite>(n + "Portrait", card), Add<UISprite>(n + "State", card), Add<UISprite>(n + "FreeTomorrow", card), Add<UISprite>(n + "EventTag", card), Add<UISprite>(n + "CardsFill", bar.gameObject) });
+            ExSet(cards[i], "m_labels", new UILabel[] { ExLabel(n + "Level", card), ExLabel(n + "Unlock", card), ExLabel(n + "Event", card), ExLabel(n + "Cards", bar.gameObject) });
+            ExSet(cards[i], "m_cardsBar", bar);
+            ExSet(cards[i], "m_upgradeableEffect", Go(n + "Upgradeable", card));
+            amounts[i] = ExLabel(n + "Amount", card);
+            buttons[i] = ExButton(n + "Buy", card, null, null);
+            prices[i] = ExLabel(n + "Price", buttons[i].gameObject);
+        }
+        ExSet(deals, "m_cards", cards);
+        ExSet(deals, "m_buttons", buttons);
+        ExSet(deals, "m_priceLabels", prices);
+        ExSet(deals, "m_amountLabels", amounts);
+        ExSet(deals, "m_labels", new UILabel[] { ExLabel("DailyDealsPurchased1", container), ExLabel("DailyDealsPurchased2", container), ExLabel("DailyDealsTime", container) });
     }
 
     /// <summary>The shop card: the card itself is the button, named after nothing but its kind.</summary>

@@ -209,6 +209,37 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void DailyHeroCardDealChargesItsPriceAndSellsOnceADay()
+        {
+            StartAtMenu(delegate { Profile.instance.Save("_crystals", 100); });
+            OpenShop();
+            Constants.HeroCardsDeal deal = Constants.heroDailyCardsDeal[(int)DateTimeLogic.instance.UtcNow.DayOfWeek][0];
+            int cards = Cards(deal.autoID);
+
+            string o = Tap("DailyDeal1Buy");
+
+            Assert.Equal(100 - deal.price, Crystals);
+            Assert.Equal(cards + deal.amount, Cards(deal.autoID));
+            Assert.Contains("label PopupMessageText: Cards purchased", o);
+            Assert.Equal(DateTimeLogic.instance.UtcNow.Date.ToString(), PlayerPrefs.GetString("dailyDealCard00PurchaseDate"));
+            Tap("MessageOk");
+
+            // Reopened the same day, the bought deal is sold out and the others are still on sale.
+            Tap("ShopBack");
+            Tap("CrystalPlus");
+            o = Program.Run("screen");
+            Assert.DoesNotContain("DailyDeal1Buy", o);
+            Assert.Contains("DailyDeal2Buy", o);
+            Assert.Equal(100 - deal.price, Crystals);
+            Assert.Equal(cards + deal.amount, Cards(deal.autoID));
+        }
+
+        static int Cards(byte id)
+        {
+            return Profile.instance.GetCard(id) == null ? 0 : Profile.instance.GetCard(id).quantity;
+        }
+
+        [Fact]
         public void PurchaseEndsCancelledAndGrantsNothing()
         {
             StartAtMenu();
