@@ -316,7 +316,7 @@ public static class Constants
     public static int PREMATCH_AMOUNT = 3;
     public static int PREMIUM_REWARD_MULTIPLIER = 1;
     public static byte VIDEO_SKIP_AMOUNT_LIMIT = 3;
-    public static int USE_FREE_LEVELS = 10;
+    public static int USE_FREE_LEVELS = 5;
     public static int ARENA_UNLOCK_IN_STAGE = 3;
     public static int ARENA_UNLOCK_DIFF = 50;
     public static int ARENA_TROPHIES_WIN_MIN = 25;

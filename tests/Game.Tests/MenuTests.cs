@@ -212,6 +212,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void StagePastTheFreeLevelsAsksForTheUnpaidUnlock()
+        {
+            StartMenu("i\tMAP_PREFIX4MAP_MAIN_OBJECTIVE\t1", "i\tMAP_PREFIX5MAP_MAIN_OBJECTIVE\t1");
+            string o = Run("tap CampaignButton", "wait 1", "tap DailyRewardsClose", "wait 2", "screen");
+            Assert.Contains("Stage 6", o);
+            o = Run("tap NextButton", "wait 1");
+            Assert.Contains("+ label PopupUnlockFullSubtitle: Unlock all stages", o);
+            o = Run("tap UnlockFullBuy", "wait 2");
+            Assert.Contains("PurchaseProduct lh_unlock_levels", o);
+            Assert.DoesNotContain("LoadScene initialScene", o);
+            Assert.False(Constants.UNLOCKED);
+        }
+
+        [Fact]
         public void ArenaUnlockedEarlierStaysOpenWithinTheTrophyMargin()
         {
             // Forest needs 300; once unlocked it stays open down to 300 - ARENA_UNLOCK_DIFF (50).
