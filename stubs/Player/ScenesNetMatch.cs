@@ -7,6 +7,7 @@ using System;
 using System.Collections.Generic;
 
 using System.Globalization;
+using System.Reflection;
 using HutongGames.PlayMaker;
 using HutongGames.PlayMaker.Actions;
 using UnityEngine;
@@ -147,9 +148,50 @@ public static partial class Scenes
             pm.heroIcons[i] = MAt<SimpleSprite>(panel, "Slot" + i + "/HeroIcon");
             pm.heroIconBorders[i] = MAt<MeshRenderer>(panel, "Slot" + i + "/Border");
         }
+        BuildNetStore(gui, hud);
         if (uLink.Network.isServer)
             Add<GameServer>("GameServer");
         Add<NetMatchHost>("NetMatchHost");
+    }
+
+    /// <summary>
+    /// The in-match store NetSkillController's item slots ask (closed, with no items for sale): the HUD's
+    /// store button, the popups and pause menu its Awake finds, its item list and slots.
+    /// </summary>
+    static void BuildNetStore(GameObject gui, GameObject hud)
+    {
+        GameObject btn = MPath(hud, "BtnStore");
+        btn.AddComponent<MeshRenderer>();
+        btn.AddComponent<EZGUIButton>();
+        MAt<SpriteText>(btn, "Text").gameObject.AddComponent<MeshRenderer>();
+        FillRefs(MAt<BtnStoreGlowEffect>(btn, "GlowEffectParent"));
+        PopUpManager popUps = BuildPopUpManager(gui, gui.GetComponent<Camera>());
+        Options options = Add<Options>("Pause");
+        options.isPause = true;
+        FillRefs(options);
+        GameObject go = Go("MultiPlayerStoreManager", gui);
+        go.AddComponent<EZGUIPanelManager>();
+        MultiPlayerStoreManager store = go.AddComponent<MultiPlayerStoreManager>();
+        GameObject frame = Go("Frame", go);
+        store.background = MAt<SimpleSprite>(frame, "Background").transform;
+        store.upperFrame = MAt<SimpleSprite>(frame, "UpperFrame").transform;
+        store.bottomFrame = MAt<SimpleSprite>(frame, "BottomFrame").transform;
+        for (int i = 1; i <= 5; i++)
+        {
+            GameObject slot = MPath(go, "Slots/Slot0" + i);
+            MAt<SpriteText>(slot, "QuantityText");
+            store.itemSlots.Add(slot.transform);
+            store.itemSlotIcons.Add(MAt<SimpleSprite>(slot, "Icon"));
+        }
+        store.notEnoughCash = popUps.transform.Find("NotEnoughCash").GetComponent<PopUpFrame>();
+        FillRefs(store);
+        GameObject list = Go("StoreList", go);
+        NetItemInformationInGame info = list.AddComponent<NetItemInformationInGame>();
+        info.lstStoreItems = list.AddComponent<UIScrollList>();
+        info.emptySpace = GameObject.CreatePrefab("EmptySpace");
+        info.itemTemplate = GameObject.CreatePrefab("ItemTemplateInGame_MP");
+        ItemTemplateInGame_MP template = info.itemTemplate.AddComponent<ItemTemplateInGame_MP>();
+        FillRefs(template);
     }
 
     /// <summary>A HUD button sending its slot number to the input controller (SetSkillSlot targets it at InputManager).</summary>
@@ -208,6 +250,12 @@ public static partial class Scenes
         Fsm(go, NetGraph(false));
     }
 
+    /// <summary>Hero parts only the Net skill scripts look up (beyond the single-player kit's parts).</summary>
+    static readonly Dictionary<string, string[]> netParts = new Dictionary<string, string[]>
+    {
+        { "07PillBug", new[] { "Graphics/_high/shadow" } },
+    };
+
     static GameObject BuildNetHero(int id)
     {
         HeroTable.Row row = HeroTable.heroes[id];
@@ -220,8 +268,6 @@ public static partial class Scenes
         Clips(graphics, "idle", "run", "attack", "death", "stun", "skill1", "skill2", "skill3", "skill4");
         graphics.AddComponent<NetAnimationSkillEvent>();
         Go("levelup", graphics);
-        if (id == 0)
-            MAt<MeshRenderer>(graphics, "ViciousSwing_particle");
         Go("SoundEffect", hero).AddComponent<AudioSource>();
         Go("target", hero);
         Go("cameraTarget", hero);
@@ -247,6 +293,11 @@ public static partial class Scenes
         attr.Wrapper = hero.AddComponent<NetFSMWrapper>();
         Sphere(Go("AttackRange", hero), row.attackRange, true);
         Sphere(Go("ViewRange", hero), 6f, true);
+        KitParts(hero, row.prefab);
+        string[] parts;
+        if (netParts.TryGetValue(row.prefab, out parts))
+            foreach (string part in parts)
+                MAt<MeshRenderer>(hero, part);
         Fsm(hero, NetGraph(true));
         return hero;
     }
@@ -255,7 +306,11 @@ public static partial class Scenes
     {
         GameObject prefab = Go(script);
         GameObject root = Go("Skill", prefab);
-        Go("SkillPosition", root).AddComponent<NetSkillPosition>();
+        GameObject position = Go("SkillPosition", root);
+        position.AddComponent<NetSkillPosition>();
+        position.AddComponent<AudioSource>();
+        position.AddComponent<MeshRenderer>();
+        root.AddComponent<AudioSource>();
         Sphere(Go("SkillTargets", root), 1.5f, true).gameObject.AddComponent<NetSkillTargets>();
         Go("Effects", root);
         NetSkill skill = root.AddComponent<NetSkill>();
@@ -273,8 +328,120 @@ public static partial class Scenes
                     f.SetValue(c, new float[] { 8f, 7.5f, 7f, 6.5f, 6f, 5.5f, 5f, 4.5f });
             if (script == "OrcViciousSwing")
                 NetViciousSwingKit(skill, (NetOrcViciousSwing)c);
+            else if (Resources.Load<GameObject>("Skills/" + script) != null)
+                NetKit(Resources.Load<GameObject>("Skills/" + script).transform.Find("Skill"), root.transform, c);
+            foreach (System.Reflection.FieldInfo f in t.GetFields())
+                if (f.FieldType == typeof(GameObject) && (GameObject)f.GetValue(c) == null)
+                    f.SetValue(c, Effect("Net" + script + f.Name));
         }
         return prefab;
+    }
+
+    /// <summary>
+    /// A Net skill prefab from the single-player prefab its script mirrors: the aim type and area, the
+    /// skill's own children, its script's inspector values (same names) and its effects as NetSkillEffects.
+    /// </summary>
+    static void NetKit(Transform from, Transform to, Component script)
+    {
+        SkillKit kit = SkillKitOf(script.GetType().Name.Substring(3)) ?? new SkillKit();
+        CopyLike(from.GetComponent<Skill>(), to.GetComponent<NetSkill>(), from, to);
+        Transform position = from.GetComponentInChildren<SkillPosition>().transform;
+        Transform netPosition = to.GetComponentInChildren<NetSkillPosition>().transform;
+        // Chi Blast measures its reach on the area's collider, as the single-player skill keeps it.
+        if (script is NetGhostEmperorChiBlast)
+            Sphere(netPosition.gameObject, 0.5f, true);
+        netPosition.localScale = position.localScale;
+        netPosition.localPosition = position.localPosition;
+        mirrored.Clear();
+        mirrored[position] = netPosition;
+        MirrorChildren(from, to);
+        CopyLike(from.GetComponent(script.GetType().Name.Substring(3)), script, from, to);
+        foreach (SkillEffect e in from.Find("Effects").GetComponentsInChildren<SkillEffect>())
+            CopyLike(e, Go("Effect", to.Find("Effects").gameObject).AddComponent<NetSkillEffect>(), from, to);
+    }
+
+    /// <summary>Copies the inspector values of a single-player component onto its Net twin, field by name: enums by name, the prefab's own objects to the same paths under the Net prefab.</summary>
+    static void CopyLike(Component from, Component to, Transform fromRoot, Transform toRoot)
+    {
+        if (from == null)
+            return;
+        for (Type type = to.GetType(); type != typeof(MonoBehaviour); type = type.BaseType)
+            foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                if (!f.IsPublic && f.GetCustomAttribute(typeof(SerializeField)) == null)
+                    continue;
+                FieldInfo g = from.GetType().GetField(f.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                object v = g != null ? g.GetValue(from) : null;
+                if (v == null || v is UnityEngine.Object && (UnityEngine.Object)v == null)
+                    continue;
+                if (f.FieldType.IsEnum)
+                {
+                    if (Enum.IsDefined(f.FieldType, v.ToString()))
+                        f.SetValue(to, Enum.Parse(f.FieldType, v.ToString()));
+                }
+                else if (v is IList<Transform> list && f.FieldType == typeof(List<Transform>))
+                {
+                    List<Transform> l = new List<Transform>();
+                    foreach (Transform t in list)
+                        l.Add((Transform)Mirror(t, typeof(Transform), fromRoot, toRoot));
+                    f.SetValue(to, l);
+                }
+                else if (v is UnityEngine.Object o && f.FieldType.IsAssignableFrom(v.GetType()))
+                    f.SetValue(to, Mirror(o, f.FieldType, fromRoot, toRoot));
+                else if (v is UnityEngine.Object[] objects && f.FieldType.IsArray && f.FieldType.GetElementType().IsAssignableFrom(v.GetType().GetElementType()))
+                {
+                    Array l = Array.CreateInstance(f.FieldType.GetElementType(), objects.Length);
+                    for (int i = 0; i < objects.Length; i++)
+                        if (objects[i] != null)
+                            l.SetValue(Mirror(objects[i], f.FieldType.GetElementType(), fromRoot, toRoot), i);
+                    f.SetValue(to, l);
+                }
+                else if (v is Array a && f.FieldType == v.GetType() && !(v is UnityEngine.Object[]))
+                    f.SetValue(to, a.Clone());
+                else if (f.FieldType == v.GetType() && (v.GetType().IsPrimitive || v is string || v.GetType().IsValueType))
+                    f.SetValue(to, v);
+            }
+    }
+
+    static readonly Dictionary<Transform, Transform> mirrored = new Dictionary<Transform, Transform>();
+
+    /// <summary>The single-player skill's own children (effect holders, pivots) under the Net skill, with their engine parts.</summary>
+    static void MirrorChildren(Transform from, Transform to)
+    {
+        foreach (Transform c in from)
+        {
+            if (from.GetComponent<Skill>() != null && (c.name == "SkillPosition" || c.name == "Effects"))
+                continue;
+            GameObject mine = Go(c.name, to.gameObject);
+            mine.transform.localPosition = c.localPosition;
+            mine.transform.localScale = c.localScale;
+            mine.SetActive(c.gameObject.activeSelf);
+            foreach (Component part in c.GetComponents<Component>())
+                if (!(part is Transform) && part.GetType().Assembly == typeof(GameObject).Assembly && mine.GetComponent(part.GetType()) == null)
+                    mine.AddComponent(part.GetType());
+            mirrored[c] = mine.transform;
+            MirrorChildren(c, mine.transform);
+        }
+    }
+
+    /// <summary>An object of the single-player prefab stands for the same path under the Net prefab; anything else (effect prefabs) is shared.</summary>
+    static UnityEngine.Object Mirror(UnityEngine.Object o, Type type, Transform fromRoot, Transform toRoot)
+    {
+        Transform t = o is GameObject go ? go.transform : o is Component c ? c.transform : null;
+        if (t == null || !t.IsChildOf(fromRoot) || t == fromRoot)
+            return o;
+        Transform known;
+        if (mirrored.TryGetValue(t, out known))
+            return o is GameObject ? known.gameObject : o is Transform ? (UnityEngine.Object)known : known.GetComponent(type) ?? known.gameObject.AddComponent(o.GetType());
+        string path = t.name;
+        for (Transform p = t.parent; p != fromRoot; p = p.parent)
+            path = p.name + "/" + path;
+        GameObject mine = MPath(toRoot.gameObject, path);
+        if (o is GameObject)
+            return mine;
+        if (o is Transform)
+            return mine.transform;
+        return mine.GetComponent(type) ?? mine.AddComponent(o.GetType());
     }
 
     /// <summary>
@@ -589,6 +756,10 @@ public class NetMatchHost : MonoBehaviour
     GameObject Spawn(int view, int heroId, int team, string userName, bool mine)
     {
         Transform point = GameObject.Find((team == 2 ? "RedSpawn" : "BlueSpawn") + "1").transform;
+        // Each hero (its NetAttributesController.Awake, NetSkillController.StartMe) finds the HUD item slots
+        // by name, and StartMe hides them: they are shown again for the next hero.
+        foreach (Transform slot in GameObject.Find("ItemsSlots").transform)
+            slot.gameObject.SetActive(true);
         GameObject go = null;
         // As uLink's instantiation: the owner's flags are set before the hero wakes.
         EngineHost.Build(() =>
@@ -605,15 +776,13 @@ public class NetMatchHost : MonoBehaviour
         a.SetAccountID(userName);
         a.SetLayers(team == 2 ? "RedSide" : "BlueSide");
         go.BroadcastMessage("AwakeCharacter", SendMessageOptions.DontRequireReceiver);
-        // The skills start as NetSkillController.StartMe starts them; that loop is not reached here, as
-        // its item slots want the in-match store, which this scene does not build.
+        // NetSkillController.StartMe has run (AwakeCharacter): SetSkillSlot starts each skill.
         NetSkillController skills = go.GetComponent<NetSkillController>();
         for (int i = 0; i < 4; i++)
         {
             GameObject s = (GameObject)Instantiate(Resources.Load("NetSkills/" + HeroTable.heroes[heroId].skills[i]));
             s.transform.SetParent(go.transform, false);
             skills.SetSkillSlot(i, s);
-            s.BroadcastMessage("StartMe", SendMessageOptions.DontRequireReceiver);
         }
         FindObjectOfType<NetAIStats>().SetHero(a);
         if (mine)
