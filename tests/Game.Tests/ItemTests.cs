@@ -21,28 +21,13 @@ namespace Game.Tests
         /// <summary>An arena match with the given items (ItemsV2 ids, in load order) in the item slots, three of each in stock.</summary>
         void Match(params int[] items)
         {
-            PlayerRun.Start();
-            Profile.instance.Save(SaveKey.TUTORIAL_COMPLETED, 1, true);
-            Program.Run("wait 6");
-            PlayerPrefs.SetInt(SaveKey.CONTROL_SCHEME, 1);
-            for (int i = 0; i < 3; i++)
-                Profile.instance.Save(SaveKey.PLAYER_TAKEN_ITEM_PREFIX + i, i < items.Length ? items[i] : -1, true);
-            foreach (int id in items)
-                Profile.instance.Save(SaveKey.ITEMV2_QUANTITY_PREFIX + names[id], 3, true);
-            MapsAttributesController map = MapInformation.arenas[0];
-            map.primaryObjective = MapInfoLoader.PrimaryObjective.SOURCE;
-            map.matchTime = 360;
-            map.LoadMap();
-            LoadingManager.instance.SetLoadingLevelTutorial("initialScene", true);
-            Program.Run("wait 3");
-            Program.Run("touch 10 10");
-            Program.Run("wait 0.5");
-            player = InputController.instance.myHeroes[0];
-            enemy = SceneInitializer.instance.aiStats.redHeroes[0];
-            enemy.GetComponent<Brain>().enabled = false;
-            enemy.behavior.Fsm.Event("AIIdle");
-            player.transform.position = new Vector3(-1f, 0f, 0f);
-            enemy.transform.position = new Vector3(1f, 0f, 0f);
+            Launch(0, () =>
+            {
+                for (int i = 0; i < 3; i++)
+                    Profile.instance.Save(SaveKey.PLAYER_TAKEN_ITEM_PREFIX + i, i < items.Length ? items[i] : -1, true);
+                foreach (int id in items)
+                    Profile.instance.Save(SaveKey.ITEMV2_QUANTITY_PREFIX + names[id], 3, true);
+            });
         }
 
         void Run(float seconds)

@@ -20,13 +20,15 @@ namespace Game.Tests
         }
 
         /// <summary>An arena match with the hero in the joystick scheme, all four skills learned, and the enemy hero held still 2 units away.</summary>
-        protected void Launch(int hero)
+        protected void Launch(int hero, System.Action setup = null)
         {
             PlayerRun.Start();
             Profile.instance.Save(SaveKey.TUTORIAL_COMPLETED, 1, true);
             Program.Run("wait 6");
             PlayerPrefs.SetInt(SaveKey.CONTROL_SCHEME, 1);
             Profile.instance.Save(SaveKey.PLAYER_HERO_1, hero, true);
+            if (setup != null)
+                setup();
             MapsAttributesController map = MapInformation.arenas[0];
             map.primaryObjective = MapInfoLoader.PrimaryObjective.SOURCE;
             map.matchTime = 360;
