@@ -36,12 +36,6 @@ public static partial class Scenes
         return fx.transform;
     }
 
-    /// <summary>A private inspector field of the skill script.</summary>
-    static void FieldC(Component c, string name, object value)
-    {
-        c.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(c, value);
-    }
-
     // The items' inspector data the ItemsV2 prefabs (ScenesMenu.ItemPrefab) leave unset.
     static partial void KitItem(MonoBehaviour behaviour);
 
@@ -158,7 +152,7 @@ public static partial class Scenes
             S<BarbarianVampirism>(Skill.typePosition.HeroLocal, s =>
                 {
                     FillRefs(s);
-                    FieldC(s, "lifeSteal", Fill(0.5f));
+                    SetField(s, "lifeSteal", Fill(0.5f));
                     s.duration = Fill(5f);
                 }),
             S<BarbarianBersek>(Skill.typePosition.HeroLocal, s =>

@@ -49,6 +49,21 @@ public static partial class Scenes
 
     static partial void BuildManagers();
 
+    /// <summary>A serialized field (public or private, on the type or a base type), as the inspector sets it.</summary>
+    public static void SetField(object target, string field, object value)
+    {
+        for (System.Type t = target.GetType(); t != null; t = t.BaseType)
+        {
+            System.Reflection.FieldInfo f = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
+            if (f != null)
+            {
+                f.SetValue(target, value);
+                return;
+            }
+        }
+        throw new System.MissingFieldException(target.GetType().Name, field);
+    }
+
     /// <summary>A new GameObject, under parent when one is given.</summary>
     public static GameObject Go(string name, GameObject parent = null)
     {

@@ -44,19 +44,13 @@ public static partial class Scenes
         products.Add(StoreProduct("lh_mp_monthone", ProductTypeU.Consumable));
         products.Add(StoreProduct(Constants.vipPassConfig.iapID, ProductTypeU.Consumable));
         products.Add(StoreProduct(Constants.starterPackConfig.iapId, ProductTypeU.NonConsumable));
-        SetSerialized(iap, "m_products", products);
-        SetSerialized(iap, "m_storeInfo", new StoreSpecificInformation());
+        SetField(iap, "m_products", products);
+        SetField(iap, "m_storeInfo", new StoreSpecificInformation());
     }
 
     static IAPManager.ProductData StoreProduct(string id, ProductTypeU type)
     {
         return new IAPManager.ProductData(id, type) { googleKey = id, iosKey = id };
-    }
-
-    /// <summary>A [SerializeField] private field, as the inspector sets it.</summary>
-    static void SetSerialized(object target, string field, object value)
-    {
-        target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
     }
 
     static void BuildSplash()

@@ -596,11 +596,6 @@ public static partial class Scenes
         return go.AddComponent<IndependentBuffApplier>();
     }
 
-    static void SetField(object o, string name, object value)
-    {
-        o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(o, value);
-    }
-
     // ---------------------------------------------------------------- maps
 
     // Blue base on the west (x -30), red on the east (x +30); lane A north (z +8), lane B south (z -8).

@@ -98,7 +98,7 @@ public static partial class Scenes
         BuildMenuExtras(null, root);
 
         // The wizard's links to the other screens, found once they exist.
-        MnSet(arenas, "m_chestUI", setup.chestUI);
+        SetField(arenas, "m_chestUI", setup.chestUI);
         if (setUp.options == null && GameObject.Find("OptionsAnchor") != null)
             setUp.options = GameObject.Find("OptionsAnchor").GetComponent<Options>();
         IAPReferences refs = UnityEngine.Object.FindObjectOfType<IAPReferences>();
@@ -200,9 +200,9 @@ public static partial class Scenes
         GameObject g = Go("Graphics", go);
         g.SetActive(false);
         foreach (string bar in new[] { "movementBar", "armorBar", "hpBar", "damageBar", "rangeBar" })
-            MnSet(card, bar, Add<EZGUIProgressBar>(bar, g));
+            SetField(card, bar, Add<EZGUIProgressBar>(bar, g));
         foreach (string text in new[] { "heroName", "heroLevel", "heroHP", "heroMovement", "heroDamage", "heroArmor", "heroRange", "price", "levelUpPrice", "levelUpText", "trialDescription", "videoText", "featuredText" })
-            MnSet(card, text, Add<SpriteText>(text, g));
+            SetField(card, text, Add<SpriteText>(text, g));
         card.heroIcon = Add<SimpleSprite>("heroIcon", g);
         card.buttonState = Add<GUIButtonState>("buttonState", g);
         card.locked = Add<EZGUIButton>("locked", g);
@@ -230,11 +230,11 @@ public static partial class Scenes
                 for (int i = 0; i < MenuSkins; i++)
                 {
                     object s = Activator.CreateInstance(skinType);
-                    MnSet(s, "texture", new Texture2D(256, 256));
-                    MnSet(s, "renderers", new Renderer[] { Go("Skin" + i, go).AddComponent<SkinnedMeshRenderer>() });
+                    SetField(s, "texture", new Texture2D(256, 256));
+                    SetField(s, "renderers", new Renderer[] { Go("Skin" + i, go).AddComponent<SkinnedMeshRenderer>() });
                     skins.SetValue(s, i);
                 }
-                MnSet(model, "m_skins", skins);
+                SetField(model, "m_skins", skins);
                 return go;
             });
         }
@@ -244,8 +244,8 @@ public static partial class Scenes
     static HeroModelAltar MenuAltar(string name, GameObject parent)
     {
         var altar = Add<HeroModelAltar>(name, parent);
-        MnSet(altar, "m_prefabs", MenuModels());
-        MnSet(altar, "m_heroesContainer", Go(name + "Models", altar.gameObject).transform);
+        SetField(altar, "m_prefabs", MenuModels());
+        SetField(altar, "m_heroesContainer", Go(name + "Models", altar.gameObject).transform);
         return altar;
     }
 
@@ -273,12 +273,12 @@ public static partial class Scenes
         GameObject socialGo = Go("Social", go);
         for (int i = 0; i < social.Length; i++)
             socialButtons[i] = Add<UIButton>(social[i], socialGo);
-        MnSet(menu, "m_buttons", buttons);
-        MnSet(menu, "m_labels", labels);
-        MnSet(menu, "m_grid", grid);
-        MnSet(menu, "m_gameSocialButtons", socialButtons);
-        MnSet(menu, "m_arenaLock", arenaLock);
-        MnSet(menu, "m_demonsCrossPromotion", Go("DemonsCrossPromotion", go));
+        SetField(menu, "m_buttons", buttons);
+        SetField(menu, "m_labels", labels);
+        SetField(menu, "m_grid", grid);
+        SetField(menu, "m_gameSocialButtons", socialButtons);
+        SetField(menu, "m_arenaLock", arenaLock);
+        SetField(menu, "m_demonsCrossPromotion", Go("DemonsCrossPromotion", go));
         return menu;
     }
 
@@ -289,48 +289,48 @@ public static partial class Scenes
         GameObject go = setup.gameObject;
         GameObject buttons = Go("ButtonsArea", go);
         var next = Add<UIButton>("NextButton", buttons);
-        MnSet(setup, "m_nextBtn", next);
-        MnSet(setup, "m_nextBtnLabel", Add<UILabel>("NextLabel", next.gameObject));
-        MnSet(setup, "m_backBtn", Add<UIButton>("BackButton", buttons));
-        MnSet(setup, "m_buttonsArea", buttons);
+        SetField(setup, "m_nextBtn", next);
+        SetField(setup, "m_nextBtnLabel", Add<UILabel>("NextLabel", next.gameObject));
+        SetField(setup, "m_backBtn", Add<UIButton>("BackButton", buttons));
+        SetField(setup, "m_buttonsArea", buttons);
 
         GameObject currency = Go("CurrencyArea", go);
-        MnSet(setup, "m_currencyArea", currency);
-        MnSet(setup, "m_currencyLabels", new UILabel[] { Add<UILabel>("Gold", currency), Add<UILabel>("Crystals", currency), Add<UILabel>("Trophies", currency) });
-        MnSet(setup, "m_shopButtons", new UIButton[] { Add<UIButton>("GoldPlus", currency), Add<UIButton>("CrystalPlus", currency) });
-        MnSet(setup, "m_currencyIcon", Add<UISprite>("CurrencyIcon", currency));
+        SetField(setup, "m_currencyArea", currency);
+        SetField(setup, "m_currencyLabels", new UILabel[] { Add<UILabel>("Gold", currency), Add<UILabel>("Crystals", currency), Add<UILabel>("Trophies", currency) });
+        SetField(setup, "m_shopButtons", new UIButton[] { Add<UIButton>("GoldPlus", currency), Add<UIButton>("CrystalPlus", currency) });
+        SetField(setup, "m_currencyIcon", Add<UISprite>("CurrencyIcon", currency));
 
         // Labels 3, 4 and 7 belong to the badge chest (4 inside its progress group), 10 to the daily rewards.
         var labels = new UILabel[11];
         var badge = Add<UIButton>("BadgeChestButton", go);
         badge.onClick.Add(new EventDelegate(setup, "BadgeChest"));
-        MnSet(setup, "m_badgeChest", badge);
+        SetField(setup, "m_badgeChest", badge);
         GameObject progress = Go("BadgeProgressGroup", badge.gameObject);
-        MnSet(setup, "m_badgeProgress", Add<UIProgressBar>("BadgeProgress", progress));
-        MnSet(setup, "m_badgeFill", Add<UISprite>("BadgeFill", progress));
+        SetField(setup, "m_badgeProgress", Add<UIProgressBar>("BadgeProgress", progress));
+        SetField(setup, "m_badgeFill", Add<UISprite>("BadgeFill", progress));
         labels[3] = Add<UILabel>("BadgeChestTitle", badge.gameObject);
         labels[4] = Add<UILabel>("BadgeCount", progress);
         labels[7] = Add<UILabel>("BadgeTime", badge.gameObject);
         var chest = Add<NGChest>("BadgeChest", badge.gameObject);
-        MnSet(chest, "m_tweens", new UITweener[] { MnTween<TweenScale>("BadgeChestLid", chest.gameObject) });
-        MnSet(setup, "m_chests", new NGChest[] { MnFill(chest, null) });
+        SetField(chest, "m_tweens", new UITweener[] { MnTween<TweenScale>("BadgeChestLid", chest.gameObject) });
+        SetField(setup, "m_chests", new NGChest[] { MnFill(chest, null) });
 
         GameObject daily = Go("DailyRewards", go);
         var dailyButton = Add<UIButton>("DailyRewardsButton", daily);
         dailyButton.onClick.Add(new EventDelegate(setup, "DailyRewards"));
-        MnSet(setup, "m_dailyRewardsButton", dailyButton.gameObject);
+        SetField(setup, "m_dailyRewardsButton", dailyButton.gameObject);
         labels[10] = Add<UILabel>("DailyRewardsTime", daily);
         var dailyTween = Add<TweenScale>("DailyRewardsPulse", daily);
         dailyTween.enabled = false;
-        MnSet(setup, "m_dailyLabelTween", dailyTween);
+        SetField(setup, "m_dailyLabelTween", dailyTween);
         for (int i = 0; i < labels.Length; i++)
             if (labels[i] == null)
                 labels[i] = Add<UILabel>("SetupLabel" + i, go);
-        MnSet(setup, "m_labels", labels);
+        SetField(setup, "m_labels", labels);
 
-        MnSet(setup, "m_freeCrystalsContainer", Add<UIGrid>("FreeCrystals", go));
-        MnSet(setup, "m_menuSplash", Add<UIWidget>("MenuSplash", go));
-        MnSet(setup, "m_root", uiRoot);
+        SetField(setup, "m_freeCrystalsContainer", Add<UIGrid>("FreeCrystals", go));
+        SetField(setup, "m_menuSplash", Add<UIWidget>("MenuSplash", go));
+        SetField(setup, "m_root", uiRoot);
     }
 
     // ---- NGUI: arena / campaign stage selection ----
@@ -341,39 +341,39 @@ public static partial class Scenes
         GameObject go = ui.gameObject;
 
         GameObject arenas = Go("Arenas", go);
-        MnSet(ui, "m_arenasContainer", arenas);
+        SetField(ui, "m_arenasContainer", arenas);
         GameObject title = Go("ArenaTitle", arenas);
         GameObject prematch = Go("Prematch", arenas);
-        MnSet(ui, "m_labels", new UILabel[] { Add<UILabel>("ArenaTitleLabel", title), Add<UILabel>("PrematchLeft", prematch), Add<UILabel>("PrematchCount", prematch) });
-        MnSet(ui, "m_prematch", prematch);
-        MnSet(ui, "m_prematchBar", Add<UIProgressBar>("PrematchBar", prematch));
+        SetField(ui, "m_labels", new UILabel[] { Add<UILabel>("ArenaTitleLabel", title), Add<UILabel>("PrematchLeft", prematch), Add<UILabel>("PrematchCount", prematch) });
+        SetField(ui, "m_prematch", prematch);
+        SetField(ui, "m_prematchBar", Add<UIProgressBar>("PrematchBar", prematch));
         var scroll = Add<UIScrollView>("ArenaScroll", arenas);
         var grid = Add<UIGrid>("ArenaGrid", scroll.gameObject);
         grid.cellWidth = 480f;
-        MnSet(ui, "m_scroll", scroll);
-        MnSet(ui, "m_grid", grid);
+        SetField(ui, "m_scroll", scroll);
+        SetField(ui, "m_grid", grid);
 
         GameObject stage = Go("Stage", go);
-        MnSet(ui, "m_levelBasedContainer", stage);
-        MnSet(ui, "m_splashImage", Add<UISprite>("StageSplash", stage));
-        MnSet(ui, "m_levelBasedLabels", new UILabel[] { Add<UILabel>("StageEnemiesTitle", stage), Add<UILabel>("StageInfo", stage), Add<UILabel>("StageName", stage) });
+        SetField(ui, "m_levelBasedContainer", stage);
+        SetField(ui, "m_splashImage", Add<UISprite>("StageSplash", stage));
+        SetField(ui, "m_levelBasedLabels", new UILabel[] { Add<UILabel>("StageEnemiesTitle", stage), Add<UILabel>("StageInfo", stage), Add<UILabel>("StageName", stage) });
         Type iconType = typeof(NGArenaSelectionUI).GetNestedType("EnemyIcon", BindingFlags.NonPublic);
         Array icons = Array.CreateInstance(iconType, 3);
         for (int i = 0; i < 3; i++)
         {
             object icon = Activator.CreateInstance(iconType);
             GameObject container = Go("Enemy" + (i + 1), stage);
-            MnSet(icon, "container", container);
-            MnSet(icon, "icon", MenuAltar("Enemy" + (i + 1) + "Model", container));
-            MnSet(icon, "label", Add<UILabel>("Enemy" + (i + 1) + "Level", container));
-            MnSet(icon, "random", Go("Enemy" + (i + 1) + "Random", container));
+            SetField(icon, "container", container);
+            SetField(icon, "icon", MenuAltar("Enemy" + (i + 1) + "Model", container));
+            SetField(icon, "label", Add<UILabel>("Enemy" + (i + 1) + "Level", container));
+            SetField(icon, "random", Go("Enemy" + (i + 1) + "Random", container));
             icons.SetValue(icon, i);
         }
-        MnSet(ui, "m_icons", icons);
-        MnSet(ui, "m_tweens", new UITweener[] { MnTween<TweenScale>("StageNewTween", stage) });
-        MnSet(ui, "m_arrowButtons", new UIButton[] { Add<UIButton>("StageLeft", stage), Add<UIButton>("StageRight", stage) });
-        MnSet(ui, "m_clip", new AudioClip());
-        MnSet(ui, "m_arenaCardPrefab", EngineHost.BuildPrefab(ArenaCardPrefab));
+        SetField(ui, "m_icons", icons);
+        SetField(ui, "m_tweens", new UITweener[] { MnTween<TweenScale>("StageNewTween", stage) });
+        SetField(ui, "m_arrowButtons", new UIButton[] { Add<UIButton>("StageLeft", stage), Add<UIButton>("StageRight", stage) });
+        SetField(ui, "m_clip", new AudioClip());
+        SetField(ui, "m_arenaCardPrefab", EngineHost.BuildPrefab(ArenaCardPrefab));
         MnFill(ui, stage);
         Go("StageFx", stage);
         return ui;
@@ -383,22 +383,22 @@ public static partial class Scenes
     {
         GameObject go = new GameObject("ArenaCard");
         var card = go.AddComponent<NGArenaCard>();
-        MnSet(card, "m_splash", Add<UISprite>("ArenaSplash", go));
+        SetField(card, "m_splash", Add<UISprite>("ArenaSplash", go));
         var select = Add<UIButton>("SelectArena", go);
         var info = Add<UIButton>("ArenaInfo", go);
         info.onClick.Add(new EventDelegate(card, "ShowInfo"));
         GameObject selected = Go("ArenaSelected", go);
-        MnSet(card, "m_labels", new UILabel[]
+        SetField(card, "m_labels", new UILabel[]
         {
             Add<UILabel>("ArenaName", go), Add<UILabel>("ArenaTrophies", go), Add<UILabel>("ArenaInfoLabel", info.gameObject),
             Add<UILabel>("ArenaDesc", go), Add<UILabel>("ArenaSelectLabel", select.gameObject), Add<UILabel>("ArenaSelectedLabel", selected)
         });
-        MnSet(card, "m_selectButton", select);
-        MnSet(card, "m_infoButton", info);
-        MnSet(card, "m_selected", selected);
-        MnSet(card, "m_lock", Go("ArenaLocked", go));
-        MnSet(card, "m_fxGO", Go("ArenaNewFx", go));
-        MnSet(card, "m_trophySprite", Add<UISprite>("ArenaTrophyIcon", go));
+        SetField(card, "m_selectButton", select);
+        SetField(card, "m_infoButton", info);
+        SetField(card, "m_selected", selected);
+        SetField(card, "m_lock", Go("ArenaLocked", go));
+        SetField(card, "m_fxGO", Go("ArenaNewFx", go));
+        SetField(card, "m_trophySprite", Add<UISprite>("ArenaTrophyIcon", go));
         return go;
     }
 
@@ -411,8 +411,8 @@ public static partial class Scenes
         GameObject go = ui.gameObject;
 
         GameObject list = Go("HeroList", go);
-        MnSet(ui, "m_heroSelectionGrid", Add<UIGrid>("HeroGrid", list));
-        MnSet(ui, "m_bannerLabel", Add<UILabel>("HeroBanner", list));
+        SetField(ui, "m_heroSelectionGrid", Add<UIGrid>("HeroGrid", list));
+        SetField(ui, "m_bannerLabel", Add<UILabel>("HeroBanner", list));
         var labels = new UILabel[16];
         labels[7] = Add<UILabel>("FreeHeroWarn", list);
 
@@ -421,7 +421,7 @@ public static partial class Scenes
         details.enabled = false;
         details.gameObject.AddComponent<UIWidget>();
         GameObject d = details.gameObject;
-        MnSet(ui, "m_heroSelectionTween", details);
+        SetField(ui, "m_heroSelectionTween", details);
         var heroLabels = new UILabel[17];
         string[] heroLabelNames = { "HeroName", "HeroLevel", "HeroArmor", "HeroDamage", "HeroHP", "HeroMovement", "HeroRange", "HeroPrice", "HeroCards",
             "HeroArmorPlus", "HeroDamagePlus", "HeroHPPlus", "HeroMovementPlus", "HeroRangePlus" };
@@ -430,25 +430,25 @@ public static partial class Scenes
 
         // Cards and level-up: label 14/15 in the upgrade group, 16 in the cards-needed group.
         GameObject cards = Go("HeroCardsArea", d);
-        MnSet(ui, "m_heroCardButton", cards);
+        SetField(ui, "m_heroCardButton", cards);
         var levelUp = Add<UIButton>("HeroLevelUp", cards);
         levelUp.onClick.Add(new EventDelegate(ui, "HeroLevelUp"));
-        MnSet(ui, "m_levelButton", levelUp);
+        SetField(ui, "m_levelButton", levelUp);
         GameObject upgrade = Go("UpgradeGroup", levelUp.gameObject);
         heroLabels[14] = Add<UILabel>("UpgradeLabel", upgrade);
         heroLabels[15] = Add<UILabel>("UpgradeGold", upgrade);
         GameObject needed = Go("CardsNeededGroup", cards);
         heroLabels[16] = Add<UILabel>("CardsNeeded", needed);
-        MnSet(ui, "m_heroLabels", heroLabels);
+        SetField(ui, "m_heroLabels", heroLabels);
         var levelTween = Add<TweenScale>("LevelUpPulse", cards);
         levelTween.enabled = false;
-        MnSet(ui, "m_tweenLevelUp", levelTween);
+        SetField(ui, "m_tweenLevelUp", levelTween);
 
         var bars = new UIProgressBar[10];
         string[] barNames = { "ArmorBar", "DamageBar", "HPBar", "MovementBar", "RangeBar", "Skill1Bar", "Skill2Bar", "Skill3Bar", "Skill4Bar", "CardsBar" };
         for (int i = 0; i < bars.Length; i++)
             bars[i] = Add<UIProgressBar>(barNames[i], i == 9 ? cards : d);
-        MnSet(ui, "m_bars", bars);
+        SetField(ui, "m_bars", bars);
 
         // Skills: icon buttons 1..4 open the skill info (Skill14Info is the fourth).
         Type skillButtonType = typeof(NGCharacterSelectionUI).GetNestedType("SkillButton", BindingFlags.NonPublic);
@@ -459,18 +459,18 @@ public static partial class Scenes
             var button = Add<UIButton>("Skill" + (i + 1), d);
             button.onClick.Add(new EventDelegate(ui, skillInfo[i]));
             object sb = Activator.CreateInstance(skillButtonType);
-            MnSet(sb, "iconSprite", button.gameObject.AddComponent<UISprite>());
-            MnSet(sb, "selectedSprite", Go("Skill" + (i + 1) + "Selected", button.gameObject));
+            SetField(sb, "iconSprite", button.gameObject.AddComponent<UISprite>());
+            SetField(sb, "selectedSprite", Go("Skill" + (i + 1) + "Selected", button.gameObject));
             skillButtons.SetValue(sb, i);
         }
-        MnSet(ui, "m_skillButtons", skillButtons);
+        SetField(ui, "m_skillButtons", skillButtons);
         Type descType = typeof(NGCharacterSelectionUI).GetNestedType("SkillDescription", BindingFlags.NonPublic);
         object desc = Activator.CreateInstance(descType);
         GameObject info = Go("SkillInfo", d);
-        MnSet(desc, "tween", MnTween<TweenScale>("SkillInfoTween", info));
-        MnSet(desc, "labels", new UILabel[] { Add<UILabel>("SkillName", info), Add<UILabel>("SkillLevel", info), Add<UILabel>("SkillDescription", info),
+        SetField(desc, "tween", MnTween<TweenScale>("SkillInfoTween", info));
+        SetField(desc, "labels", new UILabel[] { Add<UILabel>("SkillName", info), Add<UILabel>("SkillLevel", info), Add<UILabel>("SkillDescription", info),
             Add<UILabel>("SkillNextTitle", info), Add<UILabel>("SkillCurrentTitle", info), Add<UILabel>("SkillPoints", info) });
-        MnSet(desc, "levelBar", Add<UIProgressBar>("SkillLevelBar", info));
+        SetField(desc, "levelBar", Add<UIProgressBar>("SkillLevelBar", info));
         var stats = new GameObject[4];
         var statLabels = new UILabel[12];
         for (int i = 0; i < stats.Length; i++)
@@ -480,49 +480,49 @@ public static partial class Scenes
             statLabels[i * 3 + 1] = Add<UILabel>("SkillStat" + (i + 1) + "Now", stats[i]);
             statLabels[i * 3 + 2] = Add<UILabel>("SkillStat" + (i + 1) + "Next", stats[i]);
         }
-        MnSet(desc, "skillsStats", stats);
-        MnSet(desc, "skillsLabels", statLabels);
-        MnSet(ui, "m_skillDescription", desc);
+        SetField(desc, "skillsStats", stats);
+        SetField(desc, "skillsLabels", statLabels);
+        SetField(ui, "m_skillDescription", desc);
 
-        MnSet(ui, "m_heroAtlasses", new UIAtlas[] { Add<UIAtlas>("HeroIconsAtlas", d), Add<UIAtlas>("HeroSkinsAtlas", d) });
-        MnSet(ui, "m_heroModel", MenuAltar("HeroAltar", d));
+        SetField(ui, "m_heroAtlasses", new UIAtlas[] { Add<UIAtlas>("HeroIconsAtlas", d), Add<UIAtlas>("HeroSkinsAtlas", d) });
+        SetField(ui, "m_heroModel", MenuAltar("HeroAltar", d));
 
         // Buying: the buy button (no cards system) and the unlock-now button, both PurchaseHero.
         var buy = Add<UIButton>("BuyHero", d);
         buy.onClick.Add(new EventDelegate(ui, "PurchaseHero"));
-        MnSet(ui, "m_buyButton", buy.gameObject);
-        MnSet(ui, "m_priceCurrencyIcon", Add<UISprite>("BuyHeroCurrency", buy.gameObject));
+        SetField(ui, "m_buyButton", buy.gameObject);
+        SetField(ui, "m_priceCurrencyIcon", Add<UISprite>("BuyHeroCurrency", buy.gameObject));
         var unlockNow = Add<UIButton>("UnlockNow", d);
         unlockNow.onClick.Add(new EventDelegate(ui, "PurchaseHero"));
         labels[12] = Add<UILabel>("UnlockNowLabel", unlockNow.gameObject);
         labels[13] = Add<UILabel>("UnlockNowPrice", unlockNow.gameObject);
-        MnSet(ui, "m_unlockNowButton", unlockNow.gameObject);
-        MnSet(ui, "m_unlockPriceCurrencyIcon", Add<UISprite>("UnlockNowCurrency", unlockNow.gameObject));
+        SetField(ui, "m_unlockNowButton", unlockNow.gameObject);
+        SetField(ui, "m_unlockPriceCurrencyIcon", Add<UISprite>("UnlockNowCurrency", unlockNow.gameObject));
         var skins = Add<UIButton>("SkinsButton", d);
         skins.onClick.Add(new EventDelegate(ui, "HeroSkins"));
         labels[1] = Add<UILabel>("SkinsLabel", skins.gameObject);
-        MnSet(ui, "m_skinsButton", skins);
+        SetField(ui, "m_skinsButton", skins);
         var video = Add<UIButton>("HeroVideo", d);
         video.onClick.Add(new EventDelegate(ui, "HeroVideo"));
         labels[2] = Add<UILabel>("HeroVideoLabel", video.gameObject);
-        MnSet(ui, "m_videoButton", video.gameObject);
+        SetField(ui, "m_videoButton", video.gameObject);
         Add<UIButton>("StatsInfo", d).onClick.Add(new EventDelegate(ui, "StatsInfo"));
         var hitbox = Add<UIEventTrigger>("HeroHitbox", go);
         hitbox.gameObject.SetActive(false);
-        MnSet(ui, "m_selectedHitbox", hitbox);
+        SetField(ui, "m_selectedHitbox", hitbox);
 
         // The unlock-all card (m_unlockAllTween).
         var unlockAll = Add<TweenPosition>("UnlockAllCard", go);
         unlockAll.enabled = false;
         unlockAll.gameObject.AddComponent<UIWidget>();
-        MnSet(ui, "m_unlockAllTween", unlockAll);
+        SetField(ui, "m_unlockAllTween", unlockAll);
         var unlockAllButton = Add<UIButton>("UnlockAllHeroes", unlockAll.gameObject);
         unlockAllButton.onClick.Add(new EventDelegate(ui, "UnlockAllHeroesCrystalShop"));
         labels[6] = Add<UILabel>("UnlockAllPrice", unlockAllButton.gameObject);
         for (int i = 0; i < labels.Length; i++)
             if (labels[i] == null)
                 labels[i] = Add<UILabel>("HeroesLabel" + i, i >= 8 && i <= 11 || i == 15 ? unlockAll.gameObject : list);
-        MnSet(ui, "m_labels", labels);
+        SetField(ui, "m_labels", labels);
 
         var slots = new UIButton[3];
         var slotIcons = new UISprite[3];
@@ -534,16 +534,16 @@ public static partial class Scenes
             slotIcons[i] = Add<UISprite>("HeroSlot" + (i + 1) + "Icon", slots[i].gameObject);
             slotLocks[i] = Add<UISprite>("HeroSlot" + (i + 1) + "Lock", slots[i].gameObject);
         }
-        MnSet(ui, "m_heroSlotGrid", slotGrid.AddComponent<UIGrid>());
-        MnSet(ui, "m_heroSlotButtons", slots);
-        MnSet(ui, "m_heroSlotIcons", slotIcons);
-        MnSet(ui, "m_heroSlotLockIcons", slotLocks);
+        SetField(ui, "m_heroSlotGrid", slotGrid.AddComponent<UIGrid>());
+        SetField(ui, "m_heroSlotButtons", slots);
+        SetField(ui, "m_heroSlotIcons", slotIcons);
+        SetField(ui, "m_heroSlotLockIcons", slotLocks);
 
-        MnSet(ui, "m_skinSelectionUI", BuildSkinSelection(go, unlockNow.gameObject));
-        MnSet(ui, "m_heroSelectionPrefab", EngineHost.BuildPrefab(HeroIconPrefab));
-        MnSet(ui, "m_unlockAllHeroesPrefab", EngineHost.BuildPrefab(UnlockAllIconPrefab));
-        MnSet(ui, "m_freeHeroCardPrefab", EngineHost.BuildPrefab(FreeHeroCardPrefab));
-        MnSet(ui, "m_upgradeSound", new AudioClip());
+        SetField(ui, "m_skinSelectionUI", BuildSkinSelection(go, unlockNow.gameObject));
+        SetField(ui, "m_heroSelectionPrefab", EngineHost.BuildPrefab(HeroIconPrefab));
+        SetField(ui, "m_unlockAllHeroesPrefab", EngineHost.BuildPrefab(UnlockAllIconPrefab));
+        SetField(ui, "m_freeHeroCardPrefab", EngineHost.BuildPrefab(FreeHeroCardPrefab));
+        SetField(ui, "m_upgradeSound", new AudioClip());
         MnFill(ui, d);
         return ui;
     }
@@ -553,11 +553,11 @@ public static partial class Scenes
         GameObject go = new GameObject("HeroChoice");
         go.AddComponent<UIButton>();
         var icon = go.AddComponent<NGHeroSelectionIcon>();
-        MnSet(icon, "m_sprites", new UISprite[] { Add<UISprite>("Portrait", go), Add<UISprite>("HeroState", go), Add<UISprite>("FreeTomorrow", go), Add<UISprite>("EventTag", go), Add<UISprite>("CardsFill", go) });
+        SetField(icon, "m_sprites", new UISprite[] { Add<UISprite>("Portrait", go), Add<UISprite>("HeroState", go), Add<UISprite>("FreeTomorrow", go), Add<UISprite>("EventTag", go), Add<UISprite>("CardsFill", go) });
         var bar = Add<UIProgressBar>("HeroCardsBar", go);
-        MnSet(icon, "m_labels", new UILabel[] { Add<UILabel>("HeroIconLevel", go), Add<UILabel>("HeroIconUnlock", go), Add<UILabel>("HeroIconEvent", go), Add<UILabel>("HeroIconCards", bar.gameObject) });
-        MnSet(icon, "m_cardsBar", bar);
-        MnSet(icon, "m_upgradeableEffect", Go("HeroIconUpgradeable", go));
+        SetField(icon, "m_labels", new UILabel[] { Add<UILabel>("HeroIconLevel", go), Add<UILabel>("HeroIconUnlock", go), Add<UILabel>("HeroIconEvent", go), Add<UILabel>("HeroIconCards", bar.gameObject) });
+        SetField(icon, "m_cardsBar", bar);
+        SetField(icon, "m_upgradeableEffect", Go("HeroIconUpgradeable", go));
         return go;
     }
 
@@ -574,8 +574,8 @@ public static partial class Scenes
     {
         GameObject go = new GameObject("FreeHeroCard");
         var card = go.AddComponent<FreeHeroCardChest>();
-        MnSet(card, "m_portrait", Add<UISprite>("FreeHeroPortrait", go));
-        MnSet(card, "m_heroName", Add<UILabel>("FreeHeroName", go));
+        SetField(card, "m_portrait", Add<UISprite>("FreeHeroPortrait", go));
+        SetField(card, "m_heroName", Add<UILabel>("FreeHeroName", go));
         return go;
     }
 
@@ -583,9 +583,9 @@ public static partial class Scenes
     {
         var ui = Add<NGCharacterSkinSelectionUI>("NGCharacterSkinSelectionUI", parent);
         GameObject go = ui.gameObject;
-        MnSet(ui, "m_tween", MnTween<TweenPosition>("SkinsTween", go));
+        SetField(ui, "m_tween", MnTween<TweenPosition>("SkinsTween", go));
         var scroll = Add<UIScrollView>("SkinsScroll", go);
-        MnSet(ui, "m_scroll", scroll);
+        SetField(ui, "m_scroll", scroll);
         var skins = new NGCharacterSkinSelectionUI.SkinUI[6];
         for (int i = 0; i < skins.Length; i++)
         {
@@ -619,7 +619,7 @@ public static partial class Scenes
             s.model = MenuAltar(n + "Model", f);
             skins[i] = s;
         }
-        MnSet(ui, "m_skinsUI", skins);
+        SetField(ui, "m_skinsUI", skins);
         // In ButtonType order: Selected, Select, Unlock, NotEnoughtCards.
         var selected = Add<UIButton>("SkinSelected", go);
         var select = Add<UIButton>("SelectSkin", go);
@@ -627,22 +627,22 @@ public static partial class Scenes
         var buy = Add<UIButton>("BuySkin", go);
         buy.onClick.Add(new EventDelegate(ui, "PurchaseSkin"));
         var noCards = Add<UIButton>("SkinNeedsCards", go);
-        MnSet(ui, "m_buttons", new UIButton[] { selected, select, buy, noCards });
+        SetField(ui, "m_buttons", new UIButton[] { selected, select, buy, noCards });
         foreach (UIButton b in new[] { selected, select, buy, noCards })
             b.gameObject.SetActive(false);
         var next = Add<UIButton>("SkinNext", go);
         next.onClick.Add(new EventDelegate(ui, "SelectSkinNGUI"));
-        MnSet(ui, "m_nextButton", next.gameObject);
+        SetField(ui, "m_nextButton", next.gameObject);
         var rentButton = Add<UIButton>("RentSkin", go);
         rentButton.onClick.Add(new EventDelegate(ui, "RentSkin"));
         rentButton.gameObject.SetActive(false);
-        MnSet(ui, "m_rentButton", rentButton.gameObject);
+        SetField(ui, "m_rentButton", rentButton.gameObject);
         Add<UIButton>("RentSkinByAd", rentButton.gameObject).onClick.Add(new EventDelegate(ui, "RentSkinByAd"));
-        MnSet(ui, "m_heroUnlockButton", heroUnlockButton);
+        SetField(ui, "m_heroUnlockButton", heroUnlockButton);
         GameObject blocker = Go("SkinsBlocker", go);
         blocker.SetActive(false);
-        MnSet(ui, "m_blocker", blocker);
-        MnSet(ui, "m_buyButtonIcon", Add<UISprite>("BuySkinCurrency", buy.gameObject));
+        SetField(ui, "m_blocker", blocker);
+        SetField(ui, "m_buyButtonIcon", Add<UISprite>("BuySkinCurrency", buy.gameObject));
         var labels = new UILabel[14];
         labels[0] = Add<UILabel>("SkinSelectedLabel", selected.gameObject);
         labels[1] = Add<UILabel>("SkinSelectLabel", select.gameObject);
@@ -652,7 +652,7 @@ public static partial class Scenes
         labels[5] = Add<UILabel>("SkinRentPrice", rentButton.gameObject);
         for (int i = 6; i < labels.Length; i++)
             labels[i] = Add<UILabel>("SkinsLabel" + i, blocker);
-        MnSet(ui, "m_labels", labels);
+        SetField(ui, "m_labels", labels);
         return ui;
     }
 
@@ -666,38 +666,38 @@ public static partial class Scenes
         var labels = new UILabel[7];
         for (int i = 0; i < labels.Length; i++)
             labels[i] = Add<UILabel>("ItemsLabel" + i, go);
-        MnSet(ui, "m_labels", labels);
+        SetField(ui, "m_labels", labels);
         var scroll = Add<UIScrollView>("ItemScroll", go);
         var grid = Add<UIGrid>("ItemGrid", scroll.gameObject);
         grid.cellWidth = 240f;
-        MnSet(ui, "m_itemScroll", scroll);
-        MnSet(ui, "m_itemGrid", grid);
+        SetField(ui, "m_itemScroll", scroll);
+        SetField(ui, "m_itemGrid", grid);
 
         var details = Add<TweenPosition>("ItemDetails", go);
         details.enabled = false;
         details.gameObject.AddComponent<UIWidget>();
         GameObject d = details.gameObject;
-        MnSet(ui, "m_itemTween", details);
+        SetField(ui, "m_itemTween", details);
         var hitbox = Add<UIEventTrigger>("ItemHitbox", go);
         hitbox.gameObject.SetActive(false);
-        MnSet(ui, "m_selectedHitbox", hitbox);
-        MnSet(ui, "m_itemLabels", new UILabel[] { Add<UILabel>("SelectedItemName", d), Add<UILabel>("SelectedItemDescription", d), Add<UILabel>("SelectedItemQuantity", d),
+        SetField(ui, "m_selectedHitbox", hitbox);
+        SetField(ui, "m_itemLabels", new UILabel[] { Add<UILabel>("SelectedItemName", d), Add<UILabel>("SelectedItemDescription", d), Add<UILabel>("SelectedItemQuantity", d),
             Add<UILabel>("SelectedItemPermanent", d), Add<UILabel>("SelectedItemPrice", d) });
-        MnSet(ui, "m_itemSprites", new UISprite[] { Add<UISprite>("SelectedItemIcon", d), Add<UISprite>("SelectedItemCurrency", d) });
+        SetField(ui, "m_itemSprites", new UISprite[] { Add<UISprite>("SelectedItemIcon", d), Add<UISprite>("SelectedItemCurrency", d) });
         GameObject type1 = Go("ItemButtons", d);
         GameObject type2 = Go("ItemButtons2", d);
         var buy = Add<UIButton>("BuyItem", type1);
         buy.onClick.Add(new EventDelegate(ui, "PurchaseItem"));
         var equip = Add<UIButton>("EquipItem", type1);
         equip.onClick.Add(new EventDelegate(ui, "EquipItem"));
-        MnSet(ui, "m_buyButton", new UIButton[] { buy, Add<UIButton>("BuyItem2", type2) });
-        MnSet(ui, "m_equipButton", new GameObject[] { equip.gameObject, Add<UIButton>("EquipItem2", type2).gameObject });
-        MnSet(ui, "m_buttonsType", new GameObject[] { type1, type2 });
+        SetField(ui, "m_buyButton", new UIButton[] { buy, Add<UIButton>("BuyItem2", type2) });
+        SetField(ui, "m_equipButton", new GameObject[] { equip.gameObject, Add<UIButton>("EquipItem2", type2).gameObject });
+        SetField(ui, "m_buttonsType", new GameObject[] { type1, type2 });
 
         GameObject slots = Go("ItemSlots", go);
-        MnSet(ui, "m_itemSlots", slots);
+        SetField(ui, "m_itemSlots", slots);
         var slotsGrid = Add<UIGrid>("ItemSlotsGrid", slots);
-        MnSet(ui, "m_slotsGrid", slotsGrid);
+        SetField(ui, "m_slotsGrid", slotsGrid);
         var frames = new UISprite[3];
         var slotLabels = new UILabel[3];
         var quantities = new GameObject[3];
@@ -709,26 +709,26 @@ public static partial class Scenes
             slotLabels[i] = Add<UILabel>("ItemSlot" + (i + 1) + "Count", quantities[i]);
             Add<UIButton>("Unequip" + (i + 1), frames[i].gameObject).onClick.Add(new EventDelegate(ui, "Unequip0" + (i + 1)));
         }
-        MnSet(ui, "m_slotsFrame", frames);
-        MnSet(ui, "m_slotsLabels", slotLabels);
-        MnSet(ui, "m_slotsQuantity", quantities);
+        SetField(ui, "m_slotsFrame", frames);
+        SetField(ui, "m_slotsLabels", slotLabels);
+        SetField(ui, "m_slotsQuantity", quantities);
         var plus = Add<UIWidget>("AddItem", slots);
         plus.gameObject.AddComponent<UIButton>().onClick.Add(new EventDelegate(ui, "DisplayItemUI"));
-        MnSet(ui, "m_plusIcon", plus);
+        SetField(ui, "m_plusIcon", plus);
 
         GameObject reward = Go("RewardedItems", go);
         reward.SetActive(false);
-        MnSet(ui, "m_rewardedContainer", reward);
-        MnSet(ui, "m_rewardedIcons", new UISprite[] { Add<UISprite>("RewardedItem1", reward), Add<UISprite>("RewardedItem2", reward) });
-        MnSet(ui, "m_rewardedButtons", new UIButton[] { Add<UIButton>("RewardedWatch", reward), Add<UIButton>("RewardedSkip", reward) });
+        SetField(ui, "m_rewardedContainer", reward);
+        SetField(ui, "m_rewardedIcons", new UISprite[] { Add<UISprite>("RewardedItem1", reward), Add<UISprite>("RewardedItem2", reward) });
+        SetField(ui, "m_rewardedButtons", new UIButton[] { Add<UIButton>("RewardedWatch", reward), Add<UIButton>("RewardedSkip", reward) });
         var rewardLabels = new UILabel[10];
         for (int i = 0; i < rewardLabels.Length; i++)
             rewardLabels[i] = Add<UILabel>("RewardedLabel" + i, reward);
-        MnSet(ui, "m_rewardedLabels", rewardLabels);
+        SetField(ui, "m_rewardedLabels", rewardLabels);
         Add<UIButton>("FreeItemVideo", go).onClick.Add(new EventDelegate(ui, "FreeItemVideo"));
 
-        MnSet(ui, "m_itemSelectionPrefab", EngineHost.BuildPrefab(ItemIconPrefab));
-        MnSet(ui, "m_itemIconAtlas", Add<UIAtlas>("ItemIconAtlas", go));
+        SetField(ui, "m_itemSelectionPrefab", EngineHost.BuildPrefab(ItemIconPrefab));
+        SetField(ui, "m_itemIconAtlas", Add<UIAtlas>("ItemIconAtlas", go));
         return ui;
     }
 
@@ -737,8 +737,8 @@ public static partial class Scenes
         GameObject go = new GameObject("ItemChoice");
         go.AddComponent<UIButton>();
         var icon = go.AddComponent<NGItemSelectionIcon>();
-        MnSet(icon, "m_sprites", new UISprite[] { Add<UISprite>("ItemPicture", go), Add<UISprite>("ItemCurrency", go) });
-        MnSet(icon, "m_labels", new UILabel[] { Add<UILabel>("ItemName", go), Add<UILabel>("ItemQuantity", go), Add<UILabel>("ItemPrice", go) });
+        SetField(icon, "m_sprites", new UISprite[] { Add<UISprite>("ItemPicture", go), Add<UISprite>("ItemCurrency", go) });
+        SetField(icon, "m_labels", new UILabel[] { Add<UILabel>("ItemName", go), Add<UILabel>("ItemQuantity", go), Add<UILabel>("ItemPrice", go) });
         return go;
     }
 
@@ -818,21 +818,6 @@ public static partial class Scenes
     }
 
     // ---- small helpers ----
-
-    /// <summary>A serialized field (public or private, on the type or a base type), as the inspector sets it.</summary>
-    static void MnSet(object target, string field, object value)
-    {
-        for (Type t = target.GetType(); t != null; t = t.BaseType)
-        {
-            FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f != null)
-            {
-                f.SetValue(target, value);
-                return;
-            }
-        }
-        throw new MissingFieldException(target.GetType().Name, field);
-    }
 
     /// <summary>
     /// Fills the serialized object references still unset with blank placeholders under parent (the component's own object when null).

@@ -111,14 +111,14 @@ public static partial class Scenes
         Add<VipWeekPassPopup>("VipWeekPassPopup", root);
         Add<MenuAd>("MenuAd", root);
         var offerWall = Add<OfferWallBtn>("OfferWallBtn", root);
-        ExSet(offerWall, "labelFree", ExLabel("OfferWallFree", offerWall.gameObject));
-        ExSet(offerWall, "labelSpecial", ExLabel("OfferWallSpecial", offerWall.gameObject));
+        SetField(offerWall, "labelFree", ExLabel("OfferWallFree", offerWall.gameObject));
+        SetField(offerWall, "labelSpecial", ExLabel("OfferWallSpecial", offerWall.gameObject));
         offerWall.gameObject.SetActive(false);
 
         var play = Add<PlayServicesMenu>("PlayServicesMenu", root);
         play.gameObject.AddComponent<UIGrid>();
-        ExSet(play, "PlayServicesButtons", new GameObject[] { ExButton("PlaySignIn", play.gameObject, null, null).gameObject, ExButton("PlayAchievements", play.gameObject, null, null).gameObject });
-        ExSet(play, "GameCenterButtons", new GameObject[] { ExButton("GameCenterAchievements", play.gameObject, null, null).gameObject });
+        SetField(play, "PlayServicesButtons", new GameObject[] { ExButton("PlaySignIn", play.gameObject, null, null).gameObject, ExButton("PlayAchievements", play.gameObject, null, null).gameObject });
+        SetField(play, "GameCenterButtons", new GameObject[] { ExButton("GameCenterAchievements", play.gameObject, null, null).gameObject });
 
         // The setup screen holds the panels by reference.
         NGSetupMatch setup = root.GetComponentInChildren<NGSetupMatch>(true);
@@ -138,7 +138,7 @@ public static partial class Scenes
 
         GameObject popup = Go("ChestPopup", go);
         popup.SetActive(false);
-        ExSet(ui, "m_popup", popup);
+        SetField(ui, "m_popup", popup);
 
         var labels = new UILabel[14];
         var content = new GameObject[5];
@@ -150,7 +150,7 @@ public static partial class Scenes
         // Each button is drawn by its own background sprite (the tutorial masks it).
         for (int i = 0; i < 3; i++)
             content[i].AddComponent<UISprite>();
-        ExSet(ui, "m_chestUIContent", content);
+        SetField(ui, "m_chestUIContent", content);
         labels[0] = ExLabel("ChestTimerLabel", content[3]);
         labels[1] = ExLabel("ChestUnlockLabel", content[0]);
         labels[2] = ExLabel("ChestOpenNowLabel", content[1]);
@@ -163,22 +163,22 @@ public static partial class Scenes
         labels[9] = ExLabel("ChestCards", Go("ChestCardsAmount", popup));
         labels[13] = ExLabel("ChestVideoHint", content[2]);
         ExButton("ChestClose", popup, ui, "HideButton");
-        ExSet(ui, "m_buttonsGrid", Add<UIGrid>("ChestButtons", popup));
-        ExSet(ui, "m_contentsGrid", Add<UIGrid>("ChestContents", popup));
+        SetField(ui, "m_buttonsGrid", Add<UIGrid>("ChestButtons", popup));
+        SetField(ui, "m_contentsGrid", Add<UIGrid>("ChestContents", popup));
 
         // The chest in the popup; its open tween ends the opening animation.
-        ExSet(ui, "m_chestAnimator2", ExChest("ChestPopupChest", popup));
-        ExSet(ui, "m_chestAnimator", Go("ChestAnimator", popup).AddComponent<Animator>());
-        ExSet(ui, "m_tweenLight", ExTween<TweenLight>("ChestLight", popup, null, null));
+        SetField(ui, "m_chestAnimator2", ExChest("ChestPopupChest", popup));
+        SetField(ui, "m_chestAnimator", Go("ChestAnimator", popup).AddComponent<Animator>());
+        SetField(ui, "m_tweenLight", ExTween<TweenLight>("ChestLight", popup, null, null));
 
         // What was won, one reward a tap.
         GameObject open = Go("ChestOpen", popup);
         open.SetActive(false);
-        ExSet(ui, "m_openContainer", open);
+        SetField(ui, "m_openContainer", open);
         ExButton("ChestRewardTap", open, ui, "NextReward");
-        ExSet(ui, "m_rewardLabel", ExLabel("ChestReward", open));
-        ExSet(ui, "m_rewardCounterLabel", ExLabel("ChestRewardsLeft", open));
-        ExSet(ui, "m_rewardTweens", new UITweener[]
+        SetField(ui, "m_rewardLabel", ExLabel("ChestReward", open));
+        SetField(ui, "m_rewardCounterLabel", ExLabel("ChestRewardsLeft", open));
+        SetField(ui, "m_rewardTweens", new UITweener[]
         {
             ExTween<TweenScale>("RewardTween0", open, ui, "OnRewardTweenEnd"),
             ExTween<TweenScale>("RewardTween1", open, null, null),
@@ -193,59 +193,59 @@ public static partial class Scenes
             types[i].SetActive(false);
         }
         types[3].AddComponent<UISprite>();
-        ExSet(ui, "m_rewardTypeContainer", types);
+        SetField(ui, "m_rewardTypeContainer", types);
         var cardBar = Add<UIProgressBar>("CardBar", open);
-        ExSet(ui, "m_cardBar", cardBar);
-        ExSet(ui, "m_cardLabel", ExLabel("CardBarLabel", cardBar.gameObject));
-        ExSet(ui, "m_cardBarFillSprite", Add<UISprite>("CardBarFill", cardBar.gameObject));
-        ExSet(ui, "m_cardBarScale", ExTween<TweenScale>("CardBarScale", cardBar.gameObject, null, null));
+        SetField(ui, "m_cardBar", cardBar);
+        SetField(ui, "m_cardLabel", ExLabel("CardBarLabel", cardBar.gameObject));
+        SetField(ui, "m_cardBarFillSprite", Add<UISprite>("CardBarFill", cardBar.gameObject));
+        SetField(ui, "m_cardBarScale", ExTween<TweenScale>("CardBarScale", cardBar.gameObject, null, null));
         GameObject upgradeable = Go("Upgradeable", cardBar.gameObject);
         upgradeable.SetActive(false);
-        ExSet(ui, "m_upgradeableEffect", upgradeable);
-        ExSet(ui, "m_skinSprite", Add<UISprite>("SkinSprite", types[4]));
-        ExSet(ui, "m_skinAtlas", Add<UIAtlas>("SkinAtlas", types[4]));
-        ExSet(ui, "m_itemIconAtlas", Add<UIAtlas>("ItemIconAtlas", types[2]));
-        ExSet(ui, "m_quantityTween", new UITweener[]
+        SetField(ui, "m_upgradeableEffect", upgradeable);
+        SetField(ui, "m_skinSprite", Add<UISprite>("SkinSprite", types[4]));
+        SetField(ui, "m_skinAtlas", Add<UIAtlas>("SkinAtlas", types[4]));
+        SetField(ui, "m_itemIconAtlas", Add<UIAtlas>("ItemIconAtlas", types[2]));
+        SetField(ui, "m_quantityTween", new UITweener[]
         {
             ExTween<TweenScale>("QuantityTween0", open, null, null),
             ExTween<TweenScale>("QuantityTween1", open, null, null),
             ExTween<TweenScale>("QuantityTween2", open, null, null)
         });
-        ExSet(ui, "m_rarityEffects", new GameObject[0]);
+        SetField(ui, "m_rarityEffects", new GameObject[0]);
         GameObject totals = Go("ChestTotals", popup);
         totals.SetActive(false);
-        ExSet(ui, "m_totalCardsGrid", Add<UIGrid>("ChestTotalsGrid", totals));
-        ExSet(ui, "m_totalCards", Array.CreateInstance(typeof(ChestUI).GetNestedType("TotalCards", BindingFlags.NonPublic), 0));
+        SetField(ui, "m_totalCardsGrid", Add<UIGrid>("ChestTotalsGrid", totals));
+        SetField(ui, "m_totalCards", Array.CreateInstance(typeof(ChestUI).GetNestedType("TotalCards", BindingFlags.NonPublic), 0));
 
         var vip = ExButton("ChestVipButton", popup, null, null);
         ExLabel("ChestVipButtonLabel", vip.gameObject);
-        ExSet(ui, "m_vipButton", vip);
-        ExSet(ui, "m_vipText", ExLabel("ChestVipText", popup));
+        SetField(ui, "m_vipButton", vip);
+        SetField(ui, "m_vipText", ExLabel("ChestVipText", popup));
 
         // The new chest and new badge announcements over the slots.
         var newChest = ExTween<TweenScale>("NewChest", go, ui, "OnNewChestTweenEnd");
         newChest.gameObject.SetActive(false);
-        ExSet(ui, "m_newChestTween", newChest);
-        ExSet(ui, "m_newChestLabels", new UILabel[] { ExLabel("NewChestOk", newChest.gameObject), ExLabel("NewChestText", newChest.gameObject) });
-        ExSet(ui, "m_newBadgeTween", ExTween<TweenScale>("NewBadge", go, null, null));
+        SetField(ui, "m_newChestTween", newChest);
+        SetField(ui, "m_newChestLabels", new UILabel[] { ExLabel("NewChestOk", newChest.gameObject), ExLabel("NewChestText", newChest.gameObject) });
+        SetField(ui, "m_newBadgeTween", ExTween<TweenScale>("NewBadge", go, null, null));
         var badgePosition = ExTween<TweenPosition>("NewBadgeMove", go, null, null);
         badgePosition.gameObject.SetActive(false);
-        ExSet(ui, "m_newBadgeTweenPosition", badgePosition);
+        SetField(ui, "m_newBadgeTweenPosition", badgePosition);
         var badgeScale = ExTween<TweenScale>("NewBadgeIcon", badgePosition.gameObject, null, null);
         badgeScale.gameObject.AddComponent<NGBadge>();
-        ExSet(ui, "m_newBadgeTweenScale", badgeScale);
-        ExSet(ui, "m_newBadgeLabels", new UILabel[] { ExLabel("NewBadgeCount", badgePosition.gameObject), ExLabel("NewBadgeAdded", badgePosition.gameObject) });
-        ExSet(ui, "m_newBadgeFill", Add<UISprite>("NewBadgeFill", badgePosition.gameObject));
-        ExSet(ui, "m_newBadgeProgress", Add<UIProgressBar>("NewBadgeProgress", badgePosition.gameObject));
-        ExSet(ui, "m_newBadgeTweenTarget", Go("NewBadgeTarget", go).transform);
-        ExSet(ui, "m_timeLabel", ExLabel("ChestTime", go));
-        ExSet(ui, "m_textTween", ExTween<TweenScale>("ChestTextTween", go, null, null));
-        ExSet(ui, "m_color", new Color[] { Color.white, Color.green });
-        ExSet(ui, "m_starterPackLabel", ExLabel("StarterPackTimer", go));
+        SetField(ui, "m_newBadgeTweenScale", badgeScale);
+        SetField(ui, "m_newBadgeLabels", new UILabel[] { ExLabel("NewBadgeCount", badgePosition.gameObject), ExLabel("NewBadgeAdded", badgePosition.gameObject) });
+        SetField(ui, "m_newBadgeFill", Add<UISprite>("NewBadgeFill", badgePosition.gameObject));
+        SetField(ui, "m_newBadgeProgress", Add<UIProgressBar>("NewBadgeProgress", badgePosition.gameObject));
+        SetField(ui, "m_newBadgeTweenTarget", Go("NewBadgeTarget", go).transform);
+        SetField(ui, "m_timeLabel", ExLabel("ChestTime", go));
+        SetField(ui, "m_textTween", ExTween<TweenScale>("ChestTextTween", go, null, null));
+        SetField(ui, "m_color", new Color[] { Color.white, Color.green });
+        SetField(ui, "m_starterPackLabel", ExLabel("StarterPackTimer", go));
         var shopNotice = ExLabel("ShopNotification", go);
         shopNotice.gameObject.SetActive(false);
-        ExSet(ui, "m_shopNotificationLabel", shopNotice);
-        ExSet(ui, "m_clips", new AudioClip[5]);
+        SetField(ui, "m_shopNotificationLabel", shopNotice);
+        SetField(ui, "m_clips", new AudioClip[5]);
 
         // The three slots: tap a slot to show its chest.
         Type slotType = typeof(ChestUI).GetNestedType("ChestSlot", BindingFlags.NonPublic);
@@ -255,7 +255,7 @@ public static partial class Scenes
             GameObject slotGo = ExButton("ChestSlot" + (i + 1), go, ui, "ChestSlot" + (i + 1)).gameObject;
             object slot = Activator.CreateInstance(slotType, true);
             labels[10 + i] = ExLabel("Slot" + (i + 1) + "Empty", slotGo);
-            ExSet(slot, "m_labels", new UILabel[]
+            SetField(slot, "m_labels", new UILabel[]
             {
                 labels[10 + i],
                 ExLabel("Slot" + (i + 1) + "Action", slotGo),
@@ -264,19 +264,19 @@ public static partial class Scenes
                 ExLabel("Slot" + (i + 1) + "Unlock", slotGo)
             });
             GameObject chestGo = Go("Slot" + (i + 1) + "Chest", slotGo);
-            ExSet(slot, "m_chestGO", chestGo);
-            ExSet(slot, "m_chest", ExChest("Slot" + (i + 1), chestGo));
-            ExSet(slot, "m_bgSprite", Add<UISprite>("Slot" + (i + 1) + "Bg", slotGo));
+            SetField(slot, "m_chestGO", chestGo);
+            SetField(slot, "m_chest", ExChest("Slot" + (i + 1), chestGo));
+            SetField(slot, "m_bgSprite", Add<UISprite>("Slot" + (i + 1) + "Bg", slotGo));
             GameObject newEffect = Go("Slot" + (i + 1) + "New", slotGo);
             newEffect.SetActive(false);
-            ExSet(slot, "m_newEffect", newEffect);
-            ExSet(slot, "m_tweens", new UITweener[] { ExTween<TweenScale>("Slot" + (i + 1) + "Tween", slotGo, null, null) });
-            ExSet(slot, "m_readyTween", ExTween<TweenScale>("Slot" + (i + 1) + "Ready", slotGo, null, null));
+            SetField(slot, "m_newEffect", newEffect);
+            SetField(slot, "m_tweens", new UITweener[] { ExTween<TweenScale>("Slot" + (i + 1) + "Tween", slotGo, null, null) });
+            SetField(slot, "m_readyTween", ExTween<TweenScale>("Slot" + (i + 1) + "Ready", slotGo, null, null));
             slotType.GetField("slot").SetValue(slot, (byte)i);
             slots.SetValue(slot, i);
         }
-        ExSet(ui, "m_slots", slots);
-        ExSet(ui, "m_labels", labels);
+        SetField(ui, "m_slots", slots);
+        SetField(ui, "m_labels", labels);
         for (int i = 0; i < labels.Length; i++)
             if (labels[i] == null)
                 labels[i] = ExLabel("ChestLabel" + i, popup);
@@ -288,14 +288,14 @@ public static partial class Scenes
     {
         GameObject go = Go(name + "Widget", parent);
         var chest = go.AddComponent<NGChest>();
-        ExSet(chest, "m_baseSprite", Add<UISprite>(name + "Base", go));
-        ExSet(chest, "m_topSprite", Add<UISprite>(name + "Top", go));
+        SetField(chest, "m_baseSprite", Add<UISprite>(name + "Base", go));
+        SetField(chest, "m_topSprite", Add<UISprite>(name + "Top", go));
         GameObject glow = Go(name + "Glow", go);
-        ExSet(chest, "m_fxSprite", Add<UISprite>(name + "GlowSprite", glow));
-        ExSet(chest, "m_openFX", Go(name + "OpenFx", go));
-        ExSet(chest, "m_readtFx", Go(name + "ReadyFx", go));
-        ExSet(chest, "m_openableTween", ExTween<TweenScale>(name + "Openable", go, null, null));
-        ExSet(chest, "m_tweens", new UITweener[] { ExTween<TweenScale>(name + "Lid", go, chest, "OnTweenEnd") });
+        SetField(chest, "m_fxSprite", Add<UISprite>(name + "GlowSprite", glow));
+        SetField(chest, "m_openFX", Go(name + "OpenFx", go));
+        SetField(chest, "m_readtFx", Go(name + "ReadyFx", go));
+        SetField(chest, "m_openableTween", ExTween<TweenScale>(name + "Openable", go, null, null));
+        SetField(chest, "m_tweens", new UITweener[] { ExTween<TweenScale>(name + "Lid", go, chest, "OnTweenEnd") });
         return chest;
     }
 
@@ -303,12 +303,12 @@ public static partial class Scenes
     {
         var free = Add<NGFreeChest>("NGFreeChest", root);
         GameObject go = free.gameObject;
-        ExSet(free, "m_chest", ExChest("FreeChest", go));
-        ExSet(free, "m_freeChestTweenScale", ExTween<TweenScale>("FreeChestPulse", go, null, null));
+        SetField(free, "m_chest", ExChest("FreeChest", go));
+        SetField(free, "m_freeChestTweenScale", ExTween<TweenScale>("FreeChestPulse", go, null, null));
         var button = ExButton("FreeChestButton", go, null, null);
-        ExSet(free, "m_freeChestBtn", button);
+        SetField(free, "m_freeChestBtn", button);
         GameObject video = Go("FreeChestVideo", button.gameObject);
-        ExSet(free, "m_labels", new UILabel[]
+        SetField(free, "m_labels", new UILabel[]
         {
             ExLabel("FreeChestTitle", button.gameObject),
             ExLabel("FreeChestTime", button.gameObject),
@@ -324,7 +324,7 @@ public static partial class Scenes
         GameObject go = options.gameObject;
 
         GameObject list = Go("OptionsContainer", go);
-        ExSet(options, "m_optionsContainer", list);
+        SetField(options, "m_optionsContainer", list);
         string[] names = { "OptionsMusic", "OptionsSound", "OptionsJoystick", "OptionsNotification", "OptionsLanguage", "OptionsAbout" };
         var buttons = new UIButton[7];
         var labels = new UILabel[7];
@@ -337,22 +337,22 @@ public static partial class Scenes
                 toggles[i] = Add<UISprite>(names[i] + "Toggle", buttons[i].gameObject);
         }
         GameObject back = Go("OptionsBackContainer", go);
-        ExSet(options, "m_backButtonContainer", back);
+        SetField(options, "m_backButtonContainer", back);
         buttons[6] = ExButton("OptionsBack", back, options, "Back");
         labels[6] = ExLabel("OptionsBackLabel", buttons[6].gameObject);
-        ExSet(options, "m_optionsButtons", buttons);
-        ExSet(options, "m_optionsLabels", labels);
-        ExSet(options, "m_optionsToggle", toggles);
+        SetField(options, "m_optionsButtons", buttons);
+        SetField(options, "m_optionsLabels", labels);
+        SetField(options, "m_optionsToggle", toggles);
 
         GameObject about = Go("AboutContainer", go);
         about.SetActive(false);
-        ExSet(options, "m_aboutContainer", about);
-        ExSet(options, "m_AboutLabels", new UILabel[] { ExLabel("AboutTitle", about), ExLabel("AboutBody", about) });
+        SetField(options, "m_aboutContainer", about);
+        SetField(options, "m_AboutLabels", new UILabel[] { ExLabel("AboutTitle", about), ExLabel("AboutBody", about) });
 
         // One button per language, in Constants.LANGUAGES order: the sibling index is the language.
         GameObject language = Go("LanguageContainer", go);
         language.SetActive(false);
-        ExSet(options, "m_languageContainer", language);
+        SetField(options, "m_languageContainer", language);
         GameObject rows = Go("LanguageButtons", language);
         Type rowType = typeof(NGOptions).GetNestedType("LanguageButton", BindingFlags.NonPublic);
         Array languageButtons = Array.CreateInstance(rowType, ExLanguages.Length);
@@ -364,10 +364,10 @@ public static partial class Scenes
             rowType.GetField("toggleSprite").SetValue(row, Add<UISprite>("Language" + ExLanguages[i] + "Toggle", button.gameObject));
             languageButtons.SetValue(row, i);
         }
-        ExSet(options, "m_languageButtons", languageButtons);
+        SetField(options, "m_languageButtons", languageButtons);
         var ok = ExButton("LanguageOk", language, options, "ChangeLanguage");
         var cancel = ExButton("LanguageCancel", language, options, "Back");
-        ExSet(options, "m_languageLabels", new UILabel[] { ExLabel("LanguageTitle", language), ExLabel("LanguageOkLabel", ok.gameObject), ExLabel("LanguageCancelLabel", cancel.gameObject) });
+        SetField(options, "m_languageLabels", new UILabel[] { ExLabel("LanguageTitle", language), ExLabel("LanguageOkLabel", ok.gameObject), ExLabel("LanguageCancelLabel", cancel.gameObject) });
 
         go.SetActive(false);
         return options;
@@ -378,21 +378,21 @@ public static partial class Scenes
         var shop = Add<NGShop>("NGShop", root);
         GameObject go = shop.gameObject;
         var scroll = Add<UIScrollView>("ShopScroll", go);
-        ExSet(shop, "m_scroll", scroll);
+        SetField(shop, "m_scroll", scroll);
         var grid = Add<UIGrid>("ShopGrid", scroll.gameObject);
-        ExSet(shop, "m_grid", grid);
-        ExSet(shop, "m_currencyLabels", new UILabel[] { ExLabel("ShopGold", go), ExLabel("ShopGems", go) });
-        ExSet(shop, "m_cardPrefab", EngineHost.BuildPrefab(ShopCardPrefab));
+        SetField(shop, "m_grid", grid);
+        SetField(shop, "m_currencyLabels", new UILabel[] { ExLabel("ShopGold", go), ExLabel("ShopGems", go) });
+        SetField(shop, "m_cardPrefab", EngineHost.BuildPrefab(ShopCardPrefab));
         TextAsset catalogue = Resources.Load<TextAsset>("Shop/ShopItems");
         foreach (string field in new[] { "textItemsFile", "textItemsFilePremium", "textItemsFilePremiumWelmeDex", "textItemsFileSamsungApps", "textItemsFileAmazon", "textItemFileWelrabex" })
-            ExSet(shop, field, catalogue);
+            SetField(shop, field, catalogue);
         ExButton("ShopBack", go, shop, "BackFromStore");
 
         BuildDailyDeals(go, grid);
 
         var starter = Add<NGShopStarterPack>("NGShopStarterPack", go);
         GameObject starterContent = Go("StarterPackContent", starter.gameObject);
-        ExSet(starter, "m_content", starterContent);
+        SetField(starter, "m_content", starterContent);
 
         go.SetActive(false);
         return shop;
@@ -406,9 +406,9 @@ public static partial class Scenes
     {
         var deals = Add<NGShopCard>("NGShopCard", go);
         GameObject container = Go("DailyDeals", deals.gameObject);
-        ExSet(deals, "m_container", container);
-        ExSet(deals, "m_gridDummies", new GameObject[] { Go("DailyDealsDummy1", grid.gameObject), Go("DailyDealsDummy2", grid.gameObject) });
-        ExSet(deals, "m_cardsGrid", grid);
+        SetField(deals, "m_container", container);
+        SetField(deals, "m_gridDummies", new GameObject[] { Go("DailyDealsDummy1", grid.gameObject), Go("DailyDealsDummy2", grid.gameObject) });
+        SetField(deals, "m_cardsGrid", grid);
         const int count = 3;
         var cards = new NGHeroSelectionIcon[count];
         var buttons = new UIButton[count];
@@ -420,19 +420,19 @@ public static partial class Scenes
             GameObject card = Go(n, container);
             cards[i] = card.AddComponent<NGHeroSelectionIcon>();
             var bar = Add<UIProgressBar>(n + "CardsBar", card);
-            ExSet(cards[i], "m_sprites", new UISprite[] { Add<UISprite>(n + "Portrait", card), Add<UISprite>(n + "State", card), Add<UISprite>(n + "FreeTomorrow", card), Add<UISprite>(n + "EventTag", card), Add<UISprite>(n + "CardsFill", bar.gameObject) });
-            ExSet(cards[i], "m_labels", new UILabel[] { ExLabel(n + "Level", card), ExLabel(n + "Unlock", card), ExLabel(n + "Event", card), ExLabel(n + "Cards", bar.gameObject) });
-            ExSet(cards[i], "m_cardsBar", bar);
-            ExSet(cards[i], "m_upgradeableEffect", Go(n + "Upgradeable", card));
+            SetField(cards[i], "m_sprites", new UISprite[] { Add<UISprite>(n + "Portrait", card), Add<UISprite>(n + "State", card), Add<UISprite>(n + "FreeTomorrow", card), Add<UISprite>(n + "EventTag", card), Add<UISprite>(n + "CardsFill", bar.gameObject) });
+            SetField(cards[i], "m_labels", new UILabel[] { ExLabel(n + "Level", card), ExLabel(n + "Unlock", card), ExLabel(n + "Event", card), ExLabel(n + "Cards", bar.gameObject) });
+            SetField(cards[i], "m_cardsBar", bar);
+            SetField(cards[i], "m_upgradeableEffect", Go(n + "Upgradeable", card));
             amounts[i] = ExLabel(n + "Amount", card);
             buttons[i] = ExButton(n + "Buy", card, null, null);
             prices[i] = ExLabel(n + "Price", buttons[i].gameObject);
         }
-        ExSet(deals, "m_cards", cards);
-        ExSet(deals, "m_buttons", buttons);
-        ExSet(deals, "m_priceLabels", prices);
-        ExSet(deals, "m_amountLabels", amounts);
-        ExSet(deals, "m_labels", new UILabel[] { ExLabel("DailyDealsPurchased1", container), ExLabel("DailyDealsPurchased2", container), ExLabel("DailyDealsTime", container) });
+        SetField(deals, "m_cards", cards);
+        SetField(deals, "m_buttons", buttons);
+        SetField(deals, "m_priceLabels", prices);
+        SetField(deals, "m_amountLabels", amounts);
+        SetField(deals, "m_labels", new UILabel[] { ExLabel("DailyDealsPurchased1", container), ExLabel("DailyDealsPurchased2", container), ExLabel("DailyDealsTime", container) });
     }
 
     /// <summary>The shop card: the card itself is the button, named after nothing but its kind.</summary>
@@ -440,11 +440,11 @@ public static partial class Scenes
     {
         GameObject go = new GameObject("NGIAPCard");
         var card = go.AddComponent<NGIAPCard>();
-        ExSet(card, "m_button", go.AddComponent<UIButton>());
-        ExSet(card, "m_labels", new UILabel[] { ExLabel("CardDescription", go), ExLabel("CardPrice", go) });
-        ExSet(card, "m_texture", Add<UITexture>("CardImage", go));
+        SetField(card, "m_button", go.AddComponent<UIButton>());
+        SetField(card, "m_labels", new UILabel[] { ExLabel("CardDescription", go), ExLabel("CardPrice", go) });
+        SetField(card, "m_texture", Add<UITexture>("CardImage", go));
         GameObject icon = Go("CardCrystalIcon", go);
-        ExSet(card, "m_icon", icon);
+        SetField(card, "m_icon", icon);
         return go;
     }
 
@@ -475,7 +475,7 @@ public static partial class Scenes
         elements[(int)UIPopup.PopupType.HelpIndonesia] = ExPopup(go, popup, "PopupHelpIndonesia", new[] { "Title", "Text", "Sub", "Confirm", "Cancel" }, "HelpIndonesiaConfirm", "HelpIndonesiaCancel");
         elements[(int)UIPopup.PopupType.VipPassDailyGem] = ExPopup(go, popup, "PopupVipPassDailyGem", new[] { "Title", "Claim" }, null, "VipPassDailyGemClose");
         elements[(int)UIPopup.PopupType.VipWeekPass] = ExPopup(go, popup, "PopupVipWeekPass", new[] { "Title", "Buy", "Heroes", "Chests" }, "VipWeekPassBuy", "VipWeekPassClose");
-        ExSet(popup, "m_popupElements", elements);
+        SetField(popup, "m_popupElements", elements);
 
         // Claim buttons: the popup content's own claim, then the popup closes.
         GameObject daily = elements[(int)UIPopup.PopupType.DailyRewards].container;
@@ -524,26 +524,26 @@ public static partial class Scenes
         var feedback = Add<FeedbackPopup>("FeedbackPopup", container);
         GameObject go = feedback.gameObject;
         // Label 0 is the suggestion the player types; it starts with its placeholder text.
-        ExSet(feedback, "m_labels", new UILabel[]
+        SetField(feedback, "m_labels", new UILabel[]
         {
             ExLabel("FeedbackSuggestion", go), ExLabel("FeedbackTitle", go), ExLabel("FeedbackDesc", go), ExLabel("FeedbackRate", go),
             ExLabel("FeedbackSendLabel", go), ExLabel("FeedbackCancelLabel", go), ExLabel("FeedbackCards", go), ExLabel("FeedbackGems", go)
         });
-        ExSet(feedback, "m_tweens", new UITweener[] { ExTween<TweenScale>("FeedbackSuggestionShake", go, null, null), ExTween<TweenScale>("FeedbackRateShake", go, null, null) });
+        SetField(feedback, "m_tweens", new UITweener[] { ExTween<TweenScale>("FeedbackSuggestionShake", go, null, null), ExTween<TweenScale>("FeedbackRateShake", go, null, null) });
         var stars = new GameObject[5];
         for (int i = 0; i < 5; i++)
         {
             ExButton("FeedbackRate" + (i + 1), go, feedback, "Rate" + (i + 1));
             stars[i] = Go("FeedbackStarCover" + (i + 1), go);
         }
-        ExSet(feedback, "m_stars", stars);
-        ExSet(feedback, "m_contentGrid", Add<UIGrid>("FeedbackContent", go));
+        SetField(feedback, "m_stars", stars);
+        SetField(feedback, "m_contentGrid", Add<UIGrid>("FeedbackContent", go));
         var rewards = Add<UIGrid>("FeedbackRewards", go);
-        ExSet(feedback, "m_rewardGrid", rewards);
-        ExSet(feedback, "m_rewards", new GameObject[] { Go("FeedbackCardReward", rewards.gameObject), Go("FeedbackGemReward", rewards.gameObject) });
-        ExSet(feedback, "m_heroIcon", Add<UISprite>("FeedbackHero", rewards.gameObject));
+        SetField(feedback, "m_rewardGrid", rewards);
+        SetField(feedback, "m_rewards", new GameObject[] { Go("FeedbackCardReward", rewards.gameObject), Go("FeedbackGemReward", rewards.gameObject) });
+        SetField(feedback, "m_heroIcon", Add<UISprite>("FeedbackHero", rewards.gameObject));
         var blocker = Go("FeedbackBlocker", go);
-        ExSet(feedback, "m_blocker", blocker);
+        SetField(feedback, "m_blocker", blocker);
         ExButton("FeedbackSend", go, feedback, "SendFeedback");
     }
 
@@ -580,20 +580,5 @@ public static partial class Scenes
         if (target != null)
             tween.onFinished.Add(new EventDelegate(target, method));
         return tween;
-    }
-
-    /// <summary>A serialized field (private or public, declared on the type or a base type), as the inspector sets it.</summary>
-    static void ExSet(object target, string field, object value)
-    {
-        for (Type t = target.GetType(); t != null; t = t.BaseType)
-        {
-            FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (f != null)
-            {
-                f.SetValue(target, value);
-                return;
-            }
-        }
-        throw new MissingFieldException(target.GetType().Name, field);
     }
 }

@@ -61,12 +61,12 @@ public static partial class Scenes
         mask.spriteName = "tutorial_mask";
         var maskTrigger = mask.gameObject.AddComponent<UIEventTrigger>();
 
-        TutorialField(tutorial, "m_tutorialPopup", popup);
-        TutorialField(tutorial, "m_tutorialPopupLabel", popupLabel);
-        TutorialField(tutorial, "m_interfaceHighLights", highlight.transform);
-        TutorialField(tutorial, "m_anywhereTrigger", anywhere);
-        TutorialField(tutorial, "m_maskTrigger", maskTrigger);
-        TutorialField(tutorial, "m_mask", mask);
+        SetField(tutorial, "m_tutorialPopup", popup);
+        SetField(tutorial, "m_tutorialPopupLabel", popupLabel);
+        SetField(tutorial, "m_interfaceHighLights", highlight.transform);
+        SetField(tutorial, "m_anywhereTrigger", anywhere);
+        SetField(tutorial, "m_maskTrigger", maskTrigger);
+        SetField(tutorial, "m_mask", mask);
         foreach (GameObject hidden in new[] { popup, highlight.gameObject, anywhere.gameObject, mask.gameObject })
             hidden.SetActive(false);
     }
@@ -119,7 +119,7 @@ public static partial class Scenes
         for (int i = 0; i < names.Length; i++)
             labels[i] = Add<UILabel>("Tutorial" + names[i], tutorial);
         labels[7] = Add<UILabel>("Label", Add<UIButton>("TutorialOk", tutorial).gameObject);
-        TutorialField(tm, "labels", labels);
+        SetField(tm, "labels", labels);
 
         tm.pointerArrows = new List<Transform>();
         for (int i = 0; i < 3; i++)
@@ -129,7 +129,7 @@ public static partial class Scenes
         {
             GameObject ring = Go("InterfaceHighlight" + (i + 1), tm.gameObject);
             ring.AddComponent<SimpleSprite>();
-            TutorialField(ring.AddComponent<ParticleSystemsController>(), "m_systems", new ParticleSystem[0]);
+            SetField(ring.AddComponent<ParticleSystemsController>(), "m_systems", new ParticleSystem[0]);
             tm.interfaceHighLights.Add(ring.transform);
         }
         tm.directionPointer = Go("DirectionPointer", tm.gameObject).transform;
@@ -219,7 +219,7 @@ public static partial class Scenes
             points[i].position = i < 9 ? new Vector3(-31f + 2f * (i % 3), 0f, -3f + 3f * (i / 3)) : new Vector3(-27f, 0f, -8f);
         }
         if (tm != null)
-            TutorialField(tm, "minionsSpawnPoints", points);
+            SetField(tm, "minionsSpawnPoints", points);
     }
 
     /// <summary>A waypoint group with three minion waypoints one behind the other; a minion on one walks on to the next.</summary>
@@ -264,11 +264,5 @@ public static partial class Scenes
     {
         Transform t = parent.transform.Find(name);
         return t != null ? t.gameObject : Go(name, parent);
-    }
-
-    /// <summary>A [SerializeField] private field, as the inspector sets it.</summary>
-    static void TutorialField(object target, string field, object value)
-    {
-        target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
     }
 }
