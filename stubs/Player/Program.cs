@@ -20,7 +20,7 @@ public static class Program
         Boot();
         if (args.Length == 2 && args[0] == "--server")
             return Scenes.Serve(int.Parse(args[1]));
-        Console.WriteLine("[player] started; commands: wait SECONDS | tap NAME | screen | key NAME | touch X Y | drag X Y | quit");
+        Console.WriteLine("[player] started; commands: wait SECONDS | tap NAME | screen | key NAME | touch X Y | drag X Y | release X Y | quit");
         Flush();
         string line;
         while (!quit && (line = Console.ReadLine()) != null)
@@ -86,12 +86,15 @@ public static class Program
                 break;
             case "touch":
             case "drag":
-                Input.SimulateTouch(float.Parse(p[1], CultureInfo.InvariantCulture), float.Parse(p[2], CultureInfo.InvariantCulture), p[0] == "drag" ? TouchPhase.Moved : TouchPhase.Began);
+            case "release":
+                Input.SimulateTouch(float.Parse(p[1], CultureInfo.InvariantCulture), float.Parse(p[2], CultureInfo.InvariantCulture), p[0] == "drag" ? TouchPhase.Moved : p[0] == "release" ? TouchPhase.Ended : TouchPhase.Began);
                 EngineHost.Tick();
                 Changes(o);
                 break;
             case "screen":
                 foreach (string s in ScreenView.Snapshot())
+                    o.AppendLine("  " + s);
+                foreach (string s in ScreenView.Units())
                     o.AppendLine("  " + s);
                 break;
             case "quit":

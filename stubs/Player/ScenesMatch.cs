@@ -289,6 +289,7 @@ public static partial class Scenes
         position.AddComponent<SkillPosition>();
         // the area's trigger is on the SkillPosition (SkillPosition arms its own SkillTargets)
         Sphere(position, 0.5f, true);
+        position.layer = LayerMask.NameToLayer("Ignore Raycast");
         position.AddComponent<AudioSource>();
         position.AddComponent<SkillTargets>();
         Go("Effects", root);

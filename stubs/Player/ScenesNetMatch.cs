@@ -118,7 +118,10 @@ public static partial class Scenes
         GameObject stats = Go("AIStats");
         MAt<SpriteText>(stats, "Timer");
         stats.AddComponent<NetAIStats>();
-        Add<NetInputController>("InputManager");
+        NetInputController input = Add<NetInputController>("InputManager");
+        // a tap picks a unit or structure (all), or walks on the ground (movementMask)
+        input.movementMask = 1 << LayerMask.NameToLayer("Default");
+        input.all = LayerMask.GetMask("Default", "BlueSide", "RedSide", "BlueStructures", "RedStructures", "GUI");
         NetSceneInitializer init = Add<NetSceneInitializer>("NetSceneInitializer");
         init.isClient = !uLink.Network.isServer;
         init.hudCamera = gui;
@@ -221,6 +224,10 @@ public static partial class Scenes
         Go("Targets");
         NetNexusAt("NexusBlue", false, new Vector3(-10f, 0f, 0f), 1);
         NetNexusAt("NexusRed", true, new Vector3(10f, 0f, 0f), 2);
+        // the walkable ground the movement probes hit, below everything so it touches no unit
+        BoxCollider ground = Go("Ground").AddComponent<BoxCollider>();
+        ground.transform.position = new Vector3(0f, -20f, 0f);
+        ground.size = new Vector3(200f, 1f, 200f);
     }
 
     static void NetNexusAt(string name, bool red, Vector3 pos, int viewID)
@@ -270,7 +277,7 @@ public static partial class Scenes
         Go("levelup", graphics);
         Go("SoundEffect", hero).AddComponent<AudioSource>();
         Go("target", hero);
-        Go("cameraTarget", hero);
+        GameObject cameraTarget = Go("cameraTarget", hero);
         NetHealthManager health = hero.AddComponent<NetHealthManager>();
         health.healthBar = MAt<MeshRenderer>(hero, "HealthBar").transform;
         health.healthBar.gameObject.AddComponent<NetHealthBar>();
@@ -290,6 +297,10 @@ public static partial class Scenes
         attr.cooldownToCast = new float[4];
         attr.skillPoints = 1;
         attr.LoadHeroStats();
+        // the camera's pivots: its target eases to the offset pivot, or ahead of a running hero
+        attr.cameraTarget = cameraTarget.transform;
+        attr.PivotOffset = Go("PivotOffset", hero).transform;
+        attr.PivotCamera = Go("PivotCamera", hero).transform;
         attr.Wrapper = hero.AddComponent<NetFSMWrapper>();
         Sphere(Go("AttackRange", hero), row.attackRange, true);
         Sphere(Go("ViewRange", hero), 6f, true);
@@ -311,7 +322,9 @@ public static partial class Scenes
         position.AddComponent<AudioSource>();
         position.AddComponent<MeshRenderer>();
         root.AddComponent<AudioSource>();
-        Sphere(Go("SkillTargets", root), 1.5f, true).gameObject.AddComponent<NetSkillTargets>();
+        GameObject area = Go("SkillTargets", root);
+        area.layer = LayerMask.NameToLayer("Ignore Raycast");
+        Sphere(area, 1.5f, true).gameObject.AddComponent<NetSkillTargets>();
         Go("Effects", root);
         NetSkill skill = root.AddComponent<NetSkill>();
         skill.sName = script;

@@ -31,6 +31,23 @@ public static class ScreenView
         return o;
     }
 
+    /// <summary>The heroes, minions, towers and nexuses the main camera sees, at their screen point (for `touch X Y`).</summary>
+    public static List<string> Units()
+    {
+        var o = new List<string>();
+        Camera cam = Camera.main;
+        if (cam == null)
+            return o;
+        foreach (string tag in new[] { "Hero", "Minion", "Tower", "Nexus" })
+            foreach (GameObject go in GameObject.FindGameObjectsWithTag(tag))
+            {
+                Vector3 p = cam.WorldToScreenPoint(go.transform.position);
+                if (p.z > 0f && p.x >= 0f && p.x <= Screen.width && p.y >= 0f && p.y <= Screen.height)
+                    o.Add(string.Format(System.Globalization.CultureInfo.InvariantCulture, "unit {0} at {1:0} {2:0}", go.name, p.x, p.y));
+            }
+        return o;
+    }
+
     /// <summary>The active GameObject with that name, as a finger would reach it.</summary>
     public static GameObject FindActive(string name)
     {

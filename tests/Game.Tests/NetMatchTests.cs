@@ -157,8 +157,12 @@ namespace Game.Tests
                 Assert.False(his.isPlayer);
                 int full = his.hpCurrent;
 
-                // The player sends its hero at Bob: the server chases and hits; both clients get the health.
-                NetInputController.instance.Wrapper.SetNetOpponent(his.gameObject);
+                // The player taps Bob's hero where `screen` shows it: the server chases and hits; both clients get the health.
+                Program.Run("wait 0.5");
+                Match at = Regex.Match(Program.Run("screen"), @"unit 08RedStorm\(Clone\) at (\d+) (\d+)");
+                Assert.True(at.Success, Program.Run("screen"));
+                Program.Run("touch " + at.Groups[1].Value + " " + at.Groups[2].Value);
+                Program.Run("release " + at.Groups[1].Value + " " + at.Groups[2].Value);
                 Assert.True(his.hpCurrent == full, "a client computes no damage");
                 var watch = Stopwatch.StartNew();
                 float start = Time.unscaledTime;
