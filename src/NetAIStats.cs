@@ -431,7 +431,7 @@ public class NetAIStats : MonoBehaviour
 	        matchDeadRedTower++;
 	        SetBonus(go, xpPerTower, goldPerTower, orbPerTower);
 		}
-		else if(go.layer == blueSideLayer)
+		else if(go.layer == blueStructuresLayer)
 		{
 			matchDeadBlueTower++;
 			SetBonus(go, xpPerTower, goldPerTower, orbPerTower);

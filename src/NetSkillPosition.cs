@@ -113,9 +113,8 @@ public class NetSkillPosition : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Returns at once while the hero's FSM is in the "Skill" state. The range test below uses the
-	/// last raycast hit, not hitPos. Past skillRange, the FSM gets "OutOfSkillRange" and
-	/// isOutOfRange stays set until the next touch fails the skill.
+	/// Returns at once while the hero's FSM is in the "Skill" state. Past skillRange, the FSM gets
+	/// "OutOfSkillRange" and isOutOfRange stays set until the next touch fails the skill.
 	/// </summary>
 	public void SetSkillLocationTarget(Vector3 hitPos) {
 		tmpLocation = hitPos;
@@ -124,7 +123,7 @@ public class NetSkillPosition : MonoBehaviour {
 			return;
 		}
 			skill.hero.transform.LookAt(skill.heroAttributes.target.transform);
-			if(Vector3.Distance(skill.hero.transform.position, hit.point) > skill.skillRange) {
+			if(Vector3.Distance(skill.hero.transform.position, hitPos) > skill.skillRange) {
 				if(!skill.isItem) {
 					this.canUseSkill = false;
 				}
@@ -136,7 +135,7 @@ public class NetSkillPosition : MonoBehaviour {
 				skill.heroAttributes.behavior.Fsm.Event("OutOfSkillRange");
 				skill.SetDidFinishAnticipation(true);
 			} else {
-				tmpLocation = hit.point;
+				tmpLocation = hitPos;
 				
 				if(!skill.isItem) {
 					this.canUseSkill = false;
@@ -410,7 +409,7 @@ public class NetSkillPosition : MonoBehaviour {
 				// The wave moves along the marker's forward at waveSpeed until waveDuration
 				// seconds have passed, for example 10 units per second for 0.5 s covers about 5
 				// units.
-				myParent.Translate((myParent.forward * skill.waveSpeed) * Time.smoothDeltaTime);
+				myParent.Translate((myParent.forward * skill.waveSpeed) * Time.smoothDeltaTime, Space.World);
 				waveTimer += Time.deltaTime;
 				
 				if(waveTimer > skill.waveDuration) {

@@ -97,6 +97,93 @@ public class NetTowerBehaviour : MonoBehaviour
     }
     private void FixedUpdate()
     {
+        // Targets are picked and shots fired on the game server, which computes the damage.
+        if (bActive && uLink.Network.isServer)
+        {
+            if (checkoutTimer >= targetCheckoutInterval)
+            {
+                checkoutTimer = 0f;
+                // Minions outrank heroes: the current target goes back to its list and the first minion is taken.
+                if (mainTarget == null || mainTarget.gameObject.layer == mortoLayer || Vector3.Distance(mainTarget.position, transform.position) > maxRange || minionsTargets.Count > 0)
+                {
+                    if (mainTarget != null)
+                    {
+                        if (mainTarget.gameObject.CompareTag("Hero"))
+                        {
+                            heroesTargets.Add(mainTarget);
+                        }
+                        else
+                        {
+                            minionsTargets.Add(mainTarget);
+                        }
+                    }
+                    if (minionsTargets.Count > 0)
+                    {
+                        mainTarget = minionsTargets[0];
+                        minionsTargets.RemoveAt(0);
+                    }
+                    else if (heroesTargets.Count > 0)
+                    {
+                        mainTarget = heroesTargets[0];
+                        heroesTargets.RemoveAt(0);
+                    }
+                    else
+                    {
+                        mainTarget = null;
+                    }
+                }
+            }
+
+            Transform shotTarget = heroAttackerTarget != null ? heroAttackerTarget : mainTarget;
+            if (shotTarget != null && shootTimer >= shootingInterval)
+            {
+                // An invisible target is dropped without a shot, and the step returns before the timers advance.
+                if (shotTarget.GetComponent<NetAttributesController>().isInvisible)
+                {
+                    if (shotTarget == heroAttackerTarget)
+                    {
+                        heroAttackerTarget = null;
+                    }
+                    else
+                    {
+                        if (mainTarget.tag == "Hero")
+                        {
+                            heroesTargets.Add(mainTarget);
+                        }
+                        else
+                        {
+                            minionsTargets.Add(mainTarget);
+                        }
+                        mainTarget = null;
+                    }
+                    return;
+                }
+
+                lstAmmunition[shootIndex].gameObject.SetActive(true);
+                hasShot = lstAmmunition[shootIndex].Shoot(Shooter != null ? Shooter.position : transform.position, shotTarget, damage, matchIndex);
+                if (hasShot)
+                {
+                    shootTimer = 0f;
+                    radial.SendMessage("Activate", SendMessageOptions.DontRequireReceiver);
+                    radial.GetComponent<Animation>().Play();
+                    shootIndex++;
+                    if (shootIndex >= lstAmmunition.Count)
+                    {
+                        shootIndex = 0;
+                    }
+                }
+                else
+                {
+                    lstAmmunition[shootIndex].gameObject.SetActive(false);
+                }
+            }
+
+            if (shootTimer < shootingInterval)
+            {
+                shootTimer += Time.fixedDeltaTime;
+            }
+            checkoutTimer += Time.fixedDeltaTime;
+        }
     }
     void OnTriggerEnter(Collider col)
     {

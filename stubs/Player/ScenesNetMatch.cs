@@ -144,6 +144,8 @@ public static partial class Scenes
                     a[i] = MAt<SpriteText>(panel, f.Name + i);
                 f.SetValue(pm, a);
             }
+        // Next takes the player back to the menu
+        NetButton<EZGUIButton>("BtnNext", panel, pm, "LeaveGame");
         pm.heroIcons = new SimpleSprite[6];
         pm.heroIconBorders = new Renderer[6];
         for (int i = 0; i < 6; i++)
@@ -224,9 +226,10 @@ public static partial class Scenes
         Go("Targets");
         NetNexusAt("NexusBlue", false, new Vector3(-10f, 0f, 0f), 1);
         NetNexusAt("NexusRed", true, new Vector3(10f, 0f, 0f), 2);
-        // the walkable ground the movement probes hit, below everything so it touches no unit
+        BuildNetTowers();
+        // the walkable ground the taps hit, just below the units so it touches none
         BoxCollider ground = Go("Ground").AddComponent<BoxCollider>();
-        ground.transform.position = new Vector3(0f, -20f, 0f);
+        ground.transform.position = new Vector3(0f, -1.1f, 0f);
         ground.size = new Vector3(200f, 1f, 200f);
     }
 
@@ -237,16 +240,7 @@ public static partial class Scenes
         go.layer = LayerMask.NameToLayer(red ? "RedStructures" : "BlueStructures");
         go.transform.position = pos;
         Sphere(go, 1.5f, false);
-        go.AddComponent<uLink.NetworkView>().viewID = viewID;
-        NetAttributesController a = go.AddComponent<NetAttributesController>();
-        a.hpMax = a.hpCurrent = 100;
-        a.armor = 5f;
-        a.levelCurrent = 1;
-        a.Wrapper = go.AddComponent<NetFSMWrapper>();
-        NetHealthManager health = go.AddComponent<NetHealthManager>();
-        health.healthBar = MAt<MeshRenderer>(go, "HealthBar").transform;
-        health.mapX = MAt<MeshRenderer>(go, "x_minimap").transform;
-        MAt<MeshRenderer>(go, "plane_minimap");
+        NetStructure(go, viewID, 100);
         Go("Pivots", go);
         NetNexus nexus = go.AddComponent<NetNexus>();
         nexus.sourcePivots = new List<Transform>();
@@ -309,6 +303,7 @@ public static partial class Scenes
         if (netParts.TryGetValue(row.prefab, out parts))
             foreach (string part in parts)
                 MAt<MeshRenderer>(hero, part);
+        NetHeroParts(hero, attr);
         Fsm(hero, NetGraph(true));
         return hero;
     }
@@ -322,9 +317,9 @@ public static partial class Scenes
         position.AddComponent<AudioSource>();
         position.AddComponent<MeshRenderer>();
         root.AddComponent<AudioSource>();
-        GameObject area = Go("SkillTargets", root);
-        area.layer = LayerMask.NameToLayer("Ignore Raycast");
-        Sphere(area, 1.5f, true).gameObject.AddComponent<NetSkillTargets>();
+        // the area's trigger is on the SkillPosition (NetSkillPosition arms its own NetSkillTargets), sized by its scale
+        position.layer = LayerMask.NameToLayer("Ignore Raycast");
+        Sphere(position, 0.5f, true).gameObject.AddComponent<NetSkillTargets>();
         Go("Effects", root);
         NetSkill skill = root.AddComponent<NetSkill>();
         skill.sName = script;
@@ -360,9 +355,6 @@ public static partial class Scenes
         CopyLike(from.GetComponent<Skill>(), to.GetComponent<NetSkill>(), from, to);
         Transform position = from.GetComponentInChildren<SkillPosition>().transform;
         Transform netPosition = to.GetComponentInChildren<NetSkillPosition>().transform;
-        // Chi Blast measures its reach on the area's collider, as the single-player skill keeps it.
-        if (script is NetGhostEmperorChiBlast)
-            Sphere(netPosition.gameObject, 0.5f, true);
         netPosition.localScale = position.localScale;
         netPosition.localPosition = position.localPosition;
         mirrored.Clear();
@@ -371,6 +363,7 @@ public static partial class Scenes
         CopyLike(from.GetComponent(script.GetType().Name.Substring(3)), script, from, to);
         foreach (SkillEffect e in from.Find("Effects").GetComponentsInChildren<SkillEffect>())
             CopyLike(e, Go("Effect", to.Find("Effects").gameObject).AddComponent<NetSkillEffect>(), from, to);
+        NetKitValues(to.GetComponent<NetSkill>(), script);
     }
 
     /// <summary>Copies the inspector values of a single-player component onto its Net twin, field by name: enums by name, the prefab's own objects to the same paths under the Net prefab.</summary>
@@ -468,6 +461,7 @@ public static partial class Scenes
         swing.timeToEffect = 0.7f;
         swing.timeToFinish = 1f;
         skill.skillType = NetSkill.typeSkill.Stay;
+        skill.GetComponentInChildren<NetSkillPosition>().transform.localScale = kit.area;
         NetSkillEffect e = Go("Effect", skill.transform.Find("Effects").gameObject).AddComponent<NetSkillEffect>();
         e.targetType = NetSkillEffect.typeTarget.EnemyTeam;
         e.isHealthOverTime = true;
@@ -499,6 +493,10 @@ public static partial class Scenes
         g.State("Move To Target", new PlayAnimation("run"), new MoveToward("target", 3f, 0.2f)).On("FINISHED", "Idle");
         g.State("Chase", new PlayAnimation("run"), new MoveToward("Opponent", 3f, 1.5f) { finishEvent = "Arrived" }).On("Arrived", "Attack");
         g.State("Attack", new NetAttack()).On("InvalidOpponent", "Idle");
+        // a skill's stun (ToStun) holds the hero for its "stunTime"
+        g.Var(new FsmFloat("stunTime"));
+        g.State("Stun", new PlayAnimation("stun"), new Wait(0f) { variable = "stunTime" }).On("FINISHED", "Idle");
+        g.Global("ToStun", "Stun");
         g.State("Skill Anticipation", new PlayAnimation("idle")).On("FinishAnticipation", "Skill").On("OnFailSkill", "Idle").On("OnSkillCancel", "Idle");
         g.State("Skill", new Graphs.Call(f =>
         {
@@ -573,6 +571,7 @@ public class NetMatchHost : MonoBehaviour
     public static string joinName = "Player";
     readonly Dictionary<int, GameObject> views = new Dictionary<int, GameObject>();
     readonly Dictionary<int, int> heroOf = new Dictionary<int, int>();
+    readonly Dictionary<GameObject, NetSkill> aiming = new Dictionary<GameObject, NetSkill>();
     int nextView = 10;
     float sendTime;
     bool ended;
@@ -737,10 +736,12 @@ public class NetMatchHost : MonoBehaviour
             case "SetNetOpponent":
                 GameObject opponent;
                 views.TryGetValue(int.Parse(c[3]), out opponent);
-                w.SetNetOpponent(opponent);
+                if (opponent == null || !Aim(go, opponent.transform.position))
+                    w.SetNetOpponent(opponent);
                 break;
             case "SetChaseOnServer":
-                w.SetChaseOnServer(new Vector3(P(c[3]), P(c[4]), P(c[5])));
+                if (!Aim(go, new Vector3(P(c[3]), P(c[4]), P(c[5]))))
+                    w.SetChaseOnServer(new Vector3(P(c[3]), P(c[4]), P(c[5])));
                 break;
             case "UseSkill":
                 Debug.Log("NetMatchHost: " + go.name + " casts skill " + c[3]);
@@ -758,12 +759,38 @@ public class NetMatchHost : MonoBehaviour
                     fsm.Fsm.GetFsmInt("indexSkill").Value = index;
                     w.NetEvent("FinishAnticipation");
                 }
+                else if (skill.indexSkill == index && skill.GetDidFinishAnticipation())
+                    aiming[go] = skill;
                 break;
             case "IncreaseSkillLevel":
                 go.GetComponent<NetSkillController>().LevelUpSkill(int.Parse(c[3]) - 1);
                 Debug.Log("NetMatchHost: " + go.name + " skill " + c[3] + " at level " + go.GetComponent<NetSkillController>().skillLevels[int.Parse(c[3]) - 1]);
                 break;
         }
+    }
+
+    /// <summary>
+    /// The owner's next tap after casting a skill that needs an aim (the unit it picks, or the point it
+    /// walks to) aims that skill on the server, through its NetSkillPosition, instead of moving the hero.
+    /// </summary>
+    bool Aim(GameObject go, Vector3 at)
+    {
+        NetSkill skill;
+        if (!aiming.TryGetValue(go, out skill))
+            return false;
+        aiming.Remove(go);
+        if (!skill.GetDidFinishAnticipation())
+            return false;
+        Debug.Log("NetMatchHost: " + go.name + " aims skill " + (skill.indexSkill + 1) + " at " + at);
+        skill.SetSkillPosType(skill.positionType);
+        NetSkillPosition position = skill.GetComponentInChildren<NetSkillPosition>();
+        if (skill.positionType == NetSkill.typePosition.Opponent || skill.positionType == NetSkill.typePosition.WaveOpponent)
+            position.SetSkillOpponentTarget(at);
+        else if (skill.positionType == NetSkill.typePosition.Local || skill.positionType == NetSkill.typePosition.WaveLocal)
+            position.SetSkillLocationTarget(at);
+        else
+            position.SetSkillRotationTarget(at);
+        return true;
     }
 
     GameObject Spawn(int view, int heroId, int team, string userName, bool mine)
@@ -789,14 +816,12 @@ public class NetMatchHost : MonoBehaviour
         a.SetAccountID(userName);
         a.SetLayers(team == 2 ? "RedSide" : "BlueSide");
         go.BroadcastMessage("AwakeCharacter", SendMessageOptions.DontRequireReceiver);
-        // NetSkillController.StartMe has run (AwakeCharacter): SetSkillSlot starts each skill.
+        // NetSkillController.StartMe has run (AwakeCharacter): SetSkillSlot starts each skill. A skill
+        // stands apart from its hero (NetSkillPosition places it, a HeroStay one follows the hero), so
+        // its area sees the hero too.
         NetSkillController skills = go.GetComponent<NetSkillController>();
         for (int i = 0; i < 4; i++)
-        {
-            GameObject s = (GameObject)Instantiate(Resources.Load("NetSkills/" + HeroTable.heroes[heroId].skills[i]));
-            s.transform.SetParent(go.transform, false);
-            skills.SetSkillSlot(i, s);
-        }
+            skills.SetSkillSlot(i, (GameObject)Instantiate(Resources.Load("NetSkills/" + HeroTable.heroes[heroId].skills[i])));
         FindObjectOfType<NetAIStats>().SetHero(a);
         if (mine)
         {

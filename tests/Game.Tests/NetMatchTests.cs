@@ -22,7 +22,7 @@ namespace Game.Tests
         /// The game server as a child process (its frames run in real time) on a port the system
         /// picks, which its "listening" line tells; the tests connect only once that line is out.
         /// </summary>
-        sealed class Server : IDisposable
+        internal sealed class Server : IDisposable
         {
             public readonly int port;
             readonly Process process;
@@ -92,7 +92,7 @@ namespace Game.Tests
         }
 
         /// <summary>This process as the client the lobby handed the game server to.</summary>
-        static void JoinAsClient(int port, HeroType hero, LobbyClient.TeamMember team)
+        internal static void JoinAsClient(int port, HeroType hero, LobbyClient.TeamMember team)
         {
             PlayerRun.Start();
             LobbyClient.gameServerHostName = "127.0.0.1";
@@ -106,7 +106,7 @@ namespace Game.Tests
         /// Runs frames until done, or ms of real time pass. The server runs in real time: the
         /// client's game clock is kept at most a second ahead of it, as a device's would be.
         /// </summary>
-        static string Until(Func<string, bool> done, int ms = 30000)
+        internal static string Until(Func<string, bool> done, int ms = 30000)
         {
             var o = new System.Text.StringBuilder();
             var watch = Stopwatch.StartNew();
@@ -117,7 +117,7 @@ namespace Game.Tests
         }
 
         /// <summary>Runs `wait seconds`, then sleeps while the game clock (since start) is over a second ahead of the watch.</summary>
-        static string Frame(float seconds, float start, Stopwatch watch)
+        internal static string Frame(float seconds, float start, Stopwatch watch)
         {
             string o = Program.Run("wait " + seconds.ToString(System.Globalization.CultureInfo.InvariantCulture));
             long ahead = (long)((Time.unscaledTime - start - 1f) * 1000f) - watch.ElapsedMilliseconds;
@@ -125,7 +125,7 @@ namespace Game.Tests
             return o;
         }
 
-        static PhotonPeer Bare(int port, string name, int hero, int team)
+        internal static PhotonPeer Bare(int port, string name, int hero, int team)
         {
             var peer = new PhotonPeer();
             Assert.True(peer.Connect("127.0.0.1", port));
@@ -133,7 +133,7 @@ namespace Game.Tests
             return peer;
         }
 
-        static NetAttributesController Hero(string userName)
+        internal static NetAttributesController Hero(string userName)
         {
             foreach (NetAttributesController a in UnityEngine.Object.FindObjectsOfType<NetAttributesController>())
                 if (a.userName == userName)
@@ -236,6 +236,27 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void RedTowerShootsTheBlueHeroInItsRangeOnTheServerAndTheClientShowsTheHealth()
+        {
+            using (var server = new Server())
+            {
+                JoinAsClient(server.port, HeroType.Orc, LobbyClient.TeamMember.Blue);
+                string o = Until(x => x.Contains("shows 01Orc"));
+                Assert.True(o.Contains("shows 01Orc"), o + server.Text());
+                NetAttributesController mine = Hero("Player");
+                int full = mine.hpCurrent;
+
+                // The Orc walks into the red tower's range (5 around it); nothing else is near it.
+                Vector3 tower = GameObject.Find("RedTower1").transform.position;
+                NetInputController.instance.Wrapper.SetChaseOnServer(tower + new Vector3(0f, 0f, -4f));
+                Until(x => mine.hpCurrent < full);
+                // The tower's shot (30, less the Orc's armor 4) on the server; the client shows that health.
+                Assert.True(mine.hpCurrent == full - 26, mine.hpCurrent + " of " + full + "\n" + server.Text());
+                Assert.Contains("text HeroHUDHP: " + (full - 26) + "/" + full, Program.Run("screen"));
+            }
+        }
+
+        [Fact]
         public void FallenNexusEndsTheMatchAndBothClientsGetPostMatchMP()
         {
             using (var server = new Server())
@@ -268,6 +289,10 @@ namespace Game.Tests
                 }
                 Assert.True(bobEnd);
                 bob.Disconnect();
+
+                // Next leaves the match for the menu.
+                Program.Run("tap BtnNext");
+                Assert.Contains("loaded MainMenu_03", Until(x => x.Contains("loaded MainMenu_03"), 20000));
             }
         }
     }
