@@ -224,8 +224,8 @@ public static partial class Scenes
         Go("LaneA", spawn).AddComponent<NetLaneWaypointController>().enabled = false;
         Go("LaneB", spawn).AddComponent<NetLaneWaypointController>().enabled = false;
         Go("Targets");
-        NetNexusAt("NexusBlue", false, new Vector3(-10f, 0f, 0f), 1);
-        NetNexusAt("NexusRed", true, new Vector3(10f, 0f, 0f), 2);
+        NetNexusAt("NetNexusBlue", false, new Vector3(-10f, 0f, 0f), 1);
+        NetNexusAt("NetNexusRed", true, new Vector3(10f, 0f, 0f), 2);
         BuildNetTowers();
         // the walkable ground the taps hit, just below the units so it touches none
         BoxCollider ground = Go("Ground").AddComponent<BoxCollider>();

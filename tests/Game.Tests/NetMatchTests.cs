@@ -269,7 +269,7 @@ namespace Game.Tests
                 Assert.DoesNotContain("labelBtnNext", screen);
 
                 // The player's hero goes for the red nexus (view 2); the server's hits bring it down.
-                NetInputController.instance.Wrapper.SetNetOpponent(GameObject.Find("NexusRed"));
+                NetInputController.instance.Wrapper.SetNetOpponent(GameObject.Find("NetNexusRed"));
                 string o = Until(x => x.Contains("match over"), 90000);
                 Assert.True(o.Contains("NetMatchHost: match over, team 1 wins"), server.Text());
                 Assert.Contains("+ text labelBtnNext: Next", o);
