@@ -236,6 +236,7 @@ public class ItemManager : MonoBehaviour
             }
         }
 
+        disposePosition = new Vector3(-2000, -10000, -3000);
         for (byte i = 0, cy = (byte)lstItens.Count; i < cy; i++)
         {
             m_itemSlots[i].gameObject.SetActive(true);
@@ -290,10 +291,6 @@ public class ItemManager : MonoBehaviour
 
         m_itemIconAtlas.MarkAsChanged();
         m_grid.Reposition();
-
-        // Set only after the loop, so the clones above are placed with the position this field
-        // held before this call.
-        disposePosition = new Vector3(-2000, -10000, -3000);
 
         if (InGameStoreManager.instance != null)
             InGameStoreManager.instance.StartStore();

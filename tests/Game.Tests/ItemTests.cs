@@ -87,6 +87,29 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AreaArmorItems()
+        {
+            // the Giant (armor 6) by the map's middle, where the items wait unused until they are spent
+            Launch(11, () =>
+            {
+                Profile.instance.Save(SaveKey.PLAYER_TAKEN_ITEM_PREFIX + 0, 7, true);
+                Profile.instance.Save(SaveKey.PLAYER_TAKEN_ITEM_PREFIX + 1, 9, true);
+                Profile.instance.Save(SaveKey.PLAYER_TAKEN_ITEM_PREFIX + 2, -1, true);
+                Profile.instance.Save(SaveKey.ITEMV2_QUANTITY_PREFIX + "BattleBanner", 3, true);
+                Profile.instance.Save(SaveKey.ITEMV2_QUANTITY_PREFIX + "SanctuaryTotem", 3, true);
+            });
+            Run(0.5f);
+            // Battle Banner: +30% armor for the allies in its area; Sanctuary Totem: +20%
+            Use(0, 0.5f);
+            Exceptions();
+            Assert.Equal((int)(player.armor * 30f / 100f), player.armorBuff);
+            Run(5f);
+            Use(1, 0.5f);
+            Assert.Equal((int)(player.armor * 20f / 100f), player.armorBuff);
+            Assert.True(player.armorBuff > 0);
+        }
+
+        [Fact]
         public void DamageItems()
         {
             Match(3, 13);
