@@ -66,8 +66,15 @@ namespace Game.Tests
                         peers["C" + k] = NetMatchTests.Bare(server.port, "C" + k, (int)hero, 1);
                     peers["E" + k] = NetMatchTests.Bare(server.port, "E" + k, (int)HeroType.Giant, 2);
                 }
-                int last = skills.Count - 1;
-                NetMatchTests.Until(x => NetMatchTests.Hero("E" + last) != null && (last == 0 || NetMatchTests.Hero("C" + last) != null));
+                // the bare clients' joins reach the server in any order
+                System.Func<bool> joined = () =>
+                {
+                    for (int k = 0; k < skills.Count; k++)
+                        if (NetMatchTests.Hero("E" + k) == null || (k > 0 && NetMatchTests.Hero("C" + k) == null))
+                            return false;
+                    return true;
+                };
+                NetMatchTests.Until(x => joined());
                 var casters = new NetAttributesController[skills.Count];
                 var enemies = new NetAttributesController[skills.Count];
                 float[] z = { -1.5f, -6f, 2.5f };
