@@ -5,39 +5,18 @@ using UnityEngine;
 /// Routes the Android back key (Escape): each screen sets the function it should run. While
 /// disabled (during scene loads) the key does nothing.
 /// </summary>
-public class BackButtonManager : MonoBehaviour
+public class BackButtonManager : Melmera.Singleton<BackButtonManager>
 {
-    private static BackButtonManager m_instance;
-
-    public static BackButtonManager instance
+    public static new BackButtonManager instance
     {
-        get
-        {
-            if (m_instance == null)
-            {
-                m_instance = FindObjectOfType<BackButtonManager>();
-                if (m_instance == null)
-                {
-                    GameObject go = new GameObject("BackButtonManager");
-                    DontDestroyOnLoad(go);
-                    m_instance = go.AddComponent<BackButtonManager>();
-                }
-            }
-            return m_instance;
-        }
+        get { return FindOrCreate(); }
     }
 
     private Action m_function;
 
-    void Awake()
+    protected override void Awake()
     {
-        if (m_instance != null && m_instance != this)
-        {
-            Destroy(gameObject);
-            return;
-        }
-        m_instance = this;
-        DontDestroyOnLoad(gameObject);
+        InitSinglenton(true);
     }
 
     public void SetButtonFunction(Action function)

@@ -5,26 +5,11 @@ using UnityEngine;
 /// language; Latin languages without their own set use the English one. The fonts are
 /// placeholders here, so the choice is only recorded.
 /// </summary>
-public class FontManager : MonoBehaviour
+public class FontManager : Melmera.Singleton<FontManager>
 {
-    private static FontManager m_instance;
-
-    public static FontManager instance
+    public static new FontManager instance
     {
-        get
-        {
-            if (m_instance == null)
-            {
-                m_instance = FindObjectOfType<FontManager>();
-                if (m_instance == null)
-                {
-                    GameObject go = new GameObject("FontManager");
-                    DontDestroyOnLoad(go);
-                    m_instance = go.AddComponent<FontManager>();
-                }
-            }
-            return m_instance;
-        }
+        get { return FindOrCreate(); }
     }
 
     /// <summary>
@@ -32,15 +17,9 @@ public class FontManager : MonoBehaviour
     /// </summary>
     public LanguageFonts currentFonts;
 
-    void Awake()
+    protected override void Awake()
     {
-        if (m_instance != null && m_instance != this)
-        {
-            Destroy(gameObject);
-            return;
-        }
-        m_instance = this;
-        DontDestroyOnLoad(gameObject);
+        InitSinglenton(true);
     }
 
     public void SetNGUIFont()

@@ -4,28 +4,13 @@ using UnityEngine;
 /// Achievements and leaderboards. Progress is kept in PlayerPrefs under each achievement's save
 /// key. The platform sign-in answers signed out, so nothing is reported outside.
 /// </summary>
-public class GameCenter : MonoBehaviour
+public class GameCenter : Melmera.Singleton<GameCenter>
 {
     private const string ACHIEVED_SUFFIX = "_ACHIEVED";
 
-    private static GameCenter m_instance;
-
-    public static GameCenter instance
+    public static new GameCenter instance
     {
-        get
-        {
-            if (m_instance == null)
-            {
-                m_instance = FindObjectOfType<GameCenter>();
-                if (m_instance == null)
-                {
-                    GameObject go = new GameObject("GameCenter");
-                    DontDestroyOnLoad(go);
-                    m_instance = go.AddComponent<GameCenter>();
-                }
-            }
-            return m_instance;
-        }
+        get { return FindOrCreate(); }
     }
 
     /// <summary>
@@ -33,15 +18,9 @@ public class GameCenter : MonoBehaviour
     /// </summary>
     public string userID = string.Empty;
 
-    void Awake()
+    protected override void Awake()
     {
-        if (m_instance != null && m_instance != this)
-        {
-            Destroy(gameObject);
-            return;
-        }
-        m_instance = this;
-        DontDestroyOnLoad(gameObject);
+        InitSinglenton(true);
     }
 
     /// <summary>

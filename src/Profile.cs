@@ -10,7 +10,7 @@ using Melmera;
 /// streaks, the hero/skin card inventory and the chest slots. Created on first use and rebuilt
 /// from PlayerPrefs when the engine drops its objects.
 /// </summary>
-public class Profile : MonoBehaviour
+public class Profile : Melmera.Singleton<Profile>
 {
     #region Nested types
 
@@ -80,24 +80,13 @@ public class Profile : MonoBehaviour
 
     #endregion
 
-    private static Profile m_instance;
-
-    public static Profile instance
+    public static new Profile instance
     {
         get
         {
-            if (m_instance == null)
-            {
-                m_instance = FindObjectOfType<Profile>();
-                if (m_instance == null)
-                {
-                    GameObject go = new GameObject("Profile");
-                    DontDestroyOnLoad(go);
-                    m_instance = go.AddComponent<Profile>();
-                }
-                m_instance.Load();
-            }
-            return m_instance;
+            Profile p = FindOrCreate();
+            p.Load();
+            return p;
         }
     }
 
@@ -111,15 +100,9 @@ public class Profile : MonoBehaviour
     private bool m_loaded;
     private bool m_freeNextCharge;
 
-    void Awake()
+    protected override void Awake()
     {
-        if (m_instance != null && m_instance != this)
-        {
-            Destroy(gameObject);
-            return;
-        }
-        m_instance = this;
-        DontDestroyOnLoad(gameObject);
+        InitSinglenton(true);
         Load();
     }
 

@@ -23,6 +23,22 @@ namespace Melmera
             }
         }
 
+        /// <summary>
+        /// For a persistent singleton made on demand: the live instance, else a new one on its own
+        /// object, kept across scenes.
+        /// </summary>
+        protected static T FindOrCreate()
+        {
+            if (instance == null)
+            {
+                GameObject go = new GameObject(typeof(T).Name);
+                DontDestroyOnLoad(go);
+                m_instance = go.AddComponent<T>();
+                m_persistent = true;
+            }
+            return m_instance;
+        }
+
         public static bool hasInstance
         {
             get { return instance != null; }
