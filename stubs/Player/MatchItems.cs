@@ -7,12 +7,6 @@ public static partial class Scenes
 {
     static partial void ItemKit(MonoBehaviour behaviour);
 
-    /// <summary>A child holding a renderer (the items' tinted effects).</summary>
-    static Renderer ItemFx(GameObject parent, string name)
-    {
-        return Go(name, parent).AddComponent<MeshRenderer>();
-    }
-
     static void ItemEffects(MonoBehaviour behaviour, params SkillEffectSpec[] effects)
     {
         Transform holder = behaviour.transform.Find("Effects");
@@ -42,7 +36,7 @@ public static partial class Scenes
         if (behaviour is ItemHealth)
         {
             ItemHealth potion = (ItemHealth)behaviour;
-            potion.FX = new[] { ItemFx(go, "FXGlow") };
+            potion.FX = new Renderer[] { MAt<MeshRenderer>(go, "FXGlow") };
             potion.areaFX.gameObject.AddComponent<MeshRenderer>();
             potion.timeToFinish = 0.5f;
             ItemEffects(behaviour, Heal(SkillEffect.typeTarget.CasterOnly, 150f));
@@ -77,7 +71,7 @@ public static partial class Scenes
         else if (behaviour is ItemHeroBuff)
         {
             ItemHeroBuff horn = (ItemHeroBuff)behaviour;
-            horn.FX = new[] { ItemFx(go, "FXHorn") };
+            horn.FX = new Renderer[] { MAt<MeshRenderer>(go, "FXHorn") };
             horn.timeToFinish = 5f;
             ItemEffects(behaviour, Buff(SkillEffect.typeTarget.CasterOnly, AttributesController.BuffType.DamageBuff, 20f, 5f));
         }

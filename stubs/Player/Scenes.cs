@@ -78,4 +78,13 @@ public static partial class Scenes
     {
         return Go(name, parent).AddComponent<T>();
     }
+
+    /// <summary>A new child EZGUI button that calls method on target when pressed.</summary>
+    public static T EZButton<T>(string name, GameObject parent, MonoBehaviour target, string method) where T : EZGUIButton
+    {
+        var b = Add<T>(name, parent);
+        b.scriptWithMethodToInvoke = target;
+        b.methodToInvoke = method;
+        return b;
+    }
 }

@@ -47,15 +47,15 @@ public static partial class Scenes
         options.gold = Add<SpriteText>("OptionsGold", panel);
         options.crystals = Add<SpriteText>("OptionsCrystals", panel);
         options.btnBackFrame = Go("BtnBackFrame", panel);
-        options.backButton = ExEZButton<UIBtnChangePanel>("OptionsBackEZ", panel, options, "BackToMainMenu");
-        ExEZButton<EZGUIButton>("OptionsLanguageEZ", panel, options, "AskChangeLanguage");
-        ExEZButton<EZGUIButton>("OptionsAboutEZ", panel, options, "ReactivateAbout");
+        options.backButton = EZButton<UIBtnChangePanel>("OptionsBackEZ", panel, options, "BackToMainMenu");
+        EZButton<EZGUIButton>("OptionsLanguageEZ", panel, options, "AskChangeLanguage");
+        EZButton<EZGUIButton>("OptionsAboutEZ", panel, options, "ReactivateAbout");
 
         options.aboutList = Add<UIScrollList>("AboutList", panel);
         GameObject aboutItem = Add<UIListItemContainer>("AboutItem", panel).gameObject;
         options.aboutText = Add<SpriteText>("AboutBody", aboutItem);
         options.aboutText.maxWidth = 800f;
-        ExEZButton<EZGUIButton>("AboutBackEZ", panel, options, "ScrollBackAbout");
+        EZButton<EZGUIButton>("AboutBackEZ", panel, options, "ScrollBackAbout");
 
         // The language popup comes forward by its z (-190) and goes back to -2000.
         GameObject popup = Go("LanguagePopUp", panel);
@@ -80,21 +80,13 @@ public static partial class Scenes
             btn.scriptWithMethodToInvoke = row;
             btn.methodToInvoke = "SelectLanguage";
         }
-        ExEZButton<EZGUIButton>("EZLanguageOk", popup, options, "ChangeLanguage");
-        ExEZButton<EZGUIButton>("EZLanguageCancel", popup, options, "BackFromLanguage");
+        EZButton<EZGUIButton>("EZLanguageOk", popup, options, "ChangeLanguage");
+        EZButton<EZGUIButton>("EZLanguageCancel", popup, options, "BackFromLanguage");
     }
 
     static Renderer ExRenderer(string name, GameObject parent)
     {
         return Go(name, parent).AddComponent<MeshRenderer>();
-    }
-
-    static T ExEZButton<T>(string name, GameObject parent, MonoBehaviour target, string method) where T : EZGUIButton
-    {
-        var b = Add<T>(name, parent);
-        b.scriptWithMethodToInvoke = target;
-        b.methodToInvoke = method;
-        return b;
     }
 
     // ---- NGUI (MainMenu_03ngui) ----

@@ -115,14 +115,6 @@ public static partial class Scenes
         return t;
     }
 
-    static T NetButton<T>(string name, GameObject parent, MonoBehaviour target, string method) where T : EZGUIButton
-    {
-        var b = Add<T>(name, parent);
-        b.scriptWithMethodToInvoke = target;
-        b.methodToInvoke = method;
-        return b;
-    }
-
     static EZGUIPanel NetPanel(string name, GameObject parent, bool shown)
     {
         var p = Add<EZGUIPanel>(name, parent);
@@ -147,7 +139,7 @@ public static partial class Scenes
         BuildLogin();
 
         setup.backText = NetText("MPBackText", screen);
-        NetButton<EZGUIButton>("MPBackButton", screen, setup, "BackToMenu");
+        EZButton<EZGUIButton>("MPBackButton", screen, setup, "BackToMenu");
         setup.gold = NetText("MPGold", screen);
         setup.crystals = NetText("MPCrystals", screen);
         setup.timeRemaning = NetText("MPTimeRemaining", screen);
@@ -156,7 +148,7 @@ public static partial class Scenes
         setup.connectedServers = NetText("MPConnectedServers", screen);
         setup.listNameText = NetText("MPListName", screen);
         setup.inviteText = NetText("MPReadyText", screen);
-        setup.readyButton = NetButton<EZGUIButton>("MPReadyButton", screen, setup, "ReadyButton").gameObject;
+        setup.readyButton = EZButton<EZGUIButton>("MPReadyButton", screen, setup, "ReadyButton").gameObject;
         setup.backgroundFilled = Go("BackgroundFilled", screen);
         setup.backgroundFilled.AddComponent<BoxCollider>();
         setup.backgroundFilled.AddComponent<MeshRenderer>();
@@ -170,7 +162,7 @@ public static partial class Scenes
         GameObject selectScreen = NetPanel("02SelectScreen", setup.multiplayerPanelManager.gameObject, false).gameObject;
 
         setup.playNowText = NetText("MPPlayNowText", lobbyScreen);
-        NetButton<EZGUIButton>("MPPlayNowButton", lobbyScreen, setup, "SetupMultiplayer");
+        EZButton<EZGUIButton>("MPPlayNowButton", lobbyScreen, setup, "SetupMultiplayer");
         setup.lobbyCrystals = NetText("MPLobbyCrystals", lobbyScreen);
         setup.promotionScrollList = Add<UIScrollList>("MPPromotionList", lobbyScreen);
         var state = Add<MultiplayerLobbyState>("MPLobbyState", lobbyScreen);
@@ -201,8 +193,8 @@ public static partial class Scenes
         team.tapHereRedTeam = NetText("TapRedTeam", teamPanel);
         setup.blueTeamText = NetText("MPBlueTeamText", teamPanel);
         setup.redTeamText = NetText("MPRedTeamText", teamPanel);
-        NetButton<EZGUIButton>("BlueTeamButton", teamPanel, team, "PickUpBlueTeam");
-        NetButton<EZGUIButton>("RedTeamButton", teamPanel, team, "PickUpRedTeam");
+        EZButton<EZGUIButton>("BlueTeamButton", teamPanel, team, "PickUpBlueTeam");
+        EZButton<EZGUIButton>("RedTeamButton", teamPanel, team, "PickUpRedTeam");
         setup.multiplayerSelectTeam = team;
 
         // Hero pick: the picker list of four-icon frames and each team's three slots.
@@ -230,8 +222,8 @@ public static partial class Scenes
 
         // Skin pick.
         setup.skinScrollList = Add<UIScrollList>("MPSkinList", skinPanel);
-        setup.skinBtnAvailable = NetButton<EZGUIButton>("SkinSelectButton", skinPanel, setup, "SkinBtnSelect").transform;
-        setup.skinBtnBuy = NetButton<EZGUIButton>("SkinBuyButton", skinPanel, setup, "SkinBtnBuy").transform;
+        setup.skinBtnAvailable = EZButton<EZGUIButton>("SkinSelectButton", skinPanel, setup, "SkinBtnSelect").transform;
+        setup.skinBtnBuy = EZButton<EZGUIButton>("SkinBuyButton", skinPanel, setup, "SkinBtnBuy").transform;
         setup.skinBtnSelected = Go("SkinSelected", skinPanel).transform;
         setup.skinBtnCenterText = NetText("SkinCenterText", skinPanel);
         setup.skinBtnText = NetText("SkinButtonText", skinPanel);
@@ -277,14 +269,14 @@ public static partial class Scenes
         options.nicknameTitleText = NetText("NicknameTitle", popup);
         options.nicknameFieldText = NetText("NicknameField", popup);
         options.nicknameInfoText = NetText("NicknameInfo", popup);
-        options.loginConnectBtnText = NetText("LoginConnectText", NetButton<EZGUIButton>("LoginConnectButton", popup, options, "StartClientMultiplayer").gameObject);
-        options.loginCancelBtnText = NetText("LoginCancelText", NetButton<EZGUIButton>("LoginCancelButton", popup, options, "DismissLogin").gameObject);
-        NetButton<EZGUIButton>("NicknameButton", popup, options, "EnterNickname");
+        options.loginConnectBtnText = NetText("LoginConnectText", EZButton<EZGUIButton>("LoginConnectButton", popup, options, "StartClientMultiplayer").gameObject);
+        options.loginCancelBtnText = NetText("LoginCancelText", EZButton<EZGUIButton>("LoginCancelButton", popup, options, "DismissLogin").gameObject);
+        EZButton<EZGUIButton>("NicknameButton", popup, options, "EnterNickname");
         bool hasEntry = false;
         foreach (EZGUIButton b in UnityEngine.Object.FindObjectsOfType<EZGUIButton>())
             hasEntry |= b.methodToInvoke == "ShowLogin";
         if (!hasEntry)
-            NetButton<EZGUIButton>("MultiplayerButton", front, options, "ShowLogin");
+            EZButton<EZGUIButton>("MultiplayerButton", front, options, "ShowLogin");
     }
 
     /// <summary>A PopUpFrame with the children its Awake looks up; its panel belongs to the popup manager's panels.</summary>
@@ -301,7 +293,7 @@ public static partial class Scenes
         Add<SpriteText>("Name", panel.gameObject);
         Add<SpriteText>("Text", panel.gameObject);
         GameObject buttons = Go("Buttons", panel.gameObject);
-        var cancel = NetButton<EZGUIButton>(name + "Button", buttons, target, cancelMethod);
+        var cancel = EZButton<EZGUIButton>(name + "Button", buttons, target, cancelMethod);
         cancel.width = 100f;
         cancel.height = 40f;
         GameObject card = Go("Card", panel.gameObject);

@@ -145,7 +145,7 @@ public static partial class Scenes
                 f.SetValue(pm, a);
             }
         // Next takes the player back to the menu
-        NetButton<EZGUIButton>("BtnNext", panel, pm, "LeaveGame");
+        EZButton<EZGUIButton>("BtnNext", panel, pm, "LeaveGame");
         pm.heroIcons = new SimpleSprite[6];
         pm.heroIconBorders = new Renderer[6];
         for (int i = 0; i < 6; i++)
