@@ -8,8 +8,14 @@ public class HealthBar : MonoBehaviour
 {
     public static bool deactiveBar;
 
-    Renderer barRenderer;
+    protected Renderer barRenderer;
     bool hiddenByHUD;
+
+    /// <summary>Whether the hidden HUD hides this kind of bar (NetHealthBar keeps its own flag).</summary>
+    protected virtual bool hudHidden
+    {
+        get { return deactiveBar; }
+    }
 
     void Awake()
     {
@@ -21,7 +27,7 @@ public class HealthBar : MonoBehaviour
         if (barRenderer == null)
             return;
 
-        if (deactiveBar)
+        if (hudHidden)
         {
             if (barRenderer.enabled)
             {

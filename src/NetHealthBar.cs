@@ -4,19 +4,16 @@ using UnityEngine;
 /// Sits on a multiplayer unit's health bar: it takes the colour of the unit's side, and while
 /// deactiveBar is set (the HUD is hidden) it is hidden; clearing it shows again the bars this hid.
 /// </summary>
-public class NetHealthBar : MonoBehaviour
+public class NetHealthBar : HealthBar
 {
-    public static bool deactiveBar;
+    public static new bool deactiveBar;
 
     public Material blueMaterial;
     public Material redMaterial;
 
-    Renderer barRenderer;
-    bool hiddenByHUD;
-
-    void Awake()
+    protected override bool hudHidden
     {
-        barRenderer = GetComponent<Renderer>();
+        get { return deactiveBar; }
     }
 
     public void SetLayerSide()
@@ -33,26 +30,6 @@ public class NetHealthBar : MonoBehaviour
         if (sideMaterial != null)
         {
             barRenderer.material = sideMaterial;
-        }
-    }
-
-    void LateUpdate()
-    {
-        if (barRenderer == null)
-            return;
-
-        if (deactiveBar)
-        {
-            if (barRenderer.enabled)
-            {
-                barRenderer.enabled = false;
-                hiddenByHUD = true;
-            }
-        }
-        else if (hiddenByHUD)
-        {
-            barRenderer.enabled = true;
-            hiddenByHUD = false;
         }
     }
 }
