@@ -160,6 +160,36 @@ public static partial class Scenes
 
     // ---------------------------------------------------------------- prefabs
 
+    /// <summary>The HUD both match scenes share: the skill slots, the allies' slots and the hero's own.</summary>
+    static GameObject MatchHud(GameObject gui)
+    {
+        GameObject hud = Go("HUDPanel", gui);
+        for (int i = 1; i <= 4; i++)
+        {
+            GameObject slot = MPath(hud, "SkillPanel/Skill0" + i + "Slot");
+            MAt<SimpleSprite>(slot, "Icon");
+            MAt<MeshRenderer>(slot, "Cancel");
+            MAt<EZGUIProgressBar>(slot, "Cooldown");
+            MPath(slot, "LevelUp");
+            MAt<EZGUIProgressBar>(slot, "SkillLevelBar");
+        }
+        for (int i = 1; i <= 3; i++)
+        {
+            GameObject slot = MPath(hud, "HeroSlots/_PlayerSlot" + i);
+            MAt<MeshRenderer>(slot, "FeedbackNearDeath");
+            MAt<SimpleSprite>(slot, "HeroIcon");
+            MAt<SpriteText>(slot, "BackgroundLevel/HeroLevel");
+        }
+        MAt<SpriteText>(hud, "HeroHUD/HeroHUDName");
+        MAt<SpriteText>(hud, "HeroHUD/HeroHUDHP");
+        MAt<SpriteText>(hud, "HeroHUD/HeroHUDXP");
+        MAt<EZGUIProgressBar>(hud, "HeroHUD/HPBar");
+        MAt<EZGUIProgressBar>(hud, "HeroHUD/XPBar");
+        MAt<MeshRenderer>(hud, "FeedbackDeath_Player");
+        MAt<MeshRenderer>(hud, "FeedbackNearDeath_Player");
+        return hud;
+    }
+
     static GameObject BuildHero(int id, string prefab, bool boss)
     {
         HeroTable.Row row = HeroTable.heroes[id];
@@ -334,32 +364,9 @@ public static partial class Scenes
 
         GameObject gui = Go("GUICamera");
         gui.AddComponent<Camera>();
-        GameObject hud = Go("HUDPanel", gui);
-        for (int i = 1; i <= 4; i++)
-        {
-            GameObject slot = MPath(hud, "SkillPanel/Skill0" + i + "Slot");
-            MAt<SimpleSprite>(slot, "Icon");
-            MAt<MeshRenderer>(slot, "Cancel");
-            MAt<EZGUIProgressBar>(slot, "Cooldown");
-            MPath(slot, "LevelUp");
-            MAt<EZGUIProgressBar>(slot, "SkillLevelBar");
-        }
+        GameObject hud = MatchHud(gui);
         MAt<MeshRenderer>(hud, "HeroSlots/HeroButtonPanel/Up");
         MAt<MeshRenderer>(hud, "HeroSlots/HeroButtonPanel/Down");
-        for (int i = 1; i <= 3; i++)
-        {
-            GameObject slot = MPath(hud, "HeroSlots/_PlayerSlot" + i);
-            MAt<MeshRenderer>(slot, "FeedbackNearDeath");
-            MAt<SimpleSprite>(slot, "HeroIcon");
-            MAt<SpriteText>(slot, "BackgroundLevel/HeroLevel");
-        }
-        MAt<SpriteText>(hud, "HeroHUD/HeroHUDName");
-        MAt<SpriteText>(hud, "HeroHUD/HeroHUDHP");
-        MAt<SpriteText>(hud, "HeroHUD/HeroHUDXP");
-        MAt<EZGUIProgressBar>(hud, "HeroHUD/HPBar");
-        MAt<EZGUIProgressBar>(hud, "HeroHUD/XPBar");
-        MAt<MeshRenderer>(hud, "FeedbackDeath_Player");
-        MAt<MeshRenderer>(hud, "FeedbackNearDeath_Player");
         MAt<EZGUIButton>(hud, "GameStore/BtnStore");
         MAt<SpriteText>(hud, "GameStore/BtnStore/Text");
         MAt<EZGUIButton>(hud, "PauseButton");

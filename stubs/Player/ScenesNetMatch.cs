@@ -78,15 +78,11 @@ public static partial class Scenes
         Go("Analytics").AddComponent<Analytics>();
         GameObject gui = Go("GUICamera");
         gui.AddComponent<Camera>();
-        GameObject hud = Go("HUDPanel", gui);
+        GameObject hud = MatchHud(gui);
         for (int i = 1; i <= 4; i++)
         {
             GameObject slot = MPath(hud, "SkillPanel/Skill0" + i + "Slot");
-            MAt<SimpleSprite>(slot, "Icon");
-            MAt<MeshRenderer>(slot, "Cancel");
-            MAt<EZGUIProgressBar>(slot, "Cooldown");
             SkillButton(MPath(slot, "LevelUp"), "IncreaseSkillLevel", i);
-            MAt<EZGUIProgressBar>(slot, "SkillLevelBar");
             SkillButton(slot, "UseSkill", i);
         }
         for (int i = 1; i <= 5; i++)
@@ -100,20 +96,10 @@ public static partial class Scenes
         for (int i = 1; i <= 3; i++)
         {
             GameObject slot = MPath(hud, "HeroSlots/_PlayerSlot" + i);
-            MAt<MeshRenderer>(slot, "FeedbackNearDeath");
-            MAt<SimpleSprite>(slot, "HeroIcon");
-            MAt<SpriteText>(slot, "BackgroundLevel/HeroLevel");
             MAt<SpriteText>(slot, "RespawnHero");
             MAt<MeshRenderer>(slot, "RespawnBlackScreen");
         }
-        MAt<SpriteText>(hud, "HeroHUD/HeroHUDName");
-        MAt<SpriteText>(hud, "HeroHUD/HeroHUDHP");
-        MAt<SpriteText>(hud, "HeroHUD/HeroHUDXP");
-        MAt<EZGUIProgressBar>(hud, "HeroHUD/HPBar");
-        MAt<EZGUIProgressBar>(hud, "HeroHUD/XPBar");
         MAt<SpriteText>(hud, "HeroHUD/OrbLabel/Text");
-        MAt<MeshRenderer>(hud, "FeedbackDeath_Player");
-        MAt<MeshRenderer>(hud, "FeedbackNearDeath_Player");
 
         GameObject stats = Go("AIStats");
         MAt<SpriteText>(stats, "Timer");
