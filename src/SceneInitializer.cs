@@ -1170,6 +1170,7 @@ public class SceneInitializer : MonoBehaviour
                 popUp.useBlackScreen = false;
             }
             TutorialManager.instance.AwakeTutorial();
+            DestroyPosTutorial();
         }
         else
         {
@@ -1188,6 +1189,10 @@ public class SceneInitializer : MonoBehaviour
                     InputController.instance.myHeroes[0].onLevelUp += Singleton<PosTutorialManager>.instance.OnLevelUp;
                     InputController.instance.myHeroes[0].onReceiveDamage += Singleton<PosTutorialManager>.instance.OnReceiveDamage;
                 }
+            }
+            else
+            {
+                DestroyPosTutorial();
             }
 
             // TutorialManager is destroyed in every non-tutorial match, so
@@ -1352,6 +1357,13 @@ public class SceneInitializer : MonoBehaviour
     }
     #endregion
     #endregion
+
+    // The post-tutorial hints are the scene's in every match; only the ones hooked above keep them.
+    void DestroyPosTutorial()
+    {
+        if (Singleton<PosTutorialManager>.hasInstance)
+            Destroy(Singleton<PosTutorialManager>.instance.gameObject);
+    }
 
     void ConfigureTowers()
     {

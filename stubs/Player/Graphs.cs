@@ -4,6 +4,7 @@
 // they read, and a few actions that call the game's own methods. Skill passes are animation events
 // (AnimEvents.SkillPass1/SkillPass2 with the skill index) sent while the "Skill" state plays.
 using System;
+using System.Collections.Generic;
 using HutongGames.PlayMaker;
 using HutongGames.PlayMaker.Actions;
 using UnityEngine;
@@ -76,7 +77,20 @@ public static class Graphs
         }
     }
 
-    // The AI sensor: tells the Brain of the nearest enemy and the nearest friend in range.
+    // Steps into the attack range while attacking: the attack trigger already touches the opponent's body,
+    // while TriggerControllers and TriggerPlayer measure the range to its centre and send the hero back to Chase.
+    public class CloseIn : FsmStateAction
+    {
+        public override void OnUpdate()
+        {
+            GameObject opponent = Fsm.GetFsmGameObject("Opponent").Value;
+            if (opponent != null)
+                SteeringAgentComponent.Step(Owner.transform, opponent.transform.position, Owner.GetComponent<SteeringAgentComponent>().m_maxSpeed * Time.deltaTime, Owner.GetComponent<AttributesController>().attackRange * 0.9f);
+        }
+    }
+
+    // The AI sensor: gives the Brain the heroes and counts of each side in range (its teams and totals, which
+    // its chance calculation reads) and tells it of the nearest enemy and the nearest friend.
     public class Sense : FsmStateAction
     {
         float time;
@@ -93,6 +107,10 @@ public static class Graphs
             int blue = LayerMask.NameToLayer("BlueSide"), red = LayerMask.NameToLayer("RedSide");
             int blueS = LayerMask.NameToLayer("BlueStructures"), redS = LayerMask.NameToLayer("RedStructures");
             bool isBlue = Owner.layer == blue;
+            brain.friendTeam = new List<GameObject>();
+            brain.enemyTeam = new List<GameObject>();
+            brain.totalHeroFriends = brain.totalMinionFriends = brain.totalTowerFriends = 0;
+            brain.totalHeroOpponents = brain.totalMinionOpponents = brain.totalTowerOpponents = 0;
             GameObject enemy = null, friend = null;
             float enemyDist = float.MaxValue, friendDist = float.MaxValue;
             foreach (Collider c in Physics.OverlapSphere(Owner.transform.position, 4.5f))
@@ -102,7 +120,23 @@ public static class Graphs
                     continue;
                 int l = c.gameObject.layer;
                 float d = Vector3.Distance(c.transform.position, Owner.transform.position);
-                if ((isBlue && (l == red || l == redS)) || (!isBlue && (l == blue || l == blueS)))
+                bool isEnemy = (isBlue && (l == red || l == redS)) || (!isBlue && (l == blue || l == blueS));
+                if (!isEnemy && l != Owner.layer && l != (isBlue ? blueS : redS))
+                    continue;
+                if (c.CompareTag("Hero"))
+                {
+                    (isEnemy ? brain.enemyTeam : brain.friendTeam).Add(c.gameObject);
+                    if (isEnemy) brain.totalHeroOpponents++; else brain.totalHeroFriends++;
+                }
+                else if (c.CompareTag("Minion"))
+                {
+                    if (isEnemy) brain.totalMinionOpponents++; else brain.totalMinionFriends++;
+                }
+                else if (isEnemy)
+                    brain.totalTowerOpponents++;
+                else
+                    brain.totalTowerFriends++;
+                if (isEnemy)
                 {
                     if (d < enemyDist) { enemyDist = d; enemy = c.gameObject; }
                 }
@@ -215,7 +249,7 @@ public static class Graphs
             g.Global("AIAttack", "Attack").Global("AIFollowMinions", "Follow Minions").Global("AIFindMinions", "Find Minions");
             g.Global("AIChase", "Chase").Global("AIIdle", "Idle").Global("AIFlee", "Flee").Global("Target Set", "Find Minions");
         }
-        g.State("Attack", ai(new FsmStateAction[] { new AttackLoop() })).On("InvalidOpponent", player ? "Lost Opponent" : "Idle").On("OutOfAttackRange", player ? "Idle" : "Chase");
+        g.State("Attack", ai(new FsmStateAction[] { new AttackLoop(), new CloseIn() })).On("InvalidOpponent", player ? "Lost Opponent" : "Idle").On("OutOfAttackRange", player ? "Idle" : "Chase");
         g.State("Skill Anticipation", Anim("idle"), new SetIsKinematic(true))
             .On("FinishAnticipation", "Skill").On("OnFailSkill", "Idle").On("OnSkillCancel", "Idle").On("InvalidOpponent", "Idle").On("OutOfSkillRange", "Skill Chase");
         g.State("Skill Chase", Anim("run"), new MoveToward("target") { finishEvent = "Arrived" })
@@ -244,7 +278,12 @@ public static class Graphs
         FsmGraph g = Vars(new FsmGraph("Minion", "start"), false);
         g.State("start", new Call(f => f.GameObject.GetComponent<AttributesController>().SetReadyToSpawn())).On("FINISHED", "Waiting Respawn");
         g.State("Waiting Respawn");
-        g.State("Spawn", new Call(Alive)).On("FINISHED", "Walk");
+        // a respawned minion starts as a fresh one: no opponent kept from its last life
+        g.State("Spawn", new Call(f =>
+        {
+            Alive(f);
+            f.GetFsmGameObject("Opponent").Value = null;
+        })).On("FINISHED", "Walk");
         g.State("Walk", Anim("run"), new MoveToward("target") { finishEvent = "Arrived" }).On("OnViewRange", "Chase").On("OnAttackRange", "Close In");
         g.State("Chase", Anim("run"), new MoveToward("Opponent") { finishEvent = "Arrived" })
             .On("OnAttackRange", "Close In").On("OutOfChaseRange", "Walk").On("InvalidOpponent", "Walk");

@@ -7,6 +7,20 @@ using System.Collections.Generic;
 using HutongGames.PlayMaker.Actions;
 using UnityEngine;
 
+/// <summary>Stands in for the particle script of the effect art (missing with the art): skill scripts send it Activate and Deactivate.</summary>
+public class EffectArt : MonoBehaviour
+{
+    void Activate()
+    {
+        GetComponent<ParticleSystem>().Play();
+    }
+
+    void Deactivate()
+    {
+        GetComponent<ParticleSystem>().Stop();
+    }
+}
+
 public static partial class Scenes
 {
     /// <summary>A skill's SkillEffect as its inspector sets it: whom it hits, the health change or buff per level, a stun.</summary>
@@ -154,6 +168,7 @@ public static partial class Scenes
             GameObject p = MPath(hero, part);
             p.AddComponent<MeshRenderer>();
             p.AddComponent<ParticleSystem>();
+            p.AddComponent<EffectArt>();
             p.AddComponent<Animation>();
         }
         if (kit.extra != null)
@@ -178,6 +193,7 @@ public static partial class Scenes
             GameObject c = MPath(root, child);
             c.AddComponent<MeshRenderer>();
             c.AddComponent<ParticleSystem>();
+            c.AddComponent<EffectArt>();
         }
         foreach (SkillEffectSpec spec in kit.effects)
             spec.Build(Go("Effect", root.transform.Find("Effects").gameObject).AddComponent<SkillEffect>());

@@ -231,8 +231,9 @@ public static partial class Scenes
         hero.AddComponent<NavigationAgentComponent>();
         hero.AddComponent<Interaction_Chase>();
         Brain brain = hero.AddComponent<Brain>();
-        brain.chanceAssassinate = 60f;
-        brain.chanceFlee = 30f;
+        // Brain's score is allies minus enemies (HP 0..10 each, levels, minions): ahead attacks, behind flees
+        brain.chanceAssassinate = 5f;
+        brain.chanceFlee = 0f;
         SkillController skills = hero.AddComponent<SkillController>();
         skills.skillState = new SkillController.state[4];
         for (int i = 0; i < 4; i++)
@@ -240,7 +241,13 @@ public static partial class Scenes
         AttributesController attr = hero.AddComponent<AttributesController>();
         attr.heroStats = stats;
         attr.sName = stats.sName;
-        attr.isRanged = false;
+        attr.isRanged = row.ranged;
+        if (row.ranged)
+        {
+            GameObject ammo = GameObject.CreatePrefab(prefab + "Shot");
+            ammo.AddComponent<Ammunition>().speed = 15f;
+            attr.lstAmmunition.Add(ammo.GetComponent<Ammunition>());
+        }
         attr.LaneNumber = 1;
         attr.laneWayPoint = 1;
         attr.isBoss = boss;
@@ -251,6 +258,9 @@ public static partial class Scenes
         hero.transform.Find("AttackRange").gameObject.AddComponent<TriggerPlayer>().enabled = false;
         Sphere(Go("ViewRange", hero), 6f, true).gameObject.AddComponent<TriggerControllers>().range = TriggerControllers.tipo.View;
         Go("AISensor", hero).AddComponent<AISensor>();
+        GameObject alone = Go("AloneChecker", hero);
+        alone.layer = LayerMask.NameToLayer("TriggerBlue");
+        Sphere(alone, 6f, true).gameObject.AddComponent<AloneChecker>();
         MAt<MeshRenderer>(hero, "plane_minimap");
         // MinimapController reads its own layer as TriggerRed or TriggerBlue; the one hero prefab serves both sides
         Sphere(Go("MinimapController", hero), 4f, true).gameObject.AddComponent<MinimapController>().gameObject.layer = LayerMask.NameToLayer("TriggerRed");
@@ -346,6 +356,7 @@ public static partial class Scenes
         GameObject fx = GameObject.CreatePrefab(name);
         fx.AddComponent<MeshRenderer>();
         fx.AddComponent<ParticleSystem>();
+        fx.AddComponent<EffectArt>();
         return fx;
     }
 
@@ -369,7 +380,6 @@ public static partial class Scenes
         MAt<MeshRenderer>(hud, "HeroSlots/HeroButtonPanel/Down");
         MAt<EZGUIButton>(hud, "GameStore/BtnStore");
         MAt<SpriteText>(hud, "GameStore/BtnStore/Text");
-        MAt<EZGUIButton>(hud, "PauseButton");
         GameObject itemSlots = MPath(hud, "ItemsSlots");
         for (int i = 1; i <= 5; i++)
             MAt<SpriteText>(itemSlots, "Item0" + i + "Slot/BackgroundLevel/ItemLevel");
@@ -471,8 +481,23 @@ public static partial class Scenes
         GameObject pause = Go("Pause");
         Options options = pause.AddComponent<Options>();
         options.isPause = true;
+        EZButton<EZGUIButton>("PauseButton", hud, options, "Pause");
+        // the game stats panel: back to the characters, resume (Pause again), leave the match
+        EZButton<EZGUIButton>("CharactersButton", pause, options, "ShowCharacterStats");
+        EZButton<EZGUIButton>("ResumeButton", pause, options, "Pause");
+        EZButton<EZGUIButton>("MainMenuButton", pause, options, "AskToMainMenu");
         FillRefs(options);
         PauseCharacterStats pcs = Add<PauseCharacterStats>("PauseCharacter");
+        EZButton<EZGUIButton>("StatsButton", pcs.gameObject, pcs, "ShowGameStats");
+        EZButton<EZGUIButton>("CharacterResumeButton", pcs.gameObject, pcs, "HideCharacterStats");
+        pcs.skillLevelUp = EZButton<EZGUIButton>("SkillLevelUpButton", pcs.gameObject, pcs, "IncreaseSkillLevel");
+        pcs.skillLevelUp.gameObject.AddComponent<MeshRenderer>();
+        for (int i = 1; i <= 4; i++)
+        {
+            if (i <= 3)
+                PauseSelect("SelectHero" + i, pcs, "SelectHero", i - 1);
+            PauseSelect("SelectSkill" + i, pcs, "SelectSkill", i);
+        }
         pcs.heroIcons = new SimpleSprite[3];
         pcs.heroBorders = new Transform[3];
         pcs.skillIcons = new SimpleSprite[Math.Min(4, Constants.UV_SKILL_ICONS.Length)];
@@ -553,6 +578,7 @@ public static partial class Scenes
             labels[i] = MAt<UILabel>(parent, n);
         }
         labels[2].transform.parent.gameObject.SetActive(false);
+        labels[5].transform.parent.gameObject.AddComponent<UIWidget>();
         UIButton ok = win.transform.Find("BtnContinue").gameObject.AddComponent<UIButton>();
         ok.onClick.Add(new EventDelegate(() => SceneInitializer.instance.QuitMatch()));
         SetField(post, "m_nguiPostMatch", win);
@@ -589,6 +615,19 @@ public static partial class Scenes
         SetField(post, "m_rewardedVideoCardButons", new[] { MAt<UIButton>(card, "BtnWatch"), MAt<UIButton>(card, "BtnSkip") });
         card.SetActive(false);
         win.SetActive(false);
+    }
+
+    /// <summary>A pause panel button sending its number to PauseCharacterStats (heroes from 0, skills from 1).</summary>
+    static void PauseSelect(string name, PauseCharacterStats pcs, string method, int number)
+    {
+        EZButtonParameters p = Add<EZButtonParameters>(name, pcs.gameObject);
+        p.Target = pcs.gameObject;
+        p.methodToInvoke = method;
+        p.parameterType = EZButtonParameters.ParameterType._int;
+        p.paramInt = number;
+        EZGUIButton b = p.gameObject.AddComponent<EZGUIButton>();
+        b.scriptWithMethodToInvoke = p;
+        b.methodToInvoke = "SendParameters";
     }
 
     static IndependentBuffApplier BuffApplier(string name, AttributesController.BuffType type)

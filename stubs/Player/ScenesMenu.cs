@@ -55,6 +55,8 @@ public static partial class Scenes
             Add<SpriteText>("Name", f);
             Add<SpriteText>("Text", f);
             Add<EZGUIButton>("SelectButton", f).height = 60f;
+            if (name == "ConfirmationPopUp")
+                EZButton<EZGUIButton>("ConfirmationYes", f, frame, "Confirm");
             GameObject card = Go("Card", f);
             card.SetActive(false);
             var background = Add<SimpleSprite>("Background", card);

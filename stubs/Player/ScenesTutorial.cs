@@ -1,8 +1,8 @@
 // The tutorials' scene objects: the menu tutorial overlay (InterfaceTutorial with its popup,
 // highlight, mask and tap-anywhere triggers) in MainMenu_03ngui, the match tutorial's parts of
 // initialScene and Map1 (TutorialManager's inspector values, its panel, the tutorial minion, the
-// waypoint and trigger zones), and the post-tutorial hints (PosTutorialManager) in the matches
-// SceneInitializer hooks them into.
+// waypoint and trigger zones), and the post-tutorial hints (PosTutorialManager), which SceneInitializer
+// keeps only in the matches it hooks them into.
 using System.Collections.Generic;
 using HutongGames.PlayMaker;
 using UnityEngine;
@@ -25,21 +25,12 @@ public static partial class Scenes
         else if (scene.name == "initialScene")
         {
             EngineHost.Build(SetUpTutorialManager);
-            if (HasPostTutorialHints())
-                EngineHost.Build(() => Add<PosTutorialManager>("PosTutorialManager"));
+            EngineHost.Build(() => Add<PosTutorialManager>("PosTutorialManager"));
         }
         else if (scene.name == "Map1" && MapInfoLoader.primaryObjective == MapInfoLoader.PrimaryObjective.TUTORIAL)
         {
             EngineHost.Build(BuildTutorialZones);
         }
-    }
-
-    /// <summary>Arena -2 and campaign 1-2 (SceneInitializer.InitializeScene) get the hints.</summary>
-    static bool HasPostTutorialHints()
-    {
-        if (MapInfoLoader.primaryObjective == MapInfoLoader.PrimaryObjective.TUTORIAL)
-            return false;
-        return MapInfoLoader.isArenaMatch ? MapInfoLoader.id == -2 : (MapInfoLoader.id >= 1 && MapInfoLoader.id <= 2);
     }
 
     static void BuildInterfaceTutorial()

@@ -124,6 +124,64 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AWonCampaignStageSavesItsGoldAndTheStage()
+        {
+            Launch(0, 1);
+            int gold0 = PlayerPrefs.GetInt("_gold");
+            SceneInitializer.instance.OnDestroyNexus(LayerMask.NameToLayer("RedStructures"));
+            string o = Program.Run("wait 1");
+
+            // the campaign post-match adds the gold it shows and marks stage 1 cleared
+            Assert.Contains("+ label Result: Victory", o);
+            int gold = PlayerPrefs.GetInt("_gold");
+            Assert.True(gold > gold0);
+            Assert.Contains("+ label Gold: +" + (gold - gold0), o);
+            Assert.Equal(1, Profile.instance.RestoreInt(SaveKey.MAP_PREFIX + 1 + SaveKey.MAP_MAIN_OBJECTIVE));
+            Assert.DoesNotContain(EngineHost.log, l => l.Contains("[Exception]"));
+        }
+
+        [Fact]
+        public void AMinionKilledAtATowerRespawnsWithoutItsOpponentAndWalksItsLane()
+        {
+            Launch(0, 1);
+            AIStats stats = SceneInitializer.instance.aiStats;
+            Program.Run("wait 6");
+            AttributesController minion = stats.redMinions.First(m => m.behavior.ActiveStateName == "Walk");
+            minion.SetCurrentHealth(-100000, true);
+            // the tower in its attack range is taken as its opponent while it plays its death
+            HutongGames.PlayMaker.FsmGameObject opponent = minion.behavior.FsmVariables.GetFsmGameObject("Opponent");
+            opponent.Value = stats.blueTowers[0].gameObject;
+
+            for (int i = 0; i < 60 && minion.behavior.ActiveStateName != "Walk"; i++)
+                Program.Run("wait 1");
+            Assert.Equal("Walk", minion.behavior.ActiveStateName);
+            Assert.Null(opponent.Value);
+            Vector3 p = minion.transform.position;
+            Program.Run("wait 3");
+            Assert.True(Vector3.Distance(p, minion.transform.position) > 1f);
+        }
+
+        [Fact]
+        public void ARangedHeroHitsThroughItsAmmunition()
+        {
+            Launch(2, 1);
+            AttributesController player = InputController.instance.myHeroes[0];
+            AttributesController enemy = SceneInitializer.instance.aiStats.redHeroes[0];
+            Assert.True(player.isRanged);
+            enemy.transform.position = player.transform.position + new Vector3(4f, 0f, 0f);
+            player.behavior.Fsm.GetFsmGameObject("Opponent").Value = enemy.gameObject;
+            int hp = enemy.hpCurrent;
+
+            // the shot leaves the hero and the damage lands when it reaches the enemy
+            player.Attack(1, false);
+            Ammunition shot = player.lstAmmunition.First(a => a.activated);
+            Assert.Equal(hp, enemy.hpCurrent);
+            Program.Run("wait 1");
+            Assert.False(shot.activated);
+            Assert.True(enemy.hpCurrent < hp);
+        }
+
+        [Fact]
         public void CombatRulesArmorLevelUpRespawnAndTowerTargets()
         {
             LaunchArena(0, 0, MapInfoLoader.PrimaryObjective.SOURCE, 360);

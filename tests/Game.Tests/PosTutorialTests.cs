@@ -53,6 +53,8 @@ namespace Game.Tests
             Assert.DoesNotContain(skillPoint, Program.Run("wait 0.5"));
             player.transform.position = Vector3.zero;
             Assert.Contains("- " + warn, Program.Run("wait 4"));
+            // the skill-use hint (AloneChecker, a learned skill ready) takes its turn before the level up's
+            Assert.Contains("- text Text: " + Strings.TUTO_LESSON_SELECTSKILL, Program.Run("wait 4"));
             stats.SetBonus(stats.redHeroes[0].gameObject, player.xpNextLevel * 4f, 0f);
             Assert.Contains("+ " + skillPoint, Program.Run("wait 0.5"));
 

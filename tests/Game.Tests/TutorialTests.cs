@@ -136,15 +136,17 @@ namespace Game.Tests
             Program.Run("wait 8");
             Assert.Equal("_Match", Private(tm, "currentLesson").ToString());
 
-            // south-east to the enemy nexus: destroying it wins the match and saves the tutorial
+            // south-east to the enemy nexus, where the enemy hero fights back: the attack button takes the
+            // hero first, then the nexus; destroying it wins the match and saves the tutorial
             Program.Run("touch 400 300");
             Program.Run("drag 476 237");
             Program.Run("wait 3.5");
             Program.Run("touch 400 300");
             Program.Run("tap AttackMainBtn");
             o = Program.Run("wait 3");
+            Assert.Contains("ENEMY HERO KILLED", o);
             o += Program.Run("tap AttackMainBtn");
-            o += Program.Run("wait 2");
+            o += Program.Run("wait 5");
             Assert.Contains("label Result: Victory", o);
             Assert.Equal(1, Saved(SaveKey.TUTORIAL_COMPLETED));
             o = Program.Run("tap BtnContinue");
