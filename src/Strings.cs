@@ -466,17 +466,18 @@ public static class Strings
             EQUIPMENT_DESCRIPTION[i].EquipmentName = item.ItemName;
         }
 
-        // Stage 0 is the tutorial; the others take a region name with I, II or III.
+        // Positions 0 and 1 (stages -1 and -2, as Stages.xml lists them) are the tutorial; stage n, at
+        // position n + 1, takes a region name with I, II or III.
         string[] numerals = { "I", "II", "III" };
         MAP_DESCRIPTIONS = new MapStrings[STAGES];
-        MAP_DESCRIPTIONS[0] = new MapStrings();
+        MAP_DESCRIPTIONS[0] = MAP_DESCRIPTIONS[1] = new MapStrings();
         MAP_DESCRIPTIONS[0].MapName = f(maps[0]);
         MAP_DESCRIPTIONS[0].MapHint = f(maps[1]);
-        for (int i = 1; i < STAGES; i++)
+        for (int i = 2; i < STAGES; i++)
         {
             MAP_DESCRIPTIONS[i] = new MapStrings();
-            MAP_DESCRIPTIONS[i].MapName = f(maps[2 + (i - 1) / 3 % 7] + " " + numerals[(i - 1) % 3]);
-            MAP_DESCRIPTIONS[i].MapHint = f(maps[9 + (i - 1) % (maps.Length - 9)]);
+            MAP_DESCRIPTIONS[i].MapName = f(maps[2 + (i - 2) / 3 % 7] + " " + numerals[(i - 2) % 3]);
+            MAP_DESCRIPTIONS[i].MapHint = f(maps[9 + (i - 2) % (maps.Length - 9)]);
         }
 
         // Arena ids -1 (tutorial) and -2 (prematch) are played in the first arena.

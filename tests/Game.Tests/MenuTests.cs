@@ -89,6 +89,7 @@ namespace Game.Tests
             string campaign = Run("tap CampaignButton", "wait 1", "tap DailyRewardsClose");
             Assert.Contains("- button CampaignButton", campaign);
             Assert.Contains("label NextLabel: Stage 1", campaign);
+            Assert.Contains("label StageName: Green Valley I\n", campaign);
             Assert.Contains("label NextLabel: Stage 4", Run("wait 2"));
 
             string back = Run("tap BackButton");
