@@ -124,6 +124,7 @@ public class NGShopCard : MonoBehaviour
         if (Profile.instance.ChargeCurrency(false, m_deals[index].price, true, "dailyHeroCardsDeal_" + m_deals[index].autoID.ToString("D2")))
         {
             Profile.instance.AddCard((ushort)m_deals[index].autoID, (short)m_deals[index].amount);
+            Profile.instance.SaveCardData();
             Singleton<SetUpMatch>.instance.UpdateGold();
             m_cards[index].UpdateIcon();
 

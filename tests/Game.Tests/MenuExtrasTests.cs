@@ -211,7 +211,7 @@ namespace Game.Tests
         [Fact]
         public void DailyHeroCardDealChargesItsPriceAndSellsOnceADay()
         {
-            StartAtMenu(delegate { Profile.instance.Save("_crystals", 100); });
+            string dir = StartAtMenu(delegate { Profile.instance.Save("_crystals", 100); });
             OpenShop();
             Constants.HeroCardsDeal deal = Constants.heroDailyCardsDeal[(int)DateTimeLogic.instance.UtcNow.DayOfWeek][0];
             int cards = Cards(deal.autoID);
@@ -231,6 +231,12 @@ namespace Game.Tests
             Assert.DoesNotContain("DailyDeal1Buy", o);
             Assert.Contains("DailyDeal2Buy", o);
             Assert.Equal(100 - deal.price, Crystals);
+            Assert.Equal(cards + deal.amount, Cards(deal.autoID));
+
+            // The cards are still owned after a restart.
+            NewProcess();
+            PlayerRun.Restart(dir);
+            Program.Run("wait 7");
             Assert.Equal(cards + deal.amount, Cards(deal.autoID));
         }
 
