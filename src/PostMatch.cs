@@ -235,7 +235,7 @@ public class PostMatch : Melmera.Singleton<PostMatch> {
 		// While the card container is open, the reward goes to cards for the hero just played and
 		// nothing else is granted.
 		if(m_rewardedVideoCardContainer.activeSelf) {
-			ChestUI.SetRewardedVideoCard((byte)heroAtt.heroStats.AutoID);
+			ChestUI.SetRewardedVideoCard((byte)heroAtt.heroStats.AutoID, Constants.rewardedVideoCard.amount);
 			m_rewardedVideoCardContainer.SetActive(false);
 			onRewardVideoCardFinish.Fire();
 

@@ -240,6 +240,19 @@ namespace Game.Tests
             Assert.Equal(cards + deal.amount, Cards(deal.autoID));
         }
 
+        [Fact]
+        public void PostMatchCardVideoGrantsTheCardsItOffers()
+        {
+            MatchTests.LaunchArena(0, 0, MapInfoLoader.PrimaryObjective.SURVIVAL, 3);
+            Program.Run("wait 4");
+            string o = Tap("BtnContinue");
+            Assert.Contains("+ label CardLabel14: +" + Constants.rewardedVideoCard.amount, o);
+
+            Tap("BtnWatch");
+            Program.Run("wait 0.2");
+            Assert.Equal(Constants.rewardedVideoCard.amount, PlayerPrefs.GetInt("chestRewardedVideoCardAmount"));
+        }
+
         static int Cards(byte id)
         {
             return Profile.instance.GetCard(id) == null ? 0 : Profile.instance.GetCard(id).quantity;
