@@ -14,6 +14,10 @@ public class NGDailyRewardPopup : MonoBehaviour
     /// </summary>
     public bool forcedOpen;
 
+    // Gold of each claimed day in turn; the last repeats.
+    public int[] goldPerDay;
+    public UILabel rewardLabel;
+
     /// <summary>
     /// Daily rewards need a trusted clock.
     /// </summary>
@@ -46,15 +50,28 @@ public class NGDailyRewardPopup : MonoBehaviour
         }
     }
 
+    private int reward
+    {
+        get { return goldPerDay[Mathf.Min(PlayerPrefs.GetInt(PROGRESS_KEY), goldPerDay.Length - 1)]; }
+    }
+
+    void OnEnable()
+    {
+        rewardLabel.text = "+" + reward + " " + Strings.GOLD;
+    }
+
     /// <summary>
-    /// The popup's claim button: records today's claim and counts the claimed days.
+    /// The popup's claim button: gives the day's gold, records today's claim and counts the claimed days.
     /// </summary>
     public void Claim()
     {
         if (!isReadyToClaim) return;
 
+        int gold = reward;
+        Profile.instance.AddGold(gold);
+        SetUpMatch.instance.UpdateGold();
         PlayerPrefs.SetString(LAST_DATE_KEY, DateTimeLogic.instance.UtcNow.ToBinary().ToString());
         PlayerPrefs.SetInt(PROGRESS_KEY, PlayerPrefs.GetInt(PROGRESS_KEY) + 1);
-        Debug.Log("[DailyReward] claimed day " + PlayerPrefs.GetInt(PROGRESS_KEY));
+        Debug.Log("[DailyReward] claimed day " + PlayerPrefs.GetInt(PROGRESS_KEY) + ": " + gold + " gold");
     }
 }

@@ -472,6 +472,8 @@ public static partial class Scenes
         // Claim buttons: the popup content's own claim, then the popup closes.
         GameObject daily = elements[(int)UIPopup.PopupType.DailyRewards].container;
         var dailyContent = daily.AddComponent<NGDailyRewardPopup>();
+        dailyContent.goldPerDay = new[] { 50, 75, 100, 150, 200, 250, 300 };
+        dailyContent.rewardLabel = ExLabel("DailyRewardsReward", daily);
         var claim = ExButton("DailyRewardsClaim", daily, dailyContent, "Claim");
         claim.onClick.Add(new EventDelegate(popup, "Hide"));
         extra.dailyRewardPopup = dailyContent;

@@ -241,6 +241,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void DailyRewardGivesTheDaysGoldOnceADay()
+        {
+            StartAtMenu(delegate { PlayerPrefs.SetInt("dailyRewardProgress", 1); });
+            int gold = Gold;
+            string o = Tap("CampaignButton") + Program.Run("wait 1");
+            Assert.Contains("+ label DailyRewardsReward: +75 Gold", o);
+
+            Tap("DailyRewardsClaim");
+            Assert.Equal(gold + 75, Gold);
+
+            // Opened again the same day, the claim gives nothing.
+            Tap("DailyRewardsButton");
+            Tap("DailyRewardsClaim");
+            Assert.Equal(gold + 75, Gold);
+        }
+
+        [Fact]
         public void PostMatchCardVideoGrantsTheCardsItOffers()
         {
             MatchTests.LaunchArena(0, 0, MapInfoLoader.PrimaryObjective.SURVIVAL, 3);
