@@ -182,7 +182,7 @@ public static class StringsCN
         Strings.MENU_POWERUPS = "强化道具";
         Strings.MENU_QUIT = "退出";
         Strings.MENU_QUITCONFIRM = "确定要退出吗？";
-        Strings.MENU_QUITPLAY = "退出游戏？";
+        Strings.MENU_QUITPLAY = "退出 Play Games 登录？";
         Strings.MENU_RENT = "租用";
         Strings.MENU_RENTED = "已租用";
         Strings.MENU_RENT_TOOLTIP = "租用此皮肤一场比赛";

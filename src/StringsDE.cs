@@ -182,7 +182,7 @@ public static class StringsDE
         Strings.MENU_POWERUPS = "Power-ups";
         Strings.MENU_QUIT = "Beenden";
         Strings.MENU_QUITCONFIRM = "Willst du wirklich beenden?";
-        Strings.MENU_QUITPLAY = "Spiel beenden?";
+        Strings.MENU_QUITPLAY = "Von Play Games abmelden?";
         Strings.MENU_RENT = "Mieten";
         Strings.MENU_RENTED = "Gemietet";
         Strings.MENU_RENT_TOOLTIP = "Miete dieses Outfit für ein Match";

@@ -182,7 +182,7 @@ public static class StringsEN
         Strings.MENU_POWERUPS = "Power-ups";
         Strings.MENU_QUIT = "Quit";
         Strings.MENU_QUITCONFIRM = "Do you really want to quit?";
-        Strings.MENU_QUITPLAY = "Quit the game?";
+        Strings.MENU_QUITPLAY = "Sign out of Play Games?";
         Strings.MENU_RENT = "Rent";
         Strings.MENU_RENTED = "Rented";
         Strings.MENU_RENT_TOOLTIP = "Rent this skin for one match";

@@ -182,7 +182,7 @@ public static class StringsES
         Strings.MENU_POWERUPS = "Potenciadores";
         Strings.MENU_QUIT = "Salir";
         Strings.MENU_QUITCONFIRM = "¿Seguro que quieres salir?";
-        Strings.MENU_QUITPLAY = "¿Salir del juego?";
+        Strings.MENU_QUITPLAY = "¿Cerrar sesión en Play Games?";
         Strings.MENU_RENT = "Alquilar";
         Strings.MENU_RENTED = "Alquilado";
         Strings.MENU_RENT_TOOLTIP = "Alquila este aspecto para una partida";

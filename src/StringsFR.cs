@@ -182,7 +182,7 @@ public static class StringsFR
         Strings.MENU_POWERUPS = "Bonus";
         Strings.MENU_QUIT = "Quitter";
         Strings.MENU_QUITCONFIRM = "Voulez-vous vraiment quitter ?";
-        Strings.MENU_QUITPLAY = "Quitter le jeu ?";
+        Strings.MENU_QUITPLAY = "Se déconnecter de Play Games ?";
         Strings.MENU_RENT = "Louer";
         Strings.MENU_RENTED = "Loué";
         Strings.MENU_RENT_TOOLTIP = "Louez ce costume pour une partie";

@@ -183,7 +183,7 @@ public static class StringsIRN
         Strings.MENU_POWERUPS = "تقویتها";
         Strings.MENU_QUIT = "خروج";
         Strings.MENU_QUITCONFIRM = "واقعا میخواهی خارج شوی؟";
-        Strings.MENU_QUITPLAY = "از بازی خارج میشوی؟";
+        Strings.MENU_QUITPLAY = "از Play Games خارج میشوی؟";
         Strings.MENU_RENT = "اجاره";
         Strings.MENU_RENTED = "اجاره شده";
         Strings.MENU_RENT_TOOLTIP = "این ظاهر را برای یک مسابقه اجاره کن";

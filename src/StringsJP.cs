@@ -182,7 +182,7 @@ public static class StringsJP
         Strings.MENU_POWERUPS = "パワーアップ";
         Strings.MENU_QUIT = "終了";
         Strings.MENU_QUITCONFIRM = "本当に終了しますか？";
-        Strings.MENU_QUITPLAY = "ゲームを終了しますか？";
+        Strings.MENU_QUITPLAY = "Play Gamesからログアウトしますか？";
         Strings.MENU_RENT = "レンタル";
         Strings.MENU_RENTED = "レンタル中";
         Strings.MENU_RENT_TOOLTIP = "このスキンを1試合レンタル";

@@ -182,7 +182,7 @@ public static class StringsKR
         Strings.MENU_POWERUPS = "강화 아이템";
         Strings.MENU_QUIT = "종료";
         Strings.MENU_QUITCONFIRM = "정말 종료할까요?";
-        Strings.MENU_QUITPLAY = "게임을 종료할까요?";
+        Strings.MENU_QUITPLAY = "Play Games에서 로그아웃할까요?";
         Strings.MENU_RENT = "대여";
         Strings.MENU_RENTED = "대여 중";
         Strings.MENU_RENT_TOOLTIP = "이 스킨을 한 경기 동안 대여";

@@ -182,7 +182,7 @@ public static class StringsPT
         Strings.MENU_POWERUPS = "Itens";
         Strings.MENU_QUIT = "Sair";
         Strings.MENU_QUITCONFIRM = "Deseja mesmo sair?";
-        Strings.MENU_QUITPLAY = "Sair do jogo?";
+        Strings.MENU_QUITPLAY = "Desconectar do Play Games?";
         Strings.MENU_RENT = "Alugar";
         Strings.MENU_RENTED = "Alugado";
         Strings.MENU_RENT_TOOLTIP = "Alugue este visual por uma partida";

@@ -182,7 +182,7 @@ public static class StringsRU
         Strings.MENU_POWERUPS = "Усиления";
         Strings.MENU_QUIT = "Выход";
         Strings.MENU_QUITCONFIRM = "Вы действительно хотите выйти?";
-        Strings.MENU_QUITPLAY = "Выйти из игры?";
+        Strings.MENU_QUITPLAY = "Выйти из Play Games?";
         Strings.MENU_RENT = "Аренда";
         Strings.MENU_RENTED = "Арендован";
         Strings.MENU_RENT_TOOLTIP = "Арендуйте облик на один матч";
