@@ -43,6 +43,7 @@ public class IronSource
 	public void showRewardedVideo(string placementName)
 	{
 		calls.Add("showRewardedVideo " + placementName);
+		Debug.Log("[IronSource] rewarded video " + placementName + " shown to its end");
 		IronSourcePlacement placement = new IronSourcePlacement(placementName);
 		pending.Enqueue(IronSourceEvents.RewardedVideoAdOpened);
 		pending.Enqueue(delegate { IronSourceEvents.RewardedVideoAdRewarded(placement); });
@@ -72,6 +73,7 @@ public class IronSource
 			return;
 		}
 		interstitialReady = false;
+		Debug.Log("[IronSource] interstitial " + placementName + " shown to its end");
 		pending.Enqueue(IronSourceEvents.InterstitialAdOpened);
 		pending.Enqueue(IronSourceEvents.InterstitialAdClosed);
 	}

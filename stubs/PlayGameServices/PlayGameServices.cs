@@ -16,6 +16,7 @@ public static class PlayGameServices
 	public static void authenticate()
 	{
 		calls.Add("authenticate");
+		UnityEngine.Debug.Log("[PlayGameServices] authenticate: signed out");
 		if (authenticationFailedEvent != null)
 		{
 			authenticationFailedEvent("signed out");
@@ -25,6 +26,7 @@ public static class PlayGameServices
 	public static void attemptSilentAuthentication()
 	{
 		calls.Add("attemptSilentAuthentication");
+		UnityEngine.Debug.Log("[PlayGameServices] attemptSilentAuthentication: signed out");
 		if (authenticationFailedEvent != null)
 		{
 			authenticationFailedEvent("signed out");
@@ -34,5 +36,6 @@ public static class PlayGameServices
 	public static void signOut()
 	{
 		calls.Add("signOut");
+		UnityEngine.Debug.Log("[PlayGameServices] signOut");
 	}
 }

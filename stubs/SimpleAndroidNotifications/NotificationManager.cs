@@ -38,11 +38,13 @@ namespace Assets.SimpleAndroidNotifications
 		public static void SendCustom(NotificationParams notificationParams)
 		{
 			scheduled.Add(notificationParams);
+			Debug.Log("[Notifications] id " + notificationParams.Id + " in " + TimeSpan.FromSeconds((int)notificationParams.Delay.TotalSeconds) + ": " + (notificationParams.Title + " " + notificationParams.Message).Trim());
 		}
 
 		public static void Cancel(int id)
 		{
 			scheduled.RemoveAll(delegate(NotificationParams n) { return n.Id == id; });
+			Debug.Log("[Notifications] cancelled " + id);
 		}
 	}
 }
