@@ -1,14 +1,14 @@
-// Stand-in for Unity's Random: seedable and repeatable (not the real engine)
+// Stand-in for Unity's Random: seeded differently at each start, repeatable after InitState (not the real engine)
 using System;
 
 namespace UnityEngine
 {
     public static class Random
     {
-        static System.Random rng = new System.Random(0);
+        static System.Random rng = new System.Random();
 
         public static void InitState(int seed) { rng = new System.Random(seed); }
-        internal static void ResetState() { rng = new System.Random(0); }
+        internal static void ResetState() { rng = new System.Random(); }
 
         public static float value { get { return (float)rng.NextDouble(); } }
 

@@ -168,6 +168,7 @@ namespace Game.Tests
             Program.Run("tap TutorialMask");            // the chest slot: the chest panel opens
             Program.Run("wait 0.5");
             Assert.True(MaskShown);
+            UnityEngine.Random.InitState(2);            // a fixed draw of the chest's cards
             Program.Run("tap TutorialMask");            // unlock: a 5 s chest, the tutorial waits for it
             Program.Run("wait 7");
             Assert.Equal(1, Saved(SaveKey.TUTORIAL_MENU_CHEST));
