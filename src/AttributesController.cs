@@ -48,8 +48,6 @@ public class AttributesController : MonoBehaviour
 
 	public float abilityRegenerationBuff;
 
-	public float abilityCurrent;
-	
 	public float damage;
 	public float damageIncreasePerLevel;
 
@@ -219,12 +217,6 @@ public class AttributesController : MonoBehaviour
 	public bool mantainOpponent;
 	#endregion
 	
-	#region TOWER DEBUFF VALUES
-	public int[] TowerHp = new int[]{-120,-60,0};
-	public int[] TowerDamage = new int[]{-4,-2,0};
-	public int[] SourceHp = new int[]{-200,-100,0};
-	#endregion
-	
 	#region TOWER UNDER ATTACK ALERT
 	float feedbackTowerSourceAttackedInterval = 15;
 	#endregion
@@ -274,9 +266,7 @@ public class AttributesController : MonoBehaviour
 	
 	#region SOUND EFFECTS
 	public AudioSource soundEffect;
-	public AudioClip levelUpAudio;
 	public AudioClip respawAudio;
-	public AudioClip deathAudio;
 	#endregion
 	
 	public HeroStats heroStats;
@@ -1358,23 +1348,6 @@ public class AttributesController : MonoBehaviour
 		return ((float)hpCurrent) / Convert.ToSingle(hpMax + hpMaxBuff)  *100f;
 	}
 	#endregion
-	#region REQUESTOR
-	public void StartLane(GameObject lane)
-	{
-		if (isPlayer || target == null)
-			return;
-
-		if (myLayer == blueLayer)
-		{
-			target.transform.position = lane.GetComponent<LaneWaypointController>().blueWaypoints[0].transform.position;
-		}
-
-		if (myLayer == redLayer)
-		{
-			target.transform.position = lane.GetComponent<LaneWaypointController>().redWaypoints[0].transform.position;
-		}
-	}
-	#endregion
 	#region CHARACTER MODEL
 	public void StartCharacterModel()
 	{
@@ -1862,23 +1835,6 @@ public class AttributesController : MonoBehaviour
 
 	#endregion
 	#region ORDER OF ATTACK ANIMATION
-	public void PlayAttackSound(int index)
-	{
-		if (index == 1)
-		{
-			if (attackSound1 != null)
-			{
-				AudioManager.instance.Play(attackSound1);
-			}
-		}
-		else
-		{
-			if (attackSound2 != null)
-			{
-				AudioManager.instance.Play(attackSound2);
-			}
-		}
-	}
 	public void Attack(int idxSound, bool isRangedObsolete)
 	{
 		if (cannotAttack)
@@ -2115,31 +2071,6 @@ public class AttributesController : MonoBehaviour
 		levelCurrent = heroStats.levelCurrent;
 	}
 	#endregion
-	void OnSteeringRequestSucceeded()
-	{
-		if(gameObject.tag == TAG_HERO && !isPlayer && behavior.ActiveStateName == "Follow Minions" && transform.Find("Graphics") != null)
-		{
-			transform.Find("Graphics").GetComponent<Animation>().CrossFade("idle");
-		}
-		
-		if(returningToAltar)
-		{
-			behavior.Fsm.Event("OnNavigationRequestSucceeded");
-			// Arriving within 1.5 units of the spawn point ends the return to the altar.
-			if(spawnPoint != null && Vector3.Distance(myTransform.position, spawnPoint.position) < 1.5f)
-			{
-				returningToAltar = false;
-			}
-		}
-	}
-	
-	void OnPathRequestSucceeded()
-	{
-		if(gameObject.tag == TAG_HERO && !isPlayer && behavior.ActiveStateName == "Follow Minions" && transform.Find("Graphics") != null)
-		{
-			transform.Find("Graphics").GetComponent<Animation>().CrossFade("run");
-		}
-	}
 	#region SET XP
 	public void SetCurrentXP(float bonusXP)
 	{
@@ -2195,25 +2126,6 @@ public class AttributesController : MonoBehaviour
 		{
 			skins[skinIndex].InitSkin(gameObject);
 		}
-	}
-	
-	public void SetTowerAttributes(int index)
-	{
-		// index picks a row in TowerHp and TowerDamage, so it must be 0, 1 or 2. Each call adds to
-		// the current values, so calling it twice applies the change twice.
-		hpMax += TowerHp[index];
-		hpCurrent = hpMax;
-		damage += TowerDamage[index];
-
-		RefreshHpMax();
-		RefreshDamage();
-	}
-	public void SetSourceAttributes(int index)
-	{
-		hpMax += SourceHp[index];
-		hpCurrent = hpMax;
-
-		RefreshHpMax();
 	}
 	#region BUFF SYSTEM
 	private void BuffBehaviour()

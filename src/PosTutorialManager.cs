@@ -10,8 +10,6 @@ public class PosTutorialManager : Singleton<PosTutorialManager>
 {
     public float hintDuration = 4f;
     public float lowHealthPercent = 35f;
-    // Optional pointer shown over the hero slots while the hero change step waits.
-    public GameObject changeHeroPointer;
 
     [HideInInspector]
     public bool changeHero;
@@ -22,14 +20,6 @@ public class PosTutorialManager : Singleton<PosTutorialManager>
     bool changeHeroDone;
     bool isAlone;
     bool showingHint;
-
-    void Start()
-    {
-        if (changeHeroPointer != null)
-        {
-            changeHeroPointer.SetActive(false);
-        }
-    }
 
     AttributesController PlayerHero()
     {
@@ -118,11 +108,6 @@ public class PosTutorialManager : Singleton<PosTutorialManager>
         changeHero = false;
         changeHeroDone = true;
 
-        if (changeHeroPointer != null)
-        {
-            changeHeroPointer.SetActive(false);
-        }
-
         ShowHint(Strings.TUTO_LESSON_CHANGEHERO_COMPLETED, true);
     }
 
@@ -145,11 +130,6 @@ public class PosTutorialManager : Singleton<PosTutorialManager>
             return;
 
         changeHero = true;
-
-        if (changeHeroPointer != null)
-        {
-            changeHeroPointer.SetActive(true);
-        }
     }
 
     bool ShowHint(string hint)

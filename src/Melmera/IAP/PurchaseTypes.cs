@@ -13,18 +13,11 @@ namespace Melmera.IAP
     }
 
     /// <summary>
-    /// Mirrors Unity IAP's PurchaseFailureReason (same order).
+    /// Why the store failed a purchase.
     /// </summary>
     public enum PurchaseFailureReasonU
     {
-        PurchasingUnavailable,
-        ExistingPurchasePending,
-        ProductUnavailable,
-        SignatureInvalid,
-        UserCancelled,
-        PaymentDeclined,
-        DuplicateTransaction,
-        Unknown
+        UserCancelled
     }
 
     /// <summary>
