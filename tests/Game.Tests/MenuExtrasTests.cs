@@ -211,7 +211,7 @@ namespace Game.Tests
         [Fact]
         public void DailyHeroCardDealChargesItsPriceAndSellsOnceADay()
         {
-            StartAtMenu(delegate { Profile.instance.Save("_crystals", 100); });
+            string dir = StartAtMenu(delegate { Profile.instance.Save("_crystals", 100); });
             OpenShop();
             Constants.HeroCardsDeal deal = Constants.heroDailyCardsDeal[(int)DateTimeLogic.instance.UtcNow.DayOfWeek][0];
             int cards = Cards(deal.autoID);
@@ -232,6 +232,42 @@ namespace Game.Tests
             Assert.Contains("DailyDeal2Buy", o);
             Assert.Equal(100 - deal.price, Crystals);
             Assert.Equal(cards + deal.amount, Cards(deal.autoID));
+
+            // The cards are still owned after a restart.
+            NewProcess();
+            PlayerRun.Restart(dir);
+            Program.Run("wait 7");
+            Assert.Equal(cards + deal.amount, Cards(deal.autoID));
+        }
+
+        [Fact]
+        public void DailyRewardGivesTheDaysGoldOnceADay()
+        {
+            StartAtMenu(delegate { PlayerPrefs.SetInt("dailyRewardProgress", 1); });
+            int gold = Gold;
+            string o = Tap("CampaignButton") + Program.Run("wait 1");
+            Assert.Contains("+ label DailyRewardsReward: +75 Gold", o);
+
+            Tap("DailyRewardsClaim");
+            Assert.Equal(gold + 75, Gold);
+
+            // Opened again the same day, the claim gives nothing.
+            Tap("DailyRewardsButton");
+            Tap("DailyRewardsClaim");
+            Assert.Equal(gold + 75, Gold);
+        }
+
+        [Fact]
+        public void PostMatchCardVideoGrantsTheCardsItOffers()
+        {
+            MatchTests.LaunchArena(0, 0, MapInfoLoader.PrimaryObjective.SURVIVAL, 3);
+            Program.Run("wait 4");
+            string o = Tap("BtnContinue");
+            Assert.Contains("+ label CardLabel14: +" + Constants.rewardedVideoCard.amount, o);
+
+            Tap("BtnWatch");
+            Program.Run("wait 0.2");
+            Assert.Equal(Constants.rewardedVideoCard.amount, PlayerPrefs.GetInt("chestRewardedVideoCardAmount"));
         }
 
         static int Cards(byte id)

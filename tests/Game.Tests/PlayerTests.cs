@@ -14,6 +14,8 @@ namespace Game.Tests
             Environment.SetEnvironmentVariable("PLAYER_PREFS_DIR", dir);
             Environment.SetEnvironmentVariable("GAME_SYSTEM_LANGUAGE", language);
             Program.Boot();
+            // the tests' runs repeat: one fixed seed for the draws (loot, AI choices)
+            UnityEngine.Random.InitState(0);
             return dir;
         }
 
@@ -22,6 +24,7 @@ namespace Game.Tests
         {
             Environment.SetEnvironmentVariable("PLAYER_PREFS_DIR", dir);
             Program.Boot();
+            UnityEngine.Random.InitState(0);
         }
     }
 
