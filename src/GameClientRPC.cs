@@ -12,7 +12,9 @@ public class GameClientRPC : MonoBehaviour {
         return this;
     }
 
-    public void PlayerConnectedClient()
+    /// <summary>The server spawned a player's hero (sent to every client, and to later ones).</summary>
+    public void PlayerConnectedClient(GameObject hero, string account, int team)
     {
+        game.SetUpHero(hero, account, team);
     }
 }

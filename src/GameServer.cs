@@ -1,17 +1,76 @@
 using UnityEngine;
 
 /// <summary>
-/// The game server of a multiplayer match. At the end of the match it keeps the results summary
-/// PostMatchMP builds, to hand to the lobby. The lobby stand-in takes no results, so the summary
-/// is only kept and logged.
+/// The game server of a multiplayer match. It spawns the hero of each player that connects at its
+/// team's point, sets it up on every side, and starts the match once both teams are in, even. At the
+/// end of the match it keeps the results summary PostMatchMP builds, to hand to the lobby (the lobby
+/// stand-in takes no results, so the summary is only kept and logged), and then starts a fresh match
+/// scene for the next players the lobby hands over.
 /// </summary>
 public class GameServer : MonoBehaviour
 {
     public string postMatchResults;
+    /// <summary>The heroes' prefabs (Resources paths) by hero id: as others see a hero, and as its owner does.</summary>
+    public string[] heroProxies;
+    public string[] heroCreators;
+    public float newMatchDelay = 5f;
+
+    int blueHeroes;
+    int redHeroes;
+
+    /// <summary>A player connected with the account, hero and team picked in the lobby.</summary>
+    void uLink_OnPlayerConnected(uLink.NetworkPlayer player)
+    {
+        int hero = int.Parse(player.loginData[1]);
+        int team = int.Parse(player.loginData[2]) == (int)LobbyClient.TeamMember.Red ? 2 : 1;
+        Transform point = GameObject.Find((team == 2 ? "RedSpawn" : "BlueSpawn") + "1").transform;
+        GameObject go = uLink.Network.Instantiate(player, heroProxies[hero], heroCreators[hero], heroProxies[hero], point.position, Quaternion.identity, 0);
+        NetAttributesController a = go.GetComponent<NetAttributesController>();
+        a.spawnPoint = point;
+        SetUpHero(go, player.loginData[0], team);
+        NetSceneInitializer.instance.totalHeroesLevel += a.levelCurrent;
+        GetComponent<uLink.NetworkView>().RPC("PlayerConnectedClient", uLink.RPCMode.OthersBuffered, go, player.loginData[0], team);
+        Debug.Log("GameServer: spawned " + go.name + " of " + a.userName + " (view " + go.GetComponent<uLink.NetworkView>().viewID + ", team " + team + ")");
+        if (team == 2)
+            redHeroes++;
+        else
+            blueHeroes++;
+        if (blueHeroes == redHeroes)
+        {
+            FindObjectOfType<NetAIStats>().OnStartMatch();
+            FindObjectOfType<NetSpawnMinion>().OnStartMatch();
+        }
+    }
+
+    /// <summary>A joining hero, on the server and on each client: its account, side and skills, and its slot among the match's players.</summary>
+    public static void SetUpHero(GameObject go, string account, int team)
+    {
+        NetAttributesController a = go.GetComponent<NetAttributesController>();
+        a.SetAccountID(account);
+        a.SetLayers(team == 2 ? "RedSide" : "BlueSide");
+        go.BroadcastMessage("AwakeCharacter", SendMessageOptions.DontRequireReceiver);
+        // AwakeCharacter has started the skill controller: each slot gets its own copy of the hero's skill prefab.
+        NetSkillController skills = go.GetComponent<NetSkillController>();
+        for (int i = 0; i < skills.skill.Length; i++)
+            skills.SetSkillSlot(i, (GameObject)Instantiate(skills.skill[i]));
+        // Another player's hero hides the HUD's item slots as it starts: they belong to the player's own hero.
+        if (!a.isPlayer)
+            foreach (Transform slot in GameObject.Find("HUDPanel/ItemsSlots").transform)
+                slot.gameObject.SetActive(true);
+        FindObjectOfType<NetAIStats>().SetHero(a);
+    }
 
     public void SetPostMatchResults(string results)
     {
         postMatchResults = results;
         Debug.Log("GameServer: post match results " + results);
+        Invoke("NewMatch", newMatchDelay);
+    }
+
+    /// <summary>The match is over and its results are out: the next players handed over start on a fresh match.</summary>
+    void NewMatch()
+    {
+        uLink.Network.InitializeServer(uLink.Network.listenPort);
+        UnityEngine.SceneManagement.SceneManager.LoadScene("MultiplayerMatch");
     }
 }

@@ -226,6 +226,7 @@ public class LobbyClient : MonoBehaviour
 		m_lobbyState = LobbyClientState.ConnectingToGameServer;
 		playerTeam = team;
 		heroIndex = selectedHero;
+		playerName = accountID;
 		isMatchActive = true;
 		List<PlayerData> players = new List<PlayerData>();
 		foreach (InternalPlayer p in internalPlayers.Values)

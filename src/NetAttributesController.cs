@@ -576,15 +576,30 @@ public class NetAttributesController : MonoBehaviour
     }
     public void IncreaseStats()
     {
-		Debug.LogError("NetAttributesController: IncreaseStats: checar se creator;");
+        levelCurrent++;
+        skillPoints++;
+        IncreaseAttributes();
+        hpCurrent += hpMaxIncreasePerLevel;
+        if (hpCurrent > hpMax + hpMaxBuff)
+            hpCurrent = hpMax + hpMaxBuff;
+        xpNextLevel = Convert.ToInt32(Mathf.Pow(levelCurrent, xpPowerPerLevel) * 100f / 10f) * 10;
     }
     public void DebuffAll()
     {
-        Debug.LogError("NetAttributesController: IncreaseStats: checar se creator;");
+        listBuffAttributes.Clear();
+        tmpListBuffAttributes.Clear();
+        listHealthOverTime.Clear();
+        tmpListHealthOverTime.Clear();
+        RefreshBuffValues();
     }
     public void IncreaseAttributes()
     {
-		Debug.LogError("NetAttributesController: IncreaseStats: checar se creator;");
+        hpMax += hpMaxIncreasePerLevel;
+        abilityRegeneration += abilityRegenerationIncreasePerLevel;
+        damage += damageIncreasePerLevel;
+        movement += movementIncreasePerLevel;
+        armor += armorIncreasePerLevel;
+        attackRange += attackIncreasePerLevel;
     }
     public void AwakeCharacter()
     {

@@ -89,6 +89,8 @@ public class NetInputController : MonoBehaviour
 	const string TARGET_SET		= "Target Set";
 	const string USE_SKILL	= "UseSkill";
 	const string LEVELUP_SKILL = "IncreaseSkillLevel";
+	const string SET_SKILL_AIM = "SetSkillAim";
+	private int aimSkill;
 	
 	private GameObject target;
 	private int colLayer;
@@ -782,6 +784,13 @@ public class NetInputController : MonoBehaviour
 								}
 						}
 
+						if(aimSkill > 0)
+						{
+							myHero.GetComponent<uLink.NetworkView>().RPC(SET_SKILL_AIM, uLink.RPCMode.Server, aimSkill - 1, myOpponent != null ? myOpponent.transform.position : hit.point);
+							aimSkill = 0;
+							return;
+						}
+
 						// Tapping the opponent the FSM already has sets didFirstTap, so the move
 						// phase below can run; a new opponent returns without setting it, so this
 						// phase repeats next step.
@@ -944,6 +953,9 @@ public class NetInputController : MonoBehaviour
                 print("NetInputController: UseSkill(" + IndexSkill.ToString() + ");");
 			}
 			myHero.GetComponent<uLink.NetworkView>().RPC(USE_SKILL, uLink.RPCMode.Server, IndexSkill);
+			// A skill aimed at a unit or a point takes the next tap as its aim.
+			NetSkill cast = myHero.GetComponent<NetSkillController>().skill[IndexSkill - 1].GetComponent<NetSkill>();
+			aimSkill = cast.positionType == NetSkill.typePosition.HeroLocal || cast.positionType == NetSkill.typePosition.HeroStay ? 0 : IndexSkill;
 		}
 	}
 	

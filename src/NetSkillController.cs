@@ -725,6 +725,30 @@ public class NetSkillController : MonoBehaviour
         }
     }
 
+    /// <summary>The owner's aim for the skill it cast (the unit or the point it tapped next): the server places the skill there.</summary>
+    public void SetSkillAim(int index, Vector3 at)
+    {
+        NetSkill aimed = skill[index].GetComponent<NetSkill>();
+        if (!uLink.Network.isServer || aimed.indexSkill != index || !aimed.GetDidFinishAnticipation())
+        {
+            return;
+        }
+        aimed.SetSkillPosType(aimed.positionType);
+        NetSkillPosition position = aimed.GetComponentInChildren<NetSkillPosition>();
+        if (aimed.positionType == NetSkill.typePosition.Opponent || aimed.positionType == NetSkill.typePosition.WaveOpponent)
+        {
+            position.SetSkillOpponentTarget(at);
+        }
+        else if (aimed.positionType == NetSkill.typePosition.Local || aimed.positionType == NetSkill.typePosition.WaveLocal)
+        {
+            position.SetSkillLocationTarget(at);
+        }
+        else
+        {
+            position.SetSkillRotationTarget(at);
+        }
+    }
+
     public void UseItem(int index)
     {
         if (!uLink.Network.isServer)

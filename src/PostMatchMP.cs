@@ -237,9 +237,38 @@ public class PostMatchMP : MonoBehaviour {
 		
 	}
 	
+	/// <summary>
+	/// Hands the winner and every slot's counters to the clients, each slot as "minion kills, hero
+	/// kills, deaths, structures, level, XP" and the slots joined by ";".
+	/// </summary>
 	void ClientPostMatch() {
 		
-		Debug.LogError("PostMatchMP: ClientPostMatch();") ;
+		string stats = string.Empty ;
+		for( int i=0; i<6; i++ )
+			stats += iMinionKills[ i ] + "," + iHeroKills[ i ] + "," + iDeaths[ i ] + "," + iStructuresDestroyed[ i ] + "," + iLevel[ i ] + "," + iXPEarned[ i ] + ";" ;
+		
+		GetComponent<uLink.NetworkView>().RPC( "ShowPostMatch", uLink.RPCMode.Others, victoryTeam, stats ) ;
+		
+	}
+	
+	void ShowPostMatch( int victoriousTeam, string stats ) {
+		
+		victoryTeam = victoriousTeam ;
+		string[] slots = stats.Split( ';' ) ;
+		for( int i=0; i<6; i++ )
+		{
+			string[] v = slots[ i ].Split( ',' ) ;
+			iMinionKills[ i ] = int.Parse( v[ 0 ] ) ;
+			iHeroKills[ i ] = int.Parse( v[ 1 ] ) ;
+			iDeaths[ i ] = int.Parse( v[ 2 ] ) ;
+			iStructuresDestroyed[ i ] = int.Parse( v[ 3 ] ) ;
+			iLevel[ i ] = int.Parse( v[ 4 ] ) ;
+			iXPEarned[ i ] = int.Parse( v[ 5 ] ) ;
+		}
+		
+		Debug.Log( "PostMatchMP: match over, team " + victoryTeam + " wins" ) ;
+		UpdateLabels() ;
+		ShowStats() ;
 		
 	}
 	

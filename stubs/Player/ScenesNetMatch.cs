@@ -57,7 +57,9 @@ public static partial class Scenes
         for (int i = 0; i < HeroTable.heroes.Length; i++)
         {
             int id = i;
-            Resources.RegisterPrefab("NetHeroes/" + HeroTable.heroes[i].prefab, () => BuildNetHero(id));
+            // as the other players see a hero (and the server holds it), and as its owner does
+            Resources.RegisterPrefab("NetHeroes/" + HeroTable.heroes[i].prefab, () => BuildNetHero(id, false));
+            Resources.RegisterPrefab("NetHeroes/Creator/" + HeroTable.heroes[i].prefab, () => BuildNetHero(id, true));
             foreach (string s in HeroTable.heroes[i].skills)
             {
                 string skill = s;
@@ -103,7 +105,10 @@ public static partial class Scenes
 
         GameObject stats = Go("AIStats");
         MAt<SpriteText>(stats, "Timer");
-        stats.AddComponent<NetAIStats>();
+        NetAIStats aiStats = stats.AddComponent<NetAIStats>();
+        aiStats.xpPerMinion = 20f;
+        aiStats.xpPerHero = 100f;
+        aiStats.xpPerTower = 50f;
         NetInputController input = Add<NetInputController>("InputManager");
         // a tap picks a unit or structure (all), or walks on the ground (movementMask)
         input.movementMask = 1 << LayerMask.NameToLayer("Default");
@@ -112,12 +117,12 @@ public static partial class Scenes
         init.isClient = !uLink.Network.isServer;
         init.hudCamera = gui;
         init.feedbackMessagesLabel = MAt<SpriteText>(hud, "FeedbackMessages");
+        // The stats wait out of view until the server tells the match is over.
         GameObject post = Go("PostMatchMP");
         post.transform.position = new Vector3(0f, 1000f, 0f);
+        post.AddComponent<uLink.NetworkView>().viewID = 6;
         PostMatchMP pm = post.AddComponent<PostMatchMP>();
-        // The stats stay out of view until the server tells the match is over.
         GameObject panel = Go("Stats", post);
-        panel.SetActive(false);
         pm.endGameEffect = Add<EndGameEffect>("EndGameEffect", post);
         FillRefs(pm.endGameEffect);
         foreach (System.Reflection.FieldInfo f in typeof(PostMatchMP).GetFields())
@@ -137,11 +142,26 @@ public static partial class Scenes
         for (int i = 0; i < 6; i++)
         {
             pm.heroIcons[i] = MAt<SimpleSprite>(panel, "Slot" + i + "/HeroIcon");
+            pm.heroIcons[i].gameObject.AddComponent<MeshRenderer>();
             pm.heroIconBorders[i] = MAt<MeshRenderer>(panel, "Slot" + i + "/Border");
         }
         BuildNetStore(gui, hud);
+        // the game's connection: GameServer on the server, GameClient on a player, under one view id
+        GameObject game = Go(uLink.Network.isServer ? "GameServer" : "GameClient");
+        game.AddComponent<uLink.NetworkView>().viewID = 5;
         if (uLink.Network.isServer)
-            Add<GameServer>("GameServer");
+        {
+            GameServer server = game.AddComponent<GameServer>();
+            server.heroProxies = new string[HeroTable.heroes.Length];
+            server.heroCreators = new string[HeroTable.heroes.Length];
+            for (int i = 0; i < HeroTable.heroes.Length; i++)
+            {
+                server.heroProxies[i] = "NetHeroes/" + HeroTable.heroes[i].prefab;
+                server.heroCreators[i] = "NetHeroes/Creator/" + HeroTable.heroes[i].prefab;
+            }
+        }
+        else
+            game.AddComponent<GameClient>();
         Add<NetMatchHost>("NetMatchHost");
     }
 
@@ -243,7 +263,7 @@ public static partial class Scenes
         { "07PillBug", new[] { "Graphics/_high/shadow" } },
     };
 
-    static GameObject BuildNetHero(int id)
+    static GameObject BuildNetHero(int id, bool owner)
     {
         HeroTable.Row row = HeroTable.heroes[id];
         GameObject hero = Go(row.prefab);
@@ -271,7 +291,11 @@ public static partial class Scenes
         hero.AddComponent<uLink.NetworkView>();
         NetSkillController skills = hero.AddComponent<NetSkillController>();
         skills.skillState = new NetSkillController.state[4];
+        for (int i = 0; i < 4; i++)
+            skills.skill[i] = Resources.Load<GameObject>("NetSkills/" + row.skills[i]);
         NetAttributesController attr = hero.AddComponent<NetAttributesController>();
+        attr.isPlayer = owner;
+        attr.isNetworkPlayer = !owner;
         attr.heroStats = stats;
         attr.cooldownSkills = new float[4];
         attr.cooldownToCast = new float[4];
@@ -546,45 +570,22 @@ public static partial class Scenes
 }
 
 /// <summary>
-/// What uLink's instantiation and state sync did. Server: spawns the hero of each player that joins
-/// ("JOIN name hero team"), tells every client of every unit ("SPAWN"), sends positions and health ten
-/// times a second ("STATE"), runs the RPCs clients send (NetFSMWrapper requests, UseSkill,
-/// IncreaseSkillLevel) and, when a nexus falls, the result ("END"). Client: joins with the hero picked
-/// in the lobby, and mirrors what the server sends.
+/// uLink's part of the match. Server: a client's connection ("CONNECT") gets what was instantiated
+/// and buffered before it, then uLink_OnPlayerConnected goes to the scene's scripts; positions and
+/// health go to every client ten times a second ("STATE"). Both sides: an RPC is carried by name to
+/// its unit's components; a client makes what the server instantiated ("INSTANTIATE").
 /// </summary>
 public class NetMatchHost : MonoBehaviour
 {
-    public static string joinName = "Player";
-    readonly Dictionary<int, GameObject> views = new Dictionary<int, GameObject>();
-    readonly Dictionary<int, int> heroOf = new Dictionary<int, int>();
-    readonly Dictionary<GameObject, NetSkill> aiming = new Dictionary<GameObject, NetSkill>();
-    int nextView = 10;
     float sendTime;
-    bool ended;
-
-    void Start()
-    {
-        if (uLink.Network.isServer)
-            return;
-        if (!uLink.Network.Connect(LobbyClient.gameServerHostName, LobbyClient.gameServerPort))
-        {
-            Debug.LogError("NetMatchHost: no game server on " + LobbyClient.gameServerHostName + ":" + LobbyClient.gameServerPort);
-            return;
-        }
-        int hero = LobbyClient.heroIndex == HeroType.None ? 0 : (int)LobbyClient.heroIndex;
-        uLink.Network.Send("JOIN", joinName, hero, (int)LobbyClient.playerTeam);
-    }
+    bool mapLoaded;
 
     void Update()
     {
         // The map's own units (the nexuses) carry their ids from the scene; calls wait for the map.
-        if (!views.ContainsKey(1))
-        {
-            foreach (uLink.NetworkView v in FindObjectsOfType<uLink.NetworkView>())
-                views[v.viewID] = v.gameObject;
-            if (!views.ContainsKey(1))
-                return;
-        }
+        if (!mapLoaded && uLink.Network.Find(1) == null)
+            return;
+        mapLoaded = true;
         foreach (KeyValuePair<int, string[]> m in uLink.Network.Receive())
         {
             try
@@ -609,25 +610,14 @@ public class NetMatchHost : MonoBehaviour
         if (sendTime >= 0.1f)
         {
             sendTime = 0f;
-            foreach (KeyValuePair<int, GameObject> v in views)
+            foreach (uLink.NetworkView v in FindObjectsOfType<uLink.NetworkView>())
             {
-                if (v.Value == null)
+                NetAttributesController a = v.GetComponent<NetAttributesController>();
+                if (a == null)
                     continue;
-                NetAttributesController a = v.Value.GetComponent<NetAttributesController>();
-                Vector3 p = v.Value.transform.position;
-                uLink.Network.Send("STATE", v.Key, F(p.x), F(p.y), F(p.z), a.hpCurrent, a.hpMax + a.hpMaxBuff);
+                Vector3 p = v.transform.position;
+                uLink.Network.Send("STATE", v.viewID, F(p.x), F(p.y), F(p.z), a.hpCurrent, a.hpMax + a.hpMaxBuff, F(a.xpCurrent));
             }
-        }
-        if (!ended && PostMatchMP.instance != null && PostMatchMP.instance.MatchEnded())
-        {
-            ended = true;
-            NetNexus lost = null;
-            foreach (NetNexus n in FindObjectsOfType<NetNexus>())
-                if (n.GetComponent<NetAttributesController>().hpCurrent <= 0)
-                    lost = n;
-            int winner = lost != null && lost.gameObject.layer == LayerMask.NameToLayer("BlueStructures") ? 2 : 1;
-            Debug.Log("NetMatchHost: match over, team " + winner + " wins");
-            uLink.Network.Send("END", winner);
         }
     }
 
@@ -645,44 +635,30 @@ public class NetMatchHost : MonoBehaviour
     {
         switch (c[0])
         {
-            case "JOIN":
-                int team = int.Parse(c[3]) == (int)LobbyClient.TeamMember.Red ? 2 : 1;
-                int view = nextView++;
-                GameObject hero = Spawn(view, int.Parse(c[2]), team, c[1], false);
-                heroOf[connection] = view;
-                NetSceneInitializer.instance.totalHeroesLevel += hero.GetComponent<NetAttributesController>().levelCurrent;
-                Debug.Log("NetMatchHost: " + c[1] + " joined with " + hero.name + " (view " + view + ", team " + team + ")");
-                foreach (KeyValuePair<int, GameObject> v in views)
-                {
-                    NetAttributesController a = v.Value.GetComponent<NetAttributesController>();
-                    if (a.gameObject.tag == "Hero")
-                        uLink.Network.SendTo(connection, "SPAWN", v.Key, a.heroStats.AutoID, a.gameObject.layer == LayerMask.NameToLayer("RedSide") ? 2 : 1, a.userName, v.Key == view ? 1 : 0);
-                }
-                foreach (KeyValuePair<int, int> h in heroOf)
-                    if (h.Key != connection)
-                        uLink.Network.SendTo(h.Key, "SPAWN", view, c[2], team, c[1], 0);
+            case "CONNECT":
+                uLink.Network.SendBuffered(connection);
+                uLink.NetworkPlayer player = new uLink.NetworkPlayer { id = connection, loginData = c[1..] };
+                HashSet<GameObject> scripts = new HashSet<GameObject>();
+                foreach (MonoBehaviour b in FindObjectsOfType<MonoBehaviour>())
+                    if (scripts.Add(b.gameObject))
+                        b.SendMessage("uLink_OnPlayerConnected", player, SendMessageOptions.DontRequireReceiver);
                 break;
             case "RPC":
-                GameObject go;
-                if (!views.TryGetValue(int.Parse(c[2]), out go))
-                    break;
-                Apply(go, c);
+                Apply(c);
                 break;
         }
     }
 
     void OnClient(string[] c)
     {
-        GameObject go;
         switch (c[0])
         {
-            case "SPAWN":
-                int view = int.Parse(c[1]);
-                if (!views.ContainsKey(view))
-                    Spawn(view, int.Parse(c[2]), int.Parse(c[3]), c[4], c[5] == "1");
+            case "INSTANTIATE":
+                uLink.Network.Instantiated(c);
                 break;
             case "STATE":
-                if (!views.TryGetValue(int.Parse(c[1]), out go) || go == null)
+                GameObject go = uLink.Network.Find(int.Parse(c[1]));
+                if (go == null)
                     break;
                 go.transform.position = new Vector3(P(c[2]), P(c[3]), P(c[4]));
                 NetAttributesController a = go.GetComponent<NetAttributesController>();
@@ -691,44 +667,28 @@ public class NetMatchHost : MonoBehaviour
                 {
                     a.hpCurrent = hp;
                     a.NetHealthManager.SetHp(int.Parse(c[6]), hp);
-                    if (a.isPlayer)
-                        a.RefreshHPLabel();
+                    a.RefreshHPLabel();
+                }
+                if (P(c[7]) != a.xpCurrent)
+                {
+                    a.xpCurrent = P(c[7]);
+                    a.RefreshXPLabel();
                 }
                 break;
             case "RPC":
-                if (views.TryGetValue(int.Parse(c[2]), out go) && go != null)
-                    Apply(go, c);
-                break;
-            case "END":
-                Debug.Log("NetMatchHost: match over, team " + c[1] + " wins");
-                PostMatchMP.instance.transform.Find("Stats").gameObject.SetActive(true);
-                PostMatchMP.instance.ShowStats();
+                Apply(c);
                 break;
         }
     }
 
-    /// <summary>An RPC on a unit: the NetFSMWrapper calls, and the player's skill requests (server).</summary>
-    void Apply(GameObject go, string[] c)
+    /// <summary>An RPC on a unit: the player's skill requests (server), any other by name to the unit's components.</summary>
+    void Apply(string[] c)
     {
-        NetFSMWrapper w = go.GetComponent<NetFSMWrapper>();
+        GameObject go = uLink.Network.Find(int.Parse(c[2]));
+        if (go == null)
+            return;
         switch (c[1])
         {
-            case "NetEvent":
-                w.NetEvent(c[3]);
-                break;
-            case "SetNetBool":
-                w.SetNetBool(c[3], bool.Parse(c[4]));
-                break;
-            case "SetNetOpponent":
-                GameObject opponent;
-                views.TryGetValue(int.Parse(c[3]), out opponent);
-                if (opponent == null || !Aim(go, opponent.transform.position))
-                    w.SetNetOpponent(opponent);
-                break;
-            case "SetChaseOnServer":
-                if (!Aim(go, new Vector3(P(c[3]), P(c[4]), P(c[5]))))
-                    w.SetChaseOnServer(new Vector3(P(c[3]), P(c[4]), P(c[5])));
-                break;
             case "UseSkill":
                 Debug.Log("NetMatchHost: " + go.name + " casts skill " + c[3]);
                 int index = int.Parse(c[3]) - 1;
@@ -743,80 +703,16 @@ public class NetMatchHost : MonoBehaviour
                     PlayMakerFSM fsm = go.GetComponent<NetAttributesController>().behavior;
                     fsm.Fsm.GetFsmGameObject("currentSkill").Value = skill.gameObject;
                     fsm.Fsm.GetFsmInt("indexSkill").Value = index;
-                    w.NetEvent("FinishAnticipation");
+                    go.GetComponent<NetFSMWrapper>().NetEvent("FinishAnticipation");
                 }
-                else if (skill.indexSkill == index && skill.GetDidFinishAnticipation())
-                    aiming[go] = skill;
                 break;
             case "IncreaseSkillLevel":
                 go.GetComponent<NetSkillController>().LevelUpSkill(int.Parse(c[3]) - 1);
                 Debug.Log("NetMatchHost: " + go.name + " skill " + c[3] + " at level " + go.GetComponent<NetSkillController>().skillLevels[int.Parse(c[3]) - 1]);
                 break;
+            default:
+                uLink.Network.Deliver(go, c[1], c[3..]);
+                break;
         }
-    }
-
-    /// <summary>
-    /// The owner's next tap after casting a skill that needs an aim (the unit it picks, or the point it
-    /// walks to) aims that skill on the server, through its NetSkillPosition, instead of moving the hero.
-    /// </summary>
-    bool Aim(GameObject go, Vector3 at)
-    {
-        NetSkill skill;
-        if (!aiming.TryGetValue(go, out skill))
-            return false;
-        aiming.Remove(go);
-        if (!skill.GetDidFinishAnticipation())
-            return false;
-        Debug.Log("NetMatchHost: " + go.name + " aims skill " + (skill.indexSkill + 1) + " at " + at);
-        skill.SetSkillPosType(skill.positionType);
-        NetSkillPosition position = skill.GetComponentInChildren<NetSkillPosition>();
-        if (skill.positionType == NetSkill.typePosition.Opponent || skill.positionType == NetSkill.typePosition.WaveOpponent)
-            position.SetSkillOpponentTarget(at);
-        else if (skill.positionType == NetSkill.typePosition.Local || skill.positionType == NetSkill.typePosition.WaveLocal)
-            position.SetSkillLocationTarget(at);
-        else
-            position.SetSkillRotationTarget(at);
-        return true;
-    }
-
-    GameObject Spawn(int view, int heroId, int team, string userName, bool mine)
-    {
-        Transform point = GameObject.Find((team == 2 ? "RedSpawn" : "BlueSpawn") + "1").transform;
-        // Each hero (its NetAttributesController.Awake, NetSkillController.StartMe) finds the HUD item slots
-        // by name, and StartMe hides them: they are shown again for the next hero.
-        foreach (Transform slot in GameObject.Find("ItemsSlots").transform)
-            slot.gameObject.SetActive(true);
-        GameObject go = null;
-        // As uLink's instantiation: the owner's flags are set before the hero wakes.
-        EngineHost.Build(() =>
-        {
-            go = (GameObject)Instantiate(Resources.Load("NetHeroes/" + HeroTable.heroes[heroId].prefab), point.position, Quaternion.identity);
-            go.GetComponent<uLink.NetworkView>().viewID = view;
-            NetAttributesController p = go.GetComponent<NetAttributesController>();
-            p.isPlayer = mine;
-            p.isNetworkPlayer = !mine;
-            p.spawnPoint = point;
-        });
-        views[view] = go;
-        NetAttributesController a = go.GetComponent<NetAttributesController>();
-        a.SetAccountID(userName);
-        a.SetLayers(team == 2 ? "RedSide" : "BlueSide");
-        go.BroadcastMessage("AwakeCharacter", SendMessageOptions.DontRequireReceiver);
-        // NetSkillController.StartMe has run (AwakeCharacter): SetSkillSlot starts each skill. A skill
-        // stands apart from its hero (NetSkillPosition places it, a HeroStay one follows the hero), so
-        // its area sees the hero too.
-        NetSkillController skills = go.GetComponent<NetSkillController>();
-        for (int i = 0; i < 4; i++)
-            skills.SetSkillSlot(i, (GameObject)Instantiate(Resources.Load("NetSkills/" + HeroTable.heroes[heroId].skills[i])));
-        FindObjectOfType<NetAIStats>().SetHero(a);
-        if (mine)
-        {
-            NetInputController.instance.SetObject(go, a.Wrapper);
-            FindObjectOfType<NetAIStats>().OnStartMatch();
-        }
-        else if (!uLink.Network.isServer)
-            NetInputController.instance.SetProxy(a);
-        Debug.Log("NetMatchHost: " + (uLink.Network.isServer ? "spawned " : "shows ") + go.name + " of " + userName + " (view " + view + ", team " + team + (mine ? ", mine" : "") + ")");
-        return go;
     }
 }

@@ -18,17 +18,24 @@ public static class ScreenView
             if (l.enabled && !string.IsNullOrEmpty(l.text))
                 o.Add("label " + l.gameObject.name + ": " + l.text);
         foreach (SpriteText l in Object.FindObjectsOfType<SpriteText>())
-            if (!string.IsNullOrEmpty(l.Text))
+            if (!string.IsNullOrEmpty(l.Text) && !OutOfView(l))
                 o.Add("text " + l.gameObject.name + ": " + l.Text);
         foreach (UIButton b in Object.FindObjectsOfType<UIButton>())
             o.Add("button " + b.gameObject.name + (b.isEnabled ? string.Empty : " (disabled)"));
         foreach (EZGUIButton b in Object.FindObjectsOfType<EZGUIButton>())
-            o.Add("button " + b.gameObject.name + (b.controlState != EZGUIButton.CONTROL_STATE.Disabled ? string.Empty : " (disabled)"));
+            if (!OutOfView(b))
+                o.Add("button " + b.gameObject.name + (b.controlState != EZGUIButton.CONTROL_STATE.Disabled ? string.Empty : " (disabled)"));
         foreach (UISprite s in Object.FindObjectsOfType<UISprite>())
             if (s.enabled && !string.IsNullOrEmpty(s.spriteName) && s.GetComponent<UIButton>() == null)
                 o.Add("sprite " + s.gameObject.name + ": " + s.spriteName);
         o.Sort(System.StringComparer.Ordinal);
         return o;
+    }
+
+    /// <summary>An EZGUI screen waiting far out of the GUI camera's view (as PostMatchMP does until the match ends).</summary>
+    static bool OutOfView(Component c)
+    {
+        return c.transform.root.position.y >= 1000f;
     }
 
     /// <summary>The heroes, minions, towers and nexuses the main camera sees, at their screen point (for `touch X Y`).</summary>

@@ -48,6 +48,14 @@ namespace UnityEngine
 
         internal static void Reset() { cache.Clear(); }
 
+        /// <summary>Host API: the path a loaded prefab was loaded from (null for any other object).</summary>
+        public static string PathOf(Object prefab)
+        {
+            foreach (KeyValuePair<string, Object> kv in cache)
+                if (kv.Value == prefab && kv.Key.StartsWith("GameObject:")) return kv.Key.Substring(11);
+            return null;
+        }
+
         static string Root { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
 
         public static Object Load(string path) { return Load(path, typeof(Object)); }

@@ -122,7 +122,10 @@ namespace Game.Tests
                         Rpc(peers, casters[k], "IncreaseSkillLevel", skills[k].ToString());
                         Rpc(peers, casters[k], "UseSkill", skills[k].ToString());
                         if (aimed)
-                            Rpc(peers, casters[k], "SetNetOpponent", View(enemies[k]).ToString());
+                        {
+                            Vector3 at = enemies[k].transform.position;
+                            Rpc(peers, casters[k], "SetSkillAim", (skills[k] - 1).ToString(), F(at.x), F(at.y), F(at.z));
+                        }
                     }
                 }
                 var watch = Stopwatch.StartNew();
@@ -160,6 +163,11 @@ namespace Game.Tests
             if (effect == "heal")
                 return rise > 0;
             return server.Text().Contains(effect);
+        }
+
+        static string F(float f)
+        {
+            return f.ToString(System.Globalization.CultureInfo.InvariantCulture);
         }
 
         static int View(NetAttributesController a)

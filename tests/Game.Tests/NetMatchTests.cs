@@ -97,6 +97,7 @@ namespace Game.Tests
             PlayerRun.Start();
             LobbyClient.gameServerHostName = "127.0.0.1";
             LobbyClient.gameServerPort = port;
+            LobbyClient.playerName = "Player";
             LobbyClient.heroIndex = hero;
             LobbyClient.playerTeam = team;
             SceneManager.LoadScene("MultiplayerMatch");
@@ -129,7 +130,7 @@ namespace Game.Tests
         {
             var peer = new PhotonPeer();
             Assert.True(peer.Connect("127.0.0.1", port));
-            peer.Send("JOIN", name, hero, team);
+            peer.Send("CONNECT", name, hero, team);
             return peer;
         }
 
@@ -271,10 +272,10 @@ namespace Game.Tests
                 // The player's hero goes for the red nexus (view 2); the server's hits bring it down.
                 NetInputController.instance.Wrapper.SetNetOpponent(GameObject.Find("NetNexusRed"));
                 string o = Until(x => x.Contains("match over"), 90000);
-                Assert.True(o.Contains("NetMatchHost: match over, team 1 wins"), server.Text());
+                Assert.True(o.Contains("PostMatchMP: match over, team 0 wins"), o + server.Text());
                 Assert.Contains("+ text labelBtnNext: Next", o);
                 Assert.Equal(Vector3.zero, PostMatchMP.instance.transform.position);
-                // The server prints its log after its frame, so the line may come after the END call.
+                // The server prints its log after its frame, so the line may come after the ShowPostMatch call.
                 var watch = Stopwatch.StartNew();
                 while (!server.Text().Contains("GameServer: post match results") && watch.ElapsedMilliseconds < 20000)
                     System.Threading.Thread.Sleep(10);
@@ -284,7 +285,7 @@ namespace Game.Tests
                 while (!bobEnd && watch.ElapsedMilliseconds < 20000)
                 {
                     foreach (string[] m in bob.Service())
-                        bobEnd |= m[0] == "END" && m[1] == "1";
+                        bobEnd |= m[0] == "RPC" && m[1] == "ShowPostMatch" && m[3] == "0";
                     System.Threading.Thread.Sleep(5);
                 }
                 Assert.True(bobEnd);
