@@ -37,7 +37,10 @@ public class GameServer : MonoBehaviour
             blueHeroes++;
         if (blueHeroes == redHeroes)
         {
-            FindObjectOfType<NetAIStats>().OnStartMatch();
+            NetAIStats aiStats = FindObjectOfType<NetAIStats>();
+            aiStats.OnStartMatch();
+            // the free match or crystals are charged on the player's client, not here
+            aiStats.CancelInvoke("DecreaseFreeMatchOrCrystals");
             FindObjectOfType<NetSpawnMinion>().OnStartMatch();
         }
     }
@@ -48,16 +51,23 @@ public class GameServer : MonoBehaviour
         NetAttributesController a = go.GetComponent<NetAttributesController>();
         a.SetAccountID(account);
         a.SetLayers(team == 2 ? "RedSide" : "BlueSide");
+        // Each hero finds the HUD's item slots by name as it starts, and hides them: another player's
+        // hero leaves them shown again, as they belong to the player's own hero.
+        ShowItemSlots();
         go.BroadcastMessage("AwakeCharacter", SendMessageOptions.DontRequireReceiver);
         // AwakeCharacter has started the skill controller: each slot gets its own copy of the hero's skill prefab.
         NetSkillController skills = go.GetComponent<NetSkillController>();
         for (int i = 0; i < skills.skill.Length; i++)
             skills.SetSkillSlot(i, (GameObject)Instantiate(skills.skill[i]));
-        // Another player's hero hides the HUD's item slots as it starts: they belong to the player's own hero.
         if (!a.isPlayer)
-            foreach (Transform slot in GameObject.Find("HUDPanel/ItemsSlots").transform)
-                slot.gameObject.SetActive(true);
+            ShowItemSlots();
         FindObjectOfType<NetAIStats>().SetHero(a);
+    }
+
+    static void ShowItemSlots()
+    {
+        foreach (Transform slot in GameObject.Find("ItemsSlots").transform)
+            slot.gameObject.SetActive(true);
     }
 
     public void SetPostMatchResults(string results)

@@ -361,8 +361,27 @@ public class NetAIStats : MonoBehaviour
         matchSkillCast[skill-1]++;
 	}
 	
+	/// <summary>
+	/// The fallen unit's enemies within maxDistanceToEarnXP of it share its XP and orbs; XP scales
+	/// with the receiver-to-victim level ratio as in single player.
+	/// </summary>
 	public void SetBonus(GameObject go, float xpBonus, float goldBonus, float orbBonus)
 	{
+		int first = (go.layer == redSideLayer || go.layer == redStructuresLayer) ? 0 : 3;
+		for (int i = first; i < first + 3; i++)
+		{
+			NetAttributesController hero = matchPlayers[i];
+			if (hero == null || Vector3.Distance(hero.transform.position, go.transform.position) > maxDistanceToEarnXP)
+				continue;
+			float ratio = Mathf.Round(hero.levelCurrent / (float)go.GetComponent<NetAttributesController>().levelCurrent * 100f) / 100f;
+			hero.SetCurrentXP(MapInfoLoader.isQuickMatch ? 0f : xpBonus / Mathf.Sqrt(ratio));
+			if (hero.xpCurrent >= hero.xpNextLevel)
+			{
+				hero.SetCurrentXP(-hero.xpNextLevel);
+				hero.IncreaseLevel();
+			}
+			hero.currOrbs += (int)orbBonus;
+		}
 	}
 	public void SetDeadMinion(GameObject go)
 	{

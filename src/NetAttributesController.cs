@@ -485,6 +485,12 @@ public class NetAttributesController : MonoBehaviour
     {
         Debug.Log(gameObject.name + " turning off statesync.");
     }
+    /// <summary>uLink made this unit here (on the server and on each client): a minion wakes as it comes.</summary>
+    void uLink_OnNetworkInstantiate(uLink.NetworkMessageInfo info)
+    {
+        if (gameObject.tag == TAG_MINION)
+            AwakeCharacter();
+    }
     public void SetReadyToSpawn()
     {
         readyToSpawn = true;

@@ -94,7 +94,19 @@ public class NetSpawnMinion : MonoBehaviour
     }
     void SpawnMP(GameObject minionMP, Vector3 pos, LayerMask side, int lane)
     {
-        Debug.LogError("SpawnMinionMP");
+        NetAttributesController minion = minionMP.GetComponent<NetAttributesController>();
+        NetAIStats aiStats = FindObjectOfType<NetAIStats>();
+        minionMP.transform.position = pos;
+        minion.NetHealthManager.ShowHealthBar();
+        if (side == blueSideLayer)
+        {
+            (lane == 1 ? aiStats.blueMinionsInLaneA : aiStats.blueMinionsInLaneB).Add(minion);
+        }
+        else
+        {
+            (lane == 1 ? aiStats.redMinionsInLaneA : aiStats.redMinionsInLaneB).Add(minion);
+        }
+        minion.Wrapper.NetEvent("Spawn");
     }
 
     /// <summary>
@@ -103,6 +115,12 @@ public class NetSpawnMinion : MonoBehaviour
     /// </summary>
     private void CreateMinionsMP()
     {
+        // Each side's pool of minions, waiting at the spawn controller until a wave spawns them.
+        for (int i = 0; i < NetSceneInitializer.instance.TotalMinionsPerTeam; i++)
+        {
+            uLink.Network.Instantiate(blueMinionProxy, blueMinionCreator, transform.position, Quaternion.identity, 0);
+            uLink.Network.Instantiate(redMinionProxy, redMinionCreator, transform.position, Quaternion.identity, 0);
+        }
         PopulaTotalMinions();
         initialInstantiationsDone = true;
     }
@@ -235,8 +253,8 @@ public class NetSpawnMinion : MonoBehaviour
     {
         totalSpawns = Mathf.CeilToInt(maxMinions / 2f);
 
-        // minionSide 2 is handled as red and 1 as blue, matching the layers Spawn assigns.
-        if (minion.minionSide == 2)
+        // minionSide 1 is red and 2 blue, as AwakeCharacter sets the minion's own layer.
+        if (minion.minionSide == 1)
         {
             if (totalRedReady < maxMinions)
             {
@@ -250,8 +268,6 @@ public class NetSpawnMinion : MonoBehaviour
                         }
                         else
                         {
-                            // With an odd maxMinions both bounds are 5 for 11. The 11th minion
-                            // (index 10) would ask for slot 5 of a 5-slot array.
                             if (totalRedReady >= totalSpawns)
                             {
                                 if (totalRedReady < maxMinions)
@@ -267,7 +283,7 @@ public class NetSpawnMinion : MonoBehaviour
                 }
             }
         }
-        else if (minion.minionSide == 1)
+        else if (minion.minionSide == 2)
         {
             if (totalBlueReady < maxMinions)
             {

@@ -54,6 +54,8 @@ public static partial class Scenes
         SceneManager.RegisterScene("MultiplayerMatch", BuildNetMatch);
         SceneManager.RegisterScene("server", BuildNetMap);
         SceneManager.RegisterScene("client", BuildNetMap);
+        Resources.RegisterPrefab("NetMinions/NetMinionBlue", () => BuildNetMinion(false));
+        Resources.RegisterPrefab("NetMinions/NetMinionRed", () => BuildNetMinion(true));
         for (int i = 0; i < HeroTable.heroes.Length; i++)
         {
             int id = i;
@@ -106,6 +108,12 @@ public static partial class Scenes
         GameObject stats = Go("AIStats");
         MAt<SpriteText>(stats, "Timer");
         NetAIStats aiStats = stats.AddComponent<NetAIStats>();
+        aiStats.redMinionsInLaneA = new List<NetAttributesController>();
+        aiStats.redMinionsInLaneB = new List<NetAttributesController>();
+        aiStats.blueMinionsInLaneA = new List<NetAttributesController>();
+        aiStats.blueMinionsInLaneB = new List<NetAttributesController>();
+        aiStats.redTowers = new List<NetAttributesController>();
+        aiStats.blueTowers = new List<NetAttributesController>();
         aiStats.xpPerMinion = 20f;
         aiStats.xpPerHero = 100f;
         aiStats.xpPerTower = 50f;
@@ -225,10 +233,7 @@ public static partial class Scenes
             Go("BlueSpawn" + i).transform.position = new Vector3(-4f, 0f, (i - 2) * 1.5f);
             Go("RedSpawn" + i).transform.position = new Vector3(4f, 0f, (i - 2) * 1.5f);
         }
-        GameObject spawn = Go("SpawnController");
-        spawn.AddComponent<NetSpawnMinion>().enabled = false;
-        Go("LaneA", spawn).AddComponent<NetLaneWaypointController>().enabled = false;
-        Go("LaneB", spawn).AddComponent<NetLaneWaypointController>().enabled = false;
+        BuildNetLanes();
         Go("Targets");
         NetNexusAt("NetNexusBlue", false, new Vector3(-10f, 0f, 0f), 1);
         NetNexusAt("NetNexusRed", true, new Vector3(10f, 0f, 0f), 2);

@@ -25,6 +25,12 @@ namespace uLink
 		OthersBuffered
 	}
 
+	/// <summary>What uLink tells a script of a call or an instantiation: the view it came through.</summary>
+	public class NetworkMessageInfo
+	{
+		public NetworkView networkView;
+	}
+
 	/// <summary>A client as the server sees it: its connection and the login data it connected with.</summary>
 	public class NetworkPlayer
 	{
@@ -47,6 +53,7 @@ namespace uLink
 		static readonly List<PhotonPeer> peers = new List<PhotonPeer>();
 		static PhotonPeer server;
 		static readonly List<object[]> buffered = new List<object[]>();
+		static readonly HashSet<int> joined = new HashSet<int>();
 		static int nextViewID = 10;
 
 		/// <summary>Starts the game server on 127.0.0.1:port.</summary>
@@ -108,8 +115,9 @@ namespace uLink
 			if (server != null)
 				server.Send(call, args);
 			lock (peers)
-				foreach (PhotonPeer p in peers)
-					p.Send(call, args);
+				for (int i = 0; i < peers.Count; i++)
+					if (joined.Contains(i))
+						peers[i].Send(call, args);
 		}
 
 		/// <summary>An RPC: to every connection, and kept for later ones when buffered.</summary>
@@ -132,7 +140,8 @@ namespace uLink
 			buffered.Add(call);
 			lock (peers)
 				for (int i = 0; i < peers.Count; i++)
-					SendBuffered(i, call);
+					if (joined.Contains(i))
+						SendBuffered(i, call);
 			List<string> data = new List<string>();
 			foreach (object o in initialData)
 				data.Add(System.Convert.ToString(o, CultureInfo.InvariantCulture));
@@ -160,12 +169,15 @@ namespace uLink
 			peers[connection].Send("INSTANTIATE", line);
 		}
 
-		/// <summary>The server sends a new connection what was instantiated and buffered before it came.</summary>
+		/// <summary>A connection has connected: the server sends it what was instantiated and buffered before it came, and from now on its calls.</summary>
 		public static void SendBuffered(int connection)
 		{
 			lock (peers)
+			{
+				joined.Add(connection);
 				foreach (object[] call in buffered)
 					SendBuffered(connection, call);
+			}
 		}
 
 		/// <summary>A client makes what the server instantiated: INSTANTIATE, view id, prefab, position, initial data.</summary>
@@ -181,6 +193,7 @@ namespace uLink
 			NetworkView view = go.GetComponent<NetworkView>();
 			view.viewID = viewID;
 			view.initialData = data;
+			go.SendMessage("uLink_OnNetworkInstantiate", new NetworkMessageInfo { networkView = view }, SendMessageOptions.DontRequireReceiver);
 			return go;
 		}
 
@@ -275,6 +288,7 @@ namespace uLink
 				foreach (PhotonPeer p in peers)
 					p.Disconnect();
 				peers.Clear();
+				joined.Clear();
 			}
 		}
 	}

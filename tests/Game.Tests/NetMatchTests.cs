@@ -258,21 +258,73 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void FallenNexusEndsTheMatchAndBothClientsGetPostMatchMP()
+        public void MinionsWalkBothLanesOnEveryClientAndAHerosMinionKillGivesItXP()
         {
             using (var server = new Server())
             {
                 JoinAsClient(server.port, HeroType.Orc, LobbyClient.TeamMember.Blue);
                 Until(x => x.Contains("shows 01Orc"));
                 PhotonPeer bob = Bare(server.port, "Bob", 7, 2);
-                string screen = Program.Run("screen");
-                Assert.True(screen.Contains("text HeroHUDName: ORC"), screen + server.Text());
-                Assert.DoesNotContain("labelBtnNext", screen);
+                // With both teams in, the server starts the match: its minions come in waves on both lanes (A north, B south).
+                Func<float, NetAttributesController> redIn = z => Array.Find(UnityEngine.Object.FindObjectsOfType<NetAttributesController>(),
+                    m => m.name == "NetMinionRed(Clone)" && m.transform.position.y < 50f && Mathf.Abs(m.transform.position.z - z) < 1.5f && m.transform.position.x < 7f);
+                Until(x => redIn(5f) != null && redIn(-5f) != null, 60000);
+                Assert.True(redIn(5f) != null && redIn(-5f) != null, server.Text());
+                int instantiated = 0;
+                foreach (string[] m in bob.Service())
+                    instantiated += m[0] == "INSTANTIATE" && m[2] == "NetMinions/NetMinionRed" ? 1 : 0;
+                Assert.Equal(12, instantiated);
 
-                // The player's hero goes for the red nexus (view 2); the server's hits bring it down.
-                NetInputController.instance.Wrapper.SetNetOpponent(GameObject.Find("NetNexusRed"));
-                string o = Until(x => x.Contains("match over"), 90000);
-                Assert.True(o.Contains("PostMatchMP: match over, team 0 wins"), o + server.Text());
+                // The Orc joins the fight in lane B; a red minion falls near it: the server's XP shows on its client.
+                NetAttributesController mine = Hero("Player");
+                Assert.Equal(0f, mine.xpCurrent);
+                NetInputController.instance.Wrapper.SetNetOpponent(redIn(-5f).gameObject);
+                Until(x => mine.xpCurrent > 0f, 30000);
+                Assert.True(mine.xpCurrent >= 20f, mine.xpCurrent + "\n" + server.Text());
+                Assert.Contains("text HeroHUDXP: " + (int)mine.xpCurrent + "/", Program.Run("screen"));
+                bob.Disconnect();
+            }
+        }
+
+        /// <summary>The player's Orc (blue) and Bob's Red Storm (red) join; the Orc brings the red nexus (view 2) down on the server.</summary>
+        static string NexusFalls(Server server, out PhotonPeer bob)
+        {
+            JoinAsClient(server.port, HeroType.Orc, LobbyClient.TeamMember.Blue);
+            Until(x => x.Contains("shows 01Orc"));
+            bob = Bare(server.port, "Bob", 7, 2);
+            Until(x => x.Contains("shows 08RedStorm"));
+            string screen = Program.Run("screen");
+            Assert.True(screen.Contains("text HeroHUDName: ORC"), screen + server.Text());
+            Assert.DoesNotContain("labelBtnNext", screen);
+            NetInputController.instance.Wrapper.SetNetOpponent(GameObject.Find("NetNexusRed"));
+            string o = Until(x => x.Contains("match over"), 90000);
+            Assert.True(o.Contains("PostMatchMP: match over, team 0 wins"), o + server.Text());
+            return o;
+        }
+
+        [Fact]
+        public void PostMatchMPShowsTheServersNumbersAndBothPlayersNames()
+        {
+            using (var server = new Server())
+            {
+                PhotonPeer bob;
+                NexusFalls(server, out bob);
+                string screen = Program.Run("screen");
+                foreach (string shown in new[] { "valuesPlayerNames0: Player", "valuesPlayerNames3: Bob", "valuesStructuresDestroyed0: 1", "valuesStructuresDestroyed3: 0",
+                    "valuesHeroKills0: 0", "valuesDeaths3: 0", "valuesLevel0: 1", "valuesLevel3: 1", "labelMatchDuration: Match duration: 00:" })
+                    Assert.True(screen.Contains("text " + shown), shown + "\n" + screen);
+                Assert.DoesNotContain("valuesPlayerNames1", screen);
+                bob.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void FallenNexusEndsTheMatchAndBothClientsGetPostMatchMP()
+        {
+            using (var server = new Server())
+            {
+                PhotonPeer bob;
+                string o = NexusFalls(server, out bob);
                 Assert.Contains("+ text labelBtnNext: Next", o);
                 Assert.Equal(Vector3.zero, PostMatchMP.instance.transform.position);
                 // The server prints its log after its frame, so the line may come after the ShowPostMatch call.
