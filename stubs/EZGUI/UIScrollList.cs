@@ -22,6 +22,13 @@ public class UIListItemContainer : MonoBehaviour, IUIListObject
         get { return m_index; }
         set { m_index = value; }
     }
+
+    // A finger on an item drags the list until that item snaps in the middle.
+    void OnClick()
+    {
+        UIScrollList list = transform.parent != null ? transform.parent.GetComponent<UIScrollList>() : null;
+        if (list != null) list.ScrollToItem(this, 0f);
+    }
 }
 
 // Holds its items as children, in order; scrolling is a position from 0 (first item) to 1 (last item).

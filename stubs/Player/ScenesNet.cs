@@ -98,6 +98,12 @@ public static partial class Scenes
                 var skin = Add<SkinTemplate>("Skin0", hs.skinList);
                 skin.skinID = hs.sName.Replace(" ", string.Empty) + "Skin0";
                 skin.isFree = true;
+                // a second skin, bought with gold
+                var second = Add<SkinTemplate>("Skin1", hs.skinList);
+                second.skinID = hs.sName.Replace(" ", string.Empty) + "Skin1";
+                second.intIndex = 1;
+                second.price = 500;
+                second.isGold = true;
                 hs.FillSkinTemplateList();
                 setup.AddHeroStatsToList(hs, hs);
             }

@@ -1,8 +1,8 @@
 // The networked match: the MultiplayerMatch scene (NetSceneInitializer, NetAIStats, NetInputController,
 // the HUD, PostMatchMP), the map scenes it loads additively ("server" on the game server, "client" on a
-// player), and the multiplayer hero prefabs (NetHeroes/...). The game server is this program started
-// with --server PORT; NetMatchHost does what uLink's instantiation did: the server spawns each joining
-// player's hero and sends the spawns, positions and health to every client, which mirror them.
+// player), and the multiplayer hero prefabs (NetHeroes/... as others see a hero, NetHeroes/Creator/... as
+// its owner does). The game server is this program started with --server PORT; GameServer and GameClient
+// (one view id) run the game's side, NetMatchHost uLink's: instantiations, RPCs and state sync.
 using System;
 using System.Collections.Generic;
 
