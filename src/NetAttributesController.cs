@@ -485,6 +485,12 @@ public class NetAttributesController : MonoBehaviour
     {
         Debug.Log(gameObject.name + " turning off statesync.");
     }
+    /// <summary>uLink made this unit here (on the server and on each client): a minion wakes as it comes.</summary>
+    void uLink_OnNetworkInstantiate(uLink.NetworkMessageInfo info)
+    {
+        if (gameObject.tag == TAG_MINION)
+            AwakeCharacter();
+    }
     public void SetReadyToSpawn()
     {
         readyToSpawn = true;
@@ -576,15 +582,30 @@ public class NetAttributesController : MonoBehaviour
     }
     public void IncreaseStats()
     {
-		Debug.LogError("NetAttributesController: IncreaseStats: checar se creator;");
+        levelCurrent++;
+        skillPoints++;
+        IncreaseAttributes();
+        hpCurrent += hpMaxIncreasePerLevel;
+        if (hpCurrent > hpMax + hpMaxBuff)
+            hpCurrent = hpMax + hpMaxBuff;
+        xpNextLevel = Convert.ToInt32(Mathf.Pow(levelCurrent, xpPowerPerLevel) * 100f / 10f) * 10;
     }
     public void DebuffAll()
     {
-        Debug.LogError("NetAttributesController: IncreaseStats: checar se creator;");
+        listBuffAttributes.Clear();
+        tmpListBuffAttributes.Clear();
+        listHealthOverTime.Clear();
+        tmpListHealthOverTime.Clear();
+        RefreshBuffValues();
     }
     public void IncreaseAttributes()
     {
-		Debug.LogError("NetAttributesController: IncreaseStats: checar se creator;");
+        hpMax += hpMaxIncreasePerLevel;
+        abilityRegeneration += abilityRegenerationIncreasePerLevel;
+        damage += damageIncreasePerLevel;
+        movement += movementIncreasePerLevel;
+        armor += armorIncreasePerLevel;
+        attackRange += attackIncreasePerLevel;
     }
     public void AwakeCharacter()
     {
