@@ -87,4 +87,17 @@ public static partial class Scenes
         b.methodToInvoke = method;
         return b;
     }
+
+    /// <summary>An EZGUI button whose EZButtonParameters send method with an int (its target set by the caller).</summary>
+    public static EZButtonParameters IntButton(GameObject go, string method, int number)
+    {
+        EZButtonParameters p = go.AddComponent<EZButtonParameters>();
+        p.methodToInvoke = method;
+        p.parameterType = EZButtonParameters.ParameterType._int;
+        p.paramInt = number;
+        EZGUIButton b = go.AddComponent<EZGUIButton>();
+        b.scriptWithMethodToInvoke = p;
+        b.methodToInvoke = "SendParameters";
+        return p;
+    }
 }

@@ -620,14 +620,7 @@ public static partial class Scenes
     /// <summary>A pause panel button sending its number to PauseCharacterStats (heroes from 0, skills from 1).</summary>
     static void PauseSelect(string name, PauseCharacterStats pcs, string method, int number)
     {
-        EZButtonParameters p = Add<EZButtonParameters>(name, pcs.gameObject);
-        p.Target = pcs.gameObject;
-        p.methodToInvoke = method;
-        p.parameterType = EZButtonParameters.ParameterType._int;
-        p.paramInt = number;
-        EZGUIButton b = p.gameObject.AddComponent<EZGUIButton>();
-        b.scriptWithMethodToInvoke = p;
-        b.methodToInvoke = "SendParameters";
+        IntButton(Go(name, pcs.gameObject), method, number).Target = pcs.gameObject;
     }
 
     static IndependentBuffApplier BuffApplier(string name, AttributesController.BuffType type)

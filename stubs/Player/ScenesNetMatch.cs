@@ -216,14 +216,7 @@ public static partial class Scenes
     /// <summary>A HUD button sending its slot number to the input controller (SetSkillSlot targets it at InputManager).</summary>
     static void SkillButton(GameObject go, string method, int slot)
     {
-        EZButtonParameters p = go.AddComponent<EZButtonParameters>();
-        p.methodToInvoke = method;
-        p.parameterType = EZButtonParameters.ParameterType._int;
-        p.paramInt = slot;
-        p.gameObjectName = "InputManager";
-        EZGUIButton b = go.AddComponent<EZGUIButton>();
-        b.scriptWithMethodToInvoke = p;
-        b.methodToInvoke = "SendParameters";
+        IntButton(go, method, slot).gameObjectName = "InputManager";
     }
 
     static void BuildNetMap()
