@@ -131,6 +131,21 @@ namespace Game.Tests
             Assert.Null(GameObject.Find("ChestPopup"));
         }
 
+        /// <summary>Every chest of every arena can be served its hero cards, whatever the draw.</summary>
+        [Fact]
+        public void EveryChestOpensWithItsCardsOverSeveralDraws()
+        {
+            LootChestData chests = GameDataManager.GetDataBase<LootChestData>();
+            LootTableData tables = GameDataManager.GetDataBase<LootTableData>();
+            for (byte id = 0; id <= 6; id++)
+                for (int tag = (int)LootTag.Free; tag <= (int)LootTag.Arena_07; tag <<= 1)
+                    for (int seed = 0; seed < 5; seed++)
+                    {
+                        UnityEngine.Random.InitState(seed);
+                        Assert.Equal(tables.GetContent(id, (LootTag)tag).dropHeroAmount, chests.OpenChest(id, (LootTag)tag).Length);
+                    }
+        }
+
         [Fact]
         public void RunningTimerIsSkippedWithGemsAndRefusedWhenGemsAreShort()
         {
