@@ -1,4 +1,4 @@
-// Stand-in for the Firebase SDK (not the real SDK): no remote config values; messaging and analytics calls are recorded, nothing is sent.
+// Stand-in for the Firebase SDK (not the real SDK): no remote config values; messaging calls are recorded, nothing is sent.
 using System.Collections.Generic;
 
 namespace Firebase.RemoteConfig
@@ -29,34 +29,6 @@ namespace Firebase.Messaging
 		public static void Unsubscribe(string topic)
 		{
 			calls.Add("Unsubscribe " + topic);
-		}
-	}
-}
-
-namespace Firebase.Analytics
-{
-	public static class FirebaseAnalytics
-	{
-		public static List<string> calls = new List<string>();
-
-		public static void SetAnalyticsCollectionEnabled(bool enabled)
-		{
-			calls.Add("SetAnalyticsCollectionEnabled " + enabled);
-		}
-
-		public static void LogEvent(string name)
-		{
-			calls.Add(name);
-		}
-
-		public static void LogEvent(string name, string parameterName, string parameterValue)
-		{
-			calls.Add(name + " " + parameterName + "=" + parameterValue);
-		}
-
-		public static void LogEvent(string name, string parameterName, long parameterValue)
-		{
-			calls.Add(name + " " + parameterName + "=" + parameterValue);
 		}
 	}
 }

@@ -146,11 +146,6 @@ public class IronSourcePlacement
 	{
 		this.placementName = placementName;
 	}
-
-	public string getPlacementName()
-	{
-		return placementName;
-	}
 }
 
 // The SDK's callback object: it delivers the pending ad callbacks, one each frame.

@@ -3,8 +3,6 @@ using UnityEngine;
 
 public class UIPlaySound : MonoBehaviour
 {
-    public AudioClip audioClip;
-
     // Nothing is heard: audio is a plain holder.
     public void Play() { }
 }

@@ -3,14 +3,7 @@ using UnityEngine;
 
 public class UISprite : UIBasicSprite
 {
-    [SerializeField] UIAtlas mAtlas;
     [SerializeField] string mSpriteName = "";
-
-    public UIAtlas atlas
-    {
-        get { return mAtlas; }
-        set { mAtlas = value; }
-    }
 
     public string spriteName
     {

@@ -8,11 +8,6 @@ public static class PlayGameServices
 
 	public static event Action<string> authenticationFailedEvent;
 
-	public static bool isSignedIn()
-	{
-		return false;
-	}
-
 	public static void authenticate()
 	{
 		calls.Add("authenticate");

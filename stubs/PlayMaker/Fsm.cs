@@ -274,19 +274,9 @@ namespace HutongGames.PlayMaker
 			return Variables.GetFsmFloat(name);
 		}
 
-		public FsmString GetFsmString(string name)
-		{
-			return Variables.GetFsmString(name);
-		}
-
 		public FsmGameObject GetFsmGameObject(string name)
 		{
 			return Variables.GetFsmGameObject(name);
-		}
-
-		public FsmVector3 GetFsmVector3(string name)
-		{
-			return Variables.GetFsmVector3(name);
 		}
 	}
 }

@@ -76,24 +76,6 @@ namespace HutongGames.PlayMaker
 		}
 	}
 
-	public class FsmString : NamedVariable
-	{
-		public string Value = string.Empty;
-
-		public FsmString() { }
-
-		public FsmString(string name, string value = "")
-		{
-			Name = name;
-			Value = value;
-		}
-
-		public override object RawValue
-		{
-			get { return Value; }
-		}
-	}
-
 	public class FsmGameObject : NamedVariable
 	{
 		public GameObject Value;
@@ -101,24 +83,6 @@ namespace HutongGames.PlayMaker
 		public FsmGameObject() { }
 
 		public FsmGameObject(string name, GameObject value = null)
-		{
-			Name = name;
-			Value = value;
-		}
-
-		public override object RawValue
-		{
-			get { return Value; }
-		}
-	}
-
-	public class FsmVector3 : NamedVariable
-	{
-		public Vector3 Value;
-
-		public FsmVector3() { }
-
-		public FsmVector3(string name, Vector3 value = default(Vector3))
 		{
 			Name = name;
 			Value = value;
@@ -173,19 +137,9 @@ namespace HutongGames.PlayMaker
 			return Get<FsmFloat>(name);
 		}
 
-		public FsmString GetFsmString(string name)
-		{
-			return Get<FsmString>(name);
-		}
-
 		public FsmGameObject GetFsmGameObject(string name)
 		{
 			return Get<FsmGameObject>(name);
-		}
-
-		public FsmVector3 GetFsmVector3(string name)
-		{
-			return Get<FsmVector3>(name);
 		}
 	}
 }

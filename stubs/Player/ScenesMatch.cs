@@ -42,11 +42,6 @@ public static partial class Scenes
 
     // ---------------------------------------------------------------- helpers
 
-    static T MAdd<T>(GameObject go) where T : Component
-    {
-        return go.AddComponent<T>();
-    }
-
     /// <summary>A child at a path of names under parent (each step made when missing).</summary>
     static GameObject MPath(GameObject parent, string path)
     {

@@ -7,7 +7,6 @@ public class SmoothFollow : MonoBehaviour
 	public float distance = 10f;
 	public float height = 5f;
 	public float heightDamping = 2f;
-	public float rotationDamping = 3f;
 
 	// Keeps the camera distance behind (-z) and height above the target, easing toward it, and looks at it.
 	void LateUpdate()

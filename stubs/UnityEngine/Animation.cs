@@ -267,22 +267,9 @@ namespace UnityEngine
             }
         }
 
-        public void Stop(string name)
-        {
-            AnimationState s = Find(name);
-            if (s != null)
-            {
-                s.Halt();
-            }
-        }
-
         public void Sample()
         {
         }
-    }
-
-    public class RuntimeAnimatorController : Object
-    {
     }
 
     public struct AnimatorStateInfo
@@ -300,7 +287,6 @@ namespace UnityEngine
     // states are names only: each lasts stateLength seconds of game time (times speed), transitions are instant
     public class Animator : Behaviour
     {
-        public RuntimeAnimatorController runtimeAnimatorController;
         public float speed = 1f;
         public float stateLength = 1f;
         private string m_State = "";

@@ -1,7 +1,6 @@
 // Stand-in for Unity's Application, Screen and SystemInfo (not the real engine)
 using System;
 using System.Globalization;
-using System.IO;
 
 namespace UnityEngine
 {
@@ -29,13 +28,6 @@ namespace UnityEngine
         Turkish = 37, Ukrainian = 38, Vietnamese = 39, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42
     }
 
-    public enum NetworkReachability
-    {
-        NotReachable = 0,
-        ReachableViaCarrierDataNetwork = 1,
-        ReachableViaLocalAreaNetwork = 2
-    }
-
     public static class Application
     {
         static int m_targetFrameRate = -1;
@@ -43,30 +35,9 @@ namespace UnityEngine
         // The game ships on mobile; the stand-in answers as the Android player.
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static bool isEditor { get { return false; } }
-        public static bool isPlaying { get { return true; } }
-        public static bool isMobilePlatform { get { return true; } }
         public static string version { get { return "1.0"; } }
-        public static string identifier { get { return "com.game.player"; } }
-        public static string productName { get { return "Game"; } }
-        public static string companyName { get { return "Company"; } }
-        public static string unityVersion { get { return "stand-in"; } }
         public static bool runInBackground { get; set; }
         public static int targetFrameRate { get { return m_targetFrameRate; } set { m_targetFrameRate = value; } }
-        // No run opens a connection to anything outside this machine.
-        public static NetworkReachability internetReachability { get { return NetworkReachability.NotReachable; } }
-        public static string dataPath { get { return AppContext.BaseDirectory; } }
-        public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
-
-        public static string persistentDataPath
-        {
-            get
-            {
-                string dir = Environment.GetEnvironmentVariable("PLAYER_PREFS_DIR");
-                return Path.GetFullPath(string.IsNullOrEmpty(dir) ? "save" : dir);
-            }
-        }
-
-        public static string temporaryCachePath { get { return Path.Combine(Path.GetTempPath(), "game-cache"); } }
 
         public static SystemLanguage systemLanguage
         {
@@ -98,20 +69,8 @@ namespace UnityEngine
         internal static void Reset() { m_targetFrameRate = -1; runInBackground = false; }
     }
 
-    public enum ScreenOrientation
-    {
-        Unknown = 0,
-        Portrait = 1,
-        PortraitUpsideDown = 2,
-        LandscapeLeft = 3,
-        LandscapeRight = 4,
-        AutoRotation = 5,
-        Landscape = 3
-    }
-
     public sealed class SleepTimeout
     {
-        public const int NeverSleep = -1;
         public const int SystemSetting = -2;
     }
 
@@ -119,14 +78,7 @@ namespace UnityEngine
     {
         public static int width { get { return 1280; } }
         public static int height { get { return 720; } }
-        public static float dpi { get { return 160f; } }
-        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
         public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-        public static bool fullScreen { get; set; } = true;
-        public static bool autorotateToPortrait { get; set; }
-        public static bool autorotateToPortraitUpsideDown { get; set; }
-        public static bool autorotateToLandscapeLeft { get; set; } = true;
-        public static bool autorotateToLandscapeRight { get; set; } = true;
     }
 
     public enum DeviceType

@@ -7,9 +7,6 @@ namespace UnityEngine
         public bool orthographic;
         public float orthographicSize = 5f;
         public float nearClipPlane = 0.3f;
-        public float farClipPlane = 1000f;
-        public int cullingMask = -1;
-        public float depth;
 
         // the first enabled camera tagged MainCamera on an active object
         public static Camera main

@@ -31,40 +31,6 @@ namespace UnityEngine
         public virtual void Reset() { }
     }
 
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        float m_until = -1f;
-
-        public float waitTime { get; set; }
-
-        public WaitForSecondsRealtime(float time) { waitTime = time; }
-
-        public override bool keepWaiting
-        {
-            get
-            {
-                if (m_until < 0f) m_until = Time.realtimeSinceStartup + waitTime;
-                if (Time.realtimeSinceStartup + 1e-4f < m_until) return true;
-                m_until = -1f;
-                return false;
-            }
-        }
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        Func<bool> m_Predicate;
-        public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting { get { return !m_Predicate(); } }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        Func<bool> m_Predicate;
-        public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
-        public override bool keepWaiting { get { return m_Predicate(); } }
-    }
-
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour m_owner;
@@ -85,11 +51,8 @@ namespace UnityEngine
         internal bool m_isDone;
         internal float m_progress;
         bool m_allow = true;
-        internal Action m_onActivate;
 
         public bool isDone { get { return m_isDone; } }
-        public float progress { get { return m_isDone ? 1f : m_progress; } }
-        public int priority { get; set; }
 
         public bool allowSceneActivation
         {

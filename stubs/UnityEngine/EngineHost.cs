@@ -471,18 +471,6 @@ namespace UnityEngine
             return m == null ? null : Invoke(b, m, null);
         }
 
-        internal static object CallByName(MonoBehaviour target, string name, object arg, bool logMissing)
-        {
-            bool takesArg;
-            MethodInfo m = Pick(target.GetType(), name, arg, out takesArg);
-            if (m == null)
-            {
-                if (logMissing) Debug.LogError("Method " + target.GetType().Name + "." + name + " not found");
-                return null;
-            }
-            return Invoke(target, m, takesArg ? new object[] { arg } : null);
-        }
-
         // the choice depends only on the receiver type, the name and the argument's type (or its being null)
         static Dictionary<(Type, string, Type), MethodInfo> pickCache = new Dictionary<(Type, string, Type), MethodInfo>();
         static HashSet<MethodInfo> takingArg = new HashSet<MethodInfo>();

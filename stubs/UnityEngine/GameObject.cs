@@ -34,12 +34,6 @@ namespace UnityEngine
             EngineHost.RegisterGameObject(this);
         }
 
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type t in components)
-                AddComponent(t);
-        }
-
         /// <summary>Host API: a prefab asset that lives outside every scene (not found by Find, not ticked).</summary>
         public static GameObject CreatePrefab(string name)
         {
@@ -150,14 +144,6 @@ namespace UnityEngine
                 if (c is T) results.Add((T)(object)c);
         }
 
-        public Component[] GetComponents(Type type)
-        {
-            List<Component> list = new List<Component>();
-            foreach (Component c in m_components)
-                if (type.IsInstanceOfType(c)) list.Add(c);
-            return list.ToArray();
-        }
-
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
 
         public T GetComponentInChildren<T>(bool includeInactive)
@@ -170,8 +156,6 @@ namespace UnityEngine
             }
             return default(T);
         }
-
-        public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
 
         public Component GetComponentInChildren(Type type, bool includeInactive)
         {
@@ -193,8 +177,6 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public void GetComponentsInChildren<T>(List<T> results) { GetComponentsInChildren(false, results); }
-
         public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
         {
             results.Clear();
@@ -204,20 +186,6 @@ namespace UnityEngine
                 foreach (Component c in t.m_gameObject.m_components)
                     if (c is T) results.Add((T)(object)c);
             }
-        }
-
-        public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
-
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive)
-        {
-            List<Component> list = new List<Component>();
-            foreach (Transform t in EngineHost.Tree(m_transform))
-            {
-                if (!includeInactive && !t.m_gameObject.activeInHierarchy) continue;
-                foreach (Component c in t.m_gameObject.m_components)
-                    if (type.IsInstanceOfType(c)) list.Add(c);
-            }
-            return list.ToArray();
         }
 
         public T GetComponentInParent<T>() { return GetComponentInParent<T>(false); }
@@ -233,31 +201,6 @@ namespace UnityEngine
             return default(T);
         }
 
-        public Component GetComponentInParent(Type type)
-        {
-            for (Transform t = m_transform; t != null; t = t.m_parent)
-            {
-                if (!t.m_gameObject.activeInHierarchy) continue;
-                Component c = t.m_gameObject.GetComponent(type);
-                if (c != null) return c;
-            }
-            return null;
-        }
-
-        public T[] GetComponentsInParent<T>() { return GetComponentsInParent<T>(false); }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive)
-        {
-            List<T> list = new List<T>();
-            for (Transform t = m_transform; t != null; t = t.m_parent)
-            {
-                if (!includeInactive && !t.m_gameObject.activeInHierarchy) continue;
-                foreach (Component c in t.m_gameObject.m_components)
-                    if (c is T) list.Add((T)(object)c);
-            }
-            return list.ToArray();
-        }
-
         // Messages
 
         public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
@@ -267,20 +210,6 @@ namespace UnityEngine
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             bool received = activeInHierarchy && EngineHost.Deliver(this, methodName, value);
-            if (!received && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
-
-        public void SendMessageUpwards(string methodName) { SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessageUpwards(string methodName, object value) { SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver); }
-        public void SendMessageUpwards(string methodName, SendMessageOptions options) { SendMessageUpwards(methodName, null, options); }
-
-        public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
-        {
-            bool received = false;
-            for (Transform t = m_transform; t != null; t = t.m_parent)
-                if (t.m_gameObject.activeInHierarchy && EngineHost.Deliver(t.m_gameObject, methodName, value))
-                    received = true;
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
@@ -329,15 +258,6 @@ namespace UnityEngine
             }
             foreach (GameObject go in EngineHost.LiveObjects())
                 if (go.name == name && go.activeInHierarchy) return go;
-            return null;
-        }
-
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            foreach (GameObject go in EngineHost.LiveObjects())
-                if (go.m_tag == tag && go.activeInHierarchy) return go;
             return null;
         }
 

@@ -35,11 +35,6 @@ namespace UnityEngine
         static bool mouseDown, mouseHeld, mouseUp;
         static Vector3 m_mousePosition;
 
-        public static bool multiTouchEnabled { get; set; } = true;
-        public static bool touchSupported { get { return true; } }
-        public static bool simulateMouseWithTouches { get; set; } = true;
-        public static Vector3 acceleration { get { return new Vector3(0f, 0f, -1f); } }
-
         /// <summary>Host API: the key is down (GetKeyDown/GetKey) during the next frame and up (GetKeyUp) the frame after.</summary>
         public static void SimulateKey(KeyCode key) { pendingKeys.Add(key); }
 
@@ -99,26 +94,12 @@ namespace UnityEngine
 
         public static bool GetKey(KeyCode key) { return keysHeld.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return keysUp.Contains(key); }
-        public static bool GetKey(string name) { return GetKey(KeyFromName(name)); }
-        public static bool GetKeyDown(string name) { return GetKeyDown(KeyFromName(name)); }
-        public static bool GetKeyUp(string name) { return GetKeyUp(KeyFromName(name)); }
-        public static bool anyKey { get { return keysHeld.Count > 0 || mouseHeld; } }
-        public static bool anyKeyDown { get { return keysDown.Count > 0 || mouseDown; } }
 
-        static KeyCode KeyFromName(string name)
-        {
-            KeyCode k;
-            return Enum.TryParse(name.Replace(" ", ""), true, out k) ? k : KeyCode.None;
-        }
-
-        public static bool GetMouseButton(int button) { return button == 0 && mouseHeld; }
         public static bool GetMouseButtonDown(int button) { return button == 0 && mouseDown; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && mouseUp; }
         public static Vector3 mousePosition { get { return m_mousePosition; } }
 
         public static int touchCount { get { return frameTouches.Length; } }
-        public static Touch[] touches { get { return (Touch[])frameTouches.Clone(); } }
 
         public static Touch GetTouch(int index)
         {
@@ -127,7 +108,6 @@ namespace UnityEngine
         }
 
         public static float GetAxis(string axisName) { return 0f; }
-        public static float GetAxisRaw(string axisName) { return 0f; }
     }
 
     public enum TouchScreenKeyboardType
@@ -149,26 +129,14 @@ namespace UnityEngine
         public string text { get; set; }
         public bool active { get; set; }
         public bool done { get; private set; }
-        public bool wasCanceled { get; private set; }
 
         TouchScreenKeyboard(string text) { this.text = text ?? ""; active = true; }
-
-        public static TouchScreenKeyboard Open(string text) { return Open(text, TouchScreenKeyboardType.Default, true, false, false, false, ""); }
-        public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType) { return Open(text, keyboardType, true, false, false, false, ""); }
 
         public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType, bool autocorrection, bool multiline, bool secure, bool alert, string textPlaceholder)
         {
             current = new TouchScreenKeyboard(text);
             EngineHost.Write("[Keyboard] Open \"" + text + "\"");
             return current;
-        }
-
-        /// <summary>Host API: the user types text into the open keyboard and presses done.</summary>
-        public static void SimulateInput(string text)
-        {
-            if (current == null || !current.active) return;
-            current.text = text;
-            current.done = true;
         }
     }
 

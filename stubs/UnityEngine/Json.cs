@@ -47,22 +47,6 @@ namespace UnityEngine
             }
         }
 
-        public static string ToJson(object obj)
-        {
-            return ToJson(obj, false);
-        }
-
-        public static string ToJson(object obj, bool prettyPrint)
-        {
-            if (obj == null)
-            {
-                return "";
-            }
-            StringBuilder sb = new StringBuilder();
-            WriteObject(sb, obj, prettyPrint, 0);
-            return sb.ToString();
-        }
-
         private static List<FieldInfo> Fields(Type type)
         {
             List<FieldInfo> list = new List<FieldInfo>();

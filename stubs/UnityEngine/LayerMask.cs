@@ -14,8 +14,6 @@ namespace UnityEngine
             "BlueSide", "RedSide", "Morto", "BlueStructures", "RedStructures", "TriggerBlue", "TriggerRed", "Obstaculo",
             "NGUI", "GUI", "", "", "", "", "", "", "", "", "", "", "", "", "", "" };
 
-        public int value { get { return m_Mask; } set { m_Mask = value; } }
-
         public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
         public static implicit operator LayerMask(int intVal) { LayerMask m; m.m_Mask = intVal; return m; }
 

@@ -13,21 +13,12 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        private bool m_Playing;
-
-        public bool isPlaying
-        {
-            get { return m_Playing; }
-        }
-
         public void Play()
         {
-            m_Playing = true;
         }
 
         public void Stop()
         {
-            m_Playing = false;
         }
     }
 }

@@ -214,7 +214,6 @@ namespace UnityEngine
     {
         public Vector3 velocity;
         public bool isKinematic;
-        public bool useGravity = true;
         public float mass = 1f;
 
         public void AddForce(Vector3 force)
@@ -223,11 +222,6 @@ namespace UnityEngine
             {
                 velocity += force / mass * Time.fixedDeltaTime;
             }
-        }
-
-        public void MovePosition(Vector3 position)
-        {
-            transform.position = position;
         }
     }
 
@@ -239,11 +233,6 @@ namespace UnityEngine
         public GameObject gameObject
         {
             get { return rigidbody != null ? rigidbody.gameObject : collider.gameObject; }
-        }
-
-        public Transform transform
-        {
-            get { return gameObject.transform; }
         }
     }
 

@@ -10,8 +10,6 @@ namespace UnityEngine
         public static void InitState(int seed) { rng = new System.Random(seed); }
         internal static void ResetState() { rng = new System.Random(); }
 
-        public static float value { get { return (float)rng.NextDouble(); } }
-
         public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
 
         public static int Range(int min, int max)
@@ -19,40 +17,5 @@ namespace UnityEngine
             if (max <= min) return min;
             return rng.Next(min, max);
         }
-
-        public static Vector3 insideUnitSphere
-        {
-            get
-            {
-                Vector3 v;
-                do v = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f));
-                while (v.sqrMagnitude > 1f);
-                return v;
-            }
-        }
-
-        public static Vector3 onUnitSphere
-        {
-            get
-            {
-                Vector3 v;
-                do v = insideUnitSphere;
-                while (v.sqrMagnitude < 1e-6f);
-                return v.normalized;
-            }
-        }
-
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                Vector2 v;
-                do v = new Vector2(Range(-1f, 1f), Range(-1f, 1f));
-                while (v.sqrMagnitude > 1f);
-                return v;
-            }
-        }
-
-        public static Quaternion rotation { get { return Quaternion.Euler(Range(0f, 360f), Range(0f, 360f), Range(0f, 360f)); } }
     }
 }

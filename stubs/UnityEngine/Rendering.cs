@@ -98,17 +98,6 @@ namespace UnityEngine
             return textures.TryGetValue(name, out t) ? t : null;
         }
 
-        public void SetFloat(string name, float value)
-        {
-            floats[name] = value;
-        }
-
-        public float GetFloat(string name)
-        {
-            float f;
-            return floats.TryGetValue(name, out f) ? f : 0f;
-        }
-
         public void SetMatrix(string name, Matrix4x4 value)
         {
             matrices[name] = value;
@@ -124,12 +113,6 @@ namespace UnityEngine
         {
             get { return m_Enabled; }
             set { m_Enabled = value; }
-        }
-
-        public Material sharedMaterial
-        {
-            get { return m_Material; }
-            set { m_Material = value; }
         }
 
         // like Unity, the first read gives this renderer its own copy of the shared material (a blank one if none);

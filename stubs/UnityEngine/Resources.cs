@@ -132,15 +132,6 @@ namespace UnityEngine
             return o;
         }
 
-        public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
-
-        public static T[] LoadAll<T>(string path) where T : Object
-        {
-            List<T> list = new List<T>();
-            foreach (Object o in LoadAll(path, typeof(T))) list.Add((T)o);
-            return list.ToArray();
-        }
-
         public static Object[] LoadAll(string path, Type systemTypeInstance)
         {
             Type type = systemTypeInstance ?? typeof(Object);
@@ -188,7 +179,5 @@ namespace UnityEngine
             op.Complete();
             return op;
         }
-
-        public static void UnloadAsset(Object assetToUnload) { }
     }
 }

@@ -27,12 +27,6 @@ namespace UnityEngine.SceneManagement
         internal Scene(SceneData data) { d = data; }
 
         public string name { get { return d == null ? null : d.name; } }
-        public string path { get { return d == null ? "" : "Assets/Scenes/" + d.name + ".unity"; } }
-        public int buildIndex { get { return d == null ? -1 : d.buildIndex; } }
-        public bool isLoaded { get { return d != null && d.isLoaded; } }
-        public int handle { get { return d == null ? 0 : d.handle; } }
-        public bool IsValid() { return d != null; }
-        public int rootCount { get { return GetRootGameObjects().Length; } }
 
         public GameObject[] GetRootGameObjects()
         {
@@ -43,8 +37,6 @@ namespace UnityEngine.SceneManagement
             return list.ToArray();
         }
 
-        public static bool operator ==(Scene a, Scene b) { return a.d == b.d; }
-        public static bool operator !=(Scene a, Scene b) { return a.d != b.d; }
         public override bool Equals(object other) { return other is Scene && ((Scene)other).d == d; }
         public override int GetHashCode() { return d == null ? 0 : d.handle; }
     }
@@ -71,7 +63,6 @@ namespace UnityEngine.SceneManagement
 
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
         public static event UnityAction<Scene> sceneUnloaded;
-        public static event UnityAction<Scene, Scene> activeSceneChanged;
 
         static SceneManager() { Reset(); }
 
@@ -104,22 +95,9 @@ namespace UnityEngine.SceneManagement
             loaded.Add(active);
             sceneLoaded = null;
             sceneUnloaded = null;
-            activeSceneChanged = null;
         }
-
-        public static int sceneCount { get { return loaded.Count; } }
-        public static int sceneCountInBuildSettings { get { return buildOrder.Count; } }
 
         public static Scene GetActiveScene() { return new Scene(active); }
-
-        public static bool SetActiveScene(Scene scene)
-        {
-            if (scene.d == null || !loaded.Contains(scene.d)) return false;
-            Scene old = GetActiveScene();
-            active = scene.d;
-            if (activeSceneChanged != null) activeSceneChanged(old, scene);
-            return true;
-        }
 
         public static Scene GetSceneByName(string name)
         {
@@ -128,8 +106,6 @@ namespace UnityEngine.SceneManagement
             return new Scene(null);
         }
 
-        public static Scene GetSceneAt(int index) { return new Scene(loaded[index]); }
-
         public static void MoveGameObjectToScene(GameObject go, Scene scene)
         {
             if (go == null || scene.d == null || go.m_transform.m_parent != null) return;
@@ -137,8 +113,6 @@ namespace UnityEngine.SceneManagement
         }
 
         public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
-        public static void LoadScene(int sceneBuildIndex) { LoadScene(NameOf(sceneBuildIndex), LoadSceneMode.Single); }
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) { LoadScene(NameOf(sceneBuildIndex), mode); }
 
         public static void LoadScene(string sceneName, LoadSceneMode mode)
         {
@@ -152,8 +126,6 @@ namespace UnityEngine.SceneManagement
         }
 
         public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return LoadSceneAsync(NameOf(sceneBuildIndex), LoadSceneMode.Single); }
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode) { return LoadSceneAsync(NameOf(sceneBuildIndex), mode); }
 
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
         {
@@ -161,20 +133,6 @@ namespace UnityEngine.SceneManagement
             AsyncOperation op = new AsyncOperation();
             pending.Add(new Pending { name = sceneName, mode = mode, op = op, notBefore = Time.frameCount + 1 });
             return op;
-        }
-
-        public static AsyncOperation UnloadSceneAsync(string sceneName) { return UnloadSceneAsync(GetSceneByName(sceneName)); }
-
-        public static AsyncOperation UnloadSceneAsync(Scene scene)
-        {
-            AsyncOperation op = new AsyncOperation();
-            pending.Add(new Pending { unload = scene.d, op = op, notBefore = Time.frameCount });
-            return op;
-        }
-
-        static string NameOf(int index)
-        {
-            return index >= 0 && index < buildOrder.Count ? buildOrder[index] : "#" + index;
         }
 
         internal static void ProcessPending()
@@ -223,7 +181,6 @@ namespace UnityEngine.SceneManagement
             if (mode == LoadSceneMode.Single)
             {
                 active = sd;
-                Time.m_sinceLevelLoadStart = Time.m_time;
             }
             Action build;
             builders.TryGetValue(name, out build);
@@ -254,8 +211,6 @@ namespace UnityEngine.SceneManagement
 
 namespace UnityEngine.Events
 {
-    public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
 }

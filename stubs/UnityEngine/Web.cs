@@ -1,7 +1,6 @@
 // Stand-in for Unity's WWW and WWWForm (not the real engine): nothing connects; each request fails on the next frame
 using System;
 using System.Collections.Generic;
-using System.Text;
 
 namespace UnityEngine
 {
@@ -17,11 +16,6 @@ namespace UnityEngine
         public void AddField(string fieldName, int i)
         {
             AddField(fieldName, i.ToString());
-        }
-
-        public byte[] data
-        {
-            get { return Encoding.UTF8.GetBytes(string.Join("&", fields)); }
         }
     }
 
@@ -42,11 +36,6 @@ namespace UnityEngine
         {
         }
 
-        public string url
-        {
-            get { return m_Url; }
-        }
-
         public bool isDone
         {
             get { return Time.frameCount > m_Frame; }
@@ -60,11 +49,6 @@ namespace UnityEngine
         public string text
         {
             get { return ""; }
-        }
-
-        public byte[] bytes
-        {
-            get { return new byte[0]; }
         }
 
         public void Dispose()

@@ -99,16 +99,6 @@ namespace uLink
 			return isClient;
 		}
 
-		public static bool connected
-		{
-			get { return server != null && server.Connected; }
-		}
-
-		public static int connectionCount
-		{
-			get { lock (peers) return peers.Count; }
-		}
-
 		/// <summary>A client's call goes to the server; the server's goes to every client.</summary>
 		public static void Send(string call, params object[] args)
 		{
@@ -252,14 +242,6 @@ namespace uLink
 					}
 					return;
 				}
-		}
-
-		/// <summary>The server's call to one connection.</summary>
-		public static void SendTo(int connection, string call, params object[] args)
-		{
-			lock (peers)
-				if (connection >= 0 && connection < peers.Count)
-					peers[connection].Send(call, args);
 		}
 
 		public static List<KeyValuePair<int, string[]>> Receive()
