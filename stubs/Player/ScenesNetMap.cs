@@ -166,6 +166,7 @@ public static partial class Scenes
         {
             f.GetFsmBool("isValid").Value = true;
             f.GetFsmBool("isDead").Value = false;
+            f.GetFsmGameObject("Opponent").Value = null;
         })).On("FINISHED", "Walk");
         g.State("Walk", new PlayAnimation("run"), new MoveToward("target", 2f, 0.2f) { finishEvent = "Arrived" }).On("OnViewRange", "Chase").On("OnAttackRange", "Close In");
         g.State("Chase", new PlayAnimation("run"), new MoveToward("Opponent", 2f, 1f) { finishEvent = "Arrived" })
