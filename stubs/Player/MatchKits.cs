@@ -157,6 +157,14 @@ public static partial class Scenes
         return skillKits.TryGetValue(script, out kit) ? kit : null;
     }
 
+    /// <summary>A piece of effect art: its renderer, its particles and the script that plays them.</summary>
+    static void ArtPiece(GameObject go)
+    {
+        go.AddComponent<MeshRenderer>();
+        go.AddComponent<ParticleSystem>();
+        go.AddComponent<EffectArt>();
+    }
+
     /// <summary>The hero's children its skills switch on and off (renderer and particle holders).</summary>
     static void KitParts(GameObject hero, string prefab)
     {
@@ -166,9 +174,7 @@ public static partial class Scenes
         foreach (string part in kit.parts)
         {
             GameObject p = MPath(hero, part);
-            p.AddComponent<MeshRenderer>();
-            p.AddComponent<ParticleSystem>();
-            p.AddComponent<EffectArt>();
+            ArtPiece(p);
             p.AddComponent<Animation>();
         }
         if (kit.extra != null)
@@ -191,9 +197,7 @@ public static partial class Scenes
         foreach (string child in kit.children)
         {
             GameObject c = MPath(root, child);
-            c.AddComponent<MeshRenderer>();
-            c.AddComponent<ParticleSystem>();
-            c.AddComponent<EffectArt>();
+            ArtPiece(c);
         }
         foreach (SkillEffectSpec spec in kit.effects)
             spec.Build(Go("Effect", root.transform.Find("Effects").gameObject).AddComponent<SkillEffect>());

@@ -349,9 +349,7 @@ public static partial class Scenes
     static GameObject Effect(string name)
     {
         GameObject fx = GameObject.CreatePrefab(name);
-        fx.AddComponent<MeshRenderer>();
-        fx.AddComponent<ParticleSystem>();
-        fx.AddComponent<EffectArt>();
+        ArtPiece(fx);
         return fx;
     }
 
