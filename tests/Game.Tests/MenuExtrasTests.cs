@@ -142,8 +142,37 @@ namespace Game.Tests
                     for (int seed = 0; seed < 5; seed++)
                     {
                         UnityEngine.Random.InitState(seed);
-                        Assert.Equal(tables.GetContent(id, (LootTag)tag).dropHeroAmount, chests.OpenChest(id, (LootTag)tag).Length);
+                        LootTableContent table = tables.GetContent(id, (LootTag)tag);
+                        Assert.Equal(table.guaranteedDrops.Length + table.dropHeroAmount, chests.OpenChest(id, (LootTag)tag).Length);
                     }
+        }
+
+        /// <summary>The match tutorial's chest holds the default hero's cards for its first level-up, whatever the
+        /// draw, so the heroes tutorial's level-up tap goes through.</summary>
+        [Fact]
+        public void TutorialChestCarriesTheDefaultHerosCardsForTheHeroesTutorialsLevelUp()
+        {
+            for (int seed = 1; seed <= 3; seed++)
+            {
+                StartAtMenu(() =>
+                {
+                    Profile.instance.prematchCount = Constants.PREMATCH_AMOUNT;
+                    Profile.instance.AddChest(3, (int)LootTag.Arena_01, string.Empty);
+                    PlayerPrefs.SetString("dailyRewardLastDate", DateTime.UtcNow.ToBinary().ToString());
+                });
+                Tap("CampaignButton");
+                Tap("TutorialMask");
+                Program.Run("wait 0.5");
+                UnityEngine.Random.InitState(seed);
+                string o = Tap("TutorialMask") + Program.Run("wait 7");
+                for (int i = 0; i < 12 && GameObject.Find("ChestRewardTap") != null; i++)
+                    o += Tap("ChestRewardTap") + Program.Run("wait 0.5");
+                Assert.Contains("Orc card", o);
+                Program.Run("wait 2");
+                Tap("TutorialMask");
+                Program.Run("wait 1");
+                Assert.Contains("charged gold 5 upgrade_Orc", Tap("TutorialMask"));
+            }
         }
 
         [Fact]
