@@ -12,6 +12,7 @@ public class EZGUIButton : SpriteRoot
 
     public MonoBehaviour scriptWithMethodToInvoke;
     public string methodToInvoke = "";
+    public POINTER_INFO.INPUT_EVENT whenToInvoke = POINTER_INFO.INPUT_EVENT.TAP;
 
     [SerializeField] CONTROL_STATE m_ctrlState = CONTROL_STATE.Default;
 
@@ -25,8 +26,19 @@ public class EZGUIButton : SpriteRoot
         m_ctrlState = s;
     }
 
+    // A finger down (PRESS) or lifted (RELEASE) on the button, for the buttons invoked then.
+    void OnPress(bool down)
+    {
+        if (whenToInvoke == (down ? POINTER_INFO.INPUT_EVENT.PRESS : POINTER_INFO.INPUT_EVENT.RELEASE)) Call();
+    }
+
     // A tap calls methodToInvoke by name on scriptWithMethodToInvoke, unless the button shows disabled.
     protected virtual void OnClick()
+    {
+        if (whenToInvoke == POINTER_INFO.INPUT_EVENT.TAP) Call();
+    }
+
+    void Call()
     {
         if (controlState == CONTROL_STATE.Disabled) return;
         if (scriptWithMethodToInvoke == null || string.IsNullOrEmpty(methodToInvoke)) return;
@@ -45,6 +57,16 @@ public class EZGUIButton : SpriteRoot
         {
             Debug.LogError("[EZGUI] " + name + ": no method " + methodToInvoke + " on " + scriptWithMethodToInvoke.GetType().Name);
         }
+    }
+}
+
+public struct POINTER_INFO
+{
+    public enum INPUT_EVENT
+    {
+        PRESS,
+        RELEASE,
+        TAP,
     }
 }
 

@@ -20,7 +20,7 @@ public static class Program
         Boot();
         if (args.Length == 2 && args[0] == "--server")
             return Scenes.Serve(int.Parse(args[1]));
-        Console.WriteLine("[player] started; commands: wait SECONDS | tap NAME | screen | key NAME | touch X Y | drag X Y | release X Y | quit");
+        Console.WriteLine("[player] started; commands: wait SECONDS | tap NAME | hold NAME SECONDS | screen | key NAME | touch X Y | drag X Y | release X Y | quit");
         Flush();
         string line;
         while (!quit && (line = Console.ReadLine()) != null)
@@ -66,7 +66,9 @@ public static class Program
                 }
                 break;
             case "tap":
-                string name = line.Substring(line.IndexOf(' ') + 1).Trim();
+            case "hold":
+                bool hold = p[0].ToLowerInvariant() == "hold" && p.Length > 2;
+                string name = hold ? p[1] : line.Substring(line.IndexOf(' ') + 1).Trim();
                 GameObject go = ScreenView.FindActive(name);
                 if (go == null)
                 {
@@ -74,6 +76,9 @@ public static class Program
                     break;
                 }
                 go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+                // a finger kept down on the button for that much game time
+                if (hold)
+                    o.AppendLine(Run("wait " + p[2]));
                 go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
                 go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
                 EngineHost.Tick();

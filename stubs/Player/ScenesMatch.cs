@@ -465,6 +465,23 @@ public static partial class Scenes
         ic.skillMask = LayerMask.GetMask("BlueSide", "RedSide", "GUI");
         ic.setas = MPath(input, "Setas");
         MAt<MeshRenderer>(ic.setas, "Arrow");
+        // the portraits: a finger down selects the hero (Switch with its number), lifted lets go (a tap switches, a hold sends it to the altar)
+        for (int i = 1; i <= 3; i++)
+        {
+            GameObject slot = hud.transform.Find("HeroSlots/_PlayerSlot" + i).gameObject;
+            IntButton(slot, "Switch", i - 1).Target = input;
+            slot.GetComponent<EZGUIButton>().whenToInvoke = POINTER_INFO.INPUT_EVENT.PRESS;
+            EZGUIButton release = slot.AddComponent<EZGUIButton>();
+            release.scriptWithMethodToInvoke = ic;
+            release.methodToInvoke = "SwitchRelease";
+            release.whenToInvoke = POINTER_INFO.INPUT_EVENT.RELEASE;
+        }
+        foreach (string arrow in new[] { "Up", "Down" })
+        {
+            EZGUIButton b = hud.transform.Find("HeroSlots/HeroButtonPanel/" + arrow).gameObject.AddComponent<EZGUIButton>();
+            b.scriptWithMethodToInvoke = ic;
+            b.methodToInvoke = "ShowHeroesPanel";
+        }
 
         Go("ItemManager").AddComponent<ItemManager>();
         FillRefs(ItemManager.instance != null ? ItemManager.instance : UnityEngine.Object.FindObjectOfType<ItemManager>());

@@ -19,7 +19,7 @@ namespace Game.Tests
         /// Boots past the tutorial, then launches a campaign stage with a hero the way SetUpMatch.LoadLevel
         /// does (PLAYER_HERO_1, the stage's LoadMap, LoadingManager → initialScene) and taps the loading screen away.
         /// </summary>
-        internal static string Launch(int hero, sbyte stage)
+        internal static string Launch(int hero, sbyte stage, int hero2 = 0)
         {
             PlayerRun.Start();
             Profile.instance.Save(SaveKey.TUTORIAL_COMPLETED, 1, true);
@@ -27,6 +27,7 @@ namespace Game.Tests
             var o = new System.Text.StringBuilder();
             o.AppendLine(Program.Run("wait 6"));
             Profile.instance.Save(SaveKey.PLAYER_HERO_1, hero, true);
+            Profile.instance.Save(SaveKey.PLAYER_HERO_2, hero2, true);
             MapInformation.campaining[stage].LoadMap();
             LoadingManager.instance.SetLoadingLevel("initialScene", true, false, true);
             o.AppendLine(Program.Run("wait 3"));
@@ -159,6 +160,31 @@ namespace Game.Tests
             Vector3 p = minion.transform.position;
             Program.Run("wait 3");
             Assert.True(Vector3.Distance(p, minion.transform.position) > 1f);
+        }
+
+        [Fact]
+        public void InATwoVersusTwoStageAPortraitTapSwitchesHeroesAHoldSendsOneToTheAltarAndADeadOneIsRefused()
+        {
+            Launch(0, 6, 1);
+            AttributesController[] heroes = InputController.instance.myHeroes;
+            Assert.Equal(2, heroes.Length);
+
+            // a tap on the second portrait hands control to the Paladin; the HUD follows it
+            string o = Program.Run("tap _PlayerSlot2");
+            Assert.Contains("+ text HeroHUDName: PALADIN", o);
+            Assert.True(heroes[1].isPlayer && !heroes[0].isPlayer);
+
+            // held past 1.1 s, the first portrait sends the Orc back to the altar without switching
+            o = Program.Run("hold _PlayerSlot1 1.5");
+            Assert.Contains("ORC IS RETURNING TO THE ALTAR", o);
+            Assert.True(heroes[1].isPlayer);
+
+            // a dead hero's portrait is refused
+            heroes[0].SetCurrentHealth(-100000, true);
+            Program.Run("wait 0.5");
+            Program.Run("tap _PlayerSlot1");
+            Program.Run("wait 0.2");
+            Assert.Equal(1, InputController.instance.curIndexHero);
         }
 
         [Fact]
