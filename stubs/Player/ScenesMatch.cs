@@ -487,6 +487,13 @@ public static partial class Scenes
         FillRefs(ItemManager.instance != null ? ItemManager.instance : UnityEngine.Object.FindObjectOfType<ItemManager>());
 
         BuildPopUpManager(gui, gui.GetComponent<Camera>());
+        // the not-enough-cash popup's button offers more cash (GoToStore: the in-match store's AskConfirmation)
+        PopUpFrame cash = gui.transform.Find("PopUpManager/NotEnoughCash").GetComponent<PopUpFrame>();
+        Transform row = cash.transform.Find("Buttons");
+        row.gameObject.SetActive(true);
+        EZGUIButton more = row.Find("NotEnoughCashOk").GetComponent<EZGUIButton>();
+        more.scriptWithMethodToInvoke = cash;
+        more.methodToInvoke = "GoToStore";
 
         GameObject pause = Go("Pause");
         Options options = pause.AddComponent<Options>();
@@ -545,30 +552,49 @@ public static partial class Scenes
         GameObject go = Go("InGameStoreManager", gui);
         go.AddComponent<EZGUIPanelManager>();
         InGameStoreManager store = go.AddComponent<InGameStoreManager>();
-        GameObject frame = Go("Frame", go);
+        EZGUIButton open = gui.transform.Find("HUDPanel/GameStore/BtnStore").GetComponent<EZGUIButton>();
+        open.scriptWithMethodToInvoke = store;
+        open.methodToInvoke = "OpenStore";
+        // the store's panel (index 0) that OpenStore brings in and CloseStore dismisses
+        GameObject panel = Go("StorePanel", go);
+        panel.AddComponent<EZGUIPanel>();
+        EZButton<EZGUIButton>("StoreResumeButton", panel, store, "CloseStore");
+        GameObject frame = Go("Frame", panel);
         store.background = MAt<SimpleSprite>(frame, "Background").transform;
         store.background.GetComponent<SimpleSprite>().renderCamera = gui.GetComponent<Camera>();
         store.upperFrame = MAt<SimpleSprite>(frame, "UpperFrame").transform;
         store.bottomFrame = MAt<SimpleSprite>(frame, "BottomFrame").transform;
         for (int i = 1; i <= 5; i++)
         {
-            GameObject slot = MPath(go, "Slots/Slot0" + i);
+            GameObject slot = MPath(panel, "Slots/Slot0" + i);
             MAt<SpriteText>(slot, "BackgroundLevel/ItemLevel");
             MAt<SpriteText>(slot, "Quantity/QuantityText");
             store.itemSlots.Add(slot.transform);
+            store.itemSlotIcons.Add(MAt<SimpleSprite>(slot, "Icon"));
+            IntButton(slot, "OnSelectItemSlot", i).Target = go;
         }
         store.notInPremium = new GameObject[0];
         store.notEnoughCash = gui.transform.Find("PopUpManager/NotEnoughCash").GetComponent<PopUpFrame>();
+        // the item's "more info" popup, kept out of view (Hide) until ShowInfo
+        store.infoPopUp = Add<ItemInformationPopUpSingle>("ItemInformationPopUp");
+        FillRefs(store.infoPopUp);
+        EZButton<EZGUIButton>("BtnBuyUpgrade", store.infoPopUp.buttonParent.gameObject, store.infoPopUp, "BuyUpgrade");
+        store.infoPopUp.Hide();
         FillRefs(store);
         ItemInformationInGame list = go.AddComponent<ItemInformationInGame>();
-        list.lstStoreItems = MAt<UIScrollList>(go, "StoreList");
+        list.lstStoreItems = MAt<UIScrollList>(panel, "StoreList");
         list.emptySpace = GameObject.CreatePrefab("EmptySpace");
         list.itemTemplate = GameObject.CreatePrefab("ItemTemplateInGame");
         ItemTemplateInGame template = list.itemTemplate.AddComponent<ItemTemplateInGame>();
         template.button = MAt<InGameItemStoreButton>(list.itemTemplate, "Button");
         template.button.template = template;
+        EZGUIButton buy = template.button.gameObject.AddComponent<EZGUIButton>();
+        buy.scriptWithMethodToInvoke = template.button;
+        buy.methodToInvoke = "ButtonPress";
+        template.moreInfo = MAt<SpriteText>(EZButton<EZGUIButton>("BtnMoreInfo", list.itemTemplate, template, "ShowInfo").gameObject, "moreInfo");
         FillRefs(template.button);
         FillRefs(template);
+        panel.SetActive(false);
     }
 
     /// <summary>

@@ -32,10 +32,10 @@ public static class ScreenView
         return o;
     }
 
-    /// <summary>An EZGUI screen waiting far out of the GUI camera's view (as PostMatchMP does until the match ends).</summary>
+    /// <summary>An EZGUI screen waiting far out of the GUI camera's view (as PostMatchMP does until the match ends, a hidden popup below).</summary>
     static bool OutOfView(Component c)
     {
-        return c.transform.root.position.y >= 1000f;
+        return Mathf.Abs(c.transform.root.position.y) >= 1000f;
     }
 
     /// <summary>The heroes, minions, towers and nexuses the main camera sees, at their screen point (for `touch X Y`).</summary>

@@ -188,6 +188,41 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheInMatchStorePausesSellsAnItemIntoItsSlotOffersMoreCashAndClosesByButtonAndBackKey()
+        {
+            Launch(0, 1);
+            Profile.instance.Save("_gold", 160, true);
+            Program.Run("tap BtnStore");
+            Program.Run("wait 0.3");
+            Assert.Equal(0f, Time.timeScale);
+
+            // a row's buy button charges its gold price and fills the first slot
+            string o = Program.Run("tap Button#1");
+            Skill item = Assert.Single(ItemManager.instance.lstItens);
+            Assert.Equal(160 - item.itemGold[0], Profile.instance.RestoreInt("_gold"));
+            Assert.Contains("+ text QuantityText: 1", o);
+
+            // short of gold, "more info" then buy gets the not-enough-cash popup, whose button asks to buy gold
+            Profile.instance.Save("_gold", 0, true);
+            Program.Run("tap BtnMoreInfo#1");
+            o = Program.Run("tap BtnBuyUpgrade");
+            Assert.Contains("+ text Text: Not enough gold. Buy more?", o);
+            Assert.Contains("+ text Text: Please wait...", Program.Run("tap NotEnoughCashOk"));
+            Program.Run("tap Slot02");
+            Assert.Equal(1, InGameStoreManager.instance.iSelectedSlot);
+
+            // closed by its button the match runs again and the item is used from the HUD; reopened, the back key closes it
+            Program.Run("tap StoreResumeButton");
+            Assert.Equal(1f, Time.timeScale);
+            Assert.Contains("+ label Quantity: 0", Program.Run("tap ItemSlot01"));
+            Program.Run("tap BtnStore");
+            Program.Run("wait 0.3");
+            Program.Run("key Escape");
+            Assert.Equal(1f, Time.timeScale);
+            Assert.DoesNotContain(EngineHost.log, l => l.Contains("[Exception]"));
+        }
+
+        [Fact]
         public void ARangedHeroHitsThroughItsAmmunition()
         {
             Launch(2, 1);
