@@ -546,7 +546,7 @@ public static partial class Scenes
         SetField(si, "buffApplier", buff);
     }
 
-    /// <summary>The in-match store: its item slots (level and quantity texts) and the frame pieces its layout stretches to the screen.</summary>
+    /// <summary>The in-match store: its panel, item slots (level and quantity texts, icons), the frame pieces its layout stretches to the screen, the rows' buttons and the info popup.</summary>
     static void BuildInGameStore(GameObject gui)
     {
         GameObject go = Go("InGameStoreManager", gui);
