@@ -465,11 +465,35 @@ public static partial class Scenes
         ic.skillMask = LayerMask.GetMask("BlueSide", "RedSide", "GUI");
         ic.setas = MPath(input, "Setas");
         MAt<MeshRenderer>(ic.setas, "Arrow");
+        // the portraits: a finger down selects the hero (Switch with its number), lifted lets go (a tap switches, a hold sends it to the altar)
+        for (int i = 1; i <= 3; i++)
+        {
+            GameObject slot = hud.transform.Find("HeroSlots/_PlayerSlot" + i).gameObject;
+            IntButton(slot, "Switch", i - 1).Target = input;
+            slot.GetComponent<EZGUIButton>().whenToInvoke = POINTER_INFO.INPUT_EVENT.PRESS;
+            EZGUIButton release = slot.AddComponent<EZGUIButton>();
+            release.scriptWithMethodToInvoke = ic;
+            release.methodToInvoke = "SwitchRelease";
+            release.whenToInvoke = POINTER_INFO.INPUT_EVENT.RELEASE;
+        }
+        foreach (string arrow in new[] { "Up", "Down" })
+        {
+            EZGUIButton b = hud.transform.Find("HeroSlots/HeroButtonPanel/" + arrow).gameObject.AddComponent<EZGUIButton>();
+            b.scriptWithMethodToInvoke = ic;
+            b.methodToInvoke = "ShowHeroesPanel";
+        }
 
         Go("ItemManager").AddComponent<ItemManager>();
         FillRefs(ItemManager.instance != null ? ItemManager.instance : UnityEngine.Object.FindObjectOfType<ItemManager>());
 
         BuildPopUpManager(gui, gui.GetComponent<Camera>());
+        // the not-enough-cash popup's button offers more cash (GoToStore: the in-match store's AskConfirmation)
+        PopUpFrame cash = gui.transform.Find("PopUpManager/NotEnoughCash").GetComponent<PopUpFrame>();
+        Transform row = cash.transform.Find("Buttons");
+        row.gameObject.SetActive(true);
+        EZGUIButton more = row.Find("NotEnoughCashOk").GetComponent<EZGUIButton>();
+        more.scriptWithMethodToInvoke = cash;
+        more.methodToInvoke = "GoToStore";
 
         GameObject pause = Go("Pause");
         Options options = pause.AddComponent<Options>();
@@ -522,36 +546,55 @@ public static partial class Scenes
         SetField(si, "buffApplier", buff);
     }
 
-    /// <summary>The in-match store: its item slots (level and quantity texts) and the frame pieces its layout stretches to the screen.</summary>
+    /// <summary>The in-match store: its panel, item slots (level and quantity texts, icons), the frame pieces its layout stretches to the screen, the rows' buttons and the info popup.</summary>
     static void BuildInGameStore(GameObject gui)
     {
         GameObject go = Go("InGameStoreManager", gui);
         go.AddComponent<EZGUIPanelManager>();
         InGameStoreManager store = go.AddComponent<InGameStoreManager>();
-        GameObject frame = Go("Frame", go);
+        EZGUIButton open = gui.transform.Find("HUDPanel/GameStore/BtnStore").GetComponent<EZGUIButton>();
+        open.scriptWithMethodToInvoke = store;
+        open.methodToInvoke = "OpenStore";
+        // the store's panel (index 0) that OpenStore brings in and CloseStore dismisses
+        GameObject panel = Go("StorePanel", go);
+        panel.AddComponent<EZGUIPanel>();
+        EZButton<EZGUIButton>("StoreResumeButton", panel, store, "CloseStore");
+        GameObject frame = Go("Frame", panel);
         store.background = MAt<SimpleSprite>(frame, "Background").transform;
         store.background.GetComponent<SimpleSprite>().renderCamera = gui.GetComponent<Camera>();
         store.upperFrame = MAt<SimpleSprite>(frame, "UpperFrame").transform;
         store.bottomFrame = MAt<SimpleSprite>(frame, "BottomFrame").transform;
         for (int i = 1; i <= 5; i++)
         {
-            GameObject slot = MPath(go, "Slots/Slot0" + i);
+            GameObject slot = MPath(panel, "Slots/Slot0" + i);
             MAt<SpriteText>(slot, "BackgroundLevel/ItemLevel");
             MAt<SpriteText>(slot, "Quantity/QuantityText");
             store.itemSlots.Add(slot.transform);
+            store.itemSlotIcons.Add(MAt<SimpleSprite>(slot, "Icon"));
+            IntButton(slot, "OnSelectItemSlot", i).Target = go;
         }
         store.notInPremium = new GameObject[0];
         store.notEnoughCash = gui.transform.Find("PopUpManager/NotEnoughCash").GetComponent<PopUpFrame>();
+        // the item's "more info" popup, kept out of view (Hide) until ShowInfo
+        store.infoPopUp = Add<ItemInformationPopUpSingle>("ItemInformationPopUp");
+        FillRefs(store.infoPopUp);
+        EZButton<EZGUIButton>("BtnBuyUpgrade", store.infoPopUp.buttonParent.gameObject, store.infoPopUp, "BuyUpgrade");
+        store.infoPopUp.Hide();
         FillRefs(store);
         ItemInformationInGame list = go.AddComponent<ItemInformationInGame>();
-        list.lstStoreItems = MAt<UIScrollList>(go, "StoreList");
+        list.lstStoreItems = MAt<UIScrollList>(panel, "StoreList");
         list.emptySpace = GameObject.CreatePrefab("EmptySpace");
         list.itemTemplate = GameObject.CreatePrefab("ItemTemplateInGame");
         ItemTemplateInGame template = list.itemTemplate.AddComponent<ItemTemplateInGame>();
         template.button = MAt<InGameItemStoreButton>(list.itemTemplate, "Button");
         template.button.template = template;
+        EZGUIButton buy = template.button.gameObject.AddComponent<EZGUIButton>();
+        buy.scriptWithMethodToInvoke = template.button;
+        buy.methodToInvoke = "ButtonPress";
+        template.moreInfo = MAt<SpriteText>(EZButton<EZGUIButton>("BtnMoreInfo", list.itemTemplate, template, "ShowInfo").gameObject, "moreInfo");
         FillRefs(template.button);
         FillRefs(template);
+        panel.SetActive(false);
     }
 
     /// <summary>
