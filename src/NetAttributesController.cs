@@ -932,6 +932,11 @@ public class NetAttributesController : MonoBehaviour
 
         RefreshLevelLabel();
     }
+    /// <summary>Receiver of NetInputController's "IncreaseSkillLevel" request on the server; the index is 0-based.</summary>
+    void IncreaseSkillLevel(int skillIndex)
+    {
+        skillController.LevelUpSkill(skillIndex);
+    }
     public void ChangeUI()
     {
         if (isPlayer && Network.isClient)

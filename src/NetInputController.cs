@@ -952,7 +952,7 @@ public class NetInputController : MonoBehaviour
 			{
                 print("NetInputController: UseSkill(" + IndexSkill.ToString() + ");");
 			}
-			myHero.GetComponent<uLink.NetworkView>().RPC(USE_SKILL, uLink.RPCMode.Server, IndexSkill);
+			myHero.GetComponent<uLink.NetworkView>().RPC(USE_SKILL, uLink.RPCMode.Server, IndexSkill - 1);
 			// A skill aimed at a unit or a point takes the next tap as its aim.
 			NetSkill cast = myHero.GetComponent<NetSkillController>().skill[IndexSkill - 1].GetComponent<NetSkill>();
 			aimSkill = cast.positionType == NetSkill.typePosition.HeroLocal || cast.positionType == NetSkill.typePosition.HeroStay ? 0 : IndexSkill;
@@ -967,7 +967,7 @@ public class NetInputController : MonoBehaviour
 			{
                 print("NetInputController: IncreaseSkillLevel(" + IndexSkill.ToString() + ");");
 			}
-			myHero.GetComponent<uLink.NetworkView>().RPC(LEVELUP_SKILL, uLink.RPCMode.Server, IndexSkill);
+			myHero.GetComponent<uLink.NetworkView>().RPC(LEVELUP_SKILL, uLink.RPCMode.Server, IndexSkill - 1);
 		}
 	}
 	

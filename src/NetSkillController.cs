@@ -721,7 +721,17 @@ public class NetSkillController : MonoBehaviour
 
         if (skillState[index] == state.Ready && attributes.behavior.ActiveStateName != SKILL)
         {
-            skill[index].GetComponent<NetSkill>().UseSkill(index);
+            NetSkill cast = skill[index].GetComponent<NetSkill>();
+            cast.UseSkill(index);
+            // A skill aimed at the hero itself needs no aim from the owner: it is placed at once and
+            // the hero (here and on the clients) goes to "Skill".
+            if (cast.positionType == NetSkill.typePosition.HeroLocal || cast.positionType == NetSkill.typePosition.HeroStay)
+            {
+                cast.SetSkillPosType(cast.positionType);
+                attributes.behavior.Fsm.GetFsmGameObject("currentSkill").Value = cast.gameObject;
+                attributes.behavior.Fsm.GetFsmInt("indexSkill").Value = index;
+                attributes.Wrapper.NetEvent("FinishAnticipation");
+            }
         }
     }
 

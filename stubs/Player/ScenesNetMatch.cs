@@ -679,38 +679,12 @@ public class NetMatchHost : MonoBehaviour
         }
     }
 
-    /// <summary>An RPC on a unit: the player's skill requests (server), any other by name to the unit's components.</summary>
+    /// <summary>An RPC on a unit: by name to the unit's components.</summary>
     void Apply(string[] c)
     {
         GameObject go = uLink.Network.Find(int.Parse(c[2]));
         if (go == null)
             return;
-        switch (c[1])
-        {
-            case "UseSkill":
-                Debug.Log("NetMatchHost: " + go.name + " casts skill " + c[3]);
-                int index = int.Parse(c[3]) - 1;
-                NetSkillController skills = go.GetComponent<NetSkillController>();
-                skills.UseSkill(index);
-                NetSkill skill = skills.skill[index].GetComponent<NetSkill>();
-                // A skill aimed at the hero itself needs no aim from the owner: once the server has
-                // started its anticipation, it is placed and the hero (here and on the clients) goes to "Skill".
-                if (skill.indexSkill == index && skill.GetDidFinishAnticipation() && (skill.positionType == NetSkill.typePosition.HeroLocal || skill.positionType == NetSkill.typePosition.HeroStay))
-                {
-                    skill.SetSkillPosType(skill.positionType);
-                    PlayMakerFSM fsm = go.GetComponent<NetAttributesController>().behavior;
-                    fsm.Fsm.GetFsmGameObject("currentSkill").Value = skill.gameObject;
-                    fsm.Fsm.GetFsmInt("indexSkill").Value = index;
-                    go.GetComponent<NetFSMWrapper>().NetEvent("FinishAnticipation");
-                }
-                break;
-            case "IncreaseSkillLevel":
-                go.GetComponent<NetSkillController>().LevelUpSkill(int.Parse(c[3]) - 1);
-                Debug.Log("NetMatchHost: " + go.name + " skill " + c[3] + " at level " + go.GetComponent<NetSkillController>().skillLevels[int.Parse(c[3]) - 1]);
-                break;
-            default:
-                uLink.Network.Deliver(go, c[1], c[3..]);
-                break;
-        }
+        uLink.Network.Deliver(go, c[1], c[3..]);
     }
 }

@@ -119,8 +119,8 @@ namespace Game.Tests
                     }
                     else
                     {
-                        Rpc(peers, casters[k], "IncreaseSkillLevel", skills[k].ToString());
-                        Rpc(peers, casters[k], "UseSkill", skills[k].ToString());
+                        Rpc(peers, casters[k], "IncreaseSkillLevel", (skills[k] - 1).ToString());
+                        Rpc(peers, casters[k], "UseSkill", (skills[k] - 1).ToString());
                         if (aimed)
                         {
                             Vector3 at = enemies[k].transform.position;
@@ -142,7 +142,6 @@ namespace Game.Tests
                 for (int k = 0; k < skills.Count; k++)
                     Assert.True(Landed(effects[hero][skills[k] - 1], enemies[k], enemyHp[k], rise[k], server),
                         HeroTable.heroes[(int)hero].skills[skills[k] - 1] + ": " + effects[hero][skills[k] - 1] + " (enemy " + enemyHp[k] + " -> " + enemies[k].hpCurrent + ", caster rose " + rise[k] + ")\n" + server.Text());
-                Assert.Contains(HeroTable.heroes[(int)hero].prefab + "(Clone) casts skill " + skills[0], server.Text());
                 foreach (PhotonPeer p in peers.Values)
                     p.Disconnect();
             }

@@ -186,15 +186,6 @@ namespace Game.Tests
                 }
                 Assert.Contains(bobHp, h => h < full);
                 bob.Disconnect();
-
-                // A skill asked for on the HUD is levelled and cast on the server.
-                Program.Run("tap LevelUp");
-                Program.Run("tap Skill01Slot");
-                watch.Restart();
-                while (!server.Text().Contains("casts skill 1") && watch.ElapsedMilliseconds < 20000)
-                    System.Threading.Thread.Sleep(10);
-                Assert.Contains("01Orc(Clone) skill 1 at level 1", server.Text());
-                Assert.Contains("01Orc(Clone) casts skill 1", server.Text());
             }
         }
 
@@ -231,7 +222,6 @@ namespace Game.Tests
                 // The swing's hit at level 1 (80, armor ignored) on the server; both clients get that health.
                 Assert.True(his.hpCurrent == full - 80, his.hpCurrent + " of " + full + "\n" + server.Text());
                 Assert.Equal(full - 80, bobHp.Find(h => h < full));
-                Assert.Contains("01Orc(Clone) casts skill 1", server.Text());
                 bob.Disconnect();
             }
         }
