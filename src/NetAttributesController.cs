@@ -1746,13 +1746,36 @@ public class NetAttributesController : MonoBehaviour
 		}
 		#endregion
 		#region SKILL MECHANIC AND COOLDOWNS
+		/// <summary>
+		/// Starts the cooldown of a skill: it fills in FixedUpdate and the skill is Ready again when it is
+		/// full. The server's cooldown goes on to the clients, so the owner's HUD shows it filling.
+		/// </summary>
 		public void SetCooldown(int indexSkill, float coollingTime)
 		{
-			Debug.LogError("NetAttributesController: SetCoolDown;");
+			if (indexSkill < 0 || indexSkill >= cooldownSkills.Length)
+				return;
+
+			cooldownSkills[indexSkill] = 0f;
+			cooldownToCast[indexSkill] = coollingTime;
+			skillController.skillState[indexSkill] = NetSkillController.state.InCooldown;
+			skillController.Grayscale(indexSkill, true);
+
+			if (isPlayer)
+				cooldownBar[indexSkill].Value = 0f;
+
+			if (Network.isServer)
+				GetComponent<uLink.NetworkView>().RPC("SetCooldown", uLink.RPCMode.Others, indexSkill, coollingTime);
 		}
+		/// <summary>Starts the cooldown of an item slot on the owner's instance, where FixedUpdate fills it.</summary>
 		public void SetCooldownItem(int indexItem, float coollingTime)
 		{
-           Debug.LogError("NetAttributesController: SetCooldownItem;");
+			cooldownItems[indexItem] = 0f;
+			cooldownToUseItem[indexItem] = coollingTime;
+			skillController.itemState[indexItem] = NetSkillController.state.InCooldown;
+			skillController.ItemGrayscale(indexItem, true);
+
+			if (isPlayer)
+				itemCooldownBar[indexItem].Value = 0f;
         }
 		#endregion
 		#region SETUP MECHANIC

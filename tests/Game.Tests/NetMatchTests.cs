@@ -222,6 +222,20 @@ namespace Game.Tests
                 // The swing's hit at level 1 (80, armor ignored) on the server; both clients get that health.
                 Assert.True(his.hpCurrent == full - 80, his.hpCurrent + " of " + full + "\n" + server.Text());
                 Assert.Equal(full - 80, bobHp.Find(h => h < full));
+
+                // The swing cools down (8 s) on the server and fills on the owner's HUD: a recast within it does nothing, one after it hits again.
+                EZGUIProgressBar bar = GameObject.Find("Skill01Slot/Cooldown").GetComponent<EZGUIProgressBar>();
+                Until(x => bar.Value > 0f && bar.Value < 1f, 5000);
+                var cooling = Stopwatch.StartNew();
+                float shown = bar.Value;
+                Program.Run("tap Skill01Slot");
+                Until(x => false, 2000);
+                Assert.True(his.hpCurrent == full - 80 && bar.Value > shown && bar.Value < 1f, his.hpCurrent + " " + shown + " " + bar.Value + "\n" + server.Text());
+                Until(x => cooling.ElapsedMilliseconds > 9500, 12000);
+                Assert.Equal(1f, bar.Value);
+                Program.Run("tap Skill01Slot");
+                Until(x => his.hpCurrent < full - 80, 10000);
+                Assert.True(his.hpCurrent == full - 160, his.hpCurrent + "\n" + server.Text());
                 bob.Disconnect();
             }
         }
