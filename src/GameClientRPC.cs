@@ -13,8 +13,8 @@ public class GameClientRPC : MonoBehaviour {
     }
 
     /// <summary>The server spawned a player's hero (sent to every client, and to later ones).</summary>
-    public void PlayerConnectedClient(GameObject hero, string account, int team)
+    public void PlayerConnectedClient(GameObject hero, string account, int team, int skin)
     {
-        game.SetUpHero(hero, account, team);
+        game.SetUpHero(hero, account, team, skin);
     }
 }

@@ -18,19 +18,20 @@ public class GameServer : MonoBehaviour
     int blueHeroes;
     int redHeroes;
 
-    /// <summary>A player connected with the account, hero and team picked in the lobby.</summary>
+    /// <summary>A player connected with the account, hero, team and skin picked in the lobby.</summary>
     void uLink_OnPlayerConnected(uLink.NetworkPlayer player)
     {
         int hero = int.Parse(player.loginData[1]);
         int team = int.Parse(player.loginData[2]) == (int)LobbyClient.TeamMember.Red ? 2 : 1;
+        int skin = int.Parse(player.loginData[3]);
         Transform point = GameObject.Find((team == 2 ? "RedSpawn" : "BlueSpawn") + "1").transform;
         GameObject go = uLink.Network.Instantiate(player, heroProxies[hero], heroCreators[hero], heroProxies[hero], point.position, Quaternion.identity, 0);
         NetAttributesController a = go.GetComponent<NetAttributesController>();
         a.spawnPoint = point;
-        SetUpHero(go, player.loginData[0], team);
+        SetUpHero(go, player.loginData[0], team, skin);
         NetSceneInitializer.instance.totalHeroesLevel += a.levelCurrent;
-        GetComponent<uLink.NetworkView>().RPC("PlayerConnectedClient", uLink.RPCMode.OthersBuffered, go, player.loginData[0], team);
-        Debug.Log("GameServer: spawned " + go.name + " of " + a.userName + " (view " + go.GetComponent<uLink.NetworkView>().viewID + ", team " + team + ")");
+        GetComponent<uLink.NetworkView>().RPC("PlayerConnectedClient", uLink.RPCMode.OthersBuffered, go, player.loginData[0], team, skin);
+        Debug.Log("GameServer: spawned " + go.name + " of " + a.userName + " (view " + go.GetComponent<uLink.NetworkView>().viewID + ", team " + team + "), skin " + skin);
         if (team == 2)
             redHeroes++;
         else
@@ -45,12 +46,13 @@ public class GameServer : MonoBehaviour
         }
     }
 
-    /// <summary>A joining hero, on the server and on each client: its account, side and skills, and its slot among the match's players.</summary>
-    public static void SetUpHero(GameObject go, string account, int team)
+    /// <summary>A joining hero, on the server and on each client: its account, side, skin and skills, and its slot among the match's players.</summary>
+    public static void SetUpHero(GameObject go, string account, int team, int skin)
     {
         NetAttributesController a = go.GetComponent<NetAttributesController>();
         a.SetAccountID(account);
         a.SetLayers(team == 2 ? "RedSide" : "BlueSide");
+        a.skinIndex = skin;
         // Each hero finds the HUD's item slots by name as it starts, and hides them: another player's
         // hero leaves them shown again, as they belong to the player's own hero.
         ShowItemSlots();

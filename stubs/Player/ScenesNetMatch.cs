@@ -280,11 +280,17 @@ public static partial class Scenes
         health.healthBar = MAt<MeshRenderer>(hero, "HealthBar").transform;
         health.healthBar.gameObject.AddComponent<NetHealthBar>();
         health.mapX = MAt<MeshRenderer>(hero, "x_minimap").transform;
+        // the hero's two skins (0 the default), each a material for the body
         GameObject skins = Go("Skins", hero);
-        SkinAttributes skin = MAt<SkinAttributes>(skins, "Skin0");
-        skin.skinRenders = new Renderer[0];
-        skin.setMaterialOnly = new Renderer[0];
-        skin.gameObjectsToDestroy = new GameObject[0];
+        Renderer body = MAt<MeshRenderer>(graphics, "_high/body");
+        for (int s = 0; s < 2; s++)
+        {
+            SkinAttributes skin = MAt<SkinAttributes>(skins, "Skin" + s);
+            skin.skinMaterial = new Material((Shader)null) { name = row.prefab + "_Skin" + s };
+            skin.skinRenders = new[] { body };
+            skin.setMaterialOnly = new Renderer[0];
+            skin.gameObjectsToDestroy = new GameObject[0];
+        }
         hero.AddComponent<SteeringAgentComponent>();
         hero.AddComponent<uLink.NetworkView>();
         NetSkillController skills = hero.AddComponent<NetSkillController>();

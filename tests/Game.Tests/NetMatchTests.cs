@@ -92,7 +92,7 @@ namespace Game.Tests
         }
 
         /// <summary>This process as the client the lobby handed the game server to.</summary>
-        internal static void JoinAsClient(int port, HeroType hero, LobbyClient.TeamMember team)
+        internal static void JoinAsClient(int port, HeroType hero, LobbyClient.TeamMember team, int skin = 0)
         {
             PlayerRun.Start();
             LobbyClient.gameServerHostName = "127.0.0.1";
@@ -100,6 +100,7 @@ namespace Game.Tests
             LobbyClient.playerName = "Player";
             LobbyClient.heroIndex = hero;
             LobbyClient.playerTeam = team;
+            LobbyClient.SkinIndex = skin;
             SceneManager.LoadScene("MultiplayerMatch");
         }
 
@@ -130,7 +131,7 @@ namespace Game.Tests
         {
             var peer = new PhotonPeer();
             Assert.True(peer.Connect("127.0.0.1", port));
-            peer.Send("CONNECT", name, hero, team);
+            peer.Send("CONNECT", name, hero, team, 0);
             return peer;
         }
 
@@ -236,6 +237,31 @@ namespace Game.Tests
                 Program.Run("tap Skill01Slot");
                 Until(x => his.hpCurrent < full - 80, 10000);
                 Assert.True(his.hpCurrent == full - 160, his.hpCurrent + "\n" + server.Text());
+                bob.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void TheSkinPickedInTheLobbyIsTheHerosOnTheServerAndOnEveryClient()
+        {
+            using (var server = new Server())
+            {
+                JoinAsClient(server.port, HeroType.Orc, LobbyClient.TeamMember.Blue, 1);
+                string o = Until(x => x.Contains("shows 01Orc"));
+                Assert.Contains("shows 01Orc(Clone) of Player (view 10, team 1, mine), skin 1", o);
+                Assert.Contains("spawned 01Orc(Clone) of Player (view 10, team 1), skin 1", server.Text());
+                NetAttributesController mine = Hero("Player");
+                Assert.Equal(1, mine.skinIndex);
+                Assert.StartsWith("01Orc_Skin1", mine.transform.Find("Graphics/_high/body").GetComponent<Renderer>().material.name);
+                // a later client is handed the hero with its skin
+                PhotonPeer bob = Bare(server.port, "Bob", 7, 2);
+                string[] join = null;
+                var watch = Stopwatch.StartNew();
+                while (join == null && watch.ElapsedMilliseconds < 10000)
+                    foreach (string[] m in bob.Service())
+                        if (m[0] == "RPC" && m[1] == "PlayerConnectedClient" && m[3] == "10")
+                            join = m;
+                Assert.Equal(new[] { "Player", "1", "1" }, join[4..]);
                 bob.Disconnect();
             }
         }
