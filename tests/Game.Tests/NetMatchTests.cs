@@ -92,7 +92,7 @@ namespace Game.Tests
         }
 
         /// <summary>This process as the client the lobby handed the game server to.</summary>
-        internal static void JoinAsClient(int port, HeroType hero, LobbyClient.TeamMember team)
+        internal static void JoinAsClient(int port, HeroType hero, LobbyClient.TeamMember team, int skin = 0)
         {
             PlayerRun.Start();
             LobbyClient.gameServerHostName = "127.0.0.1";
@@ -100,6 +100,7 @@ namespace Game.Tests
             LobbyClient.playerName = "Player";
             LobbyClient.heroIndex = hero;
             LobbyClient.playerTeam = team;
+            LobbyClient.SkinIndex = skin;
             SceneManager.LoadScene("MultiplayerMatch");
         }
 
@@ -130,7 +131,7 @@ namespace Game.Tests
         {
             var peer = new PhotonPeer();
             Assert.True(peer.Connect("127.0.0.1", port));
-            peer.Send("CONNECT", name, hero, team);
+            peer.Send("CONNECT", name, hero, team, 0);
             return peer;
         }
 
@@ -186,15 +187,6 @@ namespace Game.Tests
                 }
                 Assert.Contains(bobHp, h => h < full);
                 bob.Disconnect();
-
-                // A skill asked for on the HUD is levelled and cast on the server.
-                Program.Run("tap LevelUp");
-                Program.Run("tap Skill01Slot");
-                watch.Restart();
-                while (!server.Text().Contains("casts skill 1") && watch.ElapsedMilliseconds < 20000)
-                    System.Threading.Thread.Sleep(10);
-                Assert.Contains("01Orc(Clone) skill 1 at level 1", server.Text());
-                Assert.Contains("01Orc(Clone) casts skill 1", server.Text());
             }
         }
 
@@ -231,7 +223,45 @@ namespace Game.Tests
                 // The swing's hit at level 1 (80, armor ignored) on the server; both clients get that health.
                 Assert.True(his.hpCurrent == full - 80, his.hpCurrent + " of " + full + "\n" + server.Text());
                 Assert.Equal(full - 80, bobHp.Find(h => h < full));
-                Assert.Contains("01Orc(Clone) casts skill 1", server.Text());
+
+                // The swing cools down (8 s) on the server and fills on the owner's HUD: a recast within it does nothing, one after it hits again.
+                EZGUIProgressBar bar = GameObject.Find("Skill01Slot/Cooldown").GetComponent<EZGUIProgressBar>();
+                Until(x => bar.Value > 0f && bar.Value < 1f, 5000);
+                var cooling = Stopwatch.StartNew();
+                float shown = bar.Value;
+                Program.Run("tap Skill01Slot");
+                Until(x => false, 2000);
+                Assert.True(his.hpCurrent == full - 80 && bar.Value > shown && bar.Value < 1f, his.hpCurrent + " " + shown + " " + bar.Value + "\n" + server.Text());
+                Until(x => cooling.ElapsedMilliseconds > 9500, 12000);
+                Assert.Equal(1f, bar.Value);
+                Program.Run("tap Skill01Slot");
+                Until(x => his.hpCurrent < full - 80, 10000);
+                Assert.True(his.hpCurrent == full - 160, his.hpCurrent + "\n" + server.Text());
+                bob.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void TheSkinPickedInTheLobbyIsTheHerosOnTheServerAndOnEveryClient()
+        {
+            using (var server = new Server())
+            {
+                JoinAsClient(server.port, HeroType.Orc, LobbyClient.TeamMember.Blue, 1);
+                string o = Until(x => x.Contains("shows 01Orc"));
+                Assert.Contains("shows 01Orc(Clone) of Player (view 10, team 1, mine), skin 1", o);
+                Assert.Contains("spawned 01Orc(Clone) of Player (view 10, team 1), skin 1", server.Text());
+                NetAttributesController mine = Hero("Player");
+                Assert.Equal(1, mine.skinIndex);
+                Assert.StartsWith("01Orc_Skin1", mine.transform.Find("Graphics/_high/body").GetComponent<Renderer>().material.name);
+                // a later client is handed the hero with its skin
+                PhotonPeer bob = Bare(server.port, "Bob", 7, 2);
+                string[] join = null;
+                var watch = Stopwatch.StartNew();
+                while (join == null && watch.ElapsedMilliseconds < 10000)
+                    foreach (string[] m in bob.Service())
+                        if (m[0] == "RPC" && m[1] == "PlayerConnectedClient" && m[3] == "10")
+                            join = m;
+                Assert.Equal(new[] { "Player", "1", "1" }, join[4..]);
                 bob.Disconnect();
             }
         }
