@@ -366,7 +366,7 @@ public class NetSceneInitializer : MonoBehaviour {
 		// Mutes all audio for the loading transition; whatever loads next must raise the volume
 		// again.
 		AudioListener.volume = 0;
-		LoadingManager.instance.SetLoadingLevel ("MainMenu_02", false, true, true);
+		LoadingManager.instance.SetLoadingLevel ("MainMenu_03", false, true, true);
 	}
 
 	void OnDestroy () {

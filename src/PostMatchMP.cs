@@ -67,8 +67,7 @@ public class PostMatchMP : MonoBehaviour {
 	private int[] iXPEarned					= new int[6] ;
 	
 	/// <summary>
-	/// Reward arrays are only read here, so every reward shown is 0 unless another class writes
-	/// them.
+	/// Rewards per slot, computed by the server in ClientPostMatch and handed over with the counters.
 	/// </summary>
 	private int[] iRewardMatch			    = new int[6] ;
 	private int[] iRewardVictoryBonus		= new int[6] ;
@@ -239,13 +238,36 @@ public class PostMatchMP : MonoBehaviour {
 	
 	/// <summary>
 	/// Hands the winner and every slot's counters to the clients, each slot as "minion kills, hero
-	/// kills, deaths, structures, level, XP" and the slots joined by ";".
+	/// kills, deaths, structures, level, XP" and its six rewards (computed here, once the last
+	/// kills are counted), the slots joined by ";".
 	/// </summary>
 	void ClientPostMatch() {
 		
+		// Rewards in gold: the match's kills at the stats' gold per kill, the victory bonus for the
+		// winning team, and a hero's, a tower's and the invincibility gold for the most hero kills,
+		// the most structures destroyed and the fewest deaths.
+		int fewestDeaths = int.MaxValue, mostHeroKills = 1, mostStructures = 1 ;
+		for( int i=0; i<6; i++ )
+		{
+			if( iDeaths[ i ] >= 0 ) fewestDeaths = Mathf.Min( fewestDeaths, iDeaths[ i ] ) ;
+			mostHeroKills = Mathf.Max( mostHeroKills, iHeroKills[ i ] ) ;
+			mostStructures = Mathf.Max( mostStructures, iStructuresDestroyed[ i ] ) ;
+		}
+		for( int i=0; i<6; i++ )
+		{
+			if( aiStats.matchPlayers[ i ] == null ) continue ;
+			iRewardMatch[ i ] = (int)( aiStats.goldPerMinion * iMinionKills[ i ] + aiStats.goldPerHero * iHeroKills[ i ] + aiStats.goldPerTower * iStructuresDestroyed[ i ] ) ;
+			iRewardVictoryBonus[ i ] = i / 3 == victoryTeam ? MapInfoLoader.victoryBonus : 0 ;
+			iRewardHeroKills[ i ] = iHeroKills[ i ] == mostHeroKills ? (int)aiStats.goldPerHero : 0 ;
+			iRewardStructuresKills[ i ] = iStructuresDestroyed[ i ] == mostStructures ? (int)aiStats.goldPerTower : 0 ;
+			iRewardFewerDeaths[ i ] = iDeaths[ i ] == fewestDeaths ? (int)aiStats.goldInvincibility : 0 ;
+			iRewardTotal[ i ] = iRewardMatch[ i ] + iRewardVictoryBonus[ i ] + iRewardHeroKills[ i ] + iRewardStructuresKills[ i ] + iRewardFewerDeaths[ i ] ;
+		}
+		
 		string stats = string.Empty ;
 		for( int i=0; i<6; i++ )
-			stats += iMinionKills[ i ] + "," + iHeroKills[ i ] + "," + iDeaths[ i ] + "," + iStructuresDestroyed[ i ] + "," + iLevel[ i ] + "," + iXPEarned[ i ] + ";" ;
+			stats += iMinionKills[ i ] + "," + iHeroKills[ i ] + "," + iDeaths[ i ] + "," + iStructuresDestroyed[ i ] + "," + iLevel[ i ] + "," + iXPEarned[ i ] + "," +
+				iRewardMatch[ i ] + "," + iRewardVictoryBonus[ i ] + "," + iRewardHeroKills[ i ] + "," + iRewardStructuresKills[ i ] + "," + iRewardFewerDeaths[ i ] + "," + iRewardTotal[ i ] + ";" ;
 		
 		GetComponent<uLink.NetworkView>().RPC( "ShowPostMatch", uLink.RPCMode.Others, victoryTeam, stats ) ;
 		
@@ -264,11 +286,22 @@ public class PostMatchMP : MonoBehaviour {
 			iStructuresDestroyed[ i ] = int.Parse( v[ 3 ] ) ;
 			iLevel[ i ] = int.Parse( v[ 4 ] ) ;
 			iXPEarned[ i ] = int.Parse( v[ 5 ] ) ;
+			iRewardMatch[ i ] = int.Parse( v[ 6 ] ) ;
+			iRewardVictoryBonus[ i ] = int.Parse( v[ 7 ] ) ;
+			iRewardHeroKills[ i ] = int.Parse( v[ 8 ] ) ;
+			iRewardStructuresKills[ i ] = int.Parse( v[ 9 ] ) ;
+			iRewardFewerDeaths[ i ] = int.Parse( v[ 10 ] ) ;
+			iRewardTotal[ i ] = int.Parse( v[ 11 ] ) ;
 		}
 		
 		Debug.Log( "PostMatchMP: match over, team " + victoryTeam + " wins" ) ;
 		UpdateLabels() ;
-		ShowStats() ;
+		// Slots 0-2 are team 0: this player's team won or lost; its rewards are credited.
+		int inx = NetInputController.instance.heroInfo.matchIndex ;
+		bool victory = victoryTeam == inx / 3 ;
+		if( victory ) aiStats.SetMatchWin( LayerMask.NameToLayer( "BlueSide" ) ) ;
+		Profile.instance.AddGold( iRewardTotal[ inx ] ) ;
+		endGameEffect.StartCoroutine( endGameEffect.SetAlpha( victory, Time.deltaTime ) ) ;
 		
 	}
 	
@@ -282,7 +315,9 @@ public class PostMatchMP : MonoBehaviour {
 	
 	void LeaveGame()
 	{			
-		LoadingManager.instance.SetLoadingLevel( "MainMenu_03", false, false, true, false ) ;
+		GameClient.isQuitingMatch = true ;
+		uLink.Network.Disconnect() ;
+		NetSceneInitializer.instance.QuitMatch() ;
 	}
 	
 	void UpdateLabels()

@@ -117,6 +117,10 @@ public static partial class Scenes
         aiStats.xpPerMinion = 20f;
         aiStats.xpPerHero = 100f;
         aiStats.xpPerTower = 50f;
+        aiStats.goldPerMinion = 5f;
+        aiStats.goldPerHero = 50f;
+        aiStats.goldPerTower = 100f;
+        aiStats.goldInvincibility = 50f;
         NetInputController input = Add<NetInputController>("InputManager");
         // a tap picks a unit or structure (all), or walks on the ground (movementMask)
         input.movementMask = 1 << LayerMask.NameToLayer("Default");
@@ -131,8 +135,16 @@ public static partial class Scenes
         post.AddComponent<uLink.NetworkView>().viewID = 6;
         PostMatchMP pm = post.AddComponent<PostMatchMP>();
         GameObject panel = Go("Stats", post);
-        pm.endGameEffect = Add<EndGameEffect>("EndGameEffect", post);
-        FillRefs(pm.endGameEffect);
+        // Victory or Defeat, and Next to the stats, wait behind the GUI camera (z -2000) until the match ends
+        EndGameEffect end = pm.endGameEffect = Add<EndGameEffect>("EndGameEffect", gui);
+        end.victoryTransform = Go("Victory", end.gameObject).transform;
+        end.victoryBackground = MAt<MeshRenderer>(end.victoryTransform.gameObject, "Background");
+        ScreenView.watched.Add(end.victoryText = MAt<MeshRenderer>(end.victoryTransform.gameObject, "VictoryText"));
+        end.defeatTransform = Go("Defeat", end.gameObject).transform;
+        end.defeatBackground = MAt<MeshRenderer>(end.defeatTransform.gameObject, "Background");
+        ScreenView.watched.Add(end.defeatText = MAt<MeshRenderer>(end.defeatTransform.gameObject, "DefeatText"));
+        end.buttonTransform = EZButton<EZGUIButton>("BtnEndGameNext", end.gameObject, pm, "ShowStats").transform;
+        end.nextText = MAt<SpriteText>(end.buttonTransform.gameObject, "Text");
         foreach (System.Reflection.FieldInfo f in typeof(PostMatchMP).GetFields())
             if (f.FieldType == typeof(SpriteText))
                 f.SetValue(pm, MAt<SpriteText>(panel, f.Name));

@@ -12,7 +12,7 @@ public static class ScreenView
     {
         var o = new List<string>();
         foreach (Renderer r in watched)
-            if (r != null && r.gameObject.activeInHierarchy && r.enabled)
+            if (r != null && r.gameObject.activeInHierarchy && r.enabled && !OutOfView(r))
                 o.Add("shown " + r.gameObject.name);
         foreach (UILabel l in Object.FindObjectsOfType<UILabel>())
             if (l.enabled && !string.IsNullOrEmpty(l.text))
@@ -32,10 +32,10 @@ public static class ScreenView
         return o;
     }
 
-    /// <summary>An EZGUI screen waiting far out of the GUI camera's view (as PostMatchMP does until the match ends).</summary>
+    /// <summary>An EZGUI screen waiting far out of the GUI camera's view (as PostMatchMP does until the match ends), or behind it (EndGameEffect's z -2000).</summary>
     static bool OutOfView(Component c)
     {
-        return c.transform.root.position.y >= 1000f;
+        return c.transform.root.position.y >= 1000f || c.transform.position.z <= -1000f;
     }
 
     /// <summary>The heroes, minions, towers and nexuses the main camera sees, at their screen point (for `touch X Y`).</summary>

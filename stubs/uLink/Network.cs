@@ -265,6 +265,7 @@ namespace uLink
 			if (server != null)
 				server.Disconnect();
 			server = null;
+			isClient = false;
 			lock (peers)
 			{
 				foreach (PhotonPeer p in peers)

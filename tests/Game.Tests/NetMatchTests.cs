@@ -309,6 +309,7 @@ namespace Game.Tests
             {
                 PhotonPeer bob;
                 NexusFalls(server, out bob);
+                Program.Run("tap BtnEndGameNext");
                 string screen = Program.Run("screen");
                 foreach (string shown in new[] { "valuesPlayerNames0: Player", "valuesPlayerNames3: Bob", "valuesStructuresDestroyed0: 1", "valuesStructuresDestroyed3: 0",
                     "valuesHeroKills0: 0", "valuesDeaths3: 0", "valuesLevel0: 1", "valuesLevel3: 1", "labelMatchDuration: Match duration: 00:" })
@@ -325,8 +326,13 @@ namespace Game.Tests
             {
                 PhotonPeer bob;
                 string o = NexusFalls(server, out bob);
+                // The blue team won: Victory, then Next brings the stats with this player's rewards (kills, victory bonus, most structures, fewest deaths), credited.
+                Assert.Contains("+ shown VictoryText", o);
+                Assert.DoesNotContain("labelBtnNext", o);
+                o = Program.Run("tap BtnEndGameNext");
                 Assert.Contains("+ text labelBtnNext: Next", o);
-                Assert.Equal(Vector3.zero, PostMatchMP.instance.transform.position);
+                Assert.Contains("+ text rewardValueTotal: 251", o);
+                Assert.Equal(251, PlayerPrefs.GetInt("_gold"));
                 // The server prints its log after its frame, so the line may come after the ShowPostMatch call.
                 var watch = Stopwatch.StartNew();
                 while (!server.Text().Contains("GameServer: post match results") && watch.ElapsedMilliseconds < 20000)
@@ -343,9 +349,11 @@ namespace Game.Tests
                 Assert.True(bobEnd);
                 bob.Disconnect();
 
-                // Next leaves the match for the menu.
+                // Next leaves the server and the match for the menu; the win is counted.
                 Program.Run("tap BtnNext");
+                Assert.False(uLink.Network.isClient);
                 Assert.Contains("loaded MainMenu_03", Until(x => x.Contains("loaded MainMenu_03"), 20000));
+                Assert.Equal(1, PlayerPrefs.GetInt(SaveKey.WINS));
             }
         }
     }
