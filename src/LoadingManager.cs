@@ -100,6 +100,23 @@ public class LoadingManager : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// uLink: the game server went away. A player who left on purpose (isQuitingMatch), or whose
+    /// match is over, is not told; any other is told so, and its OK takes it back to the menu.
+    /// </summary>
+    void uLink_OnDisconnectedFromServer()
+    {
+        if (!GameClient.isQuitingMatch && !PostMatchMP.instance.MatchEnded())
+            PopUpManager.instance.ShowMessageWithAction(Strings.MULTIPLAYER_MSG_CANT_CONNECT, new ConfirmationAction(string.Empty, string.Empty, OnDisconnectedFromServer));
+    }
+
+    /// <summary>uLink: no game server answered: the loading overlay goes and the player is told, as above.</summary>
+    void uLink_OnFailedToConnect()
+    {
+        DismissLoading();
+        uLink_OnDisconnectedFromServer();
+    }
+
     void OnDisconnectedFromServer()
     {
         SetLoadingLevel("MainMenu_03", false, false, false);

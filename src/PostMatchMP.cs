@@ -79,7 +79,8 @@ public class PostMatchMP : MonoBehaviour {
 	private int victoryTeam = -1 ;
     
     /// <summary>
-    /// Stays false until the server path of MatchEnded(int) stores a non-negative winning team.
+    /// True once the winning team is known: on the server from MatchEnded(int), on a client from
+    /// ShowPostMatch.
     /// </summary>
     public bool MatchEnded()
     
@@ -160,8 +161,7 @@ public class PostMatchMP : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Runs only on the server. Clients never record the winner here, so MatchEnded() stays false
-	/// for them.
+	/// Runs only on the server; clients learn the winner from ShowPostMatch.
 	/// </summary>
 	public void MatchEnded( int victoriousTeam )
 	{

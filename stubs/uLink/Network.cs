@@ -4,7 +4,9 @@
 // the number of the connection it came from (0 for a client's calls from the server). A client
 // connects with its login data ("CONNECT"); the server's Instantiate makes a prefab on every side
 // under one view id ("INSTANTIATE"), and a connection that comes later gets the instantiations and
-// buffered RPCs made before it.
+// buffered RPCs made before it. As uLink does, it tells the scene's scripts of a connection that ends
+// (uLink_OnDisconnectedFromServer on a client, uLink_OnPlayerDisconnected on the server) or that no
+// server answered (uLink_OnFailedToConnect).
 using System.Collections.Generic;
 using System.Globalization;
 using System.Net;
@@ -54,6 +56,8 @@ namespace uLink
 		static PhotonPeer server;
 		static readonly List<object[]> buffered = new List<object[]>();
 		static readonly HashSet<int> joined = new HashSet<int>();
+		static readonly HashSet<int> dropped = new HashSet<int>();
+		static bool failed;
 		static int nextViewID = 10;
 
 		/// <summary>Starts the game server on 127.0.0.1:port.</summary>
@@ -96,6 +100,9 @@ namespace uLink
 			server = new PhotonPeer();
 			isClient = server.Connect(host, port);
 			server.Send("CONNECT", loginData);
+			if (!isClient)
+				server = null;
+			failed = !isClient;
 			return isClient;
 		}
 
@@ -135,7 +142,9 @@ namespace uLink
 			List<string> data = new List<string>();
 			foreach (object o in initialData)
 				data.Add(System.Convert.ToString(o, CultureInfo.InvariantCulture));
-			return Make(serverPrefab, (int)args[0], position, rotation, data.ToArray());
+			GameObject go = Make(serverPrefab, (int)args[0], position, rotation, data.ToArray());
+			go.GetComponent<NetworkView>().owner = owner;
+			return go;
 		}
 
 		/// <summary>Instantiate without an owner: creatorPrefab on the server, othersPrefab on every client.</summary>
@@ -244,17 +253,41 @@ namespace uLink
 				}
 		}
 
+		/// <summary>The calls that arrived since the last frame; a connection found closed (or refused) is reported first.</summary>
 		public static List<KeyValuePair<int, string[]>> Receive()
 		{
 			List<KeyValuePair<int, string[]>> list = new List<KeyValuePair<int, string[]>>();
+			if (failed)
+			{
+				failed = false;
+				Report("uLink_OnFailedToConnect", null);
+			}
+			if (server != null && !server.Connected)
+				Disconnect();
 			if (server != null)
 				foreach (string[] call in server.Service())
 					list.Add(new KeyValuePair<int, string[]>(0, call));
+			List<int> gone = new List<int>();
 			lock (peers)
 				for (int i = 0; i < peers.Count; i++)
+				{
 					foreach (string[] call in peers[i].Service())
 						list.Add(new KeyValuePair<int, string[]>(i, call));
+					if (joined.Contains(i) && !peers[i].Connected && dropped.Add(i))
+						gone.Add(i);
+				}
+			foreach (int i in gone)
+				Report("uLink_OnPlayerDisconnected", new NetworkPlayer { id = i });
 			return list;
+		}
+
+		/// <summary>uLink's message to every script of the scene.</summary>
+		static void Report(string message, object arg)
+		{
+			HashSet<GameObject> told = new HashSet<GameObject>();
+			foreach (MonoBehaviour b in Object.FindObjectsOfType<MonoBehaviour>())
+				if (told.Add(b.gameObject))
+					b.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
 		}
 
 		public static void Disconnect()
@@ -262,6 +295,7 @@ namespace uLink
 			if (listener != null)
 				listener.Stop();
 			listener = null;
+			bool wasClient = server != null;
 			if (server != null)
 				server.Disconnect();
 			server = null;
@@ -272,7 +306,10 @@ namespace uLink
 					p.Disconnect();
 				peers.Clear();
 				joined.Clear();
+				dropped.Clear();
 			}
+			if (wasClient)
+				Report("uLink_OnDisconnectedFromServer", null);
 		}
 	}
 }

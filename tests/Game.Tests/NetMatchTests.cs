@@ -64,6 +64,12 @@ namespace Game.Tests
                 }
             }
 
+            /// <summary>Types quit into the server, as its user would.</summary>
+            public void Quit()
+            {
+                process.StandardInput.WriteLine("quit");
+            }
+
             public string Text()
             {
                 lock (output) return output.ToString();
@@ -316,6 +322,30 @@ namespace Game.Tests
                     Assert.True(screen.Contains("text " + shown), shown + "\n" + screen);
                 Assert.DoesNotContain("valuesPlayerNames1", screen);
                 bob.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void DroppedPlayersHeroLeavesAndAServerThatQuitsSendsTheClientBackToTheMenu()
+        {
+            using (var server = new Server())
+            {
+                JoinAsClient(server.port, HeroType.Orc, LobbyClient.TeamMember.Blue);
+                Until(x => x.Contains("shows 01Orc"));
+                PhotonPeer bob = Bare(server.port, "Bob", 7, 2);
+                Until(x => x.Contains("shows 08RedStorm"));
+                // Bob's connection drops: the server takes his hero out of the match, and this client sees it go.
+                bob.Disconnect();
+                Until(x => Hero("Bob").transform.position.x < -1000f);
+                Assert.True(Hero("Bob").transform.position.x < -1000f, server.Text());
+                Assert.Contains("GameServer: 08RedStorm(Clone) leaves the match", server.Text());
+                server.Quit();
+                string o = Until(x => x.Contains("Can't connect"));
+                Assert.Contains("Can't connect to the server.", o);
+                Assert.False(uLink.Network.isClient);
+                // The message's OK takes the player back to the menu.
+                Program.Run("tap SelectButton#2");
+                Assert.Contains("loaded MainMenu_03", Until(x => x.Contains("loaded MainMenu_03"), 20000));
             }
         }
 
