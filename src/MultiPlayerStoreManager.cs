@@ -108,6 +108,8 @@ public class MultiPlayerStoreManager : MonoBehaviour {
 		}
 	}
 	void Start() {
+		// Outside the shop, the back button opens the pause menu.
+		BackButtonManager.instance.SetButtonFunction(options.Pause);
 		GameObject btnStore = GameObject.Find("BtnStore");
 		// Points the shared HUD store button at this instance, so its press reaches this shop.
 		btnStore.GetComponent<EZGUIButton>().scriptWithMethodToInvoke = this;
@@ -187,6 +189,7 @@ public class MultiPlayerStoreManager : MonoBehaviour {
 		// The list is rebuilt after a short delay, likely so the panel's BringIn animation has
 		// begun; closing cancels this pending call.
 		Invoke("RefreshItemList", 0.2f);
+		BackButtonManager.instance.SetButtonFunction(CloseStore);
 	}
 	
 	/// <summary>
@@ -207,6 +210,7 @@ public class MultiPlayerStoreManager : MonoBehaviour {
 		UpdateItemSlots();
 		UpdateStoreSlots();
 		panelManager.Dismiss();
+		BackButtonManager.instance.SetButtonFunction(options.Pause);
 	}
 	
 	public void CloseImmediate() {

@@ -101,6 +101,8 @@ public class NetPauseCharacterStats : MonoBehaviour
         options.ShowHUD_Network();
         transform.position = new Vector3(0, -2000, 22);
         isOpened = false;
+        if (options.paused)
+            options.Resume();
     }
 
     /// <summary>
@@ -132,6 +134,7 @@ public class NetPauseCharacterStats : MonoBehaviour
     void ConfirmQuit()
     {
         GameClient.isQuitingMatch = true;
+        uLink.Network.Disconnect();
         LoadingManager.instance.SetLoadingLevel("MainMenu_03", false, false, true, false);
     }
 
@@ -284,7 +287,9 @@ public class NetPauseCharacterStats : MonoBehaviour
 
     public void IncreaseSkillLevel()
     {
-        // Redraws the panel after a level-up and keeps the HUD and messages hidden.
+        // The server levels the skill (the input controller's request, as the HUD's level-up
+        // button sends it); the panel is redrawn and the HUD and messages stay hidden.
+        NetInputController.instance.IncreaseSkillLevel(selectedSkill + 1);
         RefreshSkillPanel();
         options.HideHUD();
         NetSceneInitializer.instance.HideMessage(true);

@@ -462,6 +462,12 @@ public class Options : MonoBehaviour
             // While character stats are open, the back button closes them rather than resuming.
             BackButtonManager.instance.SetButtonFunction(this.characterStats.HideCharacterStats);
         }
+        else if (isMultiplayer)
+        {
+            NetPauseCharacterStats.instance.ShowCharacterStats();
+            this.Dismiss();
+            BackButtonManager.instance.SetButtonFunction(NetPauseCharacterStats.instance.HideCharacterStats);
+        }
     }
 
     public void Pause()
@@ -478,7 +484,9 @@ public class Options : MonoBehaviour
         {
             // Order on pause: hide messages, stop looping sounds, show the panel, hide the HUD,
             // then show character stats.
-            SceneInitializer.instance.HideMessage(true);
+            // A networked match hides its messages as its character stats open.
+            if (!isMultiplayer)
+                SceneInitializer.instance.HideMessage(true);
             AudioManager.instance.LoopSounds(false);
             this.myTransform.position = Vector3.zero;
             this.HideHUD();
@@ -528,7 +536,12 @@ public class Options : MonoBehaviour
             this.HUDPanel.SetActive(false);
         }
         // itemManager is taken from ItemManager.instance in Start, so this assumes an item manager
-        // existed at that time.
+        // existed at that time; a networked match has neither it nor InputController.
+        if (isMultiplayer)
+        {
+            HideInterface = true;
+            return;
+        }
         this.itemManager.ShowSlots(false);
         if (InputController.instance.joystickInput)
         {

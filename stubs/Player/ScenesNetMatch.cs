@@ -79,6 +79,7 @@ public static partial class Scenes
         Go("AudioListener");
         Go("CameraBuffer");
         Go("setas");
+        Add<Camera>("MinimapCamera");
         Go("Analytics").AddComponent<Analytics>();
         GameObject gui = Go("GUICamera");
         gui.AddComponent<Camera>();
@@ -166,6 +167,7 @@ public static partial class Scenes
             pm.heroIconBorders[i] = MAt<MeshRenderer>(panel, "Slot" + i + "/Border");
         }
         BuildNetStore(gui, hud);
+        BuildNetPause();
         // the game's connection: GameServer on the server, GameClient on a player, under one view id
         GameObject game = Go(uLink.Network.isServer ? "GameServer" : "GameClient");
         game.AddComponent<uLink.NetworkView>().viewID = 5;
@@ -199,6 +201,8 @@ public static partial class Scenes
         PopUpManager popUps = BuildPopUpManager(gui, gui.GetComponent<Camera>());
         Options options = Add<Options>("Pause");
         options.isPause = true;
+        options.isMultiplayer = true;
+        EZButton<EZGUIButton>("PauseButton", hud, options, "Pause");
         FillRefs(options);
         GameObject go = Go("MultiPlayerStoreManager", gui);
         go.AddComponent<EZGUIPanelManager>();
@@ -223,6 +227,25 @@ public static partial class Scenes
         info.itemTemplate = GameObject.CreatePrefab("ItemTemplateInGame_MP");
         ItemTemplateInGame_MP template = info.itemTemplate.AddComponent<ItemTemplateInGame_MP>();
         FillRefs(template);
+    }
+
+    /// <summary>
+    /// The networked pause's character stats (out of view until the pause shows them): the skill
+    /// choices, the skill level-up, resume, and the leave-the-match button with its confirmation.
+    /// </summary>
+    static void BuildNetPause()
+    {
+        NetPauseCharacterStats stats = Add<NetPauseCharacterStats>("PauseCharacter");
+        stats.transform.position = new Vector3(0f, -2000f, 22f);
+        for (int i = 1; i <= 4; i++)
+            IntButton(Go("SelectSkill" + i, stats.gameObject), "SelectSkill", i).Target = stats.gameObject;
+        stats.skillLevelUp = EZButton<EZGUIButton>("SkillLevelUpButton", stats.gameObject, stats, "IncreaseSkillLevel");
+        stats.skillLevelUp.gameObject.AddComponent<MeshRenderer>();
+        EZButton<EZGUIButton>("CharacterResumeButton", stats.gameObject, stats, "HideCharacterStats");
+        EZButton<EZGUIButton>("MainMenuButton", stats.gameObject, stats, "QuitMatch");
+        stats.skillIcons = new SimpleSprite[Math.Min(4, Constants.UV_SKILL_ICONS.Length)];
+        stats.skillBorders = new Transform[4];
+        FillRefs(stats);
     }
 
     /// <summary>A HUD button sending its slot number to the input controller (SetSkillSlot targets it at InputManager).</summary>

@@ -32,10 +32,10 @@ public static class ScreenView
         return o;
     }
 
-    /// <summary>An EZGUI screen waiting far out of the GUI camera's view (as PostMatchMP does until the match ends), or behind it (EndGameEffect's z -2000).</summary>
+    /// <summary>An EZGUI screen waiting far out of the GUI camera's view (PostMatchMP until the match ends, a pause panel at y -2000), or behind it (EndGameEffect's z -2000).</summary>
     static bool OutOfView(Component c)
     {
-        return c.transform.root.position.y >= 1000f || c.transform.position.z <= -1000f;
+        return Mathf.Abs(c.transform.root.position.y) >= 1000f || c.transform.position.z <= -1000f;
     }
 
     /// <summary>The heroes, minions, towers and nexuses the main camera sees, at their screen point (for `touch X Y`).</summary>

@@ -140,6 +140,16 @@ namespace Game.Tests
             return peer;
         }
 
+        /// <summary>This client's Orc (blue) and Bob's Red Storm (red, a bare connection) join the match.</summary>
+        static PhotonPeer OrcAndBob(Server server)
+        {
+            JoinAsClient(server.port, HeroType.Orc, LobbyClient.TeamMember.Blue);
+            Until(x => x.Contains("shows 01Orc"));
+            PhotonPeer bob = Bare(server.port, "Bob", 7, 2);
+            Until(x => x.Contains("shows 08RedStorm"));
+            return bob;
+        }
+
         internal static NetAttributesController Hero(string userName)
         {
             foreach (NetAttributesController a in UnityEngine.Object.FindObjectsOfType<NetAttributesController>())
@@ -330,25 +340,70 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void DroppedPlayersHeroLeavesAndAServerThatQuitsSendsTheClientBackToTheMenu()
+        public void PauseShowsTheCharacterStatsLevelsASkillThroughTheServerAndLeavesWithTheConfirmation()
+        {
+            using (var server = new Server())
+            {
+                PhotonPeer bob = OrcAndBob(server);
+                // The pause shows the hero's stats; its level-up asks the server, which then casts the skill (a level-0 skill is never cast).
+                Assert.Contains("+ text heroName: Orc", Program.Run("tap PauseButton"));
+                Program.Run("tap SelectSkill1");
+                Program.Run("tap SkillLevelUpButton");
+                Assert.Contains("+ button Skill01Slot", Program.Run("tap CharacterResumeButton"));
+                Program.Run("tap Skill01Slot");
+                Until(x => Hero("Player").skillController.skillState[0] == NetSkillController.state.InCooldown, 10000);
+                Assert.Equal(NetSkillController.state.InCooldown, Hero("Player").skillController.skillState[0]);
+                // Leaving asks first, then disconnects (the server takes the hero out) and loads the menu, untold.
+                Program.Run("tap PauseButton");
+                Assert.Contains("Leave the match and go back to the menu?", Program.Run("tap MainMenuButton"));
+                Program.Run("tap ConfirmationYes");
+                Assert.False(uLink.Network.isClient);
+                string o = Until(x => x.Contains("loaded MainMenu_03"), 20000);
+                Assert.Contains("loaded MainMenu_03", o);
+                Assert.DoesNotContain("Can't connect", o);
+                var watch = Stopwatch.StartNew();
+                while (!server.Text().Contains("01Orc(Clone) leaves the match") && watch.ElapsedMilliseconds < 10000)
+                    System.Threading.Thread.Sleep(10);
+                Assert.Contains("GameServer: 01Orc(Clone) leaves the match", server.Text());
+                bob.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void EscapePausesAndResumesTheNetworkedMatch()
         {
             using (var server = new Server())
             {
                 JoinAsClient(server.port, HeroType.Orc, LobbyClient.TeamMember.Blue);
                 Until(x => x.Contains("shows 01Orc"));
-                PhotonPeer bob = Bare(server.port, "Bob", 7, 2);
-                Until(x => x.Contains("shows 08RedStorm"));
+                // The back key is the pause's (the store binds it), then the character stats' close.
+                Assert.Contains("+ text heroName: Orc", Program.Run("key Escape"));
+                string o = Program.Run("key Escape");
+                Assert.Contains("- text heroName: Orc", o);
+                Assert.Contains("+ button PauseButton", o);
+                Assert.Contains("+ text heroName: Orc", Program.Run("key Escape"));
+            }
+        }
+
+        [Fact]
+        public void DroppedPlayersHeroLeavesAndAServerThatQuitsSendsTheClientBackToTheMenu()
+        {
+            using (var server = new Server())
+            {
+                PhotonPeer bob = OrcAndBob(server);
                 // Bob's connection drops: the server takes his hero out of the match, and this client sees it go.
                 bob.Disconnect();
                 Until(x => Hero("Bob").transform.position.x < -1000f);
                 Assert.True(Hero("Bob").transform.position.x < -1000f, server.Text());
                 Assert.Contains("GameServer: 08RedStorm(Clone) leaves the match", server.Text());
+                // (the loading overlay's fade out, as the match started, is over)
+                Program.Run("wait 1");
                 server.Quit();
                 string o = Until(x => x.Contains("Can't connect"));
                 Assert.Contains("Can't connect to the server.", o);
                 Assert.False(uLink.Network.isClient);
                 // The message's OK takes the player back to the menu.
-                Program.Run("tap SelectButton#2");
+                Program.Run("tap MessagePopUp/SelectButton");
                 Assert.Contains("loaded MainMenu_03", Until(x => x.Contains("loaded MainMenu_03"), 20000));
             }
         }
