@@ -168,6 +168,19 @@ public static partial class Scenes
         }
         BuildNetStore(gui, hud);
         BuildNetPause();
+        // the pings: a HUD button arms one, the next tap places it; a marker per player
+        GameObject pings = Go("PingManager");
+        pings.AddComponent<uLink.NetworkView>().viewID = 7;
+        PingManager pingManager = pings.AddComponent<PingManager>();
+        pingManager.pingObjects = new PingObject[6];
+        for (int i = 0; i < 6; i++)
+        {
+            PingObject ping = pingManager.pingObjects[i] = Add<PingObject>("Ping" + i, pings);
+            ping.target_3D = MAt<MeshRenderer>(ping.gameObject, "Ping" + i + "Mark").transform;
+            ping.target_mini_map = MAt<MeshRenderer>(ping.gameObject, "MiniMap").transform;
+            ScreenView.watched.Add(ping.target_3D.GetComponent<Renderer>());
+        }
+        EZButton<EZGUIButton>("PingButton", hud, input, "SelectPing");
         // the game's connection: GameServer on the server, GameClient on a player, under one view id
         GameObject game = Go(uLink.Network.isServer ? "GameServer" : "GameClient");
         game.AddComponent<uLink.NetworkView>().viewID = 5;

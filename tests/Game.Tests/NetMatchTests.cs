@@ -386,6 +386,28 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void APingGoesThroughTheServerToThePlayersTeam()
+        {
+            using (var server = new Server())
+            {
+                PhotonPeer bob = OrcAndBob(server);
+                // The ping button arms a ping; the next tap on the ground places it.
+                Program.Run("tap PingButton");
+                Program.Run("touch 800 300");
+                Program.Run("release 800 300");
+                Assert.Contains("+ shown Ping0Mark", Until(x => x.Contains("shown Ping0Mark"), 10000));
+                // Every client gets it from the server; a client shows it only when player 0 (blue) is on its team.
+                var watch = Stopwatch.StartNew();
+                bool relayed = false;
+                while (!relayed && watch.ElapsedMilliseconds < 10000)
+                    foreach (string[] m in bob.Service())
+                        relayed |= m[0] == "RPC" && m[1] == "PingToAllies" && m[2] == "7" && m[6] == "0";
+                Assert.True(relayed);
+                bob.Disconnect();
+            }
+        }
+
+        [Fact]
         public void DroppedPlayersHeroLeavesAndAServerThatQuitsSendsTheClientBackToTheMenu()
         {
             using (var server = new Server())
