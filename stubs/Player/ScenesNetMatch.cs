@@ -146,6 +146,8 @@ public static partial class Scenes
         ScreenView.watched.Add(end.defeatText = MAt<MeshRenderer>(end.defeatTransform.gameObject, "DefeatText"));
         end.buttonTransform = EZButton<EZGUIButton>("BtnEndGameNext", end.gameObject, pm, "ShowStats").transform;
         end.nextText = MAt<SpriteText>(end.buttonTransform.gameObject, "Text");
+        foreach (Transform t in end.transform)
+            t.localPosition = new Vector3(0f, 0f, -2000f);
         foreach (System.Reflection.FieldInfo f in typeof(PostMatchMP).GetFields())
             if (f.FieldType == typeof(SpriteText))
                 f.SetValue(pm, MAt<SpriteText>(panel, f.Name));
@@ -179,6 +181,7 @@ public static partial class Scenes
             ping.target_3D = MAt<MeshRenderer>(ping.gameObject, "Ping" + i + "Mark").transform;
             ping.target_mini_map = MAt<MeshRenderer>(ping.gameObject, "MiniMap").transform;
             ScreenView.watched.Add(ping.target_3D.GetComponent<Renderer>());
+            ping.target_3D.GetComponent<Renderer>().enabled = false;
         }
         EZButton<EZGUIButton>("PingButton", hud, input, "SelectPing");
         // the game's connection: GameServer on the server, GameClient on a player, under one view id

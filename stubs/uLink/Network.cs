@@ -262,18 +262,23 @@ namespace uLink
 				failed = false;
 				Report("uLink_OnFailedToConnect", null);
 			}
-			if (server != null && !server.Connected)
-				Disconnect();
 			if (server != null)
+			{
+				// the calls that came before the connection closed go first, its end on the next frame
+				bool closed = !server.Connected;
 				foreach (string[] call in server.Service())
 					list.Add(new KeyValuePair<int, string[]>(0, call));
+				if (closed && list.Count == 0)
+					Disconnect();
+			}
 			List<int> gone = new List<int>();
 			lock (peers)
 				for (int i = 0; i < peers.Count; i++)
 				{
+					bool closed = !peers[i].Connected;
 					foreach (string[] call in peers[i].Service())
 						list.Add(new KeyValuePair<int, string[]>(i, call));
-					if (joined.Contains(i) && !peers[i].Connected && dropped.Add(i))
+					if (closed && joined.Contains(i) && dropped.Add(i))
 						gone.Add(i);
 				}
 			foreach (int i in gone)

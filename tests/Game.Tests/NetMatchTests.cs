@@ -460,9 +460,11 @@ namespace Game.Tests
                 Assert.True(bobEnd);
                 bob.Disconnect();
 
-                // Next leaves the server and the match for the menu; the win is counted.
-                Program.Run("tap BtnNext");
+                // The server's fresh match ends this connection: a player whose match is over is not told.
+                Assert.DoesNotContain("Can't connect", Until(x => !uLink.Network.isClient, 20000));
                 Assert.False(uLink.Network.isClient);
+                // Next goes to the menu; the win is counted.
+                Program.Run("tap BtnNext");
                 Assert.Contains("loaded MainMenu_03", Until(x => x.Contains("loaded MainMenu_03"), 20000));
                 Assert.Equal(1, PlayerPrefs.GetInt(SaveKey.WINS));
             }
