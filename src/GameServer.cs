@@ -45,17 +45,6 @@ public class GameServer : MonoBehaviour
         }
     }
 
-    /// <summary>A player's connection is gone: its hero leaves the match.</summary>
-    void uLink_OnPlayerDisconnected(uLink.NetworkPlayer player)
-    {
-        foreach (uLink.NetworkView v in FindObjectsOfType<uLink.NetworkView>())
-            if (v.owner != null && v.owner.id == player.id)
-            {
-                Debug.Log("GameServer: " + v.name + " leaves the match");
-                v.SendMessage("Disconnection");
-            }
-    }
-
     /// <summary>A joining hero, on the server and on each client: its account, side and skills, and its slot among the match's players.</summary>
     public static void SetUpHero(GameObject go, string account, int team)
     {
@@ -79,6 +68,17 @@ public class GameServer : MonoBehaviour
     {
         foreach (Transform slot in GameObject.Find("ItemsSlots").transform)
             slot.gameObject.SetActive(true);
+    }
+
+    /// <summary>A player's connection is gone: its hero leaves the match.</summary>
+    void uLink_OnPlayerDisconnected(uLink.NetworkPlayer player)
+    {
+        foreach (uLink.NetworkView v in FindObjectsOfType<uLink.NetworkView>())
+            if (v.owner != null && v.owner.id == player.id)
+            {
+                Debug.Log("GameServer: " + v.name + " leaves the match");
+                v.SendMessage("Disconnection");
+            }
     }
 
     public void SetPostMatchResults(string results)

@@ -79,7 +79,7 @@ public static partial class Scenes
         Go("AudioListener");
         Go("CameraBuffer");
         Go("setas");
-        Add<Camera>("MinimapCamera");
+        Go("MinimapCamera");
         Go("Analytics").AddComponent<Analytics>();
         GameObject gui = Go("GUICamera");
         gui.AddComponent<Camera>();

@@ -12,18 +12,18 @@ public static class ScreenView
     {
         var o = new List<string>();
         foreach (Renderer r in watched)
-            if (r != null && r.gameObject.activeInHierarchy && r.enabled && !OutOfView(r))
+            if (r != null && r.gameObject.activeInHierarchy && r.enabled && !Hidden(r))
                 o.Add("shown " + r.gameObject.name);
         foreach (UILabel l in Object.FindObjectsOfType<UILabel>())
             if (l.enabled && !string.IsNullOrEmpty(l.text))
                 o.Add("label " + l.gameObject.name + ": " + l.text);
         foreach (SpriteText l in Object.FindObjectsOfType<SpriteText>())
-            if (!string.IsNullOrEmpty(l.Text) && !OutOfView(l))
+            if (!string.IsNullOrEmpty(l.Text) && !Hidden(l))
                 o.Add("text " + l.gameObject.name + ": " + l.Text);
         foreach (UIButton b in Object.FindObjectsOfType<UIButton>())
             o.Add("button " + b.gameObject.name + (b.isEnabled ? string.Empty : " (disabled)"));
         foreach (EZGUIButton b in Object.FindObjectsOfType<EZGUIButton>())
-            if (!OutOfView(b))
+            if (!Hidden(b))
                 o.Add("button " + b.gameObject.name + (b.controlState != EZGUIButton.CONTROL_STATE.Disabled ? string.Empty : " (disabled)"));
         foreach (UISprite s in Object.FindObjectsOfType<UISprite>())
             if (s.enabled && !string.IsNullOrEmpty(s.spriteName) && s.GetComponent<UIButton>() == null)
@@ -32,10 +32,10 @@ public static class ScreenView
         return o;
     }
 
-    /// <summary>An EZGUI screen waiting far out of the GUI camera's view (PostMatchMP until the match ends, a pause panel at y -2000), or behind it (EndGameEffect's z -2000).</summary>
+    /// <summary>An EZGUI screen waiting far out of the GUI camera's view (as PostMatchMP does until the match ends, a hidden popup below).</summary>
     static bool OutOfView(Component c)
     {
-        return Mathf.Abs(c.transform.root.position.y) >= 1000f || c.transform.position.z <= -1000f;
+        return Mathf.Abs(c.transform.root.position.y) >= 1000f;
     }
 
     /// <summary>The heroes, minions, towers and nexuses the main camera sees, at their screen point (for `touch X Y`).</summary>
@@ -74,5 +74,11 @@ public static class ScreenView
             if (t.name == name && t.gameObject.activeInHierarchy)
                 return t.gameObject;
         return null;
+    }
+
+    /// <summary>Out of view, or behind the GUI camera (EndGameEffect's art waits at z -2000).</summary>
+    static bool Hidden(Component c)
+    {
+        return OutOfView(c) || c.transform.position.z <= -1000f;
     }
 }
