@@ -408,7 +408,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void DroppedPlayersHeroLeavesAndAServerThatQuitsSendsTheClientBackToTheMenu()
+        public void DroppedPlayersHeroLeavesAndALostOrMissingServerIsToldAndLeadsBackToTheMenu()
         {
             using (var server = new Server())
             {
@@ -427,6 +427,9 @@ namespace Game.Tests
                 // The message's OK takes the player back to the menu.
                 Program.Run("tap MessagePopUp/SelectButton");
                 Assert.Contains("loaded MainMenu_03", Until(x => x.Contains("loaded MainMenu_03"), 20000));
+                // A client handed a server that is not there is told so too.
+                JoinAsClient(server.port, HeroType.Orc, LobbyClient.TeamMember.Blue);
+                Assert.Contains("Can't connect to the server.", Until(x => x.Contains("Can't connect"), 10000));
             }
         }
 
