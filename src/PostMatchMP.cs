@@ -296,7 +296,8 @@ public class PostMatchMP : MonoBehaviour {
 		
 		Debug.Log( "PostMatchMP: match over, team " + victoryTeam + " wins" ) ;
 		UpdateLabels() ;
-		// Slots 0-2 are team 0: this player's team won or lost; its rewards are credited.
+		// Slots 0-2 are team 0: this player's team won or lost (NetAIStats counts a win for the blue
+		// side, the player's side as in single player); its rewards are credited.
 		int inx = NetInputController.instance.heroInfo.matchIndex ;
 		bool victory = victoryTeam == inx / 3 ;
 		if( victory ) aiStats.SetMatchWin( LayerMask.NameToLayer( "BlueSide" ) ) ;

@@ -253,7 +253,7 @@ namespace uLink
 				}
 		}
 
-		/// <summary>The calls that arrived since the last frame; a connection found closed (or refused) is reported first.</summary>
+		/// <summary>The calls that arrived since the last frame; a refused connection, a dropped player and a closed server connection (once its last calls are handed over) are reported.</summary>
 		public static List<KeyValuePair<int, string[]>> Receive()
 		{
 			List<KeyValuePair<int, string[]>> list = new List<KeyValuePair<int, string[]>>();
