@@ -72,6 +72,17 @@ public class GameServer : MonoBehaviour
             slot.gameObject.SetActive(true);
     }
 
+    /// <summary>A player's connection is gone: its hero leaves the match.</summary>
+    void uLink_OnPlayerDisconnected(uLink.NetworkPlayer player)
+    {
+        foreach (uLink.NetworkView v in FindObjectsOfType<uLink.NetworkView>())
+            if (v.owner != null && v.owner.id == player.id)
+            {
+                Debug.Log("GameServer: " + v.name + " leaves the match");
+                v.SendMessage("Disconnection");
+            }
+    }
+
     public void SetPostMatchResults(string results)
     {
         postMatchResults = results;

@@ -79,6 +79,7 @@ public static partial class Scenes
         Go("AudioListener");
         Go("CameraBuffer");
         Go("setas");
+        Go("MinimapCamera");
         Go("Analytics").AddComponent<Analytics>();
         GameObject gui = Go("GUICamera");
         gui.AddComponent<Camera>();
@@ -117,6 +118,10 @@ public static partial class Scenes
         aiStats.xpPerMinion = 20f;
         aiStats.xpPerHero = 100f;
         aiStats.xpPerTower = 50f;
+        aiStats.goldPerMinion = 5f;
+        aiStats.goldPerHero = 50f;
+        aiStats.goldPerTower = 100f;
+        aiStats.goldInvincibility = 50f;
         NetInputController input = Add<NetInputController>("InputManager");
         // a tap picks a unit or structure (all), or walks on the ground (movementMask)
         input.movementMask = 1 << LayerMask.NameToLayer("Default");
@@ -131,8 +136,18 @@ public static partial class Scenes
         post.AddComponent<uLink.NetworkView>().viewID = 6;
         PostMatchMP pm = post.AddComponent<PostMatchMP>();
         GameObject panel = Go("Stats", post);
-        pm.endGameEffect = Add<EndGameEffect>("EndGameEffect", post);
-        FillRefs(pm.endGameEffect);
+        // Victory or Defeat, and Next to the stats, wait behind the GUI camera (z -2000) until the match ends
+        EndGameEffect end = pm.endGameEffect = Add<EndGameEffect>("EndGameEffect", gui);
+        end.victoryTransform = Go("Victory", end.gameObject).transform;
+        end.victoryBackground = MAt<MeshRenderer>(end.victoryTransform.gameObject, "Background");
+        ScreenView.watched.Add(end.victoryText = MAt<MeshRenderer>(end.victoryTransform.gameObject, "VictoryText"));
+        end.defeatTransform = Go("Defeat", end.gameObject).transform;
+        end.defeatBackground = MAt<MeshRenderer>(end.defeatTransform.gameObject, "Background");
+        ScreenView.watched.Add(end.defeatText = MAt<MeshRenderer>(end.defeatTransform.gameObject, "DefeatText"));
+        end.buttonTransform = EZButton<EZGUIButton>("BtnEndGameNext", end.gameObject, pm, "ShowStats").transform;
+        end.nextText = MAt<SpriteText>(end.buttonTransform.gameObject, "Text");
+        foreach (Transform t in end.transform)
+            t.localPosition = new Vector3(0f, 0f, -2000f);
         foreach (System.Reflection.FieldInfo f in typeof(PostMatchMP).GetFields())
             if (f.FieldType == typeof(SpriteText))
                 f.SetValue(pm, MAt<SpriteText>(panel, f.Name));
@@ -154,6 +169,21 @@ public static partial class Scenes
             pm.heroIconBorders[i] = MAt<MeshRenderer>(panel, "Slot" + i + "/Border");
         }
         BuildNetStore(gui, hud);
+        BuildNetPause();
+        // the pings: a HUD button arms one, the next tap places it; a marker per player
+        GameObject pings = Go("PingManager");
+        pings.AddComponent<uLink.NetworkView>().viewID = 7;
+        PingManager pingManager = pings.AddComponent<PingManager>();
+        pingManager.pingObjects = new PingObject[6];
+        for (int i = 0; i < 6; i++)
+        {
+            PingObject ping = pingManager.pingObjects[i] = Add<PingObject>("Ping" + i, pings);
+            ping.target_3D = MAt<MeshRenderer>(ping.gameObject, "Ping" + i + "Mark").transform;
+            ping.target_mini_map = MAt<MeshRenderer>(ping.gameObject, "MiniMap").transform;
+            ScreenView.watched.Add(ping.target_3D.GetComponent<Renderer>());
+            ping.target_3D.GetComponent<Renderer>().enabled = false;
+        }
+        EZButton<EZGUIButton>("PingButton", hud, input, "SelectPing");
         // the game's connection: GameServer on the server, GameClient on a player, under one view id
         GameObject game = Go(uLink.Network.isServer ? "GameServer" : "GameClient");
         game.AddComponent<uLink.NetworkView>().viewID = 5;
@@ -187,6 +217,8 @@ public static partial class Scenes
         PopUpManager popUps = BuildPopUpManager(gui, gui.GetComponent<Camera>());
         Options options = Add<Options>("Pause");
         options.isPause = true;
+        options.isMultiplayer = true;
+        EZButton<EZGUIButton>("PauseButton", hud, options, "Pause");
         FillRefs(options);
         GameObject go = Go("MultiPlayerStoreManager", gui);
         go.AddComponent<EZGUIPanelManager>();
@@ -211,6 +243,25 @@ public static partial class Scenes
         info.itemTemplate = GameObject.CreatePrefab("ItemTemplateInGame_MP");
         ItemTemplateInGame_MP template = info.itemTemplate.AddComponent<ItemTemplateInGame_MP>();
         FillRefs(template);
+    }
+
+    /// <summary>
+    /// The networked pause's character stats (out of view until the pause shows them): the skill
+    /// choices, the skill level-up, resume, and the leave-the-match button with its confirmation.
+    /// </summary>
+    static void BuildNetPause()
+    {
+        NetPauseCharacterStats stats = Add<NetPauseCharacterStats>("PauseCharacter");
+        stats.transform.position = new Vector3(0f, -2000f, 22f);
+        for (int i = 1; i <= 4; i++)
+            IntButton(Go("SelectSkill" + i, stats.gameObject), "SelectSkill", i).Target = stats.gameObject;
+        stats.skillLevelUp = EZButton<EZGUIButton>("SkillLevelUpButton", stats.gameObject, stats, "IncreaseSkillLevel");
+        stats.skillLevelUp.gameObject.AddComponent<MeshRenderer>();
+        EZButton<EZGUIButton>("CharacterResumeButton", stats.gameObject, stats, "HideCharacterStats");
+        EZButton<EZGUIButton>("MainMenuButton", stats.gameObject, stats, "QuitMatch");
+        stats.skillIcons = new SimpleSprite[Math.Min(4, Constants.UV_SKILL_ICONS.Length)];
+        stats.skillBorders = new Transform[4];
+        FillRefs(stats);
     }
 
     /// <summary>A HUD button sending its slot number to the input controller (SetSkillSlot targets it at InputManager).</summary>

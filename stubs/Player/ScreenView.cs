@@ -12,18 +12,18 @@ public static class ScreenView
     {
         var o = new List<string>();
         foreach (Renderer r in watched)
-            if (r != null && r.gameObject.activeInHierarchy && r.enabled)
+            if (r != null && r.gameObject.activeInHierarchy && r.enabled && !Hidden(r))
                 o.Add("shown " + r.gameObject.name);
         foreach (UILabel l in Object.FindObjectsOfType<UILabel>())
             if (l.enabled && !string.IsNullOrEmpty(l.text))
                 o.Add("label " + l.gameObject.name + ": " + l.text);
         foreach (SpriteText l in Object.FindObjectsOfType<SpriteText>())
-            if (!string.IsNullOrEmpty(l.Text) && !OutOfView(l))
+            if (!string.IsNullOrEmpty(l.Text) && !Hidden(l))
                 o.Add("text " + l.gameObject.name + ": " + l.Text);
         foreach (UIButton b in Object.FindObjectsOfType<UIButton>())
             o.Add("button " + b.gameObject.name + (b.isEnabled ? string.Empty : " (disabled)"));
         foreach (EZGUIButton b in Object.FindObjectsOfType<EZGUIButton>())
-            if (!OutOfView(b))
+            if (!Hidden(b))
                 o.Add("button " + b.gameObject.name + (b.controlState != EZGUIButton.CONTROL_STATE.Disabled ? string.Empty : " (disabled)"));
         foreach (UISprite s in Object.FindObjectsOfType<UISprite>())
             if (s.enabled && !string.IsNullOrEmpty(s.spriteName) && s.GetComponent<UIButton>() == null)
@@ -74,5 +74,11 @@ public static class ScreenView
             if (t.name == name && t.gameObject.activeInHierarchy)
                 return t.gameObject;
         return null;
+    }
+
+    /// <summary>Out of view, or behind the GUI camera (EndGameEffect's art waits at z -2000).</summary>
+    static bool Hidden(Component c)
+    {
+        return OutOfView(c) || c.transform.position.z <= -1000f;
     }
 }

@@ -64,6 +64,12 @@ namespace Game.Tests
                 }
             }
 
+            /// <summary>Types quit into the server, as its user would.</summary>
+            public void Quit()
+            {
+                process.StandardInput.WriteLine("quit");
+            }
+
             public string Text()
             {
                 lock (output) return output.ToString();
@@ -133,6 +139,16 @@ namespace Game.Tests
             Assert.True(peer.Connect("127.0.0.1", port));
             peer.Send("CONNECT", name, hero, team, 0);
             return peer;
+        }
+
+        /// <summary>This client's Orc (blue) and Bob's Red Storm (red, a bare connection) join the match.</summary>
+        static PhotonPeer OrcAndBob(Server server)
+        {
+            JoinAsClient(server.port, HeroType.Orc, LobbyClient.TeamMember.Blue);
+            Until(x => x.Contains("shows 01Orc"));
+            PhotonPeer bob = Bare(server.port, "Bob", 7, 2);
+            Until(x => x.Contains("shows 08RedStorm"));
+            return bob;
         }
 
         internal static NetAttributesController Hero(string userName)
@@ -339,6 +355,7 @@ namespace Game.Tests
             {
                 PhotonPeer bob;
                 NexusFalls(server, out bob);
+                Program.Run("tap BtnEndGameNext");
                 string screen = Program.Run("screen");
                 foreach (string shown in new[] { "valuesPlayerNames0: Player", "valuesPlayerNames3: Bob", "valuesStructuresDestroyed0: 1", "valuesStructuresDestroyed3: 0",
                     "valuesHeroKills0: 0", "valuesDeaths3: 0", "valuesLevel0: 1", "valuesLevel3: 1", "labelMatchDuration: Match duration: 00:" })
@@ -349,14 +366,113 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void PauseShowsTheCharacterStatsLevelsASkillThroughTheServerAndLeavesWithTheConfirmation()
+        {
+            using (var server = new Server())
+            {
+                PhotonPeer bob = OrcAndBob(server);
+                // The pause shows the hero's stats; its level-up asks the server, which then casts the skill (a level-0 skill is never cast).
+                Assert.Contains("+ text heroName: Orc", Program.Run("tap PauseButton"));
+                Program.Run("tap SelectSkill1");
+                Program.Run("tap SkillLevelUpButton");
+                Assert.Contains("+ button Skill01Slot", Program.Run("tap CharacterResumeButton"));
+                Program.Run("tap Skill01Slot");
+                Until(x => Hero("Player").skillController.skillState[0] == NetSkillController.state.InCooldown, 10000);
+                Assert.Equal(NetSkillController.state.InCooldown, Hero("Player").skillController.skillState[0]);
+                // Leaving asks first, then disconnects (the server takes the hero out) and loads the menu, untold.
+                Program.Run("tap PauseButton");
+                Assert.Contains("Leave the match and go back to the menu?", Program.Run("tap MainMenuButton"));
+                Program.Run("tap ConfirmationYes");
+                Assert.False(uLink.Network.isClient);
+                string o = Until(x => x.Contains("loaded MainMenu_03"), 20000);
+                Assert.Contains("loaded MainMenu_03", o);
+                Assert.DoesNotContain("Can't connect", o);
+                var watch = Stopwatch.StartNew();
+                while (!server.Text().Contains("01Orc(Clone) leaves the match") && watch.ElapsedMilliseconds < 10000)
+                    System.Threading.Thread.Sleep(10);
+                Assert.Contains("GameServer: 01Orc(Clone) leaves the match", server.Text());
+                bob.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void EscapePausesAndResumesTheNetworkedMatch()
+        {
+            using (var server = new Server())
+            {
+                JoinAsClient(server.port, HeroType.Orc, LobbyClient.TeamMember.Blue);
+                Until(x => x.Contains("shows 01Orc"));
+                // The back key is the pause's (the store binds it), then the character stats' close.
+                Assert.Contains("+ text heroName: Orc", Program.Run("key Escape"));
+                string o = Program.Run("key Escape");
+                Assert.Contains("- text heroName: Orc", o);
+                Assert.Contains("+ button PauseButton", o);
+                Assert.Contains("+ text heroName: Orc", Program.Run("key Escape"));
+            }
+        }
+
+        [Fact]
+        public void APingGoesThroughTheServerToThePlayersTeam()
+        {
+            using (var server = new Server())
+            {
+                PhotonPeer bob = OrcAndBob(server);
+                // The ping button arms a ping; the next tap on the ground places it.
+                Program.Run("tap PingButton");
+                Program.Run("touch 800 300");
+                Program.Run("release 800 300");
+                Assert.Contains("+ shown Ping0Mark", Until(x => x.Contains("shown Ping0Mark"), 10000));
+                // Every client gets it from the server; a client shows it only when player 0 (blue) is on its team.
+                var watch = Stopwatch.StartNew();
+                bool relayed = false;
+                while (!relayed && watch.ElapsedMilliseconds < 10000)
+                    foreach (string[] m in bob.Service())
+                        relayed |= m[0] == "RPC" && m[1] == "PingToAllies" && m[2] == "7" && m[6] == "0";
+                Assert.True(relayed);
+                bob.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void DroppedPlayersHeroLeavesAndALostOrMissingServerIsToldAndLeadsBackToTheMenu()
+        {
+            using (var server = new Server())
+            {
+                PhotonPeer bob = OrcAndBob(server);
+                // Bob's connection drops: the server takes his hero out of the match, and this client sees it go.
+                bob.Disconnect();
+                Until(x => Hero("Bob").transform.position.x < -1000f);
+                Assert.True(Hero("Bob").transform.position.x < -1000f, server.Text());
+                Assert.Contains("GameServer: 08RedStorm(Clone) leaves the match", server.Text());
+                // (the loading overlay's fade out, as the match started, is over)
+                Program.Run("wait 1");
+                server.Quit();
+                string o = Until(x => x.Contains("Can't connect"));
+                Assert.Contains("Can't connect to the server.", o);
+                Assert.False(uLink.Network.isClient);
+                // The message's OK takes the player back to the menu.
+                Program.Run("tap MessagePopUp/SelectButton");
+                Assert.Contains("loaded MainMenu_03", Until(x => x.Contains("loaded MainMenu_03"), 20000));
+                // A client handed a server that is not there is told so too.
+                JoinAsClient(server.port, HeroType.Orc, LobbyClient.TeamMember.Blue);
+                Assert.Contains("Can't connect to the server.", Until(x => x.Contains("Can't connect"), 10000));
+            }
+        }
+
+        [Fact]
         public void FallenNexusEndsTheMatchAndBothClientsGetPostMatchMP()
         {
             using (var server = new Server())
             {
                 PhotonPeer bob;
                 string o = NexusFalls(server, out bob);
+                // The blue team won: Victory, then Next brings the stats with this player's rewards (kills, victory bonus, most structures, fewest deaths), credited.
+                Assert.Contains("+ shown VictoryText", o);
+                Assert.DoesNotContain("labelBtnNext", o);
+                o = Program.Run("tap BtnEndGameNext");
                 Assert.Contains("+ text labelBtnNext: Next", o);
-                Assert.Equal(Vector3.zero, PostMatchMP.instance.transform.position);
+                Assert.Contains("+ text rewardValueTotal: 251", o);
+                Assert.Equal(251, PlayerPrefs.GetInt("_gold"));
                 // The server prints its log after its frame, so the line may come after the ShowPostMatch call.
                 var watch = Stopwatch.StartNew();
                 while (!server.Text().Contains("GameServer: post match results") && watch.ElapsedMilliseconds < 20000)
@@ -373,9 +489,13 @@ namespace Game.Tests
                 Assert.True(bobEnd);
                 bob.Disconnect();
 
-                // Next leaves the match for the menu.
+                // The server's fresh match ends this connection: a player whose match is over is not told.
+                Assert.DoesNotContain("Can't connect", Until(x => !uLink.Network.isClient, 20000));
+                Assert.False(uLink.Network.isClient);
+                // Next goes to the menu; the win is counted.
                 Program.Run("tap BtnNext");
                 Assert.Contains("loaded MainMenu_03", Until(x => x.Contains("loaded MainMenu_03"), 20000));
+                Assert.Equal(1, PlayerPrefs.GetInt(SaveKey.WINS));
             }
         }
     }
