@@ -70,6 +70,23 @@ public class NetDarkElfVoidPortal : MonoBehaviour
 	}
 	public void ActivateSkill(int indexSkill)
 	{
+		if (this.isUsed)
+		{
+			return;
+		}
+		if (this.skill.heroAttributes.isPlayer)
+		{
+			this.skill.hero.GetComponent<NetSkillController>().skillState[indexSkill] = NetSkillController.state.Using;
+		}
+		this.isUsed = true;
+		this.state = SkillState.Activation;
+		this.timeOnSkill = 0f;
+		this.outOfSkill = false;
+		this.skillPosition.SetPositions();
+		this.skillTargets.SetCanUseSkill(true);
+		this.heroAnimation.Play("ultimate");
+		this.skill.hero.GetComponent<Rigidbody>().isKinematic = true;
+		this.currentHit = 0;
 	}
 	private void SkillPass1()
 	{

@@ -176,9 +176,21 @@ public class NetGhostEmperorEternalArmy : MonoBehaviour {
 	}
 	
 	public void SetArmyTarget(Collider targ) {
+		// The first valid enemy becomes the current target at once and stays out of the queue.
+		if(targ.gameObject.layer != hero.layer && targ.gameObject.layer != LayerMask.NameToLayer("Morto")) {
+			if(!targets.Contains(targ))
+				targets.Add(targ);
+			if(currTarget == null) {
+				currTarget = targ.transform;
+				currTargetAtt = currTarget.GetComponent<NetAttributesController>();
+				targets.Remove(targ);
+			}
+		}
 	}
 	
 	public void UnsetArmyTarget(Collider targ) {
+		if(targ.gameObject.layer != hero.layer && targets.Contains(targ))
+			targets.Remove(targ);
 	}
 	
 	public void Update() {
@@ -226,6 +238,15 @@ public class NetGhostEmperorEternalArmy : MonoBehaviour {
 	}
 	
 	void NextTarget() {
+		if(targets.Count > 0) {
+			currTarget = targets[0].transform;
+			targets.RemoveAt(0);
+			// Skips past dead entries; each step removes one, so it ends with the queue.
+			if(currTarget.GetComponent<NetAttributesController>() != null) {
+				if(currTarget.GetComponent<NetAttributesController>().hpCurrent <= 0 || currTarget.gameObject.layer == LayerMask.NameToLayer("Morto"))
+					NextTarget();
+			}
+		}
 	}
 	/// <summary>
 	/// Gives the effects 0.7 s before reset.

@@ -215,11 +215,15 @@ public class NetMindEaterDevourMind : MonoBehaviour
 // Called by NetSkillTargets via SendMessage
 	private void SetTarget(Transform target)
 	{
+		if(target.gameObject.layer == enemyLayer)
+			SetTargetClient(target);
 	}
 
 // Called by NetSkillTargets via SendMessage
 	private void UnsetTarget(Transform target)
 	{
+		if(target.gameObject.layer == enemyLayer)
+			UnsetTargetClient(target);
 	}
 	
 // Called by NetSkillTargets via SendMessage

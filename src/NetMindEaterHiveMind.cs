@@ -145,10 +145,15 @@ public class NetMindEaterHiveMind : MonoBehaviour
 
     void SetTarget(Transform target)
     {
+        // Only allies (the hero's own layer) get an eye.
+        if (target.gameObject.layer == skill.hero.layer)
+            SetTargetClient(target);
     }
 
     void UnsetTarget(Transform target)
     {
+        if (target.gameObject.layer == skill.hero.layer)
+            UnsetTargetClient(target);
     }
 
 

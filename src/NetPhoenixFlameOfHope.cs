@@ -152,14 +152,22 @@ public class NetPhoenixFlameOfHope : MonoBehaviour {
     }
     private void SkillPass2()
     {
+        didPass2 = true;
+        heroAttributesController.skins[heroAttributesController.skinIndex].SwitchMaterial(effectTexture[heroAttributesController.skinIndex]);
+        skill.ApplyEffectCurrent();
+        skill.exitSkillState = true;
     }
 
+    /// <summary>Only other heroes on the hero's layer are marked.</summary>
     public void SetTarget(Transform targ)
     {
+        if (targ != heroTransform && skill.hero.layer == targ.gameObject.layer)
+            SetTargetClient(targ);
     }
 
     public void UnsetTarget(Transform targ)
     {
+        UnsetTargetClient(targ);
     }
 
     /// <summary>

@@ -159,13 +159,64 @@ public class NetPillbugDFirebomb : MonoBehaviour
 	}
 	void Update()
 	{
-		
-	
+		if (isUsed)
+		{
+			timeToSkill += Time.deltaTime;
+			if (timeToSkill >= timeToPass1 && !didPass1)
+			{
+				didPass1 = true;
+				SkillPass1();
+			}
+			if (movedBack)
+			{
+				if (timeToSkill >= timeToPass2 && !didPass2)
+				{
+					didPass2 = true;
+					Finished();
+				}
+				if (timeToSkill >= timeToPass2 + 1 && !didFinished)
+				{
+					didFinished = true;
+					ResetScript();
+				}
+			}
+			if (isChasing)
+			{
+				// Explodes when close enough to the target, or when the wave has stopped before reaching it.
+				if (Vector3.Distance(heroTransform.position, target) <= skill.waveMinDistance || !skillPosition.isWaveMoving)
+				{
+					AudioManager.instance.Stop(skillPosition.GetComponent<AudioSource>(), true);
+					if (skill.sounds[1] != null)
+						AudioManager.instance.Play(skillPosition.GetComponent<AudioSource>(), skill.sounds[1], false);
+					if (skill.sounds[2] != null)
+						AudioManager.instance.Play(heroAttributesController.soundEffect, skill.sounds[2], false);
+					// The area grows to the explosion radius for the explosion's damage (the second effect); ResetScript restores it.
+					skillPosition.transform.localScale = new Vector3(explosionArea, explosionArea, explosionArea);
+					if (uLink.Network.isServer)
+						skillEffectManager.GetComponentsInChildren<NetSkillEffect>()[1].ApplyEffectCurrent();
+					ultimatePivot.parent = skillPosition.transform;
+					trail.enabled = true;
+					arcBall.Play();
+					explosionSpriteSheet.SendMessage(ACTIVATE, SendMessageOptions.DontRequireReceiver);
+					skillPosition.StopWave();
+					isChasing = false;
+					MovePillBugBack();
+					didChase = true;
+				}
+				else
+				{
+					heroTransform.LookAt(target);
+					heroTransform.position = skillPosition.myParent.position;
+				}
+			}
+		}
 	}
 
 	public void SetTarget(Transform targ)
 	{
-
+		// Contact damage (the first effect) only while rolling.
+		if (isChasing && uLink.Network.isServer)
+			skillEffectManager.GetComponentsInChildren<NetSkillEffect>()[0].ApplyEffectCurrentAgent(targ.gameObject);
 	}
 	
 	private void MovePillBugBack()

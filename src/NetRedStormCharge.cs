@@ -99,6 +99,8 @@ public class NetRedStormCharge : MonoBehaviour
 	
 	public void SetTarget(Transform targ)
 	{
+		if(uLink.Network.isServer)
+			skillEffects[1].ApplyEffectCurrentAgent(targ.gameObject);
 	}
     
     public void ActivateSkill(int indexSkill)
@@ -136,6 +138,8 @@ public class NetRedStormCharge : MonoBehaviour
         {   		
 			AudioManager.instance.Play(skillPosition.GetComponent<AudioSource>(), skill.sounds[0], false);
         }
+
+		SkillPass1Server();
     }
     
 	void SkillPass1Server()
@@ -160,6 +164,8 @@ public class NetRedStormCharge : MonoBehaviour
 			isChasing = true;
 			
 			heroTransform.LookAt(target);
+			if(uLink.Network.isServer)
+				skillEffects[0].ApplyEffectCurrentAgent(skillPosition.myOpponent);
 		}
 	}
 	
@@ -216,6 +222,8 @@ public class NetRedStormCharge : MonoBehaviour
         }
 		
 		explosion.SendMessage(ACTIVATE, SendMessageOptions.DontRequireReceiver);
+		if(uLink.Network.isServer)
+			skillEffects[1].ApplyEffectCurrentAgent(skillPosition.myOpponent);
 		glowWeapon.enabled = false;
 		glowAnimation.Stop();
 	}
@@ -233,6 +241,19 @@ public class NetRedStormCharge : MonoBehaviour
 			return;
 			
 		timeToSkill += Time.deltaTime;
+		// The hero rides the wave to its target; it lands once the wave stops.
+		if(isChasing && !didCharge)
+		{
+			if(skillPosition.isWaveMoving)
+			{
+				heroTransform.rotation = skillPosition.myParent.rotation;
+				heroTransform.position = skillPosition.myParent.position;
+			}
+			else
+			{
+				Charged();
+			}
+		}
 		if (didCharge && timeToSkill >= timeToPass2 && !didPass2) 
 		{				
 			SkillPass2();

@@ -214,6 +214,12 @@ public class NetSQueenClaimLife : MonoBehaviour {
 
 	public void SetTarget(Transform targ)
 	{
+		if(!isUsed)
+			return;
+		// Enemies only; the skill is parked once one is marked.
+		if(FXTargets.Count > 0 && targ.gameObject.layer != heroAttributesController.myLayer && targ.gameObject.layer != LayerMask.NameToLayer("Morto"))
+			SetTargetClient(targ);
+		transform.position = new Vector3(5000, 0, 0);
 	}
 
 	/// <summary>

@@ -51,6 +51,57 @@ public class NetSkillEffect : MonoBehaviour
         global_effect_index++;
     }
 
+    /// <summary>
+    /// Whether the effect takes the agent: the caster, hero, minion and structure filters, then the
+    /// layer the target must be on (ally and caster-only effects the caster's own, enemy effects the
+    /// opposite side's).
+    /// </summary>
+    private bool Affects(GameObject agent)
+    {
+        if (ignoreCaster && agent == skill.hero)
+        {
+            return false;
+        }
+
+        if (targetType == typeTarget.CasterOnly && agent != skill.hero)
+        {
+            return false;
+        }
+
+        if (!affectHeroes && agent.tag == TAG_HERO)
+        {
+            return false;
+        }
+
+        if (!affectMinions && agent.tag == "Minion")
+        {
+            return false;
+        }
+
+        if (!affectStructures)
+        {
+            if (agent.tag == "Tower" || agent.tag == "Nexus")
+            {
+                return false;
+            }
+        }
+
+        if (targetType == typeTarget.AllyTeam || targetType == typeTarget.CasterOnly)
+        {
+            layer = skill.hero.layer;
+        }
+        else if (skill.hero.layer == blueSideLayer)
+        {
+            layer = redSideLayer;
+        }
+        else
+        {
+            layer = blueSideLayer;
+        }
+
+        return agent.layer == layer;
+    }
+
     public void ApplyEffectBuffAgent(GameObject agent)
     {
         // A buffType of 0 means there is no buff to apply.
@@ -59,55 +110,10 @@ public class NetSkillEffect : MonoBehaviour
             return;
         }
 
-        if (ignoreCaster && agent == skill.hero)
-        {
-            return;
-        }
-
-        if (targetType == typeTarget.CasterOnly && agent != skill.hero)
-        {
-            return;
-        }
-
-        if (!affectHeroes && agent.tag == TAG_HERO)
-        {
-            return;
-        }
-
-        if (!affectMinions && agent.tag == "Minion")
-        {
-            return;
-        }
-
-        if (!affectStructures)
-        {
-            if (agent.tag == "Tower" || agent.tag == "Nexus")
-            {
-                return;
-            }
-        }
-
-        // Works out the layer the target must be on. Ally and caster-only effects use the caster's
-        // own layer, and enemy effects use the opposite side's layer.
-        int tmpLayer = 0;
-
-        if (targetType == typeTarget.AllyTeam || targetType == typeTarget.CasterOnly)
-        {
-            tmpLayer = skill.hero.layer;
-        }
-        else if (skill.hero.layer == blueSideLayer)
-        {
-            tmpLayer = redSideLayer;
-        }
-        else
-        {
-            tmpLayer = blueSideLayer;
-        }
-
         agentAttributes = agent.GetComponent<NetAttributesController>();
         // When the skill's level is past the end of the value arrays, the buff is skipped instead
         // of throwing an index error.
-        if (agent.layer == tmpLayer && effectBuffValue.Length > skill.indexLevel && effectDuration.Length > skill.indexLevel)
+        if (Affects(agent) && effectBuffValue.Length > skill.indexLevel && effectDuration.Length > skill.indexLevel)
         {
             agentAttributes.SetBuff(effectID, skill.heroAttributes.matchIndex, gameObject, buffType, effectBuffValue[skill.indexLevel], effectManagement, effectDuration[skill.indexLevel], applicationTimes[skill.indexLevel], applicationIntervals[skill.indexLevel], applyBeforeFirstInterval, isStackable);
         }
@@ -115,18 +121,109 @@ public class NetSkillEffect : MonoBehaviour
 
     public void ApplyEffectBuff()
     {
+        if (targetType == typeTarget.CasterOnly)
+        {
+            ApplyEffectBuffAgent(skill.hero);
+            return;
+        }
+
+        SetTeam();
+
+        if (team != null)
+        {
+            foreach (GameObject agent in team)
+            {
+                ApplyEffectBuffAgent(agent);
+            }
+        }
     }
 
     public void ApplyEffectCurrentAgent(GameObject agent)
     {
+        // Instant and over-time effects are exclusive: isHealthOverTime decides which path runs.
+        if (isHealthOverTime)
+        {
+            return;
+        }
+
+        agentAttributes = agent.GetComponent<NetAttributesController>();
+
+        if (Affects(agent))
+        {
+            // A zero value means stun-only, so health is not touched.
+            if (effectHealthValue.Length > skill.indexLevel && effectHealthValue[skill.indexLevel] != 0)
+            {
+                agentAttributes.SetCurrentHealth(System.Convert.ToInt32(effectHealthValue[skill.indexLevel]), skill.heroAttributes.matchIndex, ignoreArmor, ignoreInvincibility);
+            }
+
+            if (StunTarget && stunDuration.Length > skill.indexLevel)
+            {
+                StunEffect(agentAttributes);
+            }
+        }
     }
 
     public void ApplyEffectCurrent()
     {
+        if (isHealthOverTime)
+        {
+            return;
+        }
+
+        if (targetType == typeTarget.CasterOnly)
+        {
+            ApplyEffectCurrentAgent(skill.hero);
+            return;
+        }
+
+        SetTeam();
+
+        if (team != null && team.Count > 0)
+        {
+            foreach (GameObject agent in team)
+            {
+                ApplyEffectCurrentAgent(agent);
+            }
+        }
+    }
+
+    /// <summary>The team list the effect takes, from the caster's layer; it keeps its last value for another target type.</summary>
+    private void SetTeam()
+    {
+        if (targetType == typeTarget.AllyTeam)
+        {
+            team = skill.hero.layer == blueSideLayer ? skill.blueTeam : skill.redTeam;
+        }
+        else if (targetType == typeTarget.EnemyTeam)
+        {
+            team = skill.hero.layer == blueSideLayer ? skill.redTeam : skill.blueTeam;
+        }
     }
 
     private void StunEffect(NetAttributesController agent)
     {
+        // Dead, invincible or invisible targets, and states where the hero is not in play, are not stunned.
+        if (agent.gameObject.layer != LayerMask.NameToLayer("Morto") && !agent.isInvincible)
+        {
+            if (agent.behavior.ActiveStateName == "Waiting Respawn" || agent.behavior.ActiveStateName == "Dead" || agent.behavior.ActiveStateName == "Zero HP" || agent.behavior.ActiveStateName == "Spawn" || agent.behavior.ActiveStateName == "Check Idle" || agent.behavior.ActiveStateName == "start")
+            {
+                return;
+            }
+
+            if (agent.isInvisible)
+            {
+                return;
+            }
+
+            // A skill in progress is reset before the stun, so it does not finish while the target is stunned.
+            if (agent.behavior.ActiveStateName == "Skill")
+            {
+                agent.GetComponent<NetSkillController>().skill[agent.behavior.Fsm.GetFsmInt("indexSkill").Value].SendMessage("ResetScript");
+            }
+
+            agent.behavior.Fsm.GetFsmFloat("stunTime").Value = stunDuration[skill.indexLevel];
+            agent.behavior.Fsm.Event("ToStun");
+        }
     }
 
     public void ApplyHealthOverTimeAgent(GameObject agent)
@@ -136,53 +233,10 @@ public class NetSkillEffect : MonoBehaviour
             return;
         }
 
-        if (ignoreCaster && agent == skill.hero)
-        {
-            return;
-        }
-
-        if (targetType == typeTarget.CasterOnly && agent != skill.hero)
-        {
-            return;
-        }
-
-        if (!affectHeroes && agent.tag == TAG_HERO)
-        {
-            return;
-        }
-
-        if (!affectMinions && agent.tag == "Minion")
-        {
-            return;
-        }
-
-        if (!affectStructures)
-        {
-            if (agent.tag == "Tower" || agent.tag == "Nexus")
-            {
-                return;
-            }
-        }
-
-        int tmpLayer = 0;
-
-        if (targetType == typeTarget.AllyTeam || targetType == typeTarget.CasterOnly)
-        {
-            tmpLayer = skill.hero.layer;
-        }
-        else if (skill.hero.layer == blueSideLayer)
-        {
-            tmpLayer = redSideLayer;
-        }
-        else
-        {
-            tmpLayer = blueSideLayer;
-        }
-
         agentAttributes = agent.GetComponent<NetAttributesController>();
         // Only effectHealthValue is length-checked. The other per-level arrays are sized 8 by
         // default and must cover the same levels.
-        if (agent.layer == tmpLayer && effectHealthValue.Length > skill.indexLevel)
+        if (Affects(agent) && effectHealthValue.Length > skill.indexLevel)
         {
             agentAttributes.SetHealthOverTime(effectID, skill.heroAttributes.matchIndex, gameObject, effectManagement, effectHealthValue[skill.indexLevel], effectHealthValueIncreasePerApplication[skill.indexLevel], applicationTimes[skill.indexLevel], applicationIntervals[skill.indexLevel], effectDuration[skill.indexLevel], ignoreArmor, ignoreInvincibility, applyBeforeFirstInterval, isStackable);
         }
@@ -201,29 +255,7 @@ public class NetSkillEffect : MonoBehaviour
             return;
         }
 
-        // team keeps its value from the previous call when targetType matches neither branch.
-        if (targetType == typeTarget.AllyTeam)
-        {
-            if (skill.hero.layer == blueSideLayer)
-            {
-                team = skill.blueTeam;
-            }
-            else
-            {
-                team = skill.redTeam;
-            }
-        }
-        else if (targetType == typeTarget.EnemyTeam)
-        {
-            if (skill.hero.layer == blueSideLayer)
-            {
-                team = skill.redTeam;
-            }
-            else
-            {
-                team = skill.blueTeam;
-            }
-        }
+        SetTeam();
 
         if (team != null)
         {

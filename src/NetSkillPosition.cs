@@ -325,6 +325,9 @@ public class NetSkillPosition : MonoBehaviour {
 	/// NetSkillTargets hands its collected team lists to the skill.
 	/// </summary>
 	public void SetSkillRotationTarget (Vector3 hit) {
+		// The hero turns to the aim, flattened to the ground, so the wave leaves toward it.
+		tmpLocation = new Vector3(hit.x, 0.0f, hit.z);
+		skill.hero.transform.LookAt(tmpLocation);
 		if(skill.limitedWaveRange) {
 		if(Vector3.Distance(skill.hero.transform.position, hit) > skill.skillRange) {
 			if(!skill.isItem) {
@@ -390,6 +393,16 @@ public class NetSkillPosition : MonoBehaviour {
 		if(isParent) {
 			if(parent != null) {
 				if(positionType == NetSkill.typePosition.WaveOpponent) {
+					// A homing wave snaps onto its target once within waveMinDistance.
+					if(isWaveMoving) {
+						if(Vector3.Distance(myParent.position, parent.transform.position) <= skill.waveMinDistance) {
+							myParent.position = parent.transform.position;
+							isWaveMoving = false;
+						} else {
+							myParent.LookAt(parent.transform);
+							myParent.Translate(myParent.forward * (skill.waveSpeed * Time.smoothDeltaTime), Space.World);
+						}
+					}
 				} else {
 					myParent.position = parent.transform.position;
 				}
@@ -469,7 +482,28 @@ public class NetSkillPosition : MonoBehaviour {
 		}
 	}
 	
+	/// <summary>
+	/// While out of range, the hero walks toward the FSM target (an opponent's target follows it)
+	/// and the skill goes on once it is within skillRange.
+	/// </summary>
 	void FixedUpdate () {
+		if(isOutOfRange) {
+			if(positionType == NetSkill.typePosition.Opponent || positionType == NetSkill.typePosition.WaveOpponent) {
+				if(myOpponent != null) {
+					tmpLocation = myOpponent.transform.position;
+					target.transform.position = tmpLocation;
+				}
+			}
+			if(target == null) {
+				return;
+			}
+			tmpDist = Vector3.Distance(skill.hero.transform.position, target.transform.position);
+			if(tmpDist <= skill.skillRange) {
+				skill.heroAttributes.behavior.Fsm.Event("OnSkillRange");
+				isOutOfRange = false;
+				skill.HideFeedback();
+			}
+		}
 	}
 	
 	public void StartWave() {

@@ -68,7 +68,7 @@ public class NetSoultakerRendingDash : MonoBehaviour {
 	}
 
 	public void SetTarget(Transform targ){
-
+		skill.ApplyEffectCurrentAgent(targ.gameObject);
 	}
 
 	public void ActivateSkill(int indexSkill){

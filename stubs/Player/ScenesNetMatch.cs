@@ -505,7 +505,9 @@ public static partial class Scenes
         g.Var(new FsmFloat("stunTime"));
         g.State("Stun", new PlayAnimation("stun"), new Wait(0f) { variable = "stunTime" }).On("FINISHED", "Idle");
         g.Global("ToStun", "Stun");
-        g.State("Skill Anticipation", new PlayAnimation("idle")).On("FinishAnticipation", "Skill").On("OnFailSkill", "Idle").On("OnSkillCancel", "Idle");
+        g.State("Skill Anticipation", new PlayAnimation("idle")).On("FinishAnticipation", "Skill").On("OnFailSkill", "Idle").On("OnSkillCancel", "Idle").On("OutOfSkillRange", "ChaseSkill");
+        // a skill aimed out of its range: the hero walks to its "target" until NetSkillPosition finds it in range
+        g.State("ChaseSkill", new PlayAnimation("run"), new MoveToward("target", 3f)).On("OnSkillRange", "Skill").On("OnFailSkill", "Idle").On("OnSkillCancel", "Idle");
         g.State("Skill", new Graphs.Call(f =>
         {
             GameObject skill = f.GameObject.GetComponent<NetSkillController>().skill[f.GetFsmInt("indexSkill").Value];

@@ -17,23 +17,24 @@ namespace Game.Tests
     public class NetKitTests
     {
         /// <summary>
-        /// What skills 1..3 of each hero do on the server: "hit" (the enemy's health drops), "heal" (the
-        /// caster's health rises while its enemy hits it) or the server's buff line; null where the Net
-        /// skill does not land (see the report) or another test covers it (the Orc's Vicious Swing).
+        /// What skills 1..4 of each hero do on the server: "hit" (the enemy's health drops), "heal" (the
+        /// caster's health rises while its enemy hits it), "ward" (the caster takes no harm while its enemy
+        /// hits it) or the server's buff line; null where another test covers it (the Orc's Vicious Swing)
+        /// or the Net skill cannot land (Poison Bolt, see the README).
         /// </summary>
         static readonly Dictionary<HeroType, string[]> effects = new Dictionary<HeroType, string[]>
         {
-            { HeroType.Orc, new[] { null, "hit", "heal" } },
-            { HeroType.Paladin, new[] { "hit", "12Giant(Clone) Received Buff: DamageBuff : -40", "heal" } },
-            { HeroType.Soultaker, new[] { "hit", "hit", "hit" } },
-            { HeroType.SandQueen, new[] { "hit", "12Giant(Clone) Received Buff: ArmorBuff : -50", "hit" } },
-            { HeroType.MindEater, new[] { "hit", "12Giant(Clone) Received Buff: MovementBuff : -100", "05MindEater(Clone) Received Buff: DamageBuff : 25" } },
-            { HeroType.Sunbird, new[] { "hit", "hit", "heal" } },
-            { HeroType.PillBug, new[] { "hit", null, "hit" } },
-            { HeroType.RedStorm, new[] { "hit", null, null } },
-            { HeroType.GhostEmperor, new[] { "hit", "09GhostEmperor(Clone) Received Buff: DamageBuff : 25", "09GhostEmperor(Clone) Received Buff: MovementBuff : 40" } },
-            { HeroType.ShadeCountess, new[] { null, "10DarkElf(Clone) Received Buff: MovementBuff : 40", "hit" } },
-            { HeroType.ElectricDemon, new[] { "hit", "hit", "hit" } },
+            { HeroType.Orc, new[] { null, "hit", "heal", "01Orc(Clone) Received Buff: DamageBuff : 30" } },
+            { HeroType.Paladin, new[] { "hit", "12Giant(Clone) Received Buff: DamageBuff : -40", "heal", "hit" } },
+            { HeroType.Soultaker, new[] { "hit", "hit", "hit", "hit" } },
+            { HeroType.SandQueen, new[] { "hit", "12Giant(Clone) Received Buff: ArmorBuff : -50", "hit", "hit" } },
+            { HeroType.MindEater, new[] { "hit", "12Giant(Clone) Received Buff: MovementBuff : -100", "05MindEater(Clone) Received Buff: DamageBuff : 25", "hit" } },
+            { HeroType.Sunbird, new[] { "hit", "hit", "heal", "hit" } },
+            { HeroType.PillBug, new[] { "hit", "hit", "hit", "07PillBug(Clone) Received Buff: ArmorBuff : 50" } },
+            { HeroType.RedStorm, new[] { "hit", "hit", "ward", "hit" } },
+            { HeroType.GhostEmperor, new[] { "hit", "09GhostEmperor(Clone) Received Buff: DamageBuff : 25", "09GhostEmperor(Clone) Received Buff: MovementBuff : 40", "hit" } },
+            { HeroType.ShadeCountess, new[] { null, "10DarkElf(Clone) Received Buff: MovementBuff : 40", "hit", "hit" } },
+            { HeroType.ElectricDemon, new[] { "hit", "hit", "hit", "hit" } },
         };
 
         [Theory]
@@ -51,16 +52,18 @@ namespace Game.Tests
         public void HeroSkillsCastOnTheServerLandOnTheirTargets(HeroType hero)
         {
             var skills = new List<int>();
-            for (int i = 0; i < 3; i++)
+            for (int i = 0; i < 4; i++)
                 if (effects[hero][i] != null)
                     skills.Add(i + 1);
+            // a match takes three a side: with four skills to check, the ultimate goes to pair 1 once the first three have landed
+            int pairs = Mathf.Min(3, skills.Count);
             using (var server = new NetMatchTests.Server())
             {
                 NetMatchTests.JoinAsClient(server.port, hero, LobbyClient.TeamMember.Blue);
                 NetMatchTests.Until(x => x.Contains("(view 10, team 1, mine)"));
                 // pair k: caster "C{k}" (the player for k = 0) and its enemy "E{k}", met at z[k]
                 var peers = new Dictionary<string, PhotonPeer>();
-                for (int k = 0; k < skills.Count; k++)
+                for (int k = 0; k < pairs; k++)
                 {
                     if (k > 0)
                         peers["C" + k] = NetMatchTests.Bare(server.port, "C" + k, (int)hero, 1);
@@ -69,99 +72,126 @@ namespace Game.Tests
                 // the bare clients' joins reach the server in any order
                 System.Func<bool> joined = () =>
                 {
-                    for (int k = 0; k < skills.Count; k++)
+                    for (int k = 0; k < pairs; k++)
                         if (NetMatchTests.Hero("E" + k) == null || (k > 0 && NetMatchTests.Hero("C" + k) == null))
                             return false;
                     return true;
                 };
                 NetMatchTests.Until(x => joined());
-                var casters = new NetAttributesController[skills.Count];
-                var enemies = new NetAttributesController[skills.Count];
+                var casters = new NetAttributesController[pairs];
+                var enemies = new NetAttributesController[pairs];
                 float[] z = { -1.5f, -6f, 2.5f };
-                for (int k = 0; k < skills.Count; k++)
+                for (int k = 0; k < pairs; k++)
                 {
                     casters[k] = k == 0 ? NetMatchTests.Hero("Player") : NetMatchTests.Hero("C" + k);
                     enemies[k] = NetMatchTests.Hero("E" + k);
                     Assert.True(enemies[k] != null && casters[k] != null, server.Text());
-                    if (k == 0)
-                        NetInputController.instance.Wrapper.SetChaseOnServer(new Vector3(-0.6f, 0f, z[k]));
-                    else
-                        Rpc(peers, casters[k], "SetChaseOnServer", "-0.6", "0", z[k].ToString(System.Globalization.CultureInfo.InvariantCulture));
-                    Rpc(peers, enemies[k], "SetChaseOnServer", "0.6", "0", z[k].ToString(System.Globalization.CultureInfo.InvariantCulture));
                 }
-                NetMatchTests.Until(x => System.Array.TrueForAll(casters, c => Mathf.Abs(c.transform.position.x + 0.6f) < 0.3f)
-                    && System.Array.TrueForAll(enemies, e => Mathf.Abs(e.transform.position.x - 0.6f) < 0.3f));
-                // a healer's enemy hits it first
-                for (int k = 0; k < skills.Count; k++)
-                    if (effects[hero][skills[k] - 1] == "heal")
-                    {
-                        Rpc(peers, enemies[k], "SetNetOpponent", View(casters[k]).ToString());
-                        int k2 = k;
-                        NetMatchTests.Until(x => casters[k2].hpCurrent < casters[k2].hpMax);
-                    }
-                int[] enemyHp = new int[skills.Count], casterHp = new int[skills.Count], rise = new int[skills.Count];
-                for (int k = 0; k < skills.Count; k++)
+                for (int from = 0; from < skills.Count; from += pairs)
                 {
-                    enemyHp[k] = enemies[k].hpCurrent;
-                    casterHp[k] = casters[k].hpCurrent;
-                    NetSkill skill = casters[k].GetComponent<NetSkillController>().skill[skills[k] - 1].GetComponent<NetSkill>();
-                    bool aimed = skill.positionType != NetSkill.typePosition.HeroLocal && skill.positionType != NetSkill.typePosition.HeroStay;
-                    if (k == 0)
+                    List<int> round = skills.GetRange(from, Mathf.Min(pairs, skills.Count - from));
+                    NetAttributesController[] c = from == 0 ? casters : new[] { casters[1] }, e = from == 0 ? enemies : new[] { enemies[1] };
+                    // the first round's skills end (and its travels are walked back) before the next is cast
+                    if (from > 0)
+                        NetMatchTests.Until(x => false, 2500);
+                    // an ultimate's enemy stands out of the area its caster starts in (a wave's)
+                    float enemyX = from == 0 ? 0.6f : 2f;
+                    for (int k = 0; k < round.Count; k++)
                     {
-                        Program.Run("tap LevelUp#" + skills[k]);
-                        Program.Run("tap Skill0" + skills[k] + "Slot");
-                        if (aimed)
+                        float at = z[from == 0 ? k : 1];
+                        if (c[k] == casters[0])
+                            NetInputController.instance.Wrapper.SetChaseOnServer(new Vector3(-0.6f, 0f, at));
+                        else
+                            Rpc(peers, c[k], "SetChaseOnServer", "-0.6", "0", F(at));
+                        Rpc(peers, e[k], "SetChaseOnServer", F(enemyX), "0", F(at));
+                    }
+                    NetMatchTests.Until(x => System.Array.TrueForAll(c, h => Mathf.Abs(h.transform.position.x + 0.6f) < 0.3f)
+                        && System.Array.TrueForAll(e, h => Mathf.Abs(h.transform.position.x - enemyX) < 0.3f));
+                    // a healer's (or a warded hero's) enemy hits it first
+                    bool ward = false;
+                    for (int k = 0; k < round.Count; k++)
+                    {
+                        string effect = effects[hero][round[k] - 1];
+                        ward |= effect == "ward";
+                        if (effect == "heal" || effect == "ward")
                         {
-                            Vector3 at = Camera.main.WorldToScreenPoint(enemies[k].transform.position);
-                            Program.Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "touch {0:0} {1:0}", at.x, at.y));
-                            Program.Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "release {0:0} {1:0}", at.x, at.y));
+                            Rpc(peers, e[k], "SetNetOpponent", View(c[k]).ToString());
+                            int k2 = k;
+                            NetMatchTests.Until(x => c[k2].hpCurrent < c[k2].hpMax);
                         }
                     }
-                    else
+                    int[] enemyHp = new int[round.Count], casterHp = new int[round.Count], rise = new int[round.Count], fall = new int[round.Count];
+                    for (int k = 0; k < round.Count; k++)
                     {
-                        Rpc(peers, casters[k], "IncreaseSkillLevel", skills[k].ToString());
-                        Rpc(peers, casters[k], "UseSkill", skills[k].ToString());
-                        if (aimed)
+                        enemyHp[k] = e[k].hpCurrent;
+                        casterHp[k] = c[k].hpCurrent;
+                        NetSkill skill = c[k].GetComponent<NetSkillController>().skill[round[k] - 1].GetComponent<NetSkill>();
+                        bool aimed = skill.positionType != NetSkill.typePosition.HeroLocal && skill.positionType != NetSkill.typePosition.HeroStay;
+                        if (c[k] == casters[0])
                         {
-                            Vector3 at = enemies[k].transform.position;
-                            Rpc(peers, casters[k], "SetSkillAim", (skills[k] - 1).ToString(), F(at.x), F(at.y), F(at.z));
+                            Program.Run("tap LevelUp#" + round[k]);
+                            Program.Run("tap Skill0" + round[k] + "Slot");
+                            if (aimed)
+                            {
+                                Vector3 at = Camera.main.WorldToScreenPoint(e[k].transform.position);
+                                Program.Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "touch {0:0} {1:0}", at.x, at.y));
+                                Program.Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "release {0:0} {1:0}", at.x, at.y));
+                            }
+                        }
+                        else
+                        {
+                            // an ultimate is learnt from level 5
+                            if (round[k] == 4)
+                                Rpc(peers, c[k], "SetLevel", "5");
+                            Rpc(peers, c[k], "IncreaseSkillLevel", round[k].ToString());
+                            Rpc(peers, c[k], "UseSkill", round[k].ToString());
+                            if (aimed)
+                            {
+                                Vector3 at = e[k].transform.position;
+                                Rpc(peers, c[k], "SetSkillAim", (round[k] - 1).ToString(), F(at.x), F(at.y), F(at.z));
+                            }
                         }
                     }
-                }
-                var watch = Stopwatch.StartNew();
-                float start = Time.unscaledTime;
-                while (!Landed(hero, skills, enemies, enemyHp, rise, server) && watch.ElapsedMilliseconds < 8000)
-                {
-                    NetMatchTests.Frame(0.02f, start, watch);
-                    for (int k = 0; k < skills.Count; k++)
+                    var watch = Stopwatch.StartNew();
+                    float start = Time.unscaledTime;
+                    // a ward holds while the enemy hits on for 1.5 s (the hits on their way at the cast aside)
+                    while ((!Landed(hero, round, e, enemyHp, rise, fall, server) || ward && watch.ElapsedMilliseconds < 1500) && watch.ElapsedMilliseconds < 8000)
                     {
-                        rise[k] = Mathf.Max(rise[k], casters[k].hpCurrent - casterHp[k]);
-                        casterHp[k] = casters[k].hpCurrent;
+                        NetMatchTests.Frame(0.02f, start, watch);
+                        for (int k = 0; k < round.Count; k++)
+                        {
+                            if (watch.ElapsedMilliseconds > 300)
+                                fall[k] += Mathf.Max(0, casterHp[k] - c[k].hpCurrent);
+                            rise[k] = Mathf.Max(rise[k], c[k].hpCurrent - casterHp[k]);
+                            casterHp[k] = c[k].hpCurrent;
+                        }
                     }
+                    for (int k = 0; k < round.Count; k++)
+                        Assert.True(Landed(effects[hero][round[k] - 1], e[k], enemyHp[k], rise[k], fall[k], server),
+                            HeroTable.heroes[(int)hero].skills[round[k] - 1] + ": " + effects[hero][round[k] - 1] + " (enemy " + enemyHp[k] + " -> " + e[k].hpCurrent + ", caster rose " + rise[k] + ", fell " + fall[k] + ")\n" + server.Text());
                 }
-                for (int k = 0; k < skills.Count; k++)
-                    Assert.True(Landed(effects[hero][skills[k] - 1], enemies[k], enemyHp[k], rise[k], server),
-                        HeroTable.heroes[(int)hero].skills[skills[k] - 1] + ": " + effects[hero][skills[k] - 1] + " (enemy " + enemyHp[k] + " -> " + enemies[k].hpCurrent + ", caster rose " + rise[k] + ")\n" + server.Text());
                 Assert.Contains(HeroTable.heroes[(int)hero].prefab + "(Clone) casts skill " + skills[0], server.Text());
                 foreach (PhotonPeer p in peers.Values)
                     p.Disconnect();
             }
         }
 
-        static bool Landed(HeroType hero, List<int> skills, NetAttributesController[] enemies, int[] enemyHp, int[] rise, NetMatchTests.Server server)
+        static bool Landed(HeroType hero, List<int> skills, NetAttributesController[] enemies, int[] enemyHp, int[] rise, int[] fall, NetMatchTests.Server server)
         {
             for (int k = 0; k < skills.Count; k++)
-                if (!Landed(effects[hero][skills[k] - 1], enemies[k], enemyHp[k], rise[k], server))
+                if (!Landed(effects[hero][skills[k] - 1], enemies[k], enemyHp[k], rise[k], fall[k], server))
                     return false;
             return true;
         }
 
-        static bool Landed(string effect, NetAttributesController enemy, int enemyHp, int rise, NetMatchTests.Server server)
+        static bool Landed(string effect, NetAttributesController enemy, int enemyHp, int rise, int fall, NetMatchTests.Server server)
         {
             if (effect == "hit")
                 return enemy.hpCurrent < enemyHp;
             if (effect == "heal")
                 return rise > 0;
+            if (effect == "ward")
+                return fall == 0;
             return server.Text().Contains(effect);
         }
 
