@@ -505,9 +505,10 @@ public static partial class Scenes
         g.Var(new FsmFloat("stunTime"));
         g.State("Stun", new PlayAnimation("stun"), new Wait(0f) { variable = "stunTime" }).On("FINISHED", "Idle");
         g.Global("ToStun", "Stun");
-        g.State("Skill Anticipation", new PlayAnimation("idle")).On("FinishAnticipation", "Skill").On("OnFailSkill", "Idle").On("OnSkillCancel", "Idle").On("OutOfSkillRange", "ChaseSkill");
+        g.State("Skill Anticipation", new PlayAnimation("idle")).On("FinishAnticipation", "Skill").On("OnFailSkill", "Idle").On("OnSkillCancel", "Idle");
         // a skill aimed out of its range: the hero walks to its "target" until NetSkillPosition finds it in range
-        g.State("ChaseSkill", new PlayAnimation("run"), new MoveToward("target", 3f)).On("OnSkillRange", "Skill").On("OnFailSkill", "Idle").On("OnSkillCancel", "Idle");
+        g.State("ChaseSkill", new PlayAnimation("run"), new NetSkillChase()).On("OnSkillRange", "Skill").On("OnFailSkill", "Idle").On("OnSkillCancel", "Idle");
+        g.Global("OutOfSkillRange", "ChaseSkill");
         g.State("Skill", new Graphs.Call(f =>
         {
             GameObject skill = f.GameObject.GetComponent<NetSkillController>().skill[f.GetFsmInt("indexSkill").Value];
@@ -534,6 +535,17 @@ public static partial class Scenes
             for (int i = 0; i < times.Length; i++)
                 events[i] = new ClipEvent(times[i], "SkillPass" + (i + 1)) { intVariable = "indexSkill" };
             base.OnEnter();
+        }
+    }
+
+    /// <summary>Walks toward the "target" every frame without stopping on its own: NetSkillPosition ends the walk once in range.</summary>
+    public class NetSkillChase : FsmStateAction
+    {
+        public override void OnUpdate()
+        {
+            GameObject target = Fsm.GetFsmGameObject("target").Value;
+            if (target != null)
+                SteeringAgentComponent.Step(Owner.transform, target.transform.position, 3f * Time.deltaTime, 0.2f);
         }
     }
 

@@ -176,6 +176,36 @@ namespace Game.Tests
             }
         }
 
+        /// <summary>A skill aimed at an enemy out of its range: the server walks the hero into range (NetSkillPosition), then it lands.</summary>
+        [Fact]
+        public void SkillAimedOutOfRangeWalksTheHeroIntoRange()
+        {
+            using (var server = new NetMatchTests.Server())
+            {
+                NetMatchTests.JoinAsClient(server.port, HeroType.Soultaker, LobbyClient.TeamMember.Blue);
+                NetMatchTests.Until(x => x.Contains("(view 10, team 1, mine)"));
+                var peers = new Dictionary<string, PhotonPeer> { { "E0", NetMatchTests.Bare(server.port, "E0", (int)HeroType.Giant, 2) } };
+                NetMatchTests.Until(x => NetMatchTests.Hero("E0") != null);
+                NetAttributesController me = NetMatchTests.Hero("Player"), enemy = NetMatchTests.Hero("E0");
+                NetInputController.instance.Wrapper.SetChaseOnServer(new Vector3(-2.5f, 0f, -1.5f));
+                Rpc(peers, enemy, "SetChaseOnServer", "2.5", "0", "-1.5");
+                NetMatchTests.Until(x => Mathf.Abs(me.transform.position.x + 2.5f) < 0.3f && Mathf.Abs(enemy.transform.position.x - 2.5f) < 0.3f);
+                // the server's units arrive up to a second after this client's copies
+                NetMatchTests.Until(x => false, 1500);
+                int hp = enemy.hpCurrent;
+                // Called Shot reaches 4: the enemy is 5 away
+                Program.Run("tap LevelUp#1");
+                Program.Run("tap Skill01Slot");
+                Vector3 at = Camera.main.WorldToScreenPoint(enemy.transform.position);
+                Program.Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "touch {0:0} {1:0}", at.x, at.y));
+                Program.Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "release {0:0} {1:0}", at.x, at.y));
+                string seen = NetMatchTests.Until(x => enemy.hpCurrent < hp, 10000);
+                Assert.True(enemy.hpCurrent < hp, "me " + me.transform.position + " enemy " + enemy.transform.position + " at " + at + "\n" + seen + server.Text());
+                Assert.True(me.transform.position.x > -2f, "walked to " + me.transform.position);
+                peers["E0"].Disconnect();
+            }
+        }
+
         static bool Landed(HeroType hero, List<int> skills, NetAttributesController[] enemies, int[] enemyHp, int[] rise, int[] fall, NetMatchTests.Server server)
         {
             for (int k = 0; k < skills.Count; k++)
