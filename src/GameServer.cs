@@ -55,10 +55,10 @@ public class GameServer : MonoBehaviour
         // hero leaves them shown again, as they belong to the player's own hero.
         ShowItemSlots();
         go.BroadcastMessage("AwakeCharacter", SendMessageOptions.DontRequireReceiver);
-        // AwakeCharacter has started the skill controller: each slot gets its own copy of the hero's skill prefab.
+        // AwakeCharacter has made the hero's skills (StartSkillController): each goes to its slot.
         NetSkillController skills = go.GetComponent<NetSkillController>();
         for (int i = 0; i < skills.skill.Length; i++)
-            skills.SetSkillSlot(i, (GameObject)Instantiate(skills.skill[i]));
+            skills.SetSkillSlot(i, skills.skill[i]);
         if (!a.isPlayer)
             ShowItemSlots();
         FindObjectOfType<NetAIStats>().SetHero(a);

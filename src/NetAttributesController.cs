@@ -579,6 +579,12 @@ public class NetAttributesController : MonoBehaviour
 		
 		if(bAwakened)
 			bLeveledUp = true;
+		// the owner's HUD on its client: the "LV" label, the level-up buttons, the XP threshold
+		if(bAwakened && isPlayer && Network.isClient)
+		{
+			levelSprite[0].Text = Strings.HUD_LV + levelCurrent;
+			ChangeUI();
+		}
     }
     public void IncreaseStats()
     {
@@ -1489,6 +1495,7 @@ public class NetAttributesController : MonoBehaviour
                    totalDead++;
 
                    CheckDeathMessages();
+                   GetComponent<uLink.NetworkView>().RPC("NetDead", uLink.RPCMode.Others);
 
                    // A negative aggressorIndex means no kill is credited. Minions use -1, towers
                    // -2 and the source -3 (see Awake and AwakeCharacter), so only match players
@@ -2165,6 +2172,13 @@ public class NetAttributesController : MonoBehaviour
 		
 		void CheckDamagedMessages()
 		{
+			// The server hands a structure's alert to the clients.
+			if(Network.isServer)
+			{
+				if(characterType == CharacterType.Tower || characterType == CharacterType.Source)
+					GetComponent<uLink.NetworkView>().RPC("CheckDamagedMessages", uLink.RPCMode.Others);
+				return;
+			}
 			// The alert is shown at most once per feedbackTowerSourceAttackedInterval seconds
 			// (15), and only for blue-side towers and sources. FixedUpdate counts the timer down.
 			if(lastTowerSourceAttackedTime <= 0)
@@ -2200,6 +2214,9 @@ public class NetAttributesController : MonoBehaviour
 		
 		void CheckLevelUpMessages()
 		{
+			if(Network.isServer)
+				return;
+			
 			if(gameObject == NetInputController.instance.hero)
 			{
                 NetSceneInitializer.instance.ShowMessage(Strings.EVENT_FEEDBACK_SELECTED_HERO_LEVEL_UP);
@@ -2337,9 +2354,26 @@ public class NetAttributesController : MonoBehaviour
         	NetHealthManager.HideHealthBar();
     }
 
+    /// <summary>The server's respawn on the clients: the hero alive again, and the owner's next dead time.</summary>
     void NetRespawnHero()
     {
-        Debug.Log("NetAttributesController: NetRespawnHero");
+        isDead = false;
+        if (Network.isServer)
+        {
+            GetComponent<uLink.NetworkView>().RPC("NetRespawnHero", uLink.RPCMode.Others);
+            return;
+        }
+        if (isPlayer)
+            SetClientDeadTime();
+        NetHealthManager.ShowHealthBar();
+        ActiveHeroRenderer(true);
+    }
+
+    /// <summary>The server's death of this unit on a client: the camera stops following it, and its death messages.</summary>
+    void NetDead()
+    {
+        isDead = true;
+        CheckDeathMessages();
     }
 
     public void SetSkin()

@@ -1139,6 +1139,18 @@ public class NetInputController : MonoBehaviour
 		else
 		{
 			this.feedbackNearDeathScreen.enabled = false;
+			if(heroInfo.hpCurrent <= 0)
+			{
+				if(!this.feedbackDeath.enabled)
+				{
+					this.feedbackDeath.enabled = true;
+					this.feedbackDeathColor.a = 0f;
+				}
+			}
+			else
+			{
+				this.feedbackDeath.enabled = false;
+			}
 		}
 		
 		

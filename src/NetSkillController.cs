@@ -144,23 +144,11 @@ public class NetSkillController : MonoBehaviour
 
     public void StartSkillController()
     {
-        if (uLink.Network.isServer)
+        // Each side makes its own copy of the hero's skills; once the hero is awake, SetSkillSlot
+        // places each at its level (GameServer.SetUpHero).
+        for (int i = 0; i < skillLevels.Length; i++)
         {
-            int num;
-
-            for (int i = 0; i < skillLevels.Length; i++)
-            {
-                if (skillLevels[i] <= 0)
-                {
-                    num = 1;
-                }
-                else
-                {
-                    num = skillLevels[i];
-                }
-
-                Debug.LogError("NetSkillController: StartSkillController(): Net instantiate;");
-            }
+            skill[i] = (GameObject)Instantiate(skill[i]);
         }
     }
 
@@ -580,6 +568,12 @@ public class NetSkillController : MonoBehaviour
             return;
         }
 
+        // The server's level goes to the clients, which show it (ChangeUI below).
+        if (uLink.Network.isServer)
+        {
+            GetComponent<uLink.NetworkView>().RPC("LevelUpSkill", uLink.RPCMode.Others, skillIndex);
+        }
+
         // These conditions must stay identical to CheckLevelUp, or the button state and the actual
         // upgrade will disagree.
         if (skillIndex == 3)
@@ -619,6 +613,7 @@ public class NetSkillController : MonoBehaviour
                 skill[skillIndex].GetComponent<NetSkill>().indexLevel = skillLevels[skillIndex] - 1;
             }
         }
+        attributes.ChangeUI();
     }
 
     private void CheckDoubleTap()

@@ -3,6 +3,7 @@
 // nexuses, they carry their view ids from the scene, so NetMatchHost sends their position and health.
 // Its two lanes (A north past the towers, B south), their spawn points, and the minions that walk
 // them (NetSpawnMinion pools and spawns them on the server; uLink makes them on every side).
+// The altars at each side's spawn points heal its heroes on the server.
 using HutongGames.PlayMaker;
 using HutongGames.PlayMaker.Actions;
 using UnityEngine;
@@ -41,6 +42,19 @@ public static partial class Scenes
         tb.towerStatic.AddComponent<MeshRenderer>();
         tb.towerAnim = Go("towerAnim", unit);
         tb.towerAnim.AddComponent<Animation>();
+    }
+
+    /// <summary>A side's altar over its spawn points, as the single-player one (on Ignore Raycast, out of the taps' way).</summary>
+    static void NetAltar(string name, NetAltarRegeneration.AltarSide side, float x)
+    {
+        GameObject go = Go(name);
+        go.transform.position = new Vector3(x, 0f, 0f);
+        go.layer = LayerMask.NameToLayer("Ignore Raycast");
+        Sphere(go, 3f, true);
+        NetAltarRegeneration altar = go.AddComponent<NetAltarRegeneration>();
+        altar.effectFrequency = 1f;
+        altar.effectHP = 10f;
+        SetField(altar, "altarTeam", side);
     }
 
     /// <summary>A structure's unit: its view id from the scene, health and armor, wrapper and health bar.</summary>

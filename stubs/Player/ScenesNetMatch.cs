@@ -231,6 +231,8 @@ public static partial class Scenes
         NetNexusAt("NetNexusBlue", false, new Vector3(-10f, 0f, 0f), 1);
         NetNexusAt("NetNexusRed", true, new Vector3(10f, 0f, 0f), 2);
         BuildNetTowers();
+        NetAltar("AltarRegenerationBlue", NetAltarRegeneration.AltarSide.Blue, -4f);
+        NetAltar("AltarRegenerationRed", NetAltarRegeneration.AltarSide.Red, 4f);
         // the walkable ground the taps hit, just below the units so it touches none
         BoxCollider ground = Go("Ground").AddComponent<BoxCollider>();
         ground.transform.position = new Vector3(0f, -1.1f, 0f);
@@ -493,11 +495,23 @@ public static partial class Scenes
             f.GetFsmBool("isValid").Value = false;
             f.GetFsmBool("isDead").Value = true;
             f.GameObject.SendMessage("DestroyNexus", SendMessageOptions.DontRequireReceiver);
+            if (hero && uLink.Network.isServer)
+                f.GetFsmGameObject("statistics").Value.SendMessage("SetDeadHero", f.GameObject);
         }), new PlayAnimation("death", 2f)).On("FINISHED", "Dead");
-        g.State("Dead");
         g.Global("ZeroHP", "Zero HP");
         if (!hero)
+        {
+            g.State("Dead");
             return g;
+        }
+        // as the single-player hero: hidden while dead, then back at its spawn point (RespawnHero, on the server)
+        g.State("Dead", new Graphs.Call(f => f.GameObject.GetComponent<NetAttributesController>().ActiveHeroRenderer(false))).On("EndDead", "Waiting Respawn");
+        g.State("Waiting Respawn", new Graphs.Call(f =>
+        {
+            f.GameObject.SendMessage("RespawnHero");
+            f.GetFsmBool("isValid").Value = true;
+            f.GetFsmBool("isDead").Value = false;
+        })).On("FINISHED", "Idle");
         g.State("Move To Target", new PlayAnimation("run"), new MoveToward("target", 3f, 0.2f)).On("FINISHED", "Idle");
         g.State("Chase", new PlayAnimation("run"), new MoveToward("Opponent", 3f, 1.5f) { finishEvent = "Arrived" }).On("Arrived", "Attack");
         g.State("Attack", new NetAttack()).On("InvalidOpponent", "Idle");
@@ -569,9 +583,9 @@ public static partial class Scenes
 
 /// <summary>
 /// uLink's part of the match. Server: a client's connection ("CONNECT") gets what was instantiated
-/// and buffered before it, then uLink_OnPlayerConnected goes to the scene's scripts; positions and
-/// health go to every client ten times a second ("STATE"). Both sides: an RPC is carried by name to
-/// its unit's components; a client makes what the server instantiated ("INSTANTIATE").
+/// and buffered before it, then uLink_OnPlayerConnected goes to the scene's scripts; positions,
+/// health, XP, level and orbs go to every client ten times a second ("STATE"). Both sides: an RPC
+/// is carried by name to its unit's components; a client makes what the server instantiated ("INSTANTIATE").
 /// </summary>
 public class NetMatchHost : MonoBehaviour
 {
@@ -614,7 +628,7 @@ public class NetMatchHost : MonoBehaviour
                 if (a == null)
                     continue;
                 Vector3 p = v.transform.position;
-                uLink.Network.Send("STATE", v.viewID, F(p.x), F(p.y), F(p.z), a.hpCurrent, a.hpMax + a.hpMaxBuff, F(a.xpCurrent));
+                uLink.Network.Send("STATE", v.viewID, F(p.x), F(p.y), F(p.z), a.hpCurrent, a.hpMax + a.hpMaxBuff, F(a.xpCurrent), a.levelCurrent, F(a.currOrbs));
             }
         }
     }
@@ -667,11 +681,14 @@ public class NetMatchHost : MonoBehaviour
                     a.NetHealthManager.SetHp(int.Parse(c[6]), hp);
                     a.RefreshHPLabel();
                 }
+                a.SetLevel(int.Parse(c[8]));
                 if (P(c[7]) != a.xpCurrent)
                 {
                     a.xpCurrent = P(c[7]);
                     a.RefreshXPLabel();
                 }
+                if (P(c[9]) != a.currOrbs)
+                    a.SetOrbs(P(c[9]), true);
                 break;
             case "RPC":
                 Apply(c);

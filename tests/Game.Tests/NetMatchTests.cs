@@ -232,6 +232,8 @@ namespace Game.Tests
                 Assert.True(his.hpCurrent == full - 80, his.hpCurrent + " of " + full + "\n" + server.Text());
                 Assert.Equal(full - 80, bobHp.Find(h => h < full));
                 Assert.Contains("01Orc(Clone) casts skill 1", server.Text());
+                // Each side made the heroes' skills as they woke (StartSkillController), with no error.
+                Assert.DoesNotContain("StartSkillController", server.Text());
                 bob.Disconnect();
             }
         }
@@ -346,6 +348,82 @@ namespace Game.Tests
                 // Next leaves the match for the menu.
                 Program.Run("tap BtnNext");
                 Assert.Contains("loaded MainMenu_03", Until(x => x.Contains("loaded MainMenu_03"), 20000));
+            }
+        }
+
+        /// <summary>The player's Orc (blue) kills Bob's Dark Elf (red), which stands at its spawn, on the server; returns the client's output.</summary>
+        static string KillBob(Server server, out PhotonPeer bob)
+        {
+            JoinAsClient(server.port, HeroType.Orc, LobbyClient.TeamMember.Blue);
+            Until(x => x.Contains("shows 01Orc"));
+            bob = Bare(server.port, "Bob", 9, 2);
+            Until(x => x.Contains("shows 10DarkElf"));
+            NetAttributesController his = Hero("Bob");
+            NetInputController.instance.Wrapper.SetNetOpponent(his.gameObject);
+            string o = Until(x => his.isDead && his.hpCurrent == 0, 60000);
+            Assert.True(his.isDead && his.hpCurrent == 0, o + server.Text());
+            return o;
+        }
+
+        [Fact]
+        public void KilledHeroGivesItsKillerXPOrbsAndALevelWithItsMessagesOnTheClient()
+        {
+            using (var server = new Server())
+            {
+                PhotonPeer bob;
+                string o = KillBob(server, out bob);
+                NetAttributesController mine = Hero("Player");
+                // The kill's 100 XP make a level: the server's level, threshold and orbs (+3) show on the client, with the messages.
+                o += Until(x => mine.levelCurrent == 2 && mine.currOrbs == 303f, 5000);
+                Assert.True(o.Contains("text FeedbackMessages: ENEMY HERO KILLED: DARK ELF"), o);
+                Assert.Contains("text FeedbackMessages: YOUR HERO LEVELED UP!", o);
+                string screen = Program.Run("screen");
+                foreach (string shown in new[] { "HeroLevel: Lv 2", "HeroHUDXP: " + (int)mine.xpCurrent + "/" + (int)mine.xpNextLevel, "text Text: 303" })
+                    Assert.True(screen.Contains(shown), shown + "\n" + screen);
+                Assert.Equal(2, mine.skillPoints);
+                // A skill levelled on the server shows on the client, with the points left.
+                Program.Run("tap LevelUp");
+                o = Until(x => mine.skillController.skillLevels[0] == 1, 5000);
+                Assert.Equal(1, mine.skillPoints);
+                Assert.Contains("text FeedbackMessages: 1 SKILL POINTS", o);
+                bob.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void KilledHeroComesBackAtItsSpawnAfterItsDeadTime()
+        {
+            using (var server = new Server())
+            {
+                PhotonPeer bob;
+                KillBob(server, out bob);
+                NetAttributesController his = Hero("Bob");
+                float died = Time.time;
+                Until(x => !his.isDead, 30000);
+                Assert.False(his.isDead, server.Text());
+                Assert.InRange(Time.time - died, 9f, 12f);
+                Until(x => Vector3.Distance(his.transform.position, GameObject.Find("RedSpawn1").transform.position) < 0.5f, 2000);
+                Assert.True(Vector3.Distance(his.transform.position, GameObject.Find("RedSpawn1").transform.position) < 0.5f, his.transform.position + "");
+                Assert.Equal(his.hpMax, his.hpCurrent);
+                bob.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void AltarAtItsSpawnHealsTheHeroOnTheServer()
+        {
+            using (var server = new Server())
+            {
+                JoinAsClient(server.port, HeroType.Orc, LobbyClient.TeamMember.Blue);
+                Until(x => x.Contains("shows 01Orc"));
+                NetAttributesController mine = Hero("Player");
+                int full = mine.hpCurrent;
+                NetInputController.instance.Wrapper.SetChaseOnServer(GameObject.Find("RedTower1").transform.position + new Vector3(0f, 0f, -4f));
+                Until(x => mine.hpCurrent < full);
+                // Back at its spawn, the blue altar gives it 10% of its health a second.
+                NetInputController.instance.Wrapper.SetChaseOnServer(mine.spawnPoint.position);
+                Until(x => mine.hpCurrent == full, 20000);
+                Assert.True(mine.hpCurrent == full, mine.hpCurrent + " of " + full + "\n" + server.Text());
             }
         }
     }
