@@ -918,6 +918,11 @@ public class NetAttributesController : MonoBehaviour
             redEnemyFeedback = feedbackTransform.Find("SelectionBlue");
             redTowerFeedback = feedbackTransform.Find("SelectionBlueTower");
             redSourceFeedback = feedbackTransform.Find("SelectionBlueSource");
+
+            // A blue unit marks its opponents with the red rings, and a red unit with the blue ones.
+            enemyFeedback = myLayer == redLayer ? redEnemyFeedback : blueEnemyFeedback;
+            towerFeedback = myLayer == redLayer ? redTowerFeedback : blueTowerFeedback;
+            sourceFeedback = myLayer == redLayer ? redSourceFeedback : blueSourceFeedback;
         }
        
         if (gameObject.tag == TAG_HERO)
@@ -1969,6 +1974,18 @@ public class NetAttributesController : MonoBehaviour
             }
 
 		}
+
+        /// <summary>Puts the ring that fits the opponent (tower, source or unit) under it, as AttributesController does.</summary>
+        public void SetOpponentFeedback(Transform opponent)
+        {
+            DisableOpponentFeedback();
+            targetOpponent = opponent.gameObject;
+            Transform ring = opponent.CompareTag("Tower") ? towerFeedback : opponent.CompareTag("Nexus") ? sourceFeedback : enemyFeedback;
+            if (ring == null)
+                return;
+            ring.parent = opponent;
+            ring.localPosition = Vector3.zero;
+        }
 
         public void DisableOpponentFeedback()
         {

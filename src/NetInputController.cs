@@ -809,6 +809,7 @@ public class NetInputController : MonoBehaviour
 						{
 							this.Wrapper.SetNetOpponent(myOpponent);
 							this.targetOpponent = myOpponent;
+							heroInfo.SetOpponentFeedback(myOpponent.transform);
 							return;
 						}
 						

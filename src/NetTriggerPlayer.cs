@@ -118,8 +118,11 @@ public class NetTriggerPlayer : MonoBehaviour {
 		}				
 	}
 
+    /// <summary>The ring under the opponent the hero (opp, this trigger's parent) has just taken.</summary>
     public void SetNetFeedback(GameObject opp)
     {
+        NetAttributesController hero = opp.GetComponent<NetAttributesController>();
+        hero.SetOpponentFeedback(hero.behavior.FsmVariables.GetFsmGameObject(OPPONENT).Value.transform);
     }
 	
 	void OnTriggerStay(Collider other)

@@ -277,6 +277,9 @@ public static partial class Scenes
         Go("levelup", graphics);
         Go("SoundEffect", hero).AddComponent<AudioSource>();
         Go("target", hero);
+        // the target rings it puts under its opponent: the red ones for a blue hero, the blue ones for a red hero
+        foreach (string ring in new[] { "SelectionRed", "SelectionRedTower", "SelectionRedSource", "SelectionBlue", "SelectionBlueTower", "SelectionBlueSource" })
+            MAt<MeshRenderer>(hero, "Feedback/" + ring);
         GameObject cameraTarget = Go("cameraTarget", hero);
         NetHealthManager health = hero.AddComponent<NetHealthManager>();
         health.healthBar = MAt<MeshRenderer>(hero, "HealthBar").transform;

@@ -165,6 +165,8 @@ namespace Game.Tests
                 Program.Run("touch " + at.Groups[1].Value + " " + at.Groups[2].Value);
                 Program.Run("release " + at.Groups[1].Value + " " + at.Groups[2].Value);
                 Assert.True(his.hpCurrent == full, "a client computes no damage");
+                // The tapped hero gets the blue hero's red target ring.
+                Assert.NotNull(his.transform.Find("SelectionRed"));
                 var watch = Stopwatch.StartNew();
                 float start = Time.unscaledTime;
                 var bobHp = new List<int>();
