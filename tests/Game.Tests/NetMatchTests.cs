@@ -203,6 +203,7 @@ namespace Game.Tests
                 Assert.True(o.Contains("shows 08RedStorm"), o + server.Text());
                 NetAttributesController mine = Hero("Player"), his = Hero("Bob");
                 int full = his.hpCurrent;
+                OutOfTheAltar(bob, his);
 
                 // The Orc walks up to Bob's hero (no attack on the way), then levels and casts Vicious Swing.
                 NetInputController.instance.Wrapper.SetChaseOnServer(his.transform.position + new Vector3(-1f, 0f, 0f));
@@ -357,7 +358,14 @@ namespace Game.Tests
             }
         }
 
-        /// <summary>The player's Orc (blue) kills Bob's Dark Elf (red), which stands at its spawn, on the server; returns the client's output.</summary>
+        /// <summary>Bob (view 11) walks his hero from its spawn, where his altar heals it, to the middle of the map.</summary>
+        static void OutOfTheAltar(PhotonPeer bob, NetAttributesController his)
+        {
+            bob.Send("RPC", "SetChaseOnServer", 11, 0f, 0f, 0f);
+            Until(x => his.transform.position.magnitude < 0.3f, 10000);
+        }
+
+        /// <summary>The player's Orc (blue) kills Bob's Dark Elf (red) in the middle of the map, on the server; returns the client's output.</summary>
         static string KillBob(Server server, out PhotonPeer bob)
         {
             JoinAsClient(server.port, HeroType.Orc, LobbyClient.TeamMember.Blue);
@@ -365,6 +373,7 @@ namespace Game.Tests
             bob = Bare(server.port, "Bob", 9, 2);
             Until(x => x.Contains("shows 10DarkElf"));
             NetAttributesController his = Hero("Bob");
+            OutOfTheAltar(bob, his);
             NetInputController.instance.Wrapper.SetNetOpponent(his.gameObject);
             string o = Until(x => his.isDead && his.hpCurrent == 0, 60000);
             Assert.True(his.isDead && his.hpCurrent == 0, o + server.Text());
