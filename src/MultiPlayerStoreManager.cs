@@ -123,6 +123,7 @@ public class MultiPlayerStoreManager : MonoBehaviour {
 		}
 		// Rect lying past a 1024-pixel atlas, used as a blank icon region.
 		emptyTexture = new Rect(1024, 1024, 1025, 1025);
+		StartStore();
 	}
 	
 	/// <summary>
@@ -220,6 +221,7 @@ public class MultiPlayerStoreManager : MonoBehaviour {
 	}
 	
 	void UpdateItemSlots() {
+		NetInputController.instance.heroInfo.skillController.UpdateItemsHUD();
 	}
 	
 	public void UpdateStoreSlots() {

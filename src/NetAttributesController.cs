@@ -523,7 +523,29 @@ public class NetAttributesController : MonoBehaviour
     }
     public void BuyItemClient(int indexStoreItem, int price)
     {
+        if (currOrbs < price)
+        {
+            MultiPlayerStoreManager.instance.NotEnoughOrbsPopUp();
+            return;
+        }
         waitForShopResponse = true;
+        GetComponent<uLink.NetworkView>().RPC("BuyItem", uLink.RPCMode.Server, indexStoreItem, price);
+    }
+    /// <summary>
+    /// The server's side of a purchase: it charges the orbs and answers CreateItem with the slot that
+    /// holds the item already, or the first free one.
+    /// </summary>
+    void BuyItem(int indexStoreItem, int price)
+    {
+        string item = MultiPlayerStoreManager.instance.inGameStoreItems[indexStoreItem].GetComponentsInChildren<NetSkill>(true)[0].sName;
+        int slot = Array.FindIndex(skillController.items, i => i != null && i.GetComponent<NetSkill>().sName == item);
+        if (slot < 0)
+            slot = Array.IndexOf(skillController.itemState, NetSkillController.state.Empty);
+        if (!Network.isServer || currOrbs < price || slot < 0)
+            return;
+        currOrbs -= price;
+        skillController.CreateItem(indexStoreItem, slot);
+        GetComponent<uLink.NetworkView>().RPC("CreateItem", uLink.RPCMode.Others, indexStoreItem, slot);
     }
     public void RefreshXPLabel()
     {

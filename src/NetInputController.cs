@@ -88,6 +88,7 @@ public class NetInputController : MonoBehaviour
 	const string MOVE_TO_TARGET	= "Move To Target";
 	const string TARGET_SET		= "Target Set";
 	const string USE_SKILL	= "UseSkill";
+	const string USE_ITEM	= "UseItem";
 	const string LEVELUP_SKILL = "IncreaseSkillLevel";
 	const string SET_SKILL_AIM = "SetSkillAim";
 	private int aimSkill;
@@ -956,6 +957,7 @@ public class NetInputController : MonoBehaviour
 			myHero.GetComponent<uLink.NetworkView>().RPC(USE_SKILL, uLink.RPCMode.Server, IndexSkill - 1);
 			// A skill aimed at a unit or a point takes the next tap as its aim.
 			NetSkill cast = myHero.GetComponent<NetSkillController>().skill[IndexSkill - 1].GetComponent<NetSkill>();
+			playMakerFSM.Fsm.GetFsmGameObject("currentSkill").Value = cast.gameObject;
 			aimSkill = cast.positionType == NetSkill.typePosition.HeroLocal || cast.positionType == NetSkill.typePosition.HeroStay ? 0 : IndexSkill;
 		}
 	}
@@ -979,6 +981,14 @@ public class NetInputController : MonoBehaviour
 			if(DebugU.enabled)
 			{
                 print("NetInputController: UseItem(" + itemIndex + ");");
+			}
+			myHero.GetComponent<uLink.NetworkView>().RPC(USE_ITEM, uLink.RPCMode.Server, itemIndex - 1);
+			// The owner's hero shows the item it used (its stock and cooldown) when the server sends it to "Skill".
+			GameObject item = heroInfo.skillController.items[itemIndex - 1];
+			if(item != null)
+			{
+				item.GetComponent<NetSkill>().UseItem(itemIndex - 1);
+				playMakerFSM.Fsm.GetFsmGameObject("currentSkill").Value = item;
 			}
 		}
 	}

@@ -458,8 +458,25 @@ public class NetSkillController : MonoBehaviour
         return false;
     }
 
+    /// <summary>
+    /// The server's answer to a purchase, on the server and the owner's client: the store's item fills
+    /// the slot, or adds to the one already there.
+    /// </summary>
     public void CreateItem(int index, int slot)
     {
+        if (!uLink.Network.isServer && !attributes.isPlayer)
+        {
+            return;
+        }
+        attributes.waitForShopResponse = false;
+        if (items[slot] != null && itemState[slot] != state.Empty)
+        {
+            AddItem(slot);
+        }
+        else
+        {
+            SetItemSlot(slot, (GameObject)Instantiate(MultiPlayerStoreManager.instance.inGameStoreItems[index]));
+        }
     }
 
     public void SetItemReady(int slot)
@@ -718,15 +735,22 @@ public class NetSkillController : MonoBehaviour
         {
             NetSkill cast = skill[index].GetComponent<NetSkill>();
             cast.UseSkill(index);
-            // A skill aimed at the hero itself needs no aim from the owner: it is placed at once and
-            // the hero (here and on the clients) goes to "Skill".
-            if (cast.positionType == NetSkill.typePosition.HeroLocal || cast.positionType == NetSkill.typePosition.HeroStay)
-            {
-                cast.SetSkillPosType(cast.positionType);
-                attributes.behavior.Fsm.GetFsmGameObject("currentSkill").Value = cast.gameObject;
-                attributes.behavior.Fsm.GetFsmInt("indexSkill").Value = index;
-                attributes.Wrapper.NetEvent("FinishAnticipation");
-            }
+            PlaceAtHero(cast, index);
+        }
+    }
+
+    /// <summary>
+    /// A skill or item aimed at the hero itself needs no aim from the owner: it is placed at once and
+    /// the hero (here and on the clients) goes to "Skill".
+    /// </summary>
+    void PlaceAtHero(NetSkill cast, int index)
+    {
+        if (cast.positionType == NetSkill.typePosition.HeroLocal || cast.positionType == NetSkill.typePosition.HeroStay)
+        {
+            cast.SetSkillPosType(cast.positionType);
+            attributes.behavior.Fsm.GetFsmGameObject("currentSkill").Value = cast.gameObject;
+            attributes.behavior.Fsm.GetFsmInt("indexSkill").Value = index;
+            attributes.Wrapper.NetEvent("FinishAnticipation");
         }
     }
 
@@ -798,6 +822,7 @@ public class NetSkillController : MonoBehaviour
                 }
 
                 items[index].GetComponent<NetSkill>().UseItem(index);
+                PlaceAtHero(items[index].GetComponent<NetSkill>(), index);
             }
         }
         catch (Exception e)

@@ -527,10 +527,11 @@ public class Options : MonoBehaviour
         {
             this.HUDPanel.SetActive(false);
         }
-        // itemManager is taken from ItemManager.instance in Start, so this assumes an item manager
-        // existed at that time.
-        this.itemManager.ShowSlots(false);
-        if (InputController.instance.joystickInput)
+        // itemManager is taken from ItemManager.instance in Start; the networked match (the in-match
+        // store) has neither it nor InputController.
+        if (this.itemManager != null)
+            this.itemManager.ShowSlots(false);
+        if (InputController.instance != null && InputController.instance.joystickInput)
         {
             InputController.instance.ShowJoystickInput(false);
         }

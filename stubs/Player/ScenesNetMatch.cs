@@ -56,6 +56,7 @@ public static partial class Scenes
         SceneManager.RegisterScene("client", BuildNetMap);
         Resources.RegisterPrefab("NetMinions/NetMinionBlue", () => BuildNetMinion(false));
         Resources.RegisterPrefab("NetMinions/NetMinionRed", () => BuildNetMinion(true));
+        Resources.RegisterPrefab("NetItems/BattleBanner", () => BuildNetItem("ItemAreaBuff", "07BattleBanner", 110));
         for (int i = 0; i < HeroTable.heroes.Length; i++)
         {
             int id = i;
@@ -79,6 +80,7 @@ public static partial class Scenes
         Go("AudioListener");
         Go("CameraBuffer");
         Go("setas");
+        Go("MinimapCamera");
         Go("Analytics").AddComponent<Analytics>();
         GameObject gui = Go("GUICamera");
         gui.AddComponent<Camera>();
@@ -95,6 +97,7 @@ public static partial class Scenes
             MAt<EZGUIProgressBar>(slot, "Cooldown");
             MAt<SpriteText>(slot, "Quantity");
             MAt<MeshRenderer>(slot, "Cancel");
+            MAt<SimpleSprite>(slot, "Icon");
             SkillButton(slot, "UseItem", i);
         }
         for (int i = 1; i <= 3; i++)
@@ -174,14 +177,15 @@ public static partial class Scenes
     }
 
     /// <summary>
-    /// The in-match store NetSkillController's item slots ask (closed, with no items for sale): the HUD's
-    /// store button, the popups and pause menu its Awake finds, its item list and slots.
+    /// The in-match store NetSkillController's item slots ask: the HUD's store button that opens it, the
+    /// popups and pause menu its Awake finds, the items for sale (the Net items of its list), its rows with
+    /// their buy button, its slots and the button that closes it.
     /// </summary>
     static void BuildNetStore(GameObject gui, GameObject hud)
     {
         GameObject btn = MPath(hud, "BtnStore");
         btn.AddComponent<MeshRenderer>();
-        btn.AddComponent<EZGUIButton>();
+        btn.AddComponent<EZGUIButton>().methodToInvoke = "OpenStore";
         MAt<SpriteText>(btn, "Text").gameObject.AddComponent<MeshRenderer>();
         FillRefs(MAt<BtnStoreGlowEffect>(btn, "GlowEffectParent"));
         PopUpManager popUps = BuildPopUpManager(gui, gui.GetComponent<Camera>());
@@ -203,6 +207,8 @@ public static partial class Scenes
             store.itemSlotIcons.Add(MAt<SimpleSprite>(slot, "Icon"));
         }
         store.notEnoughCash = popUps.transform.Find("NotEnoughCash").GetComponent<PopUpFrame>();
+        store.inGameStoreItems.Add(Resources.Load<GameObject>("NetItems/BattleBanner"));
+        EZButton<EZGUIButton>("StoreResume", go, store, "CloseStore");
         FillRefs(store);
         GameObject list = Go("StoreList", go);
         NetItemInformationInGame info = list.AddComponent<NetItemInformationInGame>();
@@ -210,6 +216,10 @@ public static partial class Scenes
         info.emptySpace = GameObject.CreatePrefab("EmptySpace");
         info.itemTemplate = GameObject.CreatePrefab("ItemTemplateInGame_MP");
         ItemTemplateInGame_MP template = info.itemTemplate.AddComponent<ItemTemplateInGame_MP>();
+        template.button = MAt<MultiplayerItemStoreButton>(info.itemTemplate, "Button");
+        template.button.template = template;
+        FillRefs(template.button);
+        EZButton<EZGUIButton>("BuyButton", template.button.gameObject, template.button, "ButtonPress");
         FillRefs(template);
     }
 
@@ -355,6 +365,16 @@ public static partial class Scenes
                 if (f.FieldType == typeof(GameObject) && (GameObject)f.GetValue(c) == null)
                     f.SetValue(c, Effect("Net" + script + f.Name));
         }
+        return prefab;
+    }
+
+    /// <summary>An item of the in-match store: the Net prefab of its script with the single-player item's (ItemsV2) values, priced in orbs.</summary>
+    static GameObject BuildNetItem(string script, string item, int orbs)
+    {
+        GameObject prefab = BuildNetSkill(script);
+        Transform root = prefab.transform.Find("Skill");
+        NetKit(Resources.Load<GameObject>("ItemsV2/" + item).transform, root, root.GetComponent("Net" + script));
+        root.GetComponent<NetSkill>().itemOrbs = new[] { orbs };
         return prefab;
     }
 
@@ -523,9 +543,10 @@ public static partial class Scenes
         g.State("Stun", new PlayAnimation("stun"), new Wait(0f) { variable = "stunTime" }).On("FINISHED", "Idle");
         g.Global("ToStun", "Stun");
         g.State("Skill Anticipation", new PlayAnimation("idle")).On("FinishAnticipation", "Skill").On("OnFailSkill", "Idle").On("OnSkillCancel", "Idle");
+        // the cast skill or item ("currentSkill", which the server and the owner know), else the skill of its slot
         g.State("Skill", new Graphs.Call(f =>
         {
-            GameObject skill = f.GameObject.GetComponent<NetSkillController>().skill[f.GetFsmInt("indexSkill").Value];
+            GameObject skill = f.GetFsmGameObject("currentSkill").Value ?? f.GameObject.GetComponent<NetSkillController>().skill[f.GetFsmInt("indexSkill").Value];
             if (skill != null)
                 skill.SendMessage("ActivateSkill", f.GetFsmInt("indexSkill").Value, SendMessageOptions.DontRequireReceiver);
         }), new NetSkillClip()).On("OnFinishedSkill", "Idle").On("FINISHED", "Idle");
@@ -542,7 +563,7 @@ public static partial class Scenes
 
         public override void OnEnter()
         {
-            GameObject skill = Owner.GetComponent<NetSkillController>().skill[Fsm.GetFsmInt("indexSkill").Value];
+            GameObject skill = Fsm.GetFsmGameObject("currentSkill").Value ?? Owner.GetComponent<NetSkillController>().skill[Fsm.GetFsmInt("indexSkill").Value];
             SkillKit kit = skill != null ? SkillKitOf(skill.GetComponent<NetSkill>().sName) : null;
             float[] times = kit != null ? kit.clip : new float[0];
             events = new ClipEvent[times.Length];

@@ -441,5 +441,50 @@ namespace Game.Tests
                 Assert.True(mine.hpCurrent == full, mine.hpCurrent + " of " + full + "\n" + server.Text());
             }
         }
+
+        [Fact]
+        public void ItemBoughtAtTheAltarWithOrbsIsUsedOnTheServer()
+        {
+            using (var server = new Server())
+            {
+                JoinAsClient(server.port, HeroType.Orc, LobbyClient.TeamMember.Blue);
+                Until(x => x.Contains("shows 01Orc"));
+                NetAttributesController mine = Hero("Player");
+                // At its spawn, its altar, the store sells the battle banner for 110 of its 300 orbs; the server charges them and fills the slot.
+                string o = Program.Run("tap BtnStore");
+                o += Program.Run("tap BuyButton");
+                o += Until(x => mine.skillController.items[0] != null && mine.currOrbs == 190f, 5000);
+                Assert.True(mine.skillController.itemState[0] == NetSkillController.state.Ready && !mine.waitForShopResponse, o + server.Text());
+                o += Program.Run("tap StoreResume");
+                o += Program.Run("tap Item01Slot");
+                // The server casts it (the banner's armor for the allies around), the owner's HUD spends it.
+                o += Until(x => mine.skillController.items[0] == null && server.Text().Contains("01Orc(Clone) Received Buff: ArmorBuff"), 10000);
+                Assert.True(mine.skillController.items[0] == null && server.Text().Contains("01Orc(Clone) Received Buff: ArmorBuff"), o + server.Text());
+            }
+        }
+
+        [Fact]
+        public void StoreRefusesTooFewOrbsAndAwayFromTheAltar()
+        {
+            using (var server = new Server())
+            {
+                JoinAsClient(server.port, HeroType.Orc, LobbyClient.TeamMember.Blue);
+                Until(x => x.Contains("shows 01Orc"));
+                NetAttributesController mine = Hero("Player");
+                // Two banners (110 orbs each) of its 300 orbs, then a third with 80 left.
+                Program.Run("tap BtnStore");
+                Program.Run("tap BuyButton");
+                Until(x => mine.currOrbs == 190f, 5000);
+                Program.Run("tap BuyButton");
+                Until(x => mine.currOrbs == 80f, 5000);
+                Assert.Equal(2, mine.skillController.itemQuantity[0]);
+                Assert.Contains("Not enough orbs.", Program.Run("tap BuyButton"));
+                // Away from its spawn the store sells nothing.
+                NetInputController.instance.Wrapper.SetChaseOnServer(mine.spawnPoint.position + new Vector3(4f, 0f, 0f));
+                Until(x => Vector3.Distance(mine.transform.position, mine.spawnPoint.position) > 3.5f, 10000);
+                Assert.Contains("Buy items at your altar.", Program.Run("tap BuyButton"));
+                Assert.Equal(80f, mine.currOrbs);
+            }
+        }
     }
 }
