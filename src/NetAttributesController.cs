@@ -601,8 +601,11 @@ public class NetAttributesController : MonoBehaviour
 		
 		if(bAwakened)
 			bLeveledUp = true;
+		// The server's level goes to the clients (SetLevel), before the death that gave it is told.
+		if(Network.isServer)
+			GetComponent<uLink.NetworkView>().RPC("SetLevel", uLink.RPCMode.Others, levelCurrent);
 		// the owner's HUD on its client: the "LV" label, the level-up buttons, the XP threshold
-		if(bAwakened && isPlayer && Network.isClient)
+		else if(bAwakened && isPlayer)
 		{
 			levelSprite[0].Text = Strings.HUD_LV + levelCurrent;
 			ChangeUI();

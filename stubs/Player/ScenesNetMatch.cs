@@ -608,7 +608,7 @@ public static partial class Scenes
 /// <summary>
 /// uLink's part of the match. Server: a client's connection ("CONNECT") gets what was instantiated
 /// and buffered before it, then uLink_OnPlayerConnected goes to the scene's scripts; positions,
-/// health, XP, level and orbs go to every client ten times a second ("STATE"). Both sides: an RPC
+/// health, XP and orbs go to every client ten times a second ("STATE"). Both sides: an RPC
 /// is carried by name to its unit's components; a client makes what the server instantiated ("INSTANTIATE").
 /// </summary>
 public class NetMatchHost : MonoBehaviour
@@ -652,7 +652,7 @@ public class NetMatchHost : MonoBehaviour
                 if (a == null)
                     continue;
                 Vector3 p = v.transform.position;
-                uLink.Network.Send("STATE", v.viewID, F(p.x), F(p.y), F(p.z), a.hpCurrent, a.hpMax + a.hpMaxBuff, F(a.xpCurrent), a.levelCurrent, F(a.currOrbs));
+                uLink.Network.Send("STATE", v.viewID, F(p.x), F(p.y), F(p.z), a.hpCurrent, a.hpMax + a.hpMaxBuff, F(a.xpCurrent), F(a.currOrbs));
             }
         }
     }
@@ -705,14 +705,13 @@ public class NetMatchHost : MonoBehaviour
                     a.NetHealthManager.SetHp(int.Parse(c[6]), hp);
                     a.RefreshHPLabel();
                 }
-                a.SetLevel(int.Parse(c[8]));
                 if (P(c[7]) != a.xpCurrent)
                 {
                     a.xpCurrent = P(c[7]);
                     a.RefreshXPLabel();
                 }
-                if (P(c[9]) != a.currOrbs)
-                    a.SetOrbs(P(c[9]), true);
+                if (P(c[8]) != a.currOrbs)
+                    a.SetOrbs(P(c[8]), true);
                 break;
             case "RPC":
                 Apply(c);

@@ -388,10 +388,16 @@ namespace Game.Tests
                 PhotonPeer bob;
                 string o = KillBob(server, out bob);
                 NetAttributesController mine = Hero("Player");
-                // The kill's 100 XP make a level: the server's level, threshold and orbs (+3) show on the client, with the messages.
+                // The kill's 100 XP make a level: the server's level, threshold and orbs (+3) show on the client, with the
+                // kill's message (told after the level, so it stays); the level reaches the other client too.
                 o += Until(x => mine.levelCurrent == 2 && mine.currOrbs == 303f, 5000);
                 Assert.True(o.Contains("text FeedbackMessages: ENEMY HERO KILLED: DARK ELF"), o);
-                Assert.Contains("text FeedbackMessages: YOUR HERO LEVELED UP!", o);
+                var watch = Stopwatch.StartNew();
+                bool bobSeesLevel = false;
+                while (!bobSeesLevel && watch.ElapsedMilliseconds < 5000)
+                    foreach (string[] m in bob.Service())
+                        bobSeesLevel |= m[0] == "RPC" && m[1] == "SetLevel" && m[2] == "10" && m[3] == "2";
+                Assert.True(bobSeesLevel);
                 string screen = Program.Run("screen");
                 foreach (string shown in new[] { "HeroLevel: Lv 2", "HeroHUDXP: " + (int)mine.xpCurrent + "/" + (int)mine.xpNextLevel, "text Text: 303" })
                     Assert.True(screen.Contains(shown), shown + "\n" + screen);
