@@ -710,7 +710,8 @@ public class NetMatchHost : MonoBehaviour
                     a.xpCurrent = P(c[7]);
                     a.RefreshXPLabel();
                 }
-                if (P(c[8]) != a.currOrbs)
+                // the orbs only its owner's HUD and store show
+                if (a.isPlayer && P(c[8]) != a.currOrbs)
                     a.SetOrbs(P(c[8]), true);
                 break;
             case "RPC":

@@ -403,8 +403,8 @@ namespace Game.Tests
                     Assert.True(screen.Contains(shown), shown + "\n" + screen);
                 Assert.Equal(2, mine.skillPoints);
                 // A skill levelled on the server shows on the client, with the points left.
-                Program.Run("tap LevelUp");
-                o = Until(x => mine.skillController.skillLevels[0] == 1, 5000);
+                o = Program.Run("tap LevelUp");
+                o += Until(x => mine.skillController.skillLevels[0] == 1, 5000);
                 Assert.Equal(1, mine.skillPoints);
                 Assert.Contains("text FeedbackMessages: 1 SKILL POINTS", o);
                 bob.Disconnect();
