@@ -523,7 +523,29 @@ public class NetAttributesController : MonoBehaviour
     }
     public void BuyItemClient(int indexStoreItem, int price)
     {
+        if (currOrbs < price)
+        {
+            MultiPlayerStoreManager.instance.NotEnoughOrbsPopUp();
+            return;
+        }
         waitForShopResponse = true;
+        GetComponent<uLink.NetworkView>().RPC("BuyItem", uLink.RPCMode.Server, indexStoreItem, price);
+    }
+    /// <summary>
+    /// The server's side of a purchase: it charges the orbs and answers CreateItem with the slot that
+    /// holds the item already, or the first free one.
+    /// </summary>
+    void BuyItem(int indexStoreItem, int price)
+    {
+        string item = MultiPlayerStoreManager.instance.inGameStoreItems[indexStoreItem].GetComponentsInChildren<NetSkill>(true)[0].sName;
+        int slot = Array.FindIndex(skillController.items, i => i != null && i.GetComponent<NetSkill>().sName == item);
+        if (slot < 0)
+            slot = Array.IndexOf(skillController.itemState, NetSkillController.state.Empty);
+        if (!Network.isServer || currOrbs < price || slot < 0)
+            return;
+        currOrbs -= price;
+        skillController.CreateItem(indexStoreItem, slot);
+        GetComponent<uLink.NetworkView>().RPC("CreateItem", uLink.RPCMode.Others, indexStoreItem, slot);
     }
     public void RefreshXPLabel()
     {
@@ -579,6 +601,15 @@ public class NetAttributesController : MonoBehaviour
 		
 		if(bAwakened)
 			bLeveledUp = true;
+		// The server's level goes to the clients (SetLevel), before the death that gave it is told.
+		if(Network.isServer)
+			GetComponent<uLink.NetworkView>().RPC("SetLevel", uLink.RPCMode.Others, levelCurrent);
+		// the owner's HUD on its client: the "LV" label, the level-up buttons, the XP threshold
+		else if(bAwakened && isPlayer)
+		{
+			levelSprite[0].Text = Strings.HUD_LV + levelCurrent;
+			ChangeUI();
+		}
     }
     public void IncreaseStats()
     {
@@ -912,6 +943,11 @@ public class NetAttributesController : MonoBehaviour
             redEnemyFeedback = feedbackTransform.Find("SelectionBlue");
             redTowerFeedback = feedbackTransform.Find("SelectionBlueTower");
             redSourceFeedback = feedbackTransform.Find("SelectionBlueSource");
+
+            // A blue unit marks its opponents with the red rings, and a red unit with the blue ones.
+            enemyFeedback = myLayer == redLayer ? redEnemyFeedback : blueEnemyFeedback;
+            towerFeedback = myLayer == redLayer ? redTowerFeedback : blueTowerFeedback;
+            sourceFeedback = myLayer == redLayer ? redSourceFeedback : blueSourceFeedback;
         }
        
         if (gameObject.tag == TAG_HERO)
@@ -1494,6 +1530,7 @@ public class NetAttributesController : MonoBehaviour
                    totalDead++;
 
                    CheckDeathMessages();
+                   GetComponent<uLink.NetworkView>().RPC("NetDead", uLink.RPCMode.Others);
 
                    // A negative aggressorIndex means no kill is credited. Minions use -1, towers
                    // -2 and the source -3 (see Awake and AwakeCharacter), so only match players
@@ -1991,6 +2028,18 @@ public class NetAttributesController : MonoBehaviour
 
 		}
 
+        /// <summary>Puts the ring that fits the opponent (tower, source or unit) under it, as AttributesController does.</summary>
+        public void SetOpponentFeedback(Transform opponent)
+        {
+            DisableOpponentFeedback();
+            targetOpponent = opponent.gameObject;
+            Transform ring = opponent.CompareTag("Tower") ? towerFeedback : opponent.CompareTag("Nexus") ? sourceFeedback : enemyFeedback;
+            if (ring == null)
+                return;
+            ring.parent = opponent;
+            ring.localPosition = Vector3.zero;
+        }
+
         public void DisableOpponentFeedback()
         {
             // The three feedback fields are handled together. If enemyFeedback is null, nothing is
@@ -2193,6 +2242,13 @@ public class NetAttributesController : MonoBehaviour
 		
 		void CheckDamagedMessages()
 		{
+			// The server hands a structure's alert to the clients.
+			if(Network.isServer)
+			{
+				if(characterType == CharacterType.Tower || characterType == CharacterType.Source)
+					GetComponent<uLink.NetworkView>().RPC("CheckDamagedMessages", uLink.RPCMode.Others);
+				return;
+			}
 			// The alert is shown at most once per feedbackTowerSourceAttackedInterval seconds
 			// (15), and only for blue-side towers and sources. FixedUpdate counts the timer down.
 			if(lastTowerSourceAttackedTime <= 0)
@@ -2228,6 +2284,9 @@ public class NetAttributesController : MonoBehaviour
 		
 		void CheckLevelUpMessages()
 		{
+			if(Network.isServer)
+				return;
+			
 			if(gameObject == NetInputController.instance.hero)
 			{
                 NetSceneInitializer.instance.ShowMessage(Strings.EVENT_FEEDBACK_SELECTED_HERO_LEVEL_UP);
@@ -2365,9 +2424,26 @@ public class NetAttributesController : MonoBehaviour
         	NetHealthManager.HideHealthBar();
     }
 
+    /// <summary>The server's respawn on the clients: the hero alive again, and the owner's next dead time.</summary>
     void NetRespawnHero()
     {
-        Debug.Log("NetAttributesController: NetRespawnHero");
+        isDead = false;
+        if (Network.isServer)
+        {
+            GetComponent<uLink.NetworkView>().RPC("NetRespawnHero", uLink.RPCMode.Others);
+            return;
+        }
+        if (isPlayer)
+            SetClientDeadTime();
+        NetHealthManager.ShowHealthBar();
+        ActiveHeroRenderer(true);
+    }
+
+    /// <summary>The server's death of this unit on a client: the camera stops following it, and its death messages.</summary>
+    void NetDead()
+    {
+        isDead = true;
+        CheckDeathMessages();
     }
 
     public void SetSkin()

@@ -56,6 +56,7 @@ public static partial class Scenes
         SceneManager.RegisterScene("client", BuildNetMap);
         Resources.RegisterPrefab("NetMinions/NetMinionBlue", () => BuildNetMinion(false));
         Resources.RegisterPrefab("NetMinions/NetMinionRed", () => BuildNetMinion(true));
+        Resources.RegisterPrefab("NetItems/BattleBanner", () => BuildNetItem("ItemAreaBuff", "07BattleBanner", 110));
         for (int i = 0; i < HeroTable.heroes.Length; i++)
         {
             int id = i;
@@ -96,6 +97,7 @@ public static partial class Scenes
             MAt<EZGUIProgressBar>(slot, "Cooldown");
             MAt<SpriteText>(slot, "Quantity");
             MAt<MeshRenderer>(slot, "Cancel");
+            MAt<SimpleSprite>(slot, "Icon");
             SkillButton(slot, "UseItem", i);
         }
         for (int i = 1; i <= 3; i++)
@@ -204,14 +206,15 @@ public static partial class Scenes
     }
 
     /// <summary>
-    /// The in-match store NetSkillController's item slots ask (closed, with no items for sale): the HUD's
-    /// store button, the popups and pause menu its Awake finds, its item list and slots.
+    /// The in-match store NetSkillController's item slots ask: the HUD's store button that opens it, the
+    /// popups and pause menu its Awake finds, the items for sale (the Net items of its list), its rows with
+    /// their buy button, its slots and the button that closes it.
     /// </summary>
     static void BuildNetStore(GameObject gui, GameObject hud)
     {
         GameObject btn = MPath(hud, "BtnStore");
         btn.AddComponent<MeshRenderer>();
-        btn.AddComponent<EZGUIButton>();
+        btn.AddComponent<EZGUIButton>().methodToInvoke = "OpenStore";
         MAt<SpriteText>(btn, "Text").gameObject.AddComponent<MeshRenderer>();
         FillRefs(MAt<BtnStoreGlowEffect>(btn, "GlowEffectParent"));
         PopUpManager popUps = BuildPopUpManager(gui, gui.GetComponent<Camera>());
@@ -235,6 +238,8 @@ public static partial class Scenes
             store.itemSlotIcons.Add(MAt<SimpleSprite>(slot, "Icon"));
         }
         store.notEnoughCash = popUps.transform.Find("NotEnoughCash").GetComponent<PopUpFrame>();
+        store.inGameStoreItems.Add(Resources.Load<GameObject>("NetItems/BattleBanner"));
+        EZButton<EZGUIButton>("StoreResume", go, store, "CloseStore");
         FillRefs(store);
         GameObject list = Go("StoreList", go);
         NetItemInformationInGame info = list.AddComponent<NetItemInformationInGame>();
@@ -242,6 +247,10 @@ public static partial class Scenes
         info.emptySpace = GameObject.CreatePrefab("EmptySpace");
         info.itemTemplate = GameObject.CreatePrefab("ItemTemplateInGame_MP");
         ItemTemplateInGame_MP template = info.itemTemplate.AddComponent<ItemTemplateInGame_MP>();
+        template.button = MAt<MultiplayerItemStoreButton>(info.itemTemplate, "Button");
+        template.button.template = template;
+        FillRefs(template.button);
+        EZButton<EZGUIButton>("BuyButton", template.button.gameObject, template.button, "ButtonPress");
         FillRefs(template);
     }
 
@@ -282,6 +291,8 @@ public static partial class Scenes
         NetNexusAt("NetNexusBlue", false, new Vector3(-10f, 0f, 0f), 1);
         NetNexusAt("NetNexusRed", true, new Vector3(10f, 0f, 0f), 2);
         BuildNetTowers();
+        NetAltar("AltarRegenerationBlue", NetAltarRegeneration.AltarSide.Blue, -4f);
+        NetAltar("AltarRegenerationRed", NetAltarRegeneration.AltarSide.Red, 4f);
         // the walkable ground the taps hit, just below the units so it touches none
         BoxCollider ground = Go("Ground").AddComponent<BoxCollider>();
         ground.transform.position = new Vector3(0f, -1.1f, 0f);
@@ -326,6 +337,9 @@ public static partial class Scenes
         Go("levelup", graphics);
         Go("SoundEffect", hero).AddComponent<AudioSource>();
         Go("target", hero);
+        // the target rings it puts under its opponent: the red ones for a blue hero, the blue ones for a red hero
+        foreach (string ring in new[] { "SelectionRed", "SelectionRedTower", "SelectionRedSource", "SelectionBlue", "SelectionBlueTower", "SelectionBlueSource" })
+            MAt<MeshRenderer>(hero, "Feedback/" + ring);
         GameObject cameraTarget = Go("cameraTarget", hero);
         NetHealthManager health = hero.AddComponent<NetHealthManager>();
         health.healthBar = MAt<MeshRenderer>(hero, "HealthBar").transform;
@@ -407,6 +421,16 @@ public static partial class Scenes
                 if (f.FieldType == typeof(GameObject) && (GameObject)f.GetValue(c) == null)
                     f.SetValue(c, Effect("Net" + script + f.Name));
         }
+        return prefab;
+    }
+
+    /// <summary>An item of the in-match store: the Net prefab of its script with the single-player item's (ItemsV2) values, priced in orbs.</summary>
+    static GameObject BuildNetItem(string script, string item, int orbs)
+    {
+        GameObject prefab = BuildNetSkill(script);
+        Transform root = prefab.transform.Find("Skill");
+        NetKit(Resources.Load<GameObject>("ItemsV2/" + item).transform, root, root.GetComponent("Net" + script));
+        root.GetComponent<NetSkill>().itemOrbs = new[] { orbs };
         return prefab;
     }
 
@@ -550,11 +574,23 @@ public static partial class Scenes
             f.GetFsmBool("isValid").Value = false;
             f.GetFsmBool("isDead").Value = true;
             f.GameObject.SendMessage("DestroyNexus", SendMessageOptions.DontRequireReceiver);
+            if (hero && uLink.Network.isServer)
+                f.GetFsmGameObject("statistics").Value.SendMessage("SetDeadHero", f.GameObject);
         }), new PlayAnimation("death", 2f)).On("FINISHED", "Dead");
-        g.State("Dead");
         g.Global("ZeroHP", "Zero HP");
         if (!hero)
+        {
+            g.State("Dead");
             return g;
+        }
+        // as the single-player hero: hidden while dead, then back at its spawn point (RespawnHero, on the server)
+        g.State("Dead", new Graphs.Call(f => f.GameObject.GetComponent<NetAttributesController>().ActiveHeroRenderer(false))).On("EndDead", "Waiting Respawn");
+        g.State("Waiting Respawn", new Graphs.Call(f =>
+        {
+            f.GameObject.SendMessage("RespawnHero");
+            f.GetFsmBool("isValid").Value = true;
+            f.GetFsmBool("isDead").Value = false;
+        })).On("FINISHED", "Idle");
         g.State("Move To Target", new PlayAnimation("run"), new MoveToward("target", 3f, 0.2f)).On("FINISHED", "Idle");
         g.State("Chase", new PlayAnimation("run"), new MoveToward("Opponent", 3f, 1.5f) { finishEvent = "Arrived" }).On("Arrived", "Attack");
         g.State("Attack", new NetAttack()).On("InvalidOpponent", "Idle");
@@ -566,9 +602,10 @@ public static partial class Scenes
         // a skill aimed out of its range: the hero walks to its "target" until NetSkillPosition finds it in range
         g.State("ChaseSkill", new PlayAnimation("run"), new NetSkillChase()).On("OnSkillRange", "Skill").On("OnFailSkill", "Idle").On("OnSkillCancel", "Idle");
         g.Global("OutOfSkillRange", "ChaseSkill");
+        // the cast skill or item ("currentSkill", which the server and the owner know), else the skill of its slot
         g.State("Skill", new Graphs.Call(f =>
         {
-            GameObject skill = f.GameObject.GetComponent<NetSkillController>().skill[f.GetFsmInt("indexSkill").Value];
+            GameObject skill = f.GetFsmGameObject("currentSkill").Value ?? f.GameObject.GetComponent<NetSkillController>().skill[f.GetFsmInt("indexSkill").Value];
             if (skill != null)
                 skill.SendMessage("ActivateSkill", f.GetFsmInt("indexSkill").Value, SendMessageOptions.DontRequireReceiver);
         }), new NetSkillClip()).On("OnFinishedSkill", "Idle").On("FINISHED", "Idle");
@@ -585,7 +622,7 @@ public static partial class Scenes
 
         public override void OnEnter()
         {
-            GameObject skill = Owner.GetComponent<NetSkillController>().skill[Fsm.GetFsmInt("indexSkill").Value];
+            GameObject skill = Fsm.GetFsmGameObject("currentSkill").Value ?? Owner.GetComponent<NetSkillController>().skill[Fsm.GetFsmInt("indexSkill").Value];
             SkillKit kit = skill != null ? SkillKitOf(skill.GetComponent<NetSkill>().sName) : null;
             float[] times = kit != null ? kit.clip : new float[0];
             events = new ClipEvent[times.Length];
@@ -640,9 +677,9 @@ public static partial class Scenes
 
 /// <summary>
 /// uLink's part of the match. Server: a client's connection ("CONNECT") gets what was instantiated
-/// and buffered before it, then uLink_OnPlayerConnected goes to the scene's scripts; positions and
-/// health go to every client ten times a second ("STATE"). Both sides: an RPC is carried by name to
-/// its unit's components; a client makes what the server instantiated ("INSTANTIATE").
+/// and buffered before it, then uLink_OnPlayerConnected goes to the scene's scripts; positions,
+/// health, XP and orbs go to every client ten times a second ("STATE"). Both sides: an RPC
+/// is carried by name to its unit's components; a client makes what the server instantiated ("INSTANTIATE").
 /// </summary>
 public class NetMatchHost : MonoBehaviour
 {
@@ -685,7 +722,7 @@ public class NetMatchHost : MonoBehaviour
                 if (a == null)
                     continue;
                 Vector3 p = v.transform.position;
-                uLink.Network.Send("STATE", v.viewID, F(p.x), F(p.y), F(p.z), a.hpCurrent, a.hpMax + a.hpMaxBuff, F(a.xpCurrent));
+                uLink.Network.Send("STATE", v.viewID, F(p.x), F(p.y), F(p.z), a.hpCurrent, a.hpMax + a.hpMaxBuff, F(a.xpCurrent), F(a.currOrbs));
             }
         }
     }
@@ -743,6 +780,9 @@ public class NetMatchHost : MonoBehaviour
                     a.xpCurrent = P(c[7]);
                     a.RefreshXPLabel();
                 }
+                // the orbs only its owner's HUD and store show
+                if (a.isPlayer && P(c[8]) != a.currOrbs)
+                    a.SetOrbs(P(c[8]), true);
                 break;
             case "RPC":
                 Apply(c);

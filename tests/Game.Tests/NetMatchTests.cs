@@ -182,6 +182,8 @@ namespace Game.Tests
                 Program.Run("touch " + at.Groups[1].Value + " " + at.Groups[2].Value);
                 Program.Run("release " + at.Groups[1].Value + " " + at.Groups[2].Value);
                 Assert.True(his.hpCurrent == full, "a client computes no damage");
+                // The tapped hero gets the blue hero's red target ring.
+                Assert.NotNull(his.transform.Find("SelectionRed"));
                 var watch = Stopwatch.StartNew();
                 float start = Time.unscaledTime;
                 var bobHp = new List<int>();
@@ -218,6 +220,7 @@ namespace Game.Tests
                 Assert.True(o.Contains("shows 08RedStorm"), o + server.Text());
                 NetAttributesController mine = Hero("Player"), his = Hero("Bob");
                 int full = his.hpCurrent;
+                OutOfTheAltar(bob, his);
 
                 // The Orc walks up to Bob's hero (no attack on the way), then levels and casts Vicious Swing.
                 NetInputController.instance.Wrapper.SetChaseOnServer(his.transform.position + new Vector3(-1f, 0f, 0f));
@@ -239,6 +242,8 @@ namespace Game.Tests
                 // The swing's hit at level 1 (80, armor ignored) on the server; both clients get that health.
                 Assert.True(his.hpCurrent == full - 80, his.hpCurrent + " of " + full + "\n" + server.Text());
                 Assert.Equal(full - 80, bobHp.Find(h => h < full));
+                // Each side made the heroes' skills as they woke (StartSkillController), with no error.
+                Assert.DoesNotContain("StartSkillController", server.Text());
 
                 // The swing cools down (8 s) on the server and fills on the owner's HUD: a recast within it does nothing, one after it hits again.
                 EZGUIProgressBar bar = GameObject.Find("Skill01Slot/Cooldown").GetComponent<EZGUIProgressBar>();
@@ -496,6 +501,141 @@ namespace Game.Tests
                 Program.Run("tap BtnNext");
                 Assert.Contains("loaded MainMenu_03", Until(x => x.Contains("loaded MainMenu_03"), 20000));
                 Assert.Equal(1, PlayerPrefs.GetInt(SaveKey.WINS));
+            }
+        }
+
+        /// <summary>Bob (view 11) walks his hero from its spawn, where his altar heals it, to the middle of the map.</summary>
+        static void OutOfTheAltar(PhotonPeer bob, NetAttributesController his)
+        {
+            bob.Send("RPC", "SetChaseOnServer", 11, 0f, 0f, 0f);
+            Until(x => his.transform.position.magnitude < 0.3f, 10000);
+        }
+
+        /// <summary>The player's Orc (blue) kills Bob's Dark Elf (red) in the middle of the map, on the server; returns the client's output.</summary>
+        static string KillBob(Server server, out PhotonPeer bob)
+        {
+            JoinAsClient(server.port, HeroType.Orc, LobbyClient.TeamMember.Blue);
+            Until(x => x.Contains("shows 01Orc"));
+            bob = Bare(server.port, "Bob", 9, 2);
+            Until(x => x.Contains("shows 10DarkElf"));
+            NetAttributesController his = Hero("Bob");
+            OutOfTheAltar(bob, his);
+            NetInputController.instance.Wrapper.SetNetOpponent(his.gameObject);
+            string o = Until(x => his.isDead && his.hpCurrent == 0, 60000);
+            Assert.True(his.isDead && his.hpCurrent == 0, o + server.Text());
+            return o;
+        }
+
+        [Fact]
+        public void KilledHeroGivesItsKillerXPOrbsAndALevelWithItsMessagesOnTheClient()
+        {
+            using (var server = new Server())
+            {
+                PhotonPeer bob;
+                string o = KillBob(server, out bob);
+                NetAttributesController mine = Hero("Player");
+                // The kill's 100 XP make a level: the server's level, threshold and orbs (+3) show on the client, with the
+                // kill's message (told after the level, so it stays); the level reaches the other client too.
+                o += Until(x => mine.levelCurrent == 2 && mine.currOrbs == 303f, 5000);
+                Assert.True(o.Contains("text FeedbackMessages: ENEMY HERO KILLED: DARK ELF"), o);
+                var watch = Stopwatch.StartNew();
+                bool bobSeesLevel = false;
+                while (!bobSeesLevel && watch.ElapsedMilliseconds < 5000)
+                    foreach (string[] m in bob.Service())
+                        bobSeesLevel |= m[0] == "RPC" && m[1] == "SetLevel" && m[2] == "10" && m[3] == "2";
+                Assert.True(bobSeesLevel);
+                string screen = Program.Run("screen");
+                foreach (string shown in new[] { "HeroLevel: Lv 2", "HeroHUDXP: " + (int)mine.xpCurrent + "/" + (int)mine.xpNextLevel, "text Text: 303" })
+                    Assert.True(screen.Contains(shown), shown + "\n" + screen);
+                Assert.Equal(2, mine.skillPoints);
+                // A skill levelled on the server shows on the client, with the points left.
+                o = Program.Run("tap LevelUp");
+                o += Until(x => mine.skillController.skillLevels[0] == 1, 5000);
+                Assert.Equal(1, mine.skillPoints);
+                Assert.Contains("text FeedbackMessages: 1 SKILL POINTS", o);
+                bob.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void KilledHeroComesBackAtItsSpawnAfterItsDeadTime()
+        {
+            using (var server = new Server())
+            {
+                PhotonPeer bob;
+                KillBob(server, out bob);
+                NetAttributesController his = Hero("Bob");
+                float died = Time.time;
+                Until(x => !his.isDead, 30000);
+                Assert.False(his.isDead, server.Text());
+                Assert.InRange(Time.time - died, 9f, 12f);
+                Until(x => Vector3.Distance(his.transform.position, GameObject.Find("RedSpawn1").transform.position) < 0.5f, 2000);
+                Assert.True(Vector3.Distance(his.transform.position, GameObject.Find("RedSpawn1").transform.position) < 0.5f, his.transform.position + "");
+                Assert.Equal(his.hpMax, his.hpCurrent);
+                bob.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void AltarAtItsSpawnHealsTheHeroOnTheServer()
+        {
+            using (var server = new Server())
+            {
+                JoinAsClient(server.port, HeroType.Orc, LobbyClient.TeamMember.Blue);
+                Until(x => x.Contains("shows 01Orc"));
+                NetAttributesController mine = Hero("Player");
+                int full = mine.hpCurrent;
+                NetInputController.instance.Wrapper.SetChaseOnServer(GameObject.Find("RedTower1").transform.position + new Vector3(0f, 0f, -4f));
+                Until(x => mine.hpCurrent < full);
+                // Back at its spawn, the blue altar gives it 10% of its health a second.
+                NetInputController.instance.Wrapper.SetChaseOnServer(mine.spawnPoint.position);
+                Until(x => mine.hpCurrent == full, 20000);
+                Assert.True(mine.hpCurrent == full, mine.hpCurrent + " of " + full + "\n" + server.Text());
+            }
+        }
+
+        [Fact]
+        public void ItemBoughtAtTheAltarWithOrbsIsUsedOnTheServer()
+        {
+            using (var server = new Server())
+            {
+                JoinAsClient(server.port, HeroType.Orc, LobbyClient.TeamMember.Blue);
+                Until(x => x.Contains("shows 01Orc"));
+                NetAttributesController mine = Hero("Player");
+                // At its spawn, its altar, the store sells the battle banner for 110 of its 300 orbs; the server charges them and fills the slot.
+                string o = Program.Run("tap BtnStore");
+                o += Program.Run("tap BuyButton");
+                o += Until(x => mine.skillController.items[0] != null && mine.currOrbs == 190f, 5000);
+                Assert.True(mine.skillController.itemState[0] == NetSkillController.state.Ready && !mine.waitForShopResponse, o + server.Text());
+                o += Program.Run("tap StoreResume");
+                o += Program.Run("tap Item01Slot");
+                // The server casts it (the banner's armor for the allies around), the owner's HUD spends it.
+                o += Until(x => mine.skillController.items[0] == null && server.Text().Contains("01Orc(Clone) Received Buff: ArmorBuff"), 10000);
+                Assert.True(mine.skillController.items[0] == null && server.Text().Contains("01Orc(Clone) Received Buff: ArmorBuff"), o + server.Text());
+            }
+        }
+
+        [Fact]
+        public void StoreRefusesTooFewOrbsAndAwayFromTheAltar()
+        {
+            using (var server = new Server())
+            {
+                JoinAsClient(server.port, HeroType.Orc, LobbyClient.TeamMember.Blue);
+                Until(x => x.Contains("shows 01Orc"));
+                NetAttributesController mine = Hero("Player");
+                // Two banners (110 orbs each) of its 300 orbs, then a third with 80 left.
+                Program.Run("tap BtnStore");
+                Program.Run("tap BuyButton");
+                Until(x => mine.currOrbs == 190f, 5000);
+                Program.Run("tap BuyButton");
+                Until(x => mine.currOrbs == 80f, 5000);
+                Assert.Equal(2, mine.skillController.itemQuantity[0]);
+                Assert.Contains("Not enough orbs.", Program.Run("tap BuyButton"));
+                // Away from its spawn the store sells nothing.
+                NetInputController.instance.Wrapper.SetChaseOnServer(mine.spawnPoint.position + new Vector3(4f, 0f, 0f));
+                Until(x => Vector3.Distance(mine.transform.position, mine.spawnPoint.position) > 3.5f, 10000);
+                Assert.Contains("Buy items at your altar.", Program.Run("tap BuyButton"));
+                Assert.Equal(80f, mine.currOrbs);
             }
         }
     }
