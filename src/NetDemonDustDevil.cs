@@ -262,8 +262,8 @@ public class NetDemonDustDevil : MonoBehaviour
 				{
 					agent.GetComponent<NetSkillController>().skill[agent.behavior.Fsm.GetFsmInt("indexSkill").Value].SendMessage("ResetScript");
 				}
-				agent.behavior.Fsm.GetFsmFloat("stunTime").Value = 2.6f;
-				agent.behavior.Fsm.Event("ToStun");
+				agent.Wrapper.SetNetFloat("stunTime", 2.6f);
+				agent.Wrapper.NetEvent("ToStun");
 			}
 		}
 	}

@@ -78,6 +78,17 @@ public class NetFSMWrapper : MonoBehaviour
         }
     }
 
+    public void SetNetFloat(string variableName, float value)
+    {
+        if (SentToServer("SetNetFloat", variableName, value))
+            return;
+        PlayMakerFSM fsm = Behavior();
+        if (fsm != null)
+        {
+            fsm.FsmVariables.GetFsmFloat(variableName).Value = value;
+        }
+    }
+
     /// <summary>
     /// Gives the unit a new opponent and sends it chasing it.
     /// </summary>

@@ -958,6 +958,7 @@ public class NetInputController : MonoBehaviour
 			// A skill aimed at a unit or a point takes the next tap as its aim.
 			NetSkill cast = myHero.GetComponent<NetSkillController>().skill[IndexSkill - 1].GetComponent<NetSkill>();
 			playMakerFSM.Fsm.GetFsmGameObject("currentSkill").Value = cast.gameObject;
+			playMakerFSM.Fsm.GetFsmInt("indexSkill").Value = cast.indexSkill = IndexSkill - 1;
 			aimSkill = cast.positionType == NetSkill.typePosition.HeroLocal || cast.positionType == NetSkill.typePosition.HeroStay ? 0 : IndexSkill;
 		}
 	}

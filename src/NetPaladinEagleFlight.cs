@@ -243,7 +243,7 @@ public class NetPaladinEagleFlight : MonoBehaviour {
 	}
 	private void SyncProxys()
 	{
-
+		hero.GetComponent<uLink.NetworkView>().RPC("SkillCall", uLink.RPCMode.Others, skill.indexSkill, "SetTargetOnProxy", targetPosition);
 	}
 	private void PlaySound () {
 

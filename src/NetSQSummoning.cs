@@ -233,8 +233,8 @@ public class NetSQSummoning : MonoBehaviour {
 				agent.GetComponent<NetSkillController> ().skill [agent.behavior.Fsm.GetFsmInt ("indexSkill").Value].SendMessage ("ResetScript");
 			}
 			// The stun lasts 2 + 0.6 = 2.6 seconds.
-			agent.behavior.Fsm.GetFsmFloat("stunTime").Value = (2f+0.6f);
-			agent.behavior.Fsm.Event("ToStun");
+			agent.Wrapper.SetNetFloat("stunTime", (2f+0.6f));
+			agent.Wrapper.NetEvent("ToStun");
 		}
 	}
 

@@ -776,6 +776,13 @@ public class NetSkillController : MonoBehaviour
         {
             position.SetSkillRotationTarget(at);
         }
+        GetComponent<uLink.NetworkView>().RPC("SkillCall", uLink.RPCMode.Others, index, "SetTempLocation", position.tmpLocation);
+    }
+
+    /// <summary>A call from the other side on this side's copy of a skill, through the hero's network view (the copies have none of their own).</summary>
+    public void SkillCall(int index, string call, Vector3 at)
+    {
+        skill[index].BroadcastMessage(call, at, SendMessageOptions.DontRequireReceiver);
     }
 
     public void UseItem(int index)

@@ -221,8 +221,8 @@ public class NetSkillEffect : MonoBehaviour
                 agent.GetComponent<NetSkillController>().skill[agent.behavior.Fsm.GetFsmInt("indexSkill").Value].SendMessage("ResetScript");
             }
 
-            agent.behavior.Fsm.GetFsmFloat("stunTime").Value = stunDuration[skill.indexLevel];
-            agent.behavior.Fsm.Event("ToStun");
+            agent.Wrapper.SetNetFloat("stunTime", stunDuration[skill.indexLevel]);
+            agent.Wrapper.NetEvent("ToStun");
         }
     }
 

@@ -133,9 +133,7 @@ namespace Game.Tests
                             Program.Run("tap Skill0" + round[k] + "Slot");
                             if (aimed)
                             {
-                                Vector3 at = Camera.main.WorldToScreenPoint(e[k].transform.position);
-                                Program.Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "touch {0:0} {1:0}", at.x, at.y));
-                                Program.Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "release {0:0} {1:0}", at.x, at.y));
+                                TapAt(e[k].transform.position);
                             }
                         }
                         else
@@ -181,28 +179,80 @@ namespace Game.Tests
         {
             using (var server = new NetMatchTests.Server())
             {
-                NetMatchTests.JoinAsClient(server.port, HeroType.Soultaker, LobbyClient.TeamMember.Blue);
-                NetMatchTests.Until(x => x.Contains("(view 10, team 1, mine)"));
-                var peers = new Dictionary<string, PhotonPeer> { { "E0", NetMatchTests.Bare(server.port, "E0", (int)HeroType.Giant, 2) } };
-                NetMatchTests.Until(x => NetMatchTests.Hero("E0") != null);
+                var peers = Apart(server, HeroType.Soultaker, HeroType.Giant, 2.5f);
                 NetAttributesController me = NetMatchTests.Hero("Player"), enemy = NetMatchTests.Hero("E0");
-                NetInputController.instance.Wrapper.SetChaseOnServer(new Vector3(-2.5f, 0f, -1.5f));
-                Rpc(peers, enemy, "SetChaseOnServer", "2.5", "0", "-1.5");
-                NetMatchTests.Until(x => Mathf.Abs(me.transform.position.x + 2.5f) < 0.3f && Mathf.Abs(enemy.transform.position.x - 2.5f) < 0.3f);
-                // the server's units arrive up to a second after this client's copies
-                NetMatchTests.Until(x => false, 1500);
                 int hp = enemy.hpCurrent;
                 // Called Shot reaches 4: the enemy is 5 away
                 Program.Run("tap LevelUp#1");
                 Program.Run("tap Skill01Slot");
-                Vector3 at = Camera.main.WorldToScreenPoint(enemy.transform.position);
-                Program.Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "touch {0:0} {1:0}", at.x, at.y));
-                Program.Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "release {0:0} {1:0}", at.x, at.y));
+                TapAt(enemy.transform.position);
                 string seen = NetMatchTests.Until(x => enemy.hpCurrent < hp, 10000);
-                Assert.True(enemy.hpCurrent < hp, "me " + me.transform.position + " enemy " + enemy.transform.position + " at " + at + "\n" + seen + server.Text());
+                Assert.True(enemy.hpCurrent < hp, "me " + me.transform.position + " enemy " + enemy.transform.position + "\n" + seen + server.Text());
                 Assert.True(me.transform.position.x > -2f, "walked to " + me.transform.position);
                 peers["E0"].Disconnect();
             }
+        }
+
+        /// <summary>
+        /// The clients see what the server's skills do to the heroes: an enemy's Flash Bomb stuns this client's hero here
+        /// as on the server, and this client's Eagle Flight leaps its hero onto the enemy on the server, so the other
+        /// client sees it land.
+        /// </summary>
+        [Fact]
+        public void StunAndEagleFlightsLeapReachTheClients()
+        {
+            using (var server = new NetMatchTests.Server())
+            {
+                var peers = Apart(server, HeroType.Paladin, HeroType.PillBug, 1.5f);
+                NetAttributesController me = NetMatchTests.Hero("Player"), enemy = NetMatchTests.Hero("E0");
+                Rpc(peers, enemy, "IncreaseSkillLevel", "2");
+                Rpc(peers, enemy, "UseSkill", "2");
+                Rpc(peers, enemy, "SetSkillAim", "2", "-1.5", "0", "-1.5");
+                string seen = NetMatchTests.Until(x => me.behavior.ActiveStateName == "Stun", 5000);
+                Assert.True(me.behavior.ActiveStateName == "Stun", seen + server.Text());
+                // the ultimate is learnt from level 5; the server's stun ends up to a second after this client's
+                me.GetComponent<uLink.NetworkView>().RPC("SetLevel", uLink.RPCMode.Server, 5);
+                NetMatchTests.Until(x => me.levelCurrent == 5 && me.behavior.ActiveStateName != "Stun", 5000);
+                NetMatchTests.Until(x => false, 1000);
+                peers["E0"].Service();
+                Program.Run("tap LevelUp#4");
+                Program.Run("tap Skill04Slot");
+                TapAt(enemy.transform.position);
+                float leapt = -2f;
+                seen = NetMatchTests.Until(x =>
+                {
+                    foreach (string[] m in peers["E0"].Service())
+                        if (m[0] == "STATE" && m[1] == "10")
+                            leapt = Mathf.Max(leapt, float.Parse(m[2], System.Globalization.CultureInfo.InvariantCulture));
+                    return leapt > 0.5f;
+                }, 8000);
+                Assert.True(leapt > 0.5f, "leapt to " + leapt + "\n" + seen + server.Text());
+                peers["E0"].Disconnect();
+            }
+        }
+
+        /// <summary>This client's hero (blue) and a bare client's enemy "E0" (red) stand x either side of the middle, on the server too.</summary>
+        static Dictionary<string, PhotonPeer> Apart(NetMatchTests.Server server, HeroType hero, HeroType enemy, float x)
+        {
+            NetMatchTests.JoinAsClient(server.port, hero, LobbyClient.TeamMember.Blue);
+            NetMatchTests.Until(o => o.Contains("(view 10, team 1, mine)"));
+            var peers = new Dictionary<string, PhotonPeer> { { "E0", NetMatchTests.Bare(server.port, "E0", (int)enemy, 2) } };
+            NetMatchTests.Until(o => NetMatchTests.Hero("E0") != null);
+            NetAttributesController me = NetMatchTests.Hero("Player"), other = NetMatchTests.Hero("E0");
+            NetInputController.instance.Wrapper.SetChaseOnServer(new Vector3(-x, 0f, -1.5f));
+            Rpc(peers, other, "SetChaseOnServer", F(x), "0", "-1.5");
+            NetMatchTests.Until(o => Mathf.Abs(me.transform.position.x + x) < 0.3f && Mathf.Abs(other.transform.position.x - x) < 0.3f);
+            // the server's units arrive up to a second after this client's copies
+            NetMatchTests.Until(o => false, 1500);
+            return peers;
+        }
+
+        /// <summary>A tap on the screen where the point shows (a skill's aim).</summary>
+        static void TapAt(Vector3 point)
+        {
+            Vector3 at = Camera.main.WorldToScreenPoint(point);
+            Program.Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "touch {0:0} {1:0}", at.x, at.y));
+            Program.Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "release {0:0} {1:0}", at.x, at.y));
         }
 
         static bool Landed(HeroType hero, List<int> skills, NetAttributesController[] enemies, int[] enemyHp, int[] rise, int[] fall, NetMatchTests.Server server)
