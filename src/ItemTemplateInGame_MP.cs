@@ -26,7 +26,7 @@ public class ItemTemplateInGame_MP : UnityEngine.MonoBehaviour
         _attributes.myInGameTemplate = this;
 
         sName = _attributes.sName;
-        stName.Text = Strings.EQUIPMENT_DESCRIPTION[index].EquipmentName;
+        stName.Text = Strings.EQUIPMENT_DESCRIPTION[_attributes.ItemAutoID - 1].EquipmentName;
         // Before purchase the price is the one for the current indexLevel.
         iPrice = _attributes.itemOrbs[_attributes.indexLevel];
 

@@ -2187,7 +2187,7 @@ public class NetAttributesController : MonoBehaviour
 			
 			if(characterType == CharacterType.Tower)
 			{
-				if (myLayer == redStructureLayer)
+				if (myLayer != OwnStructureLayer)
 				{
 					NetSceneInitializer.instance.ShowMessage(Strings.EVENT_FEEDBACK_ENEMY_TOWER_DESTROYED);
 				}
@@ -2199,7 +2199,7 @@ public class NetAttributesController : MonoBehaviour
 			
 			if(characterType == CharacterType.Hero)
 			{
-				if (myLayer == redLayer)
+				if (myLayer != NetInputController.instance.heroInfo.myLayer)
 				{
                     NetSceneInitializer.instance.ShowMessage(Strings.EVENT_FEEDBACK_ENEMY_HERO_KILLED + sName);
 				}
@@ -2213,6 +2213,9 @@ public class NetAttributesController : MonoBehaviour
 				}
 			}
 		}
+		
+		/// <summary>The structures' layer of this client's own team, as the blue one is the player's in single player.</summary>
+		int OwnStructureLayer { get { return NetInputController.instance.heroInfo.myLayer == blueLayer ? blueStructureLayer : redStructureLayer; } }
 		
 		void MinimapAttackedFeedback()
 		{
@@ -2250,12 +2253,12 @@ public class NetAttributesController : MonoBehaviour
 				return;
 			}
 			// The alert is shown at most once per feedbackTowerSourceAttackedInterval seconds
-			// (15), and only for blue-side towers and sources. FixedUpdate counts the timer down.
+			// (15), and only for the client's own towers and sources. FixedUpdate counts the timer down.
 			if(lastTowerSourceAttackedTime <= 0)
 			{
 				if(characterType == CharacterType.Tower)
 				{
-					if (myLayer == blueStructureLayer)
+					if (myLayer == OwnStructureLayer)
 					{
 						NetSceneInitializer.instance.ShowMessage(Strings.EVENT_FEEDBACK_ALLY_TOWER_UNDER_ATTACK);
 						lastTowerSourceAttackedTime = feedbackTowerSourceAttackedInterval;
@@ -2268,7 +2271,7 @@ public class NetAttributesController : MonoBehaviour
 				}
 				else if(characterType == CharacterType.Source)
 				{
-					if(myLayer == blueStructureLayer)
+					if(myLayer == OwnStructureLayer)
 					{
                         NetSceneInitializer.instance.ShowMessage(Strings.EVENT_FEEDBACK_ALLY_SOURCE_UNDER_ATTACK);
 						lastTowerSourceAttackedTime = feedbackTowerSourceAttackedInterval;

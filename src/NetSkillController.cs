@@ -631,6 +631,8 @@ public class NetSkillController : MonoBehaviour
             }
         }
         attributes.ChangeUI();
+        if (attributes.isPlayer)
+            NetPauseCharacterStats.instance.RefreshSkillPanel();
     }
 
     private void CheckDoubleTap()

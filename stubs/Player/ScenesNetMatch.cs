@@ -431,6 +431,7 @@ public static partial class Scenes
         Transform root = prefab.transform.Find("Skill");
         NetKit(Resources.Load<GameObject>("ItemsV2/" + item).transform, root, root.GetComponent("Net" + script));
         root.GetComponent<NetSkill>().itemOrbs = new[] { orbs };
+        root.GetComponent<NetSkill>().ItemAutoID = Resources.Load<GameObject>("ItemsV2/" + item).GetComponent<Skill>().ItemAutoID;
         return prefab;
     }
 

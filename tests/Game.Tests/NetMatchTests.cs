@@ -380,6 +380,7 @@ namespace Game.Tests
                 Assert.Contains("+ text heroName: Orc", Program.Run("tap PauseButton"));
                 Program.Run("tap SelectSkill1");
                 Program.Run("tap SkillLevelUpButton");
+                Assert.Contains("+ text skillLevelText: Level 1", Until(x => x.Contains("skillLevelText: Level 1"), 5000));
                 Assert.Contains("+ button Skill01Slot", Program.Run("tap CharacterResumeButton"));
                 Program.Run("tap Skill01Slot");
                 Until(x => Hero("Player").skillController.skillState[0] == NetSkillController.state.InCooldown, 10000);
@@ -511,12 +512,12 @@ namespace Game.Tests
             Until(x => his.transform.position.magnitude < 0.3f, 10000);
         }
 
-        /// <summary>The player's Orc (blue) kills Bob's Dark Elf (red) in the middle of the map, on the server; returns the client's output.</summary>
+        /// <summary>The player's Orc (red) kills Bob's Dark Elf (blue) in the middle of the map, on the server; returns the client's output.</summary>
         static string KillBob(Server server, out PhotonPeer bob)
         {
-            JoinAsClient(server.port, HeroType.Orc, LobbyClient.TeamMember.Blue);
+            JoinAsClient(server.port, HeroType.Orc, LobbyClient.TeamMember.Red);
             Until(x => x.Contains("shows 01Orc"));
-            bob = Bare(server.port, "Bob", 9, 2);
+            bob = Bare(server.port, "Bob", 9, 1);
             Until(x => x.Contains("shows 10DarkElf"));
             NetAttributesController his = Hero("Bob");
             OutOfTheAltar(bob, his);
@@ -569,8 +570,8 @@ namespace Game.Tests
                 Until(x => !his.isDead, 30000);
                 Assert.False(his.isDead, server.Text());
                 Assert.InRange(Time.time - died, 9f, 12f);
-                Until(x => Vector3.Distance(his.transform.position, GameObject.Find("RedSpawn1").transform.position) < 0.5f, 2000);
-                Assert.True(Vector3.Distance(his.transform.position, GameObject.Find("RedSpawn1").transform.position) < 0.5f, his.transform.position + "");
+                Until(x => Vector3.Distance(his.transform.position, GameObject.Find("BlueSpawn1").transform.position) < 0.5f, 2000);
+                Assert.True(Vector3.Distance(his.transform.position, GameObject.Find("BlueSpawn1").transform.position) < 0.5f, his.transform.position + "");
                 Assert.Equal(his.hpMax, his.hpCurrent);
                 bob.Disconnect();
             }
@@ -607,11 +608,14 @@ namespace Game.Tests
                 o += Program.Run("tap BuyButton");
                 o += Until(x => mine.skillController.items[0] != null && mine.currOrbs == 190f, 5000);
                 Assert.True(mine.skillController.itemState[0] == NetSkillController.state.Ready && !mine.waitForShopResponse, o + server.Text());
-                o += Program.Run("tap StoreResume");
+                Assert.Contains("text stName: Battle Banner", Program.Run("screen"));
+                o += Program.Run("key Escape");
                 o += Program.Run("tap Item01Slot");
                 // The server casts it (the banner's armor for the allies around), the owner's HUD spends it.
                 o += Until(x => mine.skillController.items[0] == null && server.Text().Contains("01Orc(Clone) Received Buff: ArmorBuff"), 10000);
                 Assert.True(mine.skillController.items[0] == null && server.Text().Contains("01Orc(Clone) Received Buff: ArmorBuff"), o + server.Text());
+                // The back key closed the store; now it pauses.
+                Assert.Contains("+ text heroName: Orc", Program.Run("key Escape"));
             }
         }
 
