@@ -26,6 +26,14 @@ namespace Game.Tests
             PlayerPrefs.SetInt(SaveKey.GAMEFLOW_PLAYTIMES, 1);
             var o = new System.Text.StringBuilder();
             o.AppendLine(Program.Run("wait 6"));
+            // the stages past the free ones are the full version's: this test's own call lets its purchase through
+            if (stage > Constants.USE_FREE_LEVELS)
+            {
+                Melmera.IAP.IAPNative.CompleteNextPurchaseForTest("lh_unlock_levels");
+                IAPManager.instance.Purchase("lh_unlock_levels");
+                o.AppendLine(Program.Run("wait 1"));
+                Assert.True(Constants.UNLOCKED);
+            }
             Profile.instance.Save(SaveKey.PLAYER_HERO_1, hero, true);
             Profile.instance.Save(SaveKey.PLAYER_HERO_2, hero2, true);
             MapInformation.campaining[stage].LoadMap();
