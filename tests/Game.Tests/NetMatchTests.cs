@@ -147,7 +147,8 @@ namespace Game.Tests
             JoinAsClient(server.port, HeroType.Orc, LobbyClient.TeamMember.Blue);
             Until(x => x.Contains("shows 01Orc"));
             PhotonPeer bob = Bare(server.port, "Bob", 7, 2);
-            Until(x => x.Contains("shows 08RedStorm"));
+            string o = Until(x => x.Contains("shows 08RedStorm"));
+            Assert.True(o.Contains("shows 08RedStorm"), o + server.Text());
             return bob;
         }
 
@@ -213,11 +214,7 @@ namespace Game.Tests
         {
             using (var server = new Server())
             {
-                JoinAsClient(server.port, HeroType.Orc, LobbyClient.TeamMember.Blue);
-                Until(x => x.Contains("shows 01Orc"));
-                PhotonPeer bob = Bare(server.port, "Bob", 7, 2);
-                string o = Until(x => x.Contains("shows 08RedStorm"));
-                Assert.True(o.Contains("shows 08RedStorm"), o + server.Text());
+                PhotonPeer bob = OrcAndBob(server);
                 NetAttributesController mine = Hero("Player"), his = Hero("Bob");
                 int full = his.hpCurrent;
                 OutOfTheAltar(bob, his);
@@ -340,10 +337,7 @@ namespace Game.Tests
         /// <summary>The player's Orc (blue) and Bob's Red Storm (red) join; the Orc brings the red nexus (view 2) down on the server.</summary>
         static string NexusFalls(Server server, out PhotonPeer bob)
         {
-            JoinAsClient(server.port, HeroType.Orc, LobbyClient.TeamMember.Blue);
-            Until(x => x.Contains("shows 01Orc"));
-            bob = Bare(server.port, "Bob", 7, 2);
-            Until(x => x.Contains("shows 08RedStorm"));
+            bob = OrcAndBob(server);
             string screen = Program.Run("screen");
             Assert.True(screen.Contains("text HeroHUDName: ORC"), screen + server.Text());
             Assert.DoesNotContain("labelBtnNext", screen);
