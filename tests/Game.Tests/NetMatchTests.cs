@@ -75,6 +75,15 @@ namespace Game.Tests
                 lock (output) return output.ToString();
             }
 
+            /// <summary>The server's output once it holds the line: the server prints its log after its frame, so a line may come after the client saw the result.</summary>
+            public string Text(string line, int ms = 20000)
+            {
+                var watch = Stopwatch.StartNew();
+                while (!Text().Contains(line) && watch.ElapsedMilliseconds < ms)
+                    System.Threading.Thread.Sleep(10);
+                return Text();
+            }
+
             void Stop()
             {
                 try
@@ -267,7 +276,7 @@ namespace Game.Tests
                 JoinAsClient(server.port, HeroType.Orc, LobbyClient.TeamMember.Blue, 1);
                 string o = Until(x => x.Contains("shows 01Orc"));
                 Assert.Contains("shows 01Orc(Clone) of Player (view 10, team 1, mine), skin 1", o);
-                Assert.Contains("spawned 01Orc(Clone) of Player (view 10, team 1), skin 1", server.Text());
+                Assert.Contains("spawned 01Orc(Clone) of Player (view 10, team 1), skin 1", server.Text("spawned 01Orc"));
                 NetAttributesController mine = Hero("Player");
                 Assert.Equal(1, mine.skinIndex);
                 Assert.StartsWith("01Orc_Skin1", mine.transform.Find("Graphics/_high/body").GetComponent<Renderer>().material.name);
@@ -387,10 +396,7 @@ namespace Game.Tests
                 string o = Until(x => x.Contains("loaded MainMenu_03"), 20000);
                 Assert.Contains("loaded MainMenu_03", o);
                 Assert.DoesNotContain("Can't connect", o);
-                var watch = Stopwatch.StartNew();
-                while (!server.Text().Contains("01Orc(Clone) leaves the match") && watch.ElapsedMilliseconds < 10000)
-                    System.Threading.Thread.Sleep(10);
-                Assert.Contains("GameServer: 01Orc(Clone) leaves the match", server.Text());
+                Assert.Contains("GameServer: 01Orc(Clone) leaves the match", server.Text("leaves the match"));
                 bob.Disconnect();
             }
         }
@@ -443,7 +449,7 @@ namespace Game.Tests
                 bob.Disconnect();
                 Until(x => Hero("Bob").transform.position.x < -1000f);
                 Assert.True(Hero("Bob").transform.position.x < -1000f, server.Text());
-                Assert.Contains("GameServer: 08RedStorm(Clone) leaves the match", server.Text());
+                Assert.Contains("GameServer: 08RedStorm(Clone) leaves the match", server.Text("leaves the match"));
                 // (the loading overlay's fade out, as the match started, is over)
                 Program.Run("wait 1");
                 server.Quit();
@@ -473,12 +479,8 @@ namespace Game.Tests
                 Assert.Contains("+ text labelBtnNext: Next", o);
                 Assert.Contains("+ text rewardValueTotal: 251", o);
                 Assert.Equal(251, PlayerPrefs.GetInt("_gold"));
-                // The server prints its log after its frame, so the line may come after the ShowPostMatch call.
+                Assert.Contains("GameServer: post match results", server.Text("GameServer: post match results"));
                 var watch = Stopwatch.StartNew();
-                while (!server.Text().Contains("GameServer: post match results") && watch.ElapsedMilliseconds < 20000)
-                    System.Threading.Thread.Sleep(10);
-                Assert.Contains("GameServer: post match results", server.Text());
-                watch.Restart();
                 bool bobEnd = false;
                 while (!bobEnd && watch.ElapsedMilliseconds < 20000)
                 {
