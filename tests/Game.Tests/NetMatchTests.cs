@@ -282,12 +282,7 @@ namespace Game.Tests
                 Assert.StartsWith("01Orc_Skin1", mine.transform.Find("Graphics/_high/body").GetComponent<Renderer>().material.name);
                 // a later client is handed the hero with its skin
                 PhotonPeer bob = Bare(server.port, "Bob", 7, 2);
-                string[] join = null;
-                var watch = Stopwatch.StartNew();
-                while (join == null && watch.ElapsedMilliseconds < 10000)
-                    foreach (string[] m in bob.Service())
-                        if (m[0] == "RPC" && m[1] == "PlayerConnectedClient" && m[3] == "10")
-                            join = m;
+                string[] join = NetTests.Got(bob, m => m[0] == "RPC" && m[1] == "PlayerConnectedClient" && m[3] == "10", 10000);
                 Assert.Equal(new[] { "Player", "1", "1" }, join[4..]);
                 bob.Disconnect();
             }
@@ -429,12 +424,7 @@ namespace Game.Tests
                 Program.Run("release 800 300");
                 Assert.Contains("+ shown Ping0Mark", Until(x => x.Contains("shown Ping0Mark"), 10000));
                 // Every client gets it from the server; a client shows it only when player 0 (blue) is on its team.
-                var watch = Stopwatch.StartNew();
-                bool relayed = false;
-                while (!relayed && watch.ElapsedMilliseconds < 10000)
-                    foreach (string[] m in bob.Service())
-                        relayed |= m[0] == "RPC" && m[1] == "PingToAllies" && m[2] == "7" && m[6] == "0";
-                Assert.True(relayed);
+                Assert.NotNull(NetTests.Got(bob, m => m[0] == "RPC" && m[1] == "PingToAllies" && m[2] == "7" && m[6] == "0", 10000));
                 bob.Disconnect();
             }
         }
@@ -480,15 +470,7 @@ namespace Game.Tests
                 Assert.Contains("+ text rewardValueTotal: 251", o);
                 Assert.Equal(251, PlayerPrefs.GetInt("_gold"));
                 Assert.Contains("GameServer: post match results", server.Text("GameServer: post match results"));
-                var watch = Stopwatch.StartNew();
-                bool bobEnd = false;
-                while (!bobEnd && watch.ElapsedMilliseconds < 20000)
-                {
-                    foreach (string[] m in bob.Service())
-                        bobEnd |= m[0] == "RPC" && m[1] == "ShowPostMatch" && m[3] == "0";
-                    System.Threading.Thread.Sleep(5);
-                }
-                Assert.True(bobEnd);
+                Assert.NotNull(NetTests.Got(bob, m => m[0] == "RPC" && m[1] == "ShowPostMatch" && m[3] == "0"));
                 bob.Disconnect();
 
                 // The server's fresh match ends this connection: a player whose match is over is not told.
@@ -535,12 +517,7 @@ namespace Game.Tests
                 // kill's message (told after the level, so it stays); the level reaches the other client too.
                 o += Until(x => mine.levelCurrent == 2 && mine.currOrbs == 303f, 5000);
                 Assert.True(o.Contains("text FeedbackMessages: ENEMY HERO KILLED: DARK ELF"), o);
-                var watch = Stopwatch.StartNew();
-                bool bobSeesLevel = false;
-                while (!bobSeesLevel && watch.ElapsedMilliseconds < 5000)
-                    foreach (string[] m in bob.Service())
-                        bobSeesLevel |= m[0] == "RPC" && m[1] == "SetLevel" && m[2] == "10" && m[3] == "2";
-                Assert.True(bobSeesLevel);
+                Assert.NotNull(NetTests.Got(bob, m => m[0] == "RPC" && m[1] == "SetLevel" && m[2] == "10" && m[3] == "2", 5000));
                 string screen = Program.Run("screen");
                 foreach (string shown in new[] { "HeroLevel: Lv 2", "HeroHUDXP: " + (int)mine.xpCurrent + "/" + (int)mine.xpNextLevel, "text Text: 303" })
                     Assert.True(screen.Contains(shown), shown + "\n" + screen);

@@ -122,18 +122,18 @@ namespace Game.Tests
             return done();
         }
 
-        /// <summary>The calls a bare client received, until one matches.</summary>
-        static bool Got(PhotonPeer peer, Func<string[], bool> match)
+        /// <summary>The calls a bare client received, until one matches: that call, or null when none came within ms.</summary>
+        internal static string[] Got(PhotonPeer peer, Func<string[], bool> match, int ms = 20000)
         {
             var watch = Stopwatch.StartNew();
-            while (watch.ElapsedMilliseconds < 20000)
+            while (watch.ElapsedMilliseconds < ms)
             {
                 foreach (string[] m in peer.Service())
                     if (match(m))
-                        return true;
+                        return m;
                 Thread.Sleep(5);
             }
-            return false;
+            return null;
         }
 
         static string Screen()
@@ -208,9 +208,9 @@ namespace Game.Tests
 
                 // No team takes a fourth player.
                 PhotonPeer dave = Other(lobby, "dave", 2);
-                Assert.True(Got(dave, m => m[0] == "TEAM" && m[1] == "3" && m[2] == "2"));
+                Assert.NotNull(Got(dave, m => m[0] == "TEAM" && m[1] == "3" && m[2] == "2"));
                 PhotonPeer erin = Other(lobby, "erin", 2);
-                Assert.True(Got(erin, m => m[0] == "ERROR"));
+                Assert.NotNull(Got(erin, m => m[0] == "ERROR"));
 
                 // One blue against three red: all ready, yet no game server is handed over.
                 Run("tap MPHeroOrc");
