@@ -925,6 +925,7 @@ public class NetAttributesController : MonoBehaviour
             }
         }
         BroadcastMessage("StartMe", SendMessageOptions.DontRequireReceiver);
+        BroadcastMessage("StartLayer", SendMessageOptions.DontRequireReceiver);
 
         if (isPlayer)
         {

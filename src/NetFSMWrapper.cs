@@ -118,7 +118,7 @@ public class NetFSMWrapper : MonoBehaviour
     }
 
     /// <summary>
-    /// Moves the unit's target marker to the position and has the unit chase it.
+    /// Moves the unit's target marker to the position and sends the unit's graph walking to it (Target Set).
     /// </summary>
     public void SetChaseOnServer(Vector3 position)
     {
@@ -132,13 +132,6 @@ public class NetFSMWrapper : MonoBehaviour
         target.transform.position = position;
         fsm.FsmVariables.GetFsmGameObject(TARGET).Value = target;
         fsm.FsmVariables.GetFsmGameObject(OPPONENT).Value = null;
-
-        NetInteraction_Chase chase = GetComponent<NetInteraction_Chase>();
-        if (chase != null)
-        {
-            chase.SetChaseTarget(target);
-        }
-
         fsm.Fsm.Event(TARGET_SET);
     }
 }

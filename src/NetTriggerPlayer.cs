@@ -4,7 +4,8 @@ using HutongGames.PlayMaker;
 /// <summary>
 /// Range trigger on a hero's child object: it picks the nearest valid enemy unit or structure,
 /// keeps the attack going while that target stays in reach, and drops a target that turned invalid
-/// or dead.
+/// or dead. It sits on the owner's hero (isPlayer); each event it raises on the hero's graph also
+/// goes to the server's graph through the wrapper, as the hits are computed there.
 /// </summary>
 public class NetTriggerPlayer : MonoBehaviour {
 	
@@ -96,6 +97,7 @@ public class NetTriggerPlayer : MonoBehaviour {
                     this.behavior.Fsm.GetFsmGameObject(OPPONENT).Value.GetComponent<NetAttributesController>().behavior.FsmVariables.GetFsmBool(IS_VALID).Value)
                 {
                     this.behavior.Fsm.Event("SetChase");
+                    this.attributes.Wrapper.NetEvent("SetChase");
                 }
             }
 		}
@@ -105,6 +107,7 @@ public class NetTriggerPlayer : MonoBehaviour {
 		if(this.behavior.FsmVariables.GetFsmGameObject(OPPONENT).Value != null && !this.behavior.Fsm.GetFsmGameObject(OPPONENT).Value.GetComponent<NetAttributesController>().behavior.FsmVariables.GetFsmBool(IS_VALID).Value){			
 			this.attributes.DisableOpponentFeedback();
 			this.behavior.Fsm.Event("InvalidOpponent");
+			this.attributes.Wrapper.NetEvent("InvalidOpponent");
 			this.attributes.target.transform.position = this.attributes.transform.position;
 			this.attributes.GetComponent<NetInteraction_Chase>().SetChaseTarget(this.attributes.target);
 		}
@@ -113,6 +116,7 @@ public class NetTriggerPlayer : MonoBehaviour {
 		if(behavior.FsmVariables.GetFsmGameObject(OPPONENT).Value != null && this.behavior.Fsm.GetFsmGameObject(OPPONENT).Value.layer == LayerMask.NameToLayer("Morto")){
 			this.attributes.DisableOpponentFeedback();
 			this.behavior.Fsm.Event("InvalidOpponent");
+			this.attributes.Wrapper.NetEvent("InvalidOpponent");
 			this.attributes.target.transform.position = this.attributes.transform.position;
 			this.attributes.GetComponent<NetInteraction_Chase>().SetChaseTarget(this.attributes.target);
 		}				
@@ -212,6 +216,8 @@ public class NetTriggerPlayer : MonoBehaviour {
                             {
                                 opponent.Value = this.nextTarget;
                                 this.behavior.Fsm.Event(ON_PLAYER_ATTACK_RANGE);
+                                this.attributes.Wrapper.SetNetOpponent(this.nextTarget);
+                                this.attributes.Wrapper.NetEvent(ON_PLAYER_ATTACK_RANGE);
                                 this.SetNetFeedback(this.transform.parent.gameObject);
                             }
                         }
@@ -223,6 +229,7 @@ public class NetTriggerPlayer : MonoBehaviour {
                             {
                                 this.tmpTimeToQuitChase = 0;
                                 this.behavior.Fsm.Event(ON_PLAYER_ATTACK_RANGE);
+                                this.attributes.Wrapper.NetEvent(ON_PLAYER_ATTACK_RANGE);
                             }
                         }
                     }
@@ -234,6 +241,7 @@ public class NetTriggerPlayer : MonoBehaviour {
                         {
                             this.attributes.DisableOpponentFeedback();
                             this.behavior.Fsm.Event("InvalidOpponent");
+                            this.attributes.Wrapper.NetEvent("InvalidOpponent");
                             this.attributes.target.transform.position = this.attributes.transform.position;
                             this.attributes.GetComponent<NetInteraction_Chase>().SetChaseTarget(this.attributes.target);                            
                         }

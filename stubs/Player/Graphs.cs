@@ -78,14 +78,16 @@ public static class Graphs
     }
 
     // Steps into the attack range while attacking: the attack trigger already touches the opponent's body,
-    // while TriggerControllers and TriggerPlayer measure the range to its centre and send the hero back to Chase.
+    // while TriggerControllers and TriggerPlayer (NetTriggerPlayer) measure the range to its centre and send the hero back to Chase.
     public class CloseIn : FsmStateAction
     {
         public override void OnUpdate()
         {
             GameObject opponent = Fsm.GetFsmGameObject("Opponent").Value;
+            AttributesController a = Owner.GetComponent<AttributesController>();
+            float range = a != null ? a.attackRange : Owner.GetComponent<NetAttributesController>().attackRange;
             if (opponent != null)
-                SteeringAgentComponent.Step(Owner.transform, opponent.transform.position, Owner.GetComponent<SteeringAgentComponent>().m_maxSpeed * Time.deltaTime, Owner.GetComponent<AttributesController>().attackRange * 0.9f);
+                SteeringAgentComponent.Step(Owner.transform, opponent.transform.position, Owner.GetComponent<SteeringAgentComponent>().m_maxSpeed * Time.deltaTime, range * 0.9f);
         }
     }
 

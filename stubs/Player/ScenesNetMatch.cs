@@ -375,7 +375,12 @@ public static partial class Scenes
         attr.PivotOffset = Go("PivotOffset", hero).transform;
         attr.PivotCamera = Go("PivotCamera", hero).transform;
         attr.Wrapper = hero.AddComponent<NetFSMWrapper>();
+        hero.AddComponent<NavigationAgentComponent>();
+        hero.AddComponent<NetInteraction_Chase>();
+        // the attack range; its trigger (NetTriggerPlayer) on the owner's hero, whose player it serves
         Sphere(Go("AttackRange", hero), row.attackRange, true);
+        if (owner)
+            hero.transform.Find("AttackRange").gameObject.AddComponent<NetTriggerPlayer>();
         Sphere(Go("ViewRange", hero), 6f, true);
         KitParts(hero, row.prefab);
         string[] parts;
@@ -569,7 +574,7 @@ public static partial class Scenes
         g.Var(new FsmBool("isValid", true)).Var(new FsmBool("isDead")).Var(new FsmInt("damage")).Var(new FsmInt("myLayer")).Var(new FsmInt("indexSkill"));
         foreach (string n in new[] { "target", "Opponent", "statistics", "currentSkill", "characterModel" })
             g.Var(new FsmGameObject(n));
-        g.State("Idle", new PlayAnimation("idle"));
+        FsmState idle = g.State("Idle", new PlayAnimation("idle"));
         g.State("Zero HP", new Graphs.Call(f =>
         {
             f.GetFsmBool("isValid").Value = false;
@@ -593,8 +598,13 @@ public static partial class Scenes
             f.GetFsmBool("isDead").Value = false;
         })).On("FINISHED", "Idle");
         g.State("Move To Target", new PlayAnimation("run"), new MoveToward("target", 3f, 0.2f)).On("FINISHED", "Idle");
-        g.State("Chase", new PlayAnimation("run"), new MoveToward("Opponent", 3f, 1.5f) { finishEvent = "Arrived" }).On("Arrived", "Attack");
-        g.State("Attack", new NetAttack()).On("InvalidOpponent", "Idle");
+        // NetTriggerPlayer (on the owner's hero, and through it on the server's) drives the fight as TriggerPlayer
+        // does the single-player hero's: out of its reach to Chase, in it (or an enemy the idle hero takes) to
+        // Attack, a dead or invalid opponent dropped
+        idle.On("OnPlayerAttackRange", "Attack").On("InvalidOpponent", "Lost Opponent");
+        g.State("Chase", new PlayAnimation("run"), new NetSkillChase { variable = "Opponent" }).On("OnPlayerAttackRange", "Attack").On("InvalidOpponent", "Lost Opponent");
+        g.State("Attack", new NetAttack { dropsDead = false }, new Graphs.CloseIn()).On("InvalidOpponent", "Lost Opponent");
+        g.State("Lost Opponent", new Graphs.Call(f => f.GetFsmGameObject("Opponent").Value = null)).On("FINISHED", "Idle");
         // a skill's stun (ToStun) holds the hero for its "stunTime"
         g.Var(new FsmFloat("stunTime"));
         g.State("Stun", new PlayAnimation("stun"), new Wait(0f) { variable = "stunTime" }).On("FINISHED", "Idle");
@@ -633,20 +643,23 @@ public static partial class Scenes
         }
     }
 
-    /// <summary>Walks toward the "target" every frame without stopping on its own: NetSkillPosition ends the walk once in range.</summary>
+    /// <summary>Walks toward its variable ("target") every frame without stopping on its own: NetSkillPosition (in a skill's range) or NetTriggerPlayer (in the attack range) ends the walk.</summary>
     public class NetSkillChase : FsmStateAction
     {
+        public string variable = "target";
+
         public override void OnUpdate()
         {
-            GameObject target = Fsm.GetFsmGameObject("target").Value;
+            GameObject target = Fsm.GetFsmGameObject(variable).Value;
             if (target != null)
                 SteeringAgentComponent.Step(Owner.transform, target.transform.position, 3f * Time.deltaTime, 0.2f);
         }
     }
 
-    /// <summary>Hits the "Opponent" once a second through NetAttributesController.Attack (the server's damage).</summary>
+    /// <summary>Hits the "Opponent" once a second through NetAttributesController.Attack (the server's damage); a minion's drops a dead one (a hero's trigger does).</summary>
     public class NetAttack : FsmStateAction
     {
+        public bool dropsDead = true;
         float time;
 
         public override void OnEnter()
@@ -658,7 +671,7 @@ public static partial class Scenes
         {
             GameObject opponent = Fsm.GetFsmGameObject("Opponent").Value;
             NetAttributesController other = opponent != null ? opponent.GetComponent<NetAttributesController>() : null;
-            if (other == null || other.hpCurrent <= 0)
+            if (other == null || dropsDead && other.hpCurrent <= 0)
             {
                 Fsm.Event("InvalidOpponent");
                 return;

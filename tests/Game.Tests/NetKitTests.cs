@@ -61,6 +61,7 @@ namespace Game.Tests
             {
                 NetMatchTests.JoinAsClient(server.port, hero, LobbyClient.TeamMember.Blue);
                 NetMatchTests.Until(x => x.Contains("(view 10, team 1, mine)"));
+                NoOwnAttacks();
                 // pair k: caster "C{k}" (the player for k = 0) and its enemy "E{k}", met at z[k]
                 var peers = new Dictionary<string, PhotonPeer>();
                 for (int k = 0; k < pairs; k++)
@@ -115,7 +116,9 @@ namespace Game.Tests
                         ward |= effect == "ward";
                         if (effect == "heal" || effect == "ward")
                         {
+                            // as its owner's range trigger sends it, in reach
                             Rpc(peers, e[k], "SetNetOpponent", View(c[k]).ToString());
+                            Rpc(peers, e[k], "NetEvent", "OnPlayerAttackRange");
                             int k2 = k;
                             NetMatchTests.Until(x => c[k2].hpCurrent < c[k2].hpMax);
                         }
@@ -236,6 +239,7 @@ namespace Game.Tests
         {
             NetMatchTests.JoinAsClient(server.port, hero, LobbyClient.TeamMember.Blue);
             NetMatchTests.Until(o => o.Contains("(view 10, team 1, mine)"));
+            NoOwnAttacks();
             var peers = new Dictionary<string, PhotonPeer> { { "E0", NetMatchTests.Bare(server.port, "E0", (int)enemy, 2) } };
             NetMatchTests.Until(o => NetMatchTests.Hero("E0") != null);
             NetAttributesController me = NetMatchTests.Hero("Player"), other = NetMatchTests.Hero("E0");
@@ -245,6 +249,12 @@ namespace Game.Tests
             // the server's units arrive up to a second after this client's copies
             NetMatchTests.Until(o => false, 1500);
             return peers;
+        }
+
+        /// <summary>The player's hero's own attacks aside (its range trigger off): only the skills touch the enemies.</summary>
+        internal static void NoOwnAttacks()
+        {
+            NetMatchTests.Hero("Player").GetComponentInChildren<NetTriggerPlayer>().enabled = false;
         }
 
         /// <summary>A tap on the screen where the point shows (a skill's aim).</summary>

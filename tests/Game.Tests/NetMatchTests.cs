@@ -228,7 +228,8 @@ namespace Game.Tests
                 int full = his.hpCurrent;
                 OutOfTheAltar(bob, his);
 
-                // The Orc walks up to Bob's hero (no attack on the way), then levels and casts Vicious Swing.
+                // The Orc walks up to Bob's hero (its own attacks aside), then levels and casts Vicious Swing.
+                NetKitTests.NoOwnAttacks();
                 NetInputController.instance.Wrapper.SetChaseOnServer(his.transform.position + new Vector3(-1f, 0f, 0f));
                 Until(x => Vector3.Distance(mine.transform.position, his.transform.position) < 1.4f);
                 Assert.True(Vector3.Distance(mine.transform.position, his.transform.position) < 1.4f, mine.transform.position + " " + his.transform.position + "\n" + server.Text());
@@ -538,7 +539,8 @@ namespace Game.Tests
             {
                 PhotonPeer bob;
                 KillBob(server, out bob);
-                NetAttributesController his = Hero("Bob");
+                NetAttributesController his = Hero("Bob"), mine = Hero("Player");
+                Vector3 killedAt = mine.transform.position;
                 float died = Time.time;
                 Until(x => !his.isDead, 30000);
                 Assert.False(his.isDead, server.Text());
@@ -546,6 +548,48 @@ namespace Game.Tests
                 Until(x => Vector3.Distance(his.transform.position, GameObject.Find("BlueSpawn1").transform.position) < 0.5f, 2000);
                 Assert.True(Vector3.Distance(his.transform.position, GameObject.Find("BlueSpawn1").transform.position) < 0.5f, his.transform.position + "");
                 Assert.Equal(his.hpMax, his.hpCurrent);
+                // The Orc's trigger dropped him as he died: it does not go after him at his spawn.
+                Until(x => false, 2000);
+                Assert.True(Vector3.Distance(mine.transform.position, killedAt) < 0.3f, killedAt + " " + mine.transform.position);
+                Assert.Null(mine.behavior.FsmVariables.GetFsmGameObject("Opponent").Value);
+                bob.Disconnect();
+            }
+        }
+
+        [Fact]
+        public void IdleHeroTakesAnEnemyInItsReachAndFollowsItOutOfItBeforeHittingAgain()
+        {
+            using (var server = new Server())
+            {
+                JoinAsClient(server.port, HeroType.Orc, LobbyClient.TeamMember.Blue);
+                Until(x => x.Contains("shows 01Orc"));
+                // Bob's Dark Elf (red) walks faster than the Orc.
+                PhotonPeer bob = Bare(server.port, "Bob", 9, 2);
+                Until(x => x.Contains("shows 10DarkElf"));
+                NetAttributesController mine = Hero("Player"), his = Hero("Bob");
+                OutOfTheAltar(bob, his);
+                int full = his.hpCurrent;
+
+                // The Orc walks to 1.5 from him, in its reach (1.8), and there takes him: the server hits him.
+                NetInputController.instance.Wrapper.SetChaseOnServer(new Vector3(-1.5f, 0f, 0f));
+                Until(x => his.hpCurrent < full, 15000);
+                Assert.True(his.hpCurrent < full, mine.transform.position + " " + his.transform.position + "\n" + server.Text());
+
+                // He walks 3 away: no hit lands out of the Orc's reach (with his body, 2.3); the Orc follows and hits again.
+                bob.Send("RPC", "SetChaseOnServer", 11, 0f, 0f, 3f);
+                int hp = his.hpCurrent, hits = 0;
+                Until(x =>
+                {
+                    float apart = Vector3.Distance(mine.transform.position, his.transform.position);
+                    if (his.hpCurrent < hp)
+                    {
+                        Assert.True(apart < 2.3f, apart + " apart\n" + server.Text());
+                        hits += his.transform.position.z > 2.5f ? 1 : 0;
+                    }
+                    hp = his.hpCurrent;
+                    return hits > 0;
+                }, 15000);
+                Assert.True(hits > 0 && Vector3.Distance(mine.transform.position, his.transform.position) < 2.3f, mine.transform.position + " " + his.transform.position + "\n" + server.Text());
                 bob.Disconnect();
             }
         }
