@@ -575,16 +575,17 @@ namespace Game.Tests
                 Until(x => his.hpCurrent < full, 15000);
                 Assert.True(his.hpCurrent < full, mine.transform.position + " " + his.transform.position + "\n" + server.Text());
 
-                // He walks 3 away: no hit lands out of the Orc's reach (with his body, 2.3); the Orc follows and hits again.
-                bob.Send("RPC", "SetChaseOnServer", 11, 0f, 0f, 3f);
+                // He walks 4 away: no hit lands out of the Orc's reach (1.8, with his body and a hit on its way as he leaves
+                // it, under 3); the Orc follows and hits again.
+                bob.Send("RPC", "SetChaseOnServer", 11, 0f, 0f, 4f);
                 int hp = his.hpCurrent, hits = 0;
                 Until(x =>
                 {
                     float apart = Vector3.Distance(mine.transform.position, his.transform.position);
                     if (his.hpCurrent < hp)
                     {
-                        Assert.True(apart < 2.3f, apart + " apart\n" + server.Text());
-                        hits += his.transform.position.z > 2.5f ? 1 : 0;
+                        Assert.True(apart < 3f, apart + " apart\n" + server.Text());
+                        hits += his.transform.position.z > 3.5f ? 1 : 0;
                     }
                     hp = his.hpCurrent;
                     return hits > 0;
