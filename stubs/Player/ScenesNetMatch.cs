@@ -656,7 +656,7 @@ public static partial class Scenes
         }
     }
 
-    /// <summary>Hits the "Opponent" once a second through NetAttributesController.Attack (the server's damage); a minion's drops a dead one (a hero's trigger does).</summary>
+    /// <summary>Hits the "Opponent" once a second through NetAttributesController.Attack (the server's damage); a minion's drops a dead or missing one, a hero's waits for its trigger or its player's next order.</summary>
     public class NetAttack : FsmStateAction
     {
         public bool dropsDead = true;
@@ -671,9 +671,10 @@ public static partial class Scenes
         {
             GameObject opponent = Fsm.GetFsmGameObject("Opponent").Value;
             NetAttributesController other = opponent != null ? opponent.GetComponent<NetAttributesController>() : null;
-            if (other == null || dropsDead && other.hpCurrent <= 0)
+            if (other == null || other.hpCurrent <= 0)
             {
-                Fsm.Event("InvalidOpponent");
+                if (dropsDead)
+                    Fsm.Event("InvalidOpponent");
                 return;
             }
             time += Time.deltaTime;

@@ -258,7 +258,7 @@ namespace Game.Tests
         }
 
         /// <summary>A tap on the screen where the point shows (a skill's aim).</summary>
-        static void TapAt(Vector3 point)
+        internal static void TapAt(Vector3 point)
         {
             Vector3 at = Camera.main.WorldToScreenPoint(point);
             Program.Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "touch {0:0} {1:0}", at.x, at.y));

@@ -591,6 +591,11 @@ namespace Game.Tests
                     return hits > 0;
                 }, 15000);
                 Assert.True(hits > 0 && Vector3.Distance(mine.transform.position, his.transform.position) < 2.3f, mine.transform.position + " " + his.transform.position + "\n" + server.Text());
+
+                // A tap on the ground walks the Orc away though he stands in its reach: its trigger does not take him back.
+                NetKitTests.TapAt(new Vector3(-4f, 0f, 0f));
+                Until(x => false, 3000);
+                Assert.True(Vector3.Distance(mine.transform.position, his.transform.position) > 3f, mine.transform.position + " " + his.transform.position);
                 bob.Disconnect();
             }
         }
