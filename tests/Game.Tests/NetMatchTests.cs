@@ -150,14 +150,15 @@ namespace Game.Tests
             return peer;
         }
 
-        /// <summary>This client's Orc (blue) and Bob's Red Storm (red, a bare connection) join the match.</summary>
-        static PhotonPeer OrcAndBob(Server server)
+        /// <summary>This client's Orc (blue) and Bob's hero (red, a bare connection; the Red Storm unless told) join the match.</summary>
+        static PhotonPeer OrcAndBob(Server server, HeroType his = HeroType.RedStorm)
         {
             JoinAsClient(server.port, HeroType.Orc, LobbyClient.TeamMember.Blue);
             Until(x => x.Contains("shows 01Orc"));
-            PhotonPeer bob = Bare(server.port, "Bob", 7, 2);
-            string o = Until(x => x.Contains("shows 08RedStorm"));
-            Assert.True(o.Contains("shows 08RedStorm"), o + server.Text());
+            PhotonPeer bob = Bare(server.port, "Bob", (int)his, 2);
+            string shows = "shows " + HeroTable.heroes[(int)his].prefab;
+            string o = Until(x => x.Contains(shows));
+            Assert.True(o.Contains(shows), o + server.Text());
             return bob;
         }
 
@@ -561,11 +562,8 @@ namespace Game.Tests
         {
             using (var server = new Server())
             {
-                JoinAsClient(server.port, HeroType.Orc, LobbyClient.TeamMember.Blue);
-                Until(x => x.Contains("shows 01Orc"));
-                // Bob's Dark Elf (red) walks faster than the Orc.
-                PhotonPeer bob = Bare(server.port, "Bob", 9, 2);
-                Until(x => x.Contains("shows 10DarkElf"));
+                // Bob's Dark Elf walks faster than the Orc.
+                PhotonPeer bob = OrcAndBob(server, HeroType.ShadeCountess);
                 NetAttributesController mine = Hero("Player"), his = Hero("Bob");
                 OutOfTheAltar(bob, his);
                 int full = his.hpCurrent;
