@@ -262,10 +262,7 @@ public static class AdsManager
         }
         AdsManager.rewarded = true;
         AdsManager.m_lastTag = tag;
-        if (onRewardWatchedImediate != null)
-        {
-            AdsManager.onRewardedWatchedImediate = onRewardWatchedImediate;
-        }
+        AdsManager.onRewardedWatchedImediate = onRewardWatchedImediate;
         // Grants the reward without an ad but restores watchedRewarded, so a forced grant does not
         // suppress later forced ads.
         if (forceWithoutAd)
