@@ -22,6 +22,7 @@ public class Arenas {
 			using(var writer = XmlWriter.Create(stringWriter))
             {
                 serializer.Serialize(writer, this);
+                writer.Flush();
                 return stringWriter.ToString();
             }
 		}
