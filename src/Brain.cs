@@ -358,7 +358,7 @@ public class Brain : MonoBehaviour {
     {
         // Flee clears both the retreat and the opponent lock. This lets a hero that was heading
         // home be redirected by the new flee target.
-        if (behavior.Fsm.ActiveState == behavior.Fsm.States[STATE_CHASE] || behavior.Fsm.ActiveState == behavior.Fsm.States[STATE_FOLLOW_MINIONS] || behavior.Fsm.ActiveState == behavior.Fsm.States[STATE_FIND_MINIONS] || behavior.Fsm.ActiveState == behavior.Fsm.States[STATE_IDLE])
+        if (behavior.Fsm.ActiveState == behavior.Fsm.States[STATE_CHASE] || behavior.Fsm.ActiveState == behavior.Fsm.States[STATE_ATTACK] || behavior.Fsm.ActiveState == behavior.Fsm.States[STATE_FOLLOW_MINIONS] || behavior.Fsm.ActiveState == behavior.Fsm.States[STATE_FIND_MINIONS] || behavior.Fsm.ActiveState == behavior.Fsm.States[STATE_IDLE])
         {
             if (returningToAltar)
             {
@@ -490,9 +490,9 @@ public class Brain : MonoBehaviour {
             {
                 tempAttController = temp.GetComponent<AttributesController>();
                 tmpHP = (Convert.ToSingle(tempAttController.hpCurrent) / (tempAttController.hpMax + tempAttController.hpMaxBuff)) *10;
-                // The same level difference is applied to enemies, so an enemy below this hero's
-                // level raises the enemy total.
-                HeroComparativeLevel = attributesController.levelCurrent - tempAttController.levelCurrent;
+                // The level difference is taken from the enemy's side, so an enemy below this
+                // hero's level lowers the enemy total.
+                HeroComparativeLevel = tempAttController.levelCurrent - attributesController.levelCurrent;
                 tmpEnemy += tmpHP + HeroComparativeLevel;
             }
             tmpEnemy += totalMinionOpponents;

@@ -90,6 +90,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnEnemyHeroLosingItsFightFleesFromIt()
+        {
+            Launch(0, 1);
+            AttributesController player = InputController.instance.myHeroes[0];
+            AttributesController enemy = SceneInitializer.instance.aiStats.redHeroes[0];
+            enemy.transform.position = player.transform.position + new Vector3(1f, 0f, 0f);
+            for (int i = 0; i < 50 && enemy.behavior.ActiveStateName != "Attack"; i++)
+                Program.Run("wait 0.1");
+            Assert.Equal("Attack", enemy.behavior.ActiveStateName);
+
+            enemy.SetCurrentHealth(-(int)(enemy.hpCurrent * 0.85f), true);
+            for (int i = 0; i < 20 && enemy.behavior.ActiveStateName == "Attack"; i++)
+                Program.Run("wait 0.1");
+            Assert.Equal("Flee", enemy.behavior.ActiveStateName);
+        }
+
+        [Fact]
         public void ContinueAfterTheMatchReturnsToTheMenuWithTheRewards()
         {
             LaunchArena(0, 0, MapInfoLoader.PrimaryObjective.SURVIVAL, 3);

@@ -145,6 +145,11 @@ namespace Game.Tests
             Program.Run("tap AttackMainBtn");
             o = Program.Run("wait 3");
             Assert.Contains("ENEMY HERO KILLED", o);
+            // a losing enemy hero flees, so the fight may end away from the nexus: back to it
+            Program.Run("touch 400 300");
+            Program.Run("drag 476 237");
+            Program.Run("wait 2");
+            Program.Run("touch 400 300");
             o += Program.Run("tap AttackMainBtn");
             o += Program.Run("wait 5");
             Assert.Contains("label Result: Victory", o);
