@@ -107,8 +107,8 @@ public class DemonDustDevil : MonoBehaviour
         hero.GetComponent<SkillController>().skillState[indexSkill] = SkillController.state.Using;
         isUsed = true;
 
-        // target is kept from an earlier cast when there is no opponent now, and it must be
-        // non-null at least once, because targetAttributes is read from it below.
+        // target is kept from an earlier cast when there is no opponent now, and it may still be
+        // null if no opponent was ever found.
         if (skillPosition.myOpponent != null)
         {
             target = skillPosition.myOpponent.transform;
@@ -127,7 +127,8 @@ public class DemonDustDevil : MonoBehaviour
         heroAnimation.gameObject.GetComponent<Animation>()["skill3"].speed = 1.1f;
         heroAnimation.CrossFade("skill3");
 
-        targetAttributes = target.GetComponent<AttributesController>();
+        targetAttributes = target != null ? target.GetComponent<AttributesController>() : null;
+        activateSoundPlayed = false;
         // The first PlaySound call plays the cast sound. Later calls play the looping sound on the
         // victim's source.
         Invoke("PlaySound", 0f);
@@ -154,10 +155,13 @@ public class DemonDustDevil : MonoBehaviour
         fSkillPassDuration = 0;
         currentPass = SkillPass.SkillPass2;
         Invoke("PlaySound", 0f);
-        StunEffect(myOpponent.GetComponent<AttributesController>());
-        // The opponent is lifted over 1 s to the skillTarget point on the hero.
-        iTween.ValueTo(gameObject, iTween.Hash("from", myOpponent.transform.position, "to", skillTarget.position, "time", 1.00f, 
-            "onupdate", "UpdatePosition", "easetype", iTween.EaseType.linear));
+        if (myOpponent != null)
+        {
+            StunEffect(myOpponent.GetComponent<AttributesController>());
+            // The opponent is lifted over 1 s to the skillTarget point on the hero.
+            iTween.ValueTo(gameObject, iTween.Hash("from", myOpponent.transform.position, "to", skillTarget.position, "time", 1.00f, 
+                "onupdate", "UpdatePosition", "easetype", iTween.EaseType.linear));
+        }
 
         // The effect is applied here and again in FinishTrail, so one cast applies it twice.
         skill.ApplyEffectCurrent();
@@ -177,14 +181,14 @@ public class DemonDustDevil : MonoBehaviour
             return;
         }
 
-        // activateSoundPlayed is never cleared in the shown code, so the cast sound plays only on
-        // the first cast and later casts start with the loop sound.
+        // activateSoundPlayed is cleared at each cast, so the cast sound plays once per cast and
+        // later calls play the loop sound.
         if (!activateSoundPlayed && skill.sounds[0] != null)
         {
             AudioManager.instance.Play(skill.heroAttributes.soundEffect, skill.sounds[0]);
             activateSoundPlayed = true;
         }
-        else if (skill.sounds[1] != null)
+        else if (skill.sounds[1] != null && targetAttributes != null)
         {
             AudioManager.instance.Play(targetAttributes.soundEffect, skill.sounds[1], true);
         }
@@ -349,7 +353,7 @@ public class DemonDustDevil : MonoBehaviour
             isUsed = false;
             // The victim's audio is faded only if it is still playing this skill's loop, so any
             // other sound it plays is left alone.
-            if (skill.sounds[1] != null && targetAttributes.soundEffect != null && targetAttributes.soundEffect.clip != null &&
+            if (skill.sounds[1] != null && targetAttributes != null && targetAttributes.soundEffect != null && targetAttributes.soundEffect.clip != null &&
                 targetAttributes.soundEffect.clip == skill.sounds[1])
             {
                 AudioManager.instance.FadeOutSource(targetAttributes.soundEffect);
