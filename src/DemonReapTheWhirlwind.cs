@@ -127,6 +127,9 @@ public class DemonReapTheWhirlwind : MonoBehaviour
 		
 		didFinish = false;
 		
+		drumSoundPlayed = false;
+		effectTimer = 0;
+		
 		heroAnimation.wrapMode = WrapMode.Once;
 		
 		//A variável isUsed torna true, no final do método como não bloqueia o script 
@@ -250,7 +253,7 @@ public class DemonReapTheWhirlwind : MonoBehaviour
 		if(!isUsed)
 			return;
 		
-		// The drum sound plays once; after the first call every later call plays sounds[1].
+		// The drum sound plays once per activation; after the first call every later call plays sounds[1].
 		if(!drumSoundPlayed && skill.sounds[0] != null){
 			
 			AudioManager.instance.Play(skill.heroAttributes.soundEffect, skill.sounds[0]);
