@@ -111,6 +111,7 @@ public class DemonStaticField : MonoBehaviour
 		tmpHealthRain = tmpHealth * rainMult;
 		
 		didFinish = false;
+		activateSoundPlayed = false;
 		
 		heroAnimation.wrapMode = WrapMode.Once;
 		
@@ -126,6 +127,7 @@ public class DemonStaticField : MonoBehaviour
 		}
 	
 		timer = 0;
+		effectTimer = 0;
 		myTransform.position = new Vector3(5000,0,0);
 		
 		// isUsed stays false during setup and is set true only after the hero state has been
