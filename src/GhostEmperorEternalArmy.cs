@@ -285,6 +285,7 @@ public class GhostEmperorEternalArmy : MonoBehaviour {
 			if (targets.Count > 0)
 			{
 				currTarget = targets[0].transform;
+				currTargetAtt = currTarget.GetComponent<AttributesController>();
 				targets.RemoveAt(0);
 				
 				// Recurses past dead entries or ones on the "Morto" layer; each step removes an
