@@ -188,6 +188,12 @@ public class GhostEmperorSpiritForm : MonoBehaviour {
 
 			skill.heroAttributes.isInvincible = false;
 
+			if (state == SkillState.SkillPass1)
+			{
+				skill.heroAttributes.skins[skill.heroAttributes.skinIndex].SwitchMaterial(standardMaterial);
+				shadow.enabled = true;
+			}
+
 			spriteEffect.parent = null;
 			spriteEffect.position = disposePosition;
 
