@@ -147,18 +147,18 @@ public class HeroSelectionTemplate : MonoBehaviour
             // Walks AutoIDs upward from 0 and stops at the first id with no entry. Only heroes
             // with contiguous ids starting at 0 are counted.
             HeroStats HS = GetHeroStats(id);
-            do
+            while (HS != null)
             {
                 if (HS.unlocked) count++;
                 HS = GetHeroStats(++id);
-            } while (HS != null);
+            }
 
             return count;
         }
     }
 
     /// <summary>
-    /// Awake recreates the shared list if an earlier OnDestroy set it to null.
+    /// Awake creates the shared list if it is missing.
     /// </summary>
     void Awake(){
 
@@ -690,14 +690,12 @@ public class HeroSelectionTemplate : MonoBehaviour
     }
 
     /// <summary>
-    /// This clears and drops the shared static hero list when any card is destroyed. Awake builds a
-    /// new empty list for the cards that follow.
+    /// This removes this card's hero from the shared static hero list when the card is destroyed.
+    /// Awake builds a new empty list for the cards that follow if the list is missing.
     /// </summary>
     void OnDestroy() {
         if (allHeroes != null) {
-            allHeroes.Clear();
-            allHeroes.TrimExcess();
-            allHeroes = null;
+            allHeroes.Remove(myHeroStats);
         }
     }
 
