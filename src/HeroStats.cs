@@ -218,9 +218,9 @@ public class HeroStats : MonoBehaviour
             if (Constants.CARDS_SYSTEM)
             {
                 var heroCardsDb = GameDataManager.GetDataBase<HeroesCardsAmount>();
-                // Runs before m_unlocked is assigned, so this.unlocked still gives the old state.
-                // A hero going from locked to unlocked still gets the unlock card amount.
-                this.cardsNextLevel = !this.unlocked || this.isMaxLevel ? unlockCardsAmount : heroCardsDb.GetCardsAmount((byte) this.levelCurrent);
+                // Runs before m_unlocked is assigned, so the new state is taken from value.
+                // A hero going from locked to unlocked gets its level-up card amount.
+                this.cardsNextLevel = !value || this.isMaxLevel ? unlockCardsAmount : heroCardsDb.GetCardsAmount((byte) this.levelCurrent);
             }
 
             Profile.instance.Save(this.sName + SaveKey.HERO_UNLOCKED, value ? 1 : 0, true);
