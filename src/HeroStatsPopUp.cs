@@ -52,8 +52,7 @@ public class HeroStatsPopUp : MonoBehaviour
 
     void Start()
     {
-        // Only looked up with multiplayer on. BuyHero calls UpdateGold on it in both branches
-        // regardless of this flag.
+        // Only looked up with multiplayer on; BuyHero calls UpdateGold on it only with the flag on.
         if(Constants.MULTIPLAYER_ON)
             multiplayerSetupMatch = GameObject.Find("MultiplayerSetupMatch").GetComponent<MultiplayerSetupMatch>();   
         
@@ -186,7 +185,8 @@ public class HeroStatsPopUp : MonoBehaviour
 
                 crystalText.Text = Profile.instance.RestoreInt("_crystals").ToString();
 
-                multiplayerSetupMatch.UpdateGold();
+                if (Constants.MULTIPLAYER_ON)
+                    multiplayerSetupMatch.UpdateGold();
             }
             else
             {
@@ -199,7 +199,8 @@ public class HeroStatsPopUp : MonoBehaviour
             {
                 priceBtnText.Text = string.Empty;
                 buyBtn.localPosition = new Vector3(buyBtn.localPosition.x, buyBtn.localPosition.y, -2000);
-                multiplayerSetupMatch.UpdateGold();
+                if (Constants.MULTIPLAYER_ON)
+                    multiplayerSetupMatch.UpdateGold();
                 Profile.instance.Save(myHeroStats.sName + SaveKey.HERO_UNLOCKED, 1, true);
                 mySingleHeroStats.card.buttonState.SetBoughtHero(true);
 
