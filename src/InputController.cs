@@ -684,7 +684,7 @@ public class InputController : MonoBehaviour
             if (cameraGUI != null)
             {
                 rayHUD = cameraGUI.ScreenPointToRay(TouchPosition());
-                if (Physics.Raycast(rayHUD, out hit, 1000.0f, guiLayer))
+                if (Physics.Raycast(rayHUD, out hit, 1000.0f, 1 << guiLayer))
                 {
                     touchingGUIGO = hit.transform.gameObject;
                 }
