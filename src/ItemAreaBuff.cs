@@ -58,10 +58,9 @@ public class ItemAreaBuff : MonoBehaviour {
 		SkillEffect[] effs = GetComponentsInChildren<SkillEffect>();
 		for(int i = 0, imax = effs.Length;i < imax;i++){
 			SkillEffect eff = effs[i];
-			// Each effect overwrites both flags, so only the last SkillEffect decides which side
-			// is affected.
-			affectAllies = (eff.targetType == SkillEffect.typeTarget.AllyTeam);
-			affectEnemies = (eff.targetType == SkillEffect.typeTarget.EnemyTeam);
+			// Every SkillEffect adds its side to the sides that are affected.
+			affectAllies |= (eff.targetType == SkillEffect.typeTarget.AllyTeam);
+			affectEnemies |= (eff.targetType == SkillEffect.typeTarget.EnemyTeam);
 		}
 
 		disposePosition = new Vector3(0f, -5000f, 0f);
@@ -90,9 +89,11 @@ public class ItemAreaBuff : MonoBehaviour {
 	public void  SetUserHero(GameObject userHero){
 		hero = userHero;
 		allyLayer = hero.layer;
-		// Only a blue hero gets an enemy layer; for other heroes it stays 0.
+		// Blue and red heroes get the other side as enemy layer; for other heroes it stays 0.
 		if(allyLayer == LayerMask.NameToLayer("BlueSide")){
 			enemyLayer = LayerMask.NameToLayer("RedSide");
+		} else if(allyLayer == LayerMask.NameToLayer("RedSide")){
+			enemyLayer = LayerMask.NameToLayer("BlueSide");
 		}
 	}
 
@@ -192,7 +193,8 @@ public class ItemAreaBuff : MonoBehaviour {
 		FX1.SendMessage(DEACTIVATE, SendMessageOptions.DontRequireReceiver);
 		FX1.parent = myTransform;
 
-		areaFX.localScale = Vector3.zero;
+		if (areaFX != null)
+			areaFX.localScale = Vector3.zero;
 
 
 		for(int i = 0, imax = FXTargets.Count; i < imax; i++){
