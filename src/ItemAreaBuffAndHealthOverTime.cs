@@ -58,7 +58,7 @@ public class ItemAreaBuffAndHealthOverTime : MonoBehaviour {
 		SkillEffect[] effs = GetComponentsInChildren<SkillEffect>();
 		for(int i = 0, imax = effs.Length;i < imax;i++){
 			SkillEffect eff = effs[i];
-			// Unlike the plain buff, several effects can turn on both sides.
+			// As in the plain buff, several effects can turn on both sides.
 			if (eff.targetType == SkillEffect.typeTarget.AllyTeam) {
 				affectAllies = true;
 			} else if (eff.targetType == SkillEffect.typeTarget.EnemyTeam) {
@@ -102,9 +102,11 @@ public class ItemAreaBuffAndHealthOverTime : MonoBehaviour {
 	public void  SetUserHero(GameObject userHero){
 		hero = userHero;
 		allyLayer = hero.layer;
-		// Only a blue hero gets an enemy layer; for other heroes it stays 0.
+		// A blue or red hero gets the opposite side as enemy layer; for other heroes it stays 0.
 		if(allyLayer == LayerMask.NameToLayer("BlueSide")){
 			enemyLayer = LayerMask.NameToLayer("RedSide");
+		} else if(allyLayer == LayerMask.NameToLayer("RedSide")){
+			enemyLayer = LayerMask.NameToLayer("BlueSide");
 		}
 	}
 
