@@ -259,7 +259,7 @@ public class ItemTemplateInGame : UnityEngine.MonoBehaviour
                     ItemManager.instance.lstItens.Add(instance);
                     ItemManager.instance.normalIcons.Add(instance.picture);
                     ItemManager.instance.grayIcons.Add(instance.grayPicture);
-                    _itemScript.EnablePassive();
+                    instance.EnablePassive();
 
                     // Only the first purchase records a saved quantity of 1; later buys leave it
                     // alone.
