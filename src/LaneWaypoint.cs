@@ -214,8 +214,11 @@ public class LaneWaypoint : UnityEngine.MonoBehaviour
                     else
                     {
                         // Reached only with indexBlue above 0 or while returning to the altar; at
-                        // index 0 this reads index -1.
-                        _behavior.FsmVariables.GetFsmGameObject(TARGET).Value.transform.position = _blueWaypoints[this.indexBlue - 1].transform.position;
+                        // index 0 the hero heads for its altar.
+                        if (this.indexBlue > 0)
+                            _behavior.FsmVariables.GetFsmGameObject(TARGET).Value.transform.position = _blueWaypoints[this.indexBlue - 1].transform.position;
+                        else
+                            _behavior.FsmVariables.GetFsmGameObject(TARGET).Value.transform.position = _altarBlue.transform.position;
                         _brain.SetFlee();
                     }
                 }
@@ -274,8 +277,11 @@ public class LaneWaypoint : UnityEngine.MonoBehaviour
                     else
                     {
                         // Reached only with indexRed above 0 or while returning to the altar; at
-                        // index 0 this reads index -1.
-                        _behavior.FsmVariables.GetFsmGameObject(TARGET).Value.transform.position = _redWaypoints[this.indexRed - 1].transform.position;
+                        // index 0 the hero heads for its altar.
+                        if (this.indexRed > 0)
+                            _behavior.FsmVariables.GetFsmGameObject(TARGET).Value.transform.position = _redWaypoints[this.indexRed - 1].transform.position;
+                        else
+                            _behavior.FsmVariables.GetFsmGameObject(TARGET).Value.transform.position = _altarRed.transform.position;
                         _brain.SetFlee();
                     }
                 }
