@@ -141,8 +141,8 @@ public class LoadingManager : MonoBehaviour
         alreadyLoading = true;
 
 
-        // fadeEffect is not set here, so the loading scene fades in or not depending on the last
-        // SetLoadingLevel call.
+        // The multiplayer load always fades to black, so the loading scene always fades in.
+        fadeEffect = true;
         showItems = showHeroes;
         this.players = players;
 

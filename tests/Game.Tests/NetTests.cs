@@ -169,7 +169,15 @@ namespace Game.Tests
                 Run("tap MPReadyButton");
                 bob.Send("HERO", 0);
                 bob.Send("READY");
-                o = Until("LoadScene MultiplayerMatch");
+                // the multiplayer loading screen fades in from the black its load fades to
+                float black = 1f;
+                o = Until(x =>
+                {
+                    if (x.Contains("LoadScene LoadingSceneMultiplayer"))
+                        black = Math.Min(black, SceneTransitionEffect.instance.fadeMaterial.color.a);
+                    return x.Contains("LoadScene MultiplayerMatch");
+                });
+                Assert.True(black < 0.5f);
 
                 Assert.Contains("LoadScene LoadingSceneMultiplayer", o);
                 Assert.Contains("LoadScene MultiplayerMatch", o);
