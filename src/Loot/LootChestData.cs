@@ -116,7 +116,8 @@ namespace Loot
                 // already drawn. This caps the distinct ids at maxUniqueDrops. A value of 0 means
                 // no limit.
                 LootDrop drop = lootDropData.GetRandomDrop(LootDrop.Type.Hero, heroRarityPool[i], tag, maxUniqueDrops > 0 && uniqueDropGuaranteedPool.Count >= maxUniqueDrops ? uniqueDropGuaranteedPool : null);
-                // A null draw, which happens when nothing matches, throws here.
+                // A null draw, which happens when nothing matches, is skipped.
+                if (drop == null) continue;
                 if(maxUniqueDrops > 0) uniqueDropGuaranteedPool.Add(drop.id);
                 
                 dropContent.Add(drop);
@@ -138,6 +139,7 @@ namespace Loot
             for (int i = 0; i < guaranteedDropsAmount; i++) {
 
                 LootDrop drop = lootDropData.GetRandomDrop(LootDrop.Type.Item, heroRarityPool[i], tag, maxUniqueDrops > 0 && uniqueDropGuaranteedPool.Count >= maxUniqueDrops ? uniqueDropGuaranteedPool : null);
+                if (drop == null) continue;
                 if (maxUniqueDrops > 0) uniqueDropGuaranteedPool.Add(drop.id);
 
                 dropContent.Add(drop);
@@ -158,6 +160,7 @@ namespace Loot
             for (int i = 0; i < guaranteedDropsAmount; i++) {
 
                 LootDrop drop = lootDropData.GetRandomDrop(LootDrop.Type.Skins, heroRarityPool[i], tag, maxUniqueDrops > 0 && uniqueDropGuaranteedPool.Count >= maxUniqueDrops ? uniqueDropGuaranteedPool : null);
+                if (drop == null) continue;
                 if (maxUniqueDrops > 0) uniqueDropGuaranteedPool.Add(drop.id);
 
                 dropContent.Add(drop);
