@@ -165,6 +165,7 @@ namespace Loot
             LootDrop[] drops = (from d in m_lootDropsDict.Values where d.type == type && d.rarity == rarity && (d.tags & tag) > 0 && ((pool != null && pool.Contains(d.id)) || pool == null) select d).ToArray();
             LootDrop[] heroes = new LootDrop[amount];
             int dropsAmount = drops.Length;
+            if (dropsAmount == 0) return heroes;
             float[] dropRates = new float[dropsAmount];
 
             for (int i = 0; i < dropsAmount; i++) {
@@ -175,7 +176,7 @@ namespace Loot
             // Each pick is independent, so the same drop can repeat within one call.
             for (int i = 0; i < heroes.Length; i++) {
 
-                // An empty match list makes this index fail.
+                // The match list is never empty here.
                 heroes[i] = drops[LootMath.GetDropRate(1000, dropRates)];
             }
 
