@@ -140,6 +140,7 @@ namespace Melmera
         HideGameObjects();
         ResetActions();
       }
+      SetActions(null, null);
       m_inScreen = true;
       this.m_type = (PopupType)type;
       if (type < 0 || !m_popupElements[type].Display(texts))
