@@ -187,9 +187,9 @@ public class MindEaterDevourMind : MonoBehaviour
 		if(target.gameObject.layer != enemyLayer)
 			return;
 
-		// Markers are reused round-robin, so a thirteenth target takes the first marker from its
-		// earlier target.
-		if(stunIndex >= devourStun.Length)
+		// Markers are reused round-robin: after the last filled slot the next target takes the
+		// first marker from its earlier target.
+		if(stunIndex >= devourStun.Length || devourStun[stunIndex] == null)
 			stunIndex = 0;
 		if(devourStun[stunIndex] == null)
 			return;
@@ -212,7 +212,7 @@ public class MindEaterDevourMind : MonoBehaviour
 		foreach(Transform t in devourStun)
 		{
 			// Releases every marker attached to this target's pivot.
-			if(t.parent == pivot)
+			if(t != null && t.parent == pivot)
 			{
 				t.parent = transform;
 				t.SendMessage(DEACTIVATE, SendMessageOptions.DontRequireReceiver);
@@ -234,6 +234,8 @@ public class MindEaterDevourMind : MonoBehaviour
 
 			foreach(Transform t in devourStun)
 			{
+				if(t == null)
+					continue;
 				t.parent = transform;
 				t.SendMessage(DEACTIVATE, SendMessageOptions.DontRequireReceiver);
 				t.localScale = devourStunScale;
