@@ -345,14 +345,14 @@ public class MultiPlayerStoreManager : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Saves the outgoing slot's count under the new item's index before the slot is replaced; this
+	/// Saves the outgoing slot's count under the outgoing item's index before the slot is replaced; this
 	/// assumes the selected slot holds an item.
 	/// </summary>
 	public void SelectStoredItem(int index) {
 		if (NetInputController.instance.heroInfo.skillController.items[iSelectedSlot].GetComponent<NetSkill>().itemMaxLevel > 1) {
-			SaveItemQuantity(index, NetInputController.instance.heroInfo.skillController.itemLevels[iSelectedSlot]);
+			SaveItemQuantity(NetInputController.instance.heroInfo.skillController.items[iSelectedSlot].GetComponent<NetSkill>().sName, NetInputController.instance.heroInfo.skillController.itemLevels[iSelectedSlot]);
 		} else {
-			SaveItemQuantity(index, NetInputController.instance.heroInfo.skillController.itemQuantity[iSelectedSlot]);
+			SaveItemQuantity(NetInputController.instance.heroInfo.skillController.items[iSelectedSlot].GetComponent<NetSkill>().sName, NetInputController.instance.heroInfo.skillController.itemQuantity[iSelectedSlot]);
 		}
 		foreach (KeyValuePair<int, GameObject> usedItem in usedItems) {
 			if (index == usedItem.Key) {
