@@ -92,6 +92,10 @@ public class MultiplayerSelectTeam : MonoBehaviour {
     {
         int indexTeam = -1;
 
+        // A team that already holds three players takes no one more, and nothing is changed.
+        if((teamColor == PlayerData.TEAM_COLOR.BLUE && bluePlayersCount >= 3) || (teamColor == PlayerData.TEAM_COLOR.RED && redPlayersCount >= 3))
+            return;
+
         // Only the local player's choice sets myTeamColor and teamPicked. After that, the pick
         // buttons switch teams instead of joining one.
         if(photonId == multiplayerSetupMatch.GetPhotonId)
