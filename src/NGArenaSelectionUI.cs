@@ -212,7 +212,7 @@ public class NGArenaSelectionUI : AbsNGUIPanel
 
         m_levelBasedLabels[0].text = Strings.MENU_ENEMIES;
         m_levelBasedLabels[1].text = m_campainingCurMap.enemyHeroes.Count + " vs " + m_campainingCurMap.enemyHeroes.Count + "\n";
-        m_levelBasedLabels[1].text += (m_campainingCurMap.lanesCount == 1 ? "1 lane" : "2 lanes") +" - "+ m_campainingCurMap.lanesCount*(MapInfoLoader.id > 4 ? 2 : 1) +" towers" + (m_campainingCurMap.primaryObjective == MapInfoLoader.PrimaryObjective.SURVIVAL || m_campainingCurMap.primaryObjective == MapInfoLoader.PrimaryObjective.TIME_ATTACK || m_campainingCurMap.primaryObjective == MapInfoLoader.PrimaryObjective.TIMEDSOURCE ? "\n@" + string.Format(Strings.MENU_MINUTES_LIMIT, m_campainingCurMap.matchTime/60) : string.Empty);
+        m_levelBasedLabels[1].text += (m_campainingCurMap.lanesCount == 1 ? "1 lane" : "2 lanes") +" - "+ m_campainingCurMap.lanesCount*(m_campainingCurMap.id > 4 ? 2 : 1) +" towers" + (m_campainingCurMap.primaryObjective == MapInfoLoader.PrimaryObjective.SURVIVAL || m_campainingCurMap.primaryObjective == MapInfoLoader.PrimaryObjective.TIME_ATTACK || m_campainingCurMap.primaryObjective == MapInfoLoader.PrimaryObjective.TIMEDSOURCE ? "\n@" + string.Format(Strings.MENU_MINUTES_LIMIT, m_campainingCurMap.matchTime/60) : string.Empty);
         m_levelBasedLabels[2].text = m_campainingCurMap.stageName;
 
         for (byte i = 0, length = (byte)m_icons.Length; i < length; i++)
