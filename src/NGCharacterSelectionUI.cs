@@ -256,12 +256,15 @@ public class NGCharacterSelectionUI : AbsNGUIPanel {
 		for (byte i = 0, l = (byte)list.Count; i < l; i++)
 		{
 			GameObject child = list[i].gameObject;
-			// The unlock icon is found by name. Every other grid child must carry
-			// NGHeroSelectionIcon.
+			// The unlock icon is found by name. Other grid children are refreshed when they
+			// carry NGHeroSelectionIcon.
 			if(child.name.Contains("UnlockHeroIcon")){
 				Destroy(child);
 			}
-			else child.GetComponent<NGHeroSelectionIcon>().UpdateIcon();
+			else {
+				NGHeroSelectionIcon heroIcon = child.GetComponent<NGHeroSelectionIcon>();
+				if (heroIcon != null) heroIcon.UpdateIcon();
+			}
 		}
 		m_heroSelectionGrid.repositionNow = true;
 	}
@@ -1222,8 +1225,8 @@ public class NGCharacterSelectionUI : AbsNGUIPanel {
 							// While the first-sub offer timer is running, a 50% off tag is shown
 							// with double the price struck through. A price of 4.99 shows 9.98
 							// crossed out.
-							m_labels[10].text = Constants.IAP_UNLOCK_ALL_SUB && m_timer.value < 1 ? "[F5AF00]" + string.Format(Strings.MENU_OFF, 50) + "[-]" : string.Empty;
-							m_labels[11].text = Constants.IAP_UNLOCK_ALL_SUB && m_timer.value < 1 ? "[F5AF00][s]$ " + meta.localizedPrice * 2 + "[-]" : string.Empty;
+							m_labels[10].text = Constants.IAP_UNLOCK_ALL_SUB && m_timer != null && m_timer.value < 1 ? "[F5AF00]" + string.Format(Strings.MENU_OFF, 50) + "[-]" : string.Empty;
+							m_labels[11].text = Constants.IAP_UNLOCK_ALL_SUB && m_timer != null && m_timer.value < 1 ? "[F5AF00][s]$ " + meta.localizedPrice * 2 + "[-]" : string.Empty;
 							m_labels[6].text = " $ " + meta.localizedPrice + " ";
 							m_unlockPriceUpdate = true;
 						}
