@@ -111,6 +111,7 @@ public class NGChest : MonoBehaviour
     }
 
     m_openFX.SetActive(false);
+    m_fxSprite.transform.parent.gameObject.SetActive(false);
     SetOpenable(false);
 
     m_onTweenEnd = null;
