@@ -91,6 +91,10 @@ public class NGHeroSelectionIcon : MonoBehaviour
 			m_sprites[1].gameObject.SetActive(false);
 			m_labels[1].gameObject.SetActive(true);
 		}
+		else
+		{
+			m_labels[1].gameObject.SetActive(false);
+		}
         
 		m_sprites[2].gameObject.SetActive(state == State.Free && m_hero.freeTomorrow && m_eventId == 0);
 
