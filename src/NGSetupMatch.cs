@@ -216,10 +216,10 @@ public class NGSetupMatch : Singleton<NGSetupMatch>
     {
         // The manager is checked first because it may already be gone when this object is
         // disabled.
-        if (GameTimerManager.instance != null && Constants.FREE_CHEST_SPAN > 0)
+        if (GameTimerManager.instance != null)
         {
             GameTimerManager.instance.onTimerUpdate -= OnTimerUpdate;
-            GameTimerManager.instance.DisableTimer("matchChest");
+            if (Constants.FREE_CHEST_SPAN > 0) GameTimerManager.instance.DisableTimer("matchChest");
         }
     }
 
