@@ -2669,6 +2669,11 @@ public class NetAttributesController : MonoBehaviour
 			}
 		}
 		
+		if(refreshBuffList)
+		{
+			RefreshBuffList();
+		}
+		
 		print(gameObject.name+" Received Buff: "+buffType+" : "+buffValue);
 		
 		//Instada nova instancia de buffs
