@@ -92,7 +92,10 @@ public class NetDarkElfVoidPortal : MonoBehaviour
 	{
 		this.state = SkillState.SkillPass1;
 		this.target = this.skillPosition.myOpponent;
-		NetAttributesController component = this.target.GetComponent<NetAttributesController>();
+		if (this.target == null)
+		{
+			return;
+		}
 		this.targetGraphics = this.target.transform.Find("Graphics");
 		this.stunGraphics = this.targetGraphics.Find("stun");
 		// Only renderers that were already enabled are recorded, so the ones hidden and later
@@ -217,7 +220,10 @@ public class NetDarkElfVoidPortal : MonoBehaviour
 		if (this.isUsed)
 		{
 			// The hand follows the opponent every frame while the skill runs.
-			this.voidHand.transform.position = this.skillPosition.myOpponent.transform.position;
+			if (this.skillPosition.myOpponent != null)
+			{
+				this.voidHand.transform.position = this.skillPosition.myOpponent.transform.position;
+			}
 			this.timeOnSkill += Time.deltaTime;
 			if (this.timeOnSkill >= this.timeToPass1 && this.state == SkillState.Activation)
 			{
@@ -243,7 +249,7 @@ public class NetDarkElfVoidPortal : MonoBehaviour
 	{
 		if (this.isUsed)
 		{
-			NetAttributesController component = this.target.GetComponent<NetAttributesController>();
+			NetAttributesController component = (this.target != null) ? this.target.GetComponent<NetAttributesController>() : null;
 			this.handAnimation.Stop();
 			this.voidAnimation.Stop();
 			// The skill object is moved far out of view rather than disabled.
