@@ -142,9 +142,10 @@ public class NetDemonDustDevil : MonoBehaviour
 		this.heroAnimation.gameObject.GetComponent<Animation>()["skill3"].speed = 1.1f;
 		this.heroAnimation.CrossFade("skill3");
 
-		// target is only assigned when the skill position has an opponent, so this needs a target
-		// from this or an earlier use; with none it throws here.
-		this.targetAttributes = this.target.GetComponent<NetAttributesController>();
+		// target is only assigned when the skill position has an opponent (never on a client's
+		// copy), so it may be null here.
+		this.targetAttributes = (this.target != null) ? this.target.GetComponent<NetAttributesController>() : null;
+		this.activateSoundPlayed = false;
 
 		Invoke("PlaySound", 0.0f);
 
@@ -179,6 +180,10 @@ public class NetDemonDustDevil : MonoBehaviour
 
 		Invoke("PlaySound", 0.0f);
 
+		if (this.myOpponent == null)
+		{
+			return;
+		}
 		this.StunEffect(this.myOpponent.GetComponent<NetAttributesController>());
 		// iTween calls UpdatePosition with each interpolated position; it moves the opponent only
 		// while the skill is in use and the opponent is not invincible.
@@ -225,7 +230,7 @@ public class NetDemonDustDevil : MonoBehaviour
         }
 
         // dust devil effect
-        if (skill.sounds[1] != null)
+        if (skill.sounds[1] != null && this.targetAttributes != null)
         {
             AudioManager.instance.Play(this.targetAttributes.soundEffect, skill.sounds[1], true);
         }
@@ -384,6 +389,7 @@ public class NetDemonDustDevil : MonoBehaviour
 
 			//dust devil effect
 			if (this.skill.sounds[1] != null && 
+				this.targetAttributes != null &&
 				this.targetAttributes.soundEffect != null && 
 				this.targetAttributes.soundEffect.clip != null && 
 				this.targetAttributes.soundEffect.clip == this.skill.sounds[1])
