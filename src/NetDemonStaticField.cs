@@ -91,6 +91,7 @@ public class NetDemonStaticField : MonoBehaviour {
 			r.enabled = false;
 		
 		timer = 0;
+		effectTimer = 0;
 		
 		// Parks the skill object far from play until SkillPass1 places it.
 		myTransform.position = new Vector3(5000,0,0);
