@@ -763,10 +763,9 @@ public class NetInputController : MonoBehaviour
 								{
 									colLayer = col.gameObject.layer;
 									
-									// Dead units are marked by the "morto" layer. CheckOpponentTap
-									// checks "Morto" for the hero, and NameToLayer is
-									// case-sensitive.
-									bool isAlive = !(colLayer == LayerMask.NameToLayer("morto"));
+									// Dead units are marked by the "Morto" layer, the one
+									// CheckOpponentTap checks for the hero.
+									bool isAlive = !(colLayer == LayerMask.NameToLayer("Morto"));
 
 									if(colLayer == unitLayer || colLayer == structureLayer)
 									{
@@ -863,7 +862,7 @@ public class NetInputController : MonoBehaviour
 							{
 								if(col.gameObject.layer == unitLayer || col.gameObject.layer == structureLayer)
 								{
-									if(col.gameObject.layer != LayerMask.NameToLayer("morto"))
+									if(col.gameObject.layer != LayerMask.NameToLayer("Morto"))
 									{
 										// This measures from this controller's transform, not from
 										// the collider, unlike the first tap phase.
@@ -1069,7 +1068,7 @@ public class NetInputController : MonoBehaviour
 					{
 						colLayer = col.gameObject.layer;
 						
-						bool isAlive = !(col.gameObject.layer == LayerMask.NameToLayer("morto"));
+						bool isAlive = !(col.gameObject.layer == LayerMask.NameToLayer("Morto"));
 						
 						//Checa se pode ser alvo
 						if(colLayer == unitLayer || colLayer == structureLayer)
