@@ -92,6 +92,10 @@ public class NetItemAreaBuff : MonoBehaviour
         {
             enemyLayer = LayerMask.NameToLayer("RedSide");
         }
+        else if (allyLayer == LayerMask.NameToLayer("RedSide"))
+        {
+            enemyLayer = LayerMask.NameToLayer("BlueSide");
+        }
     }
     #endregion
     #region Private variables
@@ -202,7 +206,10 @@ public class NetItemAreaBuff : MonoBehaviour
         myTransform.position = disposePosition;
         FX1.SendMessage(DEACTIVATE, SendMessageOptions.DontRequireReceiver);
         FX1.parent = myTransform;
-        areaFX.localScale = Vector3.zero;
+        if (areaFX != null)
+        {
+            areaFX.localScale = Vector3.zero;
+        }
         // Every target effect is recalled, whatever target it was on.
         foreach (Transform t in FXTargets)
         {
