@@ -229,11 +229,12 @@ public class NetMindEaterDevourMind : MonoBehaviour
 // Called by NetSkillTargets via SendMessage
 	public void SetTargetClient(Transform target)
 	{		
-		// Stun effects are reused round-robin; the 13th target takes back the first one.
-		if(stunIndex >= devourStun.Length)
+		// Stun effects are reused round-robin: after the last filled slot the next target takes
+		// back the first one.
+		if(stunIndex >= devourStun.Length || devourStun[stunIndex] == null)
 			stunIndex = 0;
 		
-		// A null slot means fewer than 12 stun children exist; the target then gets no stun
+		// A null first slot means there are no stun children; the target then gets no stun
 		// effect.
 		if(devourStun[stunIndex] == null)
 			return;
@@ -256,7 +257,7 @@ public class NetMindEaterDevourMind : MonoBehaviour
 		{
 			// Only effects attached to this target's PivotTop are detached and shrunk back to
 			// their original scale.
-			if(d.parent == pivot)
+			if(d != null && d.parent == pivot)
 			{			
 				d.parent = transform;
 				d.SendMessage(DEACTIVATE, SendMessageOptions.DontRequireReceiver);
@@ -280,6 +281,8 @@ public class NetMindEaterDevourMind : MonoBehaviour
 
 			foreach(Transform d in devourStun)
 			{
+				if(d == null)
+					continue;
 				// Every pooled stun effect is returned to this object and reset, whatever target
 				// it was on.
 				d.parent = transform;
