@@ -254,6 +254,15 @@ using UnityEngine;
 					Finished();
 				}
 			
+				if (didShot && target == null)
+				{
+					didShot = false;
+					shot.position = disposePosition;
+					shot.parent = myTransform;
+					trail.gameObject.SetActive(false);
+					trail.localPosition = Vector3.zero;
+					ResetScript();
+				}
 				if (didShot)
 				{
 					shot.LookAt(target);
