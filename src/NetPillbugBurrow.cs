@@ -182,6 +182,7 @@ public class NetPillbugBurrow : MonoBehaviour
 	void BringArmor()
 	{
 		isUnder = true;
+		pileParent.gameObject.SetActive(true);
 		pile.Play("armorOut");
 		Invoke("StartArmorAnimation",.2f);
 
@@ -307,6 +308,7 @@ public class NetPillbugBurrow : MonoBehaviour
 			hole.transform.parent = holeParent;
 			hole.transform.localPosition = new Vector3(0,0.01f,0);
 			holeRenderer.material.SetColor("_TintColor",new Color(0.5f,0.5f,0.5f,1.0f));
+			pileParent.gameObject.SetActive(false);
 			heroAttributesController.disableSkills = false;
 			heroAttributesController.isInvincible = false;
 			heroAttributesController.isInvisible = false;
