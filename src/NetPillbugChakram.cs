@@ -322,11 +322,11 @@ public class NetPillbugChakram : MonoBehaviour
 			AudioManager.instance.FadeOutSource (skillPosition.GetComponent<AudioSource> ());
 		}
 
-		// Finished also calls ResetScript straight away, so the Invoke above later finds isUsed
-		// false and calls FailSKill.
+		// The skill is marked finished here; the Invoke above performs the reset.
 		if(!didFinish) {
 			
-			Finished();
+			didFinish = true;
+			skill.exitSkillState = true;
 		}
 
 	}
