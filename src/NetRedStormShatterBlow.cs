@@ -156,9 +156,13 @@ public class NetRedStormShatterBlow : MonoBehaviour
         // -150, the value becomes -99.
         if (heroAttributesController.hpCurrent + selfeffetValue < 1)
         {
-            // This overwrites the shared effect table entry for the current level, so the capped
-            // value stays until something writes it again.
+            // The effect table entry for the current level is written on every cast: the capped
+            // value here, the full cost below.
             selfEffect.effectHealthValue[skill.indexLevel] = -(heroAttributesController.hpCurrent - 1);
+        }
+        else
+        {
+            selfEffect.effectHealthValue[skill.indexLevel] = selfeffetValue;
         }
         skill.ApplyEffectBuff();
         skill.ApplyEffectCurrent();
@@ -221,6 +225,7 @@ public class NetRedStormShatterBlow : MonoBehaviour
                 rocks[i].material.SetColor("_Color", new Color(0.5f, 0.5f, 0.5f, 1f));
                 rocks[i].enabled = false;
             }
+            crack.enabled = false;
             //-------------
             explosion.BroadcastMessage(DEACTIVATE, SendMessageOptions.DontRequireReceiver);
             dust.BroadcastMessage(DEACTIVATE, SendMessageOptions.DontRequireReceiver);
