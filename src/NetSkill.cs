@@ -97,7 +97,8 @@ public class NetSkill : MonoBehaviour {
 	private const string START_FEEDBACK = "StartFeedback";
 
 	public void SetDidFinishAnticipation( bool _didFinishAnticipation ) { didFinishAnticipation = _didFinishAnticipation; }
-	public bool GetDidFinishAnticipation() { return didStartAnticipation; }
+	public bool GetDidFinishAnticipation() { return didFinishAnticipation; }
+	public bool GetDidStartAnticipation() { return didStartAnticipation; }
 
 	/*
 	 * Disable skill position

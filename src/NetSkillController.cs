@@ -760,7 +760,7 @@ public class NetSkillController : MonoBehaviour
     public void SetSkillAim(int index, Vector3 at)
     {
         NetSkill aimed = skill[index].GetComponent<NetSkill>();
-        if (!uLink.Network.isServer || aimed.indexSkill != index || !aimed.GetDidFinishAnticipation())
+        if (!uLink.Network.isServer || aimed.indexSkill != index || !aimed.GetDidStartAnticipation())
         {
             return;
         }
