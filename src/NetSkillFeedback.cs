@@ -196,10 +196,11 @@ public class NetSkillFeedback : MonoBehaviour
 	}
 
     /// <summary>
-    /// The newLayer argument is not read. The team flags are recomputed from the stored myLayer.
+    /// The newLayer argument is stored as myLayer and the team flags are recomputed from it.
     /// </summary>
     private void UpdateFeedback(int newLayer)
     {
+		myLayer = newLayer;
 		enableBlue = false;
 		enableRed = false;
 		effects = transform.parent.GetComponentsInChildren<NetSkillEffect>();
@@ -319,7 +320,7 @@ public class NetSkillFeedback : MonoBehaviour
 							transf.position = disabled;
 							transf.localScale = Vector3.one;
 							
-							if(opponentFeedback && validTargetFeedback!=null)
+							if(opponentFeedback && validTargetFeedback!=null && lstRedAffected.Count==0 && lstBlueAffected.Count==0)
 							{
 								feedbackMaterial.mainTexture = standardTargetFeedback;
 								myPivot.CrossFade("Shrink");
@@ -343,7 +344,7 @@ public class NetSkillFeedback : MonoBehaviour
 							transf.parent = myTransform;
 							transf.position = disabled;
 							
-							if(opponentFeedback && validTargetFeedback!=null)
+							if(opponentFeedback && validTargetFeedback!=null && lstRedAffected.Count==0 && lstBlueAffected.Count==0)
 							{
 								feedbackMaterial.mainTexture = standardTargetFeedback;
 								myPivot.CrossFade("Shrink");
@@ -377,6 +378,8 @@ public class NetSkillFeedback : MonoBehaviour
     {
 
         enableFeedback = false;
+		lstBlueAffected.Clear();
+		lstRedAffected.Clear();
 		
         foreach (Transform transf in lstBlueFeedback)
         {
