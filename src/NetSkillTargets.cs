@@ -78,6 +78,9 @@ public class NetSkillTargets : MonoBehaviour {
 			}
 			
 			skill.SendMessage(UNSET_TARGET_IN_AREA, col.transform, SendMessageOptions.DontRequireReceiver);
+		} else {
+			redTeam.Remove(col.gameObject);
+			blueTeam.Remove(col.gameObject);
 		}
 	}
 	
