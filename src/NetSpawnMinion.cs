@@ -371,7 +371,7 @@ public class NetSpawnMinion : MonoBehaviour
         }
         // If totalMinions is empty, the access above throws before this wrap is reached.
         contMinions++;
-        if (contMinions >= totalMinions.Length)
+        if (contMinions >= totalMinions.Length && (redMinionsReady < maxMinions || blueMinionsReady < maxMinions))
         {
             canTimerSpawn = false;
             contMinions = 0;
