@@ -37,14 +37,18 @@ public class NetTriggerControllers : MonoBehaviour
             {
                 if (behavior.ActiveStateName == "Chase")
                 {
-                    // Time only builds up while the Chase state is active and is never reset when
-                    // Chase ends normally. A later chase can therefore quit early.
+                    // Time only builds up while the Chase state is active and is reset once
+                    // Chase ends, so each chase starts from zero.
                     tmpTimeToQuitChase += Time.deltaTime;
                     if (tmpTimeToQuitChase > timeToQuitChase)
                     {
                         behavior.Fsm.Event("OutOfChaseRange");
                         tmpTimeToQuitChase = 0;
                     }
+                }
+                else
+                {
+                    tmpTimeToQuitChase = 0;
                 }
             }
         }
@@ -126,8 +130,11 @@ public class NetTriggerControllers : MonoBehaviour
             otherGameObject = other.gameObject;
             otherLayer = otherGameObject.layer;
             opponent = behavior.FsmVariables.GetFsmGameObject("Opponent");
-            // Every collider with NetAttributesController must have a behavior FSM, or this
-            // dereference throws. The View null check below comes too late to prevent it.
+            // Colliders whose NetAttributesController has no behavior FSM are skipped here.
+            if (other.GetComponent<NetAttributesController>().behavior == null)
+            {
+                return;
+            }
             isValid = other.GetComponent<NetAttributesController>().behavior.FsmVariables.GetFsmBool("isValid");
 
             if (range == tipo.Attack)
@@ -237,6 +244,10 @@ public class NetTriggerControllers : MonoBehaviour
             otherGameObject = other.gameObject;
             otherLayer = otherGameObject.layer;
             opponent = behavior.FsmVariables.GetFsmGameObject("Opponent");
+            if (other.GetComponent<NetAttributesController>().behavior == null)
+            {
+                return;
+            }
 
             if (range == tipo.Chase)
             {
