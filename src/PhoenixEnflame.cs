@@ -98,6 +98,7 @@ public class PhoenixEnflame : MonoBehaviour {
 
 		hero.GetComponent<SkillController>().skillState[indexSkill] = SkillController.state.Using;
 		isUsed = true;
+		skillIndex = indexSkill;
 		didPass1 = false;
 		didFinish = false;
 		timeToSkill = 0f;
