@@ -183,9 +183,10 @@ public class PillbugChakram : MonoBehaviour {
 		holdingChakram.enabled = false;
 		chakram.parent = null; 
 		chakram.position = heroTransform.position; 
-		// The skill's own opponent is appended last, yet targets[0] is hit first, so an
-		// already-queued enemy goes ahead of it.
-		targets.Add(skillPosition.myOpponent.transform);
+		// The skill's own opponent is placed first, and only once, so the throw hits it before any
+		// queued enemy.
+		targets.Remove(skillPosition.myOpponent.transform);
+		targets.Insert(0, skillPosition.myOpponent.transform);
 		currTarget = targets[0];	
 		targets.RemoveAt(0);
 		chakram.LookAt(currTarget);

@@ -102,13 +102,13 @@ namespace Game.Tests
         {
             Launch(6);
             // Chakram: thrown at SkillPass2, it flies over the targets its area gathered (numberOfTargets of
-            // them) and comes back; the skill cools down. The area gathered the enemy and the throw appends
-            // the opponent again, so the enemy is hit twice for 45
+            // them) and comes back; the skill cools down. The opponent, also gathered by the area, is thrown
+            // at first and only once, so the enemy is hit once for 45
             int hp = enemy.hpCurrent;
             Use(1, 1.2f);
             Exceptions();
             Assert.True(Until(() => Cooling(1), 2f));
-            Assert.Equal(hp + 2 * AfterArmor(enemy, -45f), enemy.hpCurrent);
+            Assert.Equal(hp + AfterArmor(enemy, -45f), enemy.hpCurrent);
 
             // Firebomb: the hero rolls onto the enemy (30 on touch, 70 on the explosion) and jumps back
             hp = enemy.hpCurrent;
