@@ -34,6 +34,8 @@ public class PillbugDFirebomb : MonoBehaviour {
 	// GameObjects
 	private Collider heroCollider;
 	private Transform ultimatePivot;
+	private Vector3 ultimatePivotLocalPosition;
+	private Quaternion ultimatePivotLocalRotation;
 	private Renderer ballTrail;
 	private Renderer yellowBall;
 	private Animation arcBall;
@@ -103,6 +105,8 @@ public class PillbugDFirebomb : MonoBehaviour {
 		myTransform = transform;
 		heroCollider = hero.GetComponent<Collider>();
 		ultimatePivot = heroTransform.Find("Graphics/ultimate_ball");
+		ultimatePivotLocalPosition = ultimatePivot.localPosition;
+		ultimatePivotLocalRotation = ultimatePivot.localRotation;
 		yellowBall = heroTransform.Find("Graphics/ultimate_ball/Pillbug_UltimateBall").GetComponent<Renderer>();
 		ballTrail = heroTransform.Find("Graphics/ultimate_ball/Ultimate_BallTrail").GetComponent<Renderer>();
 		arcBall = heroTransform.Find("Graphics/ultimate_ball/Plane001").GetComponent<Animation>();
@@ -277,6 +281,8 @@ public class PillbugDFirebomb : MonoBehaviour {
 			return;
 
 		ultimatePivot.parent = heroAnimation.transform;
+		ultimatePivot.localPosition = ultimatePivotLocalPosition;
+		ultimatePivot.localRotation = ultimatePivotLocalRotation;
 		arcBall.GetComponent<Renderer>().enabled = false;
 		heroCollider.enabled = true;
 		movedBack = true;

@@ -124,6 +124,8 @@ namespace Game.Tests
             Assert.True(closest < 0.5f);
             Assert.True(Flat(player.transform.position - start) < 0.05f);
             Assert.Equal(hp + AfterArmor(enemy, -30f) + AfterArmor(enemy, -70f), enemy.hpCurrent);
+            // the ball comes back to its place on the hero, not at the explosion's offset
+            Assert.Equal(Vector3.zero, player.transform.Find("Graphics/ultimate_ball").localPosition);
 
             // Flash Bomb: explodes on the enemy, hits for 40 and stuns it
             Until(() => enemy.behavior.ActiveStateName != "Stun", 3f);
