@@ -131,12 +131,13 @@ public class R77Empower : MonoBehaviour {
 		{
 			return;
 		}
-		if (eyeIndex >= mindEyes.Length)
+		if (eyeIndex >= mindEyes.Length || mindEyes[eyeIndex] == null)
 		{
 			eyeIndex = 0;
 		}
 		
-		// Skips empty slots without advancing eyeIndex, so later targets also hit the empty slot.
+		// An empty slot ends the round, so the next target takes the first eye again; with an
+		// empty first slot no eye is handed out.
 		if ( mindEyes[eyeIndex] == null)
 		{
 			return;
@@ -159,7 +160,7 @@ public class R77Empower : MonoBehaviour {
 		pivot = target.GetComponent<AttributesController>().PivotTop;
 		foreach(Transform eye in mindEyes)
 		{
-			if (eye.parent == pivot)
+			if (eye != null && eye.parent == pivot)
 			{
 				eye.parent = transform;
 				eye.SendMessage(DEACTIVATE,SendMessageOptions.DontRequireReceiver);
@@ -185,6 +186,7 @@ public class R77Empower : MonoBehaviour {
 
 			foreach(Transform eye in mindEyes)
 			{
+				if (eye == null) continue;
 				eye.parent = this.transform;
 				eye.SendMessage(DEACTIVATE,SendMessageOptions.DontRequireReceiver);
 				eye.localScale = mindEyesScale;
