@@ -588,13 +588,13 @@ public class SceneInitializer : MonoBehaviour
                     {
                         // Arena enemies get a random skin index from 1 to count-1, so index 0 is
                         // never chosen. When the enemy is the same hero as the player, it is
-                        // re-rolled until it differs from the player's saved skin. A hero with
-                        // only two skins and the player on skin 1 would loop forever.
+                        // re-rolled until it differs from the player's saved skin, unless there is
+                        // only one skin to pick from.
                         skinID = GameRandom.Range(1, atrController.skins.Count);
                         if (aiStats.blueHeroes[0].heroStats.AutoID == atrController.heroStats.AutoID)
                         {
                             var playerSkinId = Profile.instance.RestoreInt(aiStats.blueHeroes[0].heroStats.sName + SaveKey.SKIN_ID);
-                            while (skinID == playerSkinId)
+                            while (skinID == playerSkinId && atrController.skins.Count > 2)
                                 skinID = GameRandom.Range(1, atrController.skins.Count);
                         }
                     }

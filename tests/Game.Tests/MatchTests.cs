@@ -48,7 +48,7 @@ namespace Game.Tests
         /// Launches an arena match the way SetUpMatch.LoadLevel does for MatchType.ArenaMatch (the arena's
         /// MapsAttributesController, LoadMap, SetLoadingLevelTutorial), with the stage's objective and time set short.
         /// </summary>
-        internal static string LaunchArena(int hero, sbyte arena, MapInfoLoader.PrimaryObjective objective, int time)
+        internal static string LaunchArena(int hero, sbyte arena, MapInfoLoader.PrimaryObjective objective, int time, int skin = 0)
         {
             PlayerRun.Start();
             Profile.instance.Save(SaveKey.TUTORIAL_COMPLETED, 1, true);
@@ -56,6 +56,7 @@ namespace Game.Tests
             var o = new System.Text.StringBuilder();
             o.AppendLine(Program.Run("wait 6"));
             Profile.instance.Save(SaveKey.PLAYER_HERO_1, hero, true);
+            if (skin > 0) Profile.instance.Save(HeroSelectionTemplate.GetHeroStats((byte)hero).sName + SaveKey.SKIN_ID, skin, true);
             MapsAttributesController map = MapInformation.arenas[arena];
             map.primaryObjective = objective;
             map.matchTime = time;
@@ -87,6 +88,16 @@ namespace Game.Tests
             Assert.True(GameObject.Find("VictoryBadge").activeSelf);
             Assert.Equal(0f, Time.timeScale);
             Assert.DoesNotContain(EngineHost.log, l => l.Contains("[Exception]") && (l.Contains("PostMatch") || l.Contains("SceneInitializer") || l.Contains("AIStats")));
+        }
+
+        [Fact]
+        public void AnArenaEnemyThatIsThePlayersOwnHeroLoadsWhenThePlayerWearsItsOnlyOtherSkin()
+        {
+            // arena -2's enemy is the Ghost Emperor; the player's Ghost Emperor on skin 1 left the enemy's
+            // re-roll no other skin, and the scene setup never ended
+            var launch = System.Threading.Tasks.Task.Run(() => LaunchArena(8, -2, MapInfoLoader.PrimaryObjective.SURVIVAL, 60, 1));
+            Assert.True(launch.Wait(System.TimeSpan.FromSeconds(60)));
+            Assert.Equal(1, SceneInitializer.instance.aiStats.redHeroes[0].skinIndex);
         }
 
         [Fact]
