@@ -19,9 +19,8 @@ public class SharedRig : MonoBehaviour {
         foreach (Transform boneT in newTarget.bones)
             fasterLookUpTransform.Add(boneT.name, boneT);
 
-	    // The loop also stops once it has gone through as many bones as the target rig has, so
-	    // slots past that count keep their own bones.
-	    for (int i = 0; i < boneList.Length && i < fasterLookUpTransform.Count; i++) {
+	    // The loop goes through every bone slot of this mesh and rebinds each one by name.
+	    for (int i = 0; i < boneList.Length; i++) {
 	        if (boneList[i] == null)
 	            continue;
 	        string boneName = boneList[i].name;
