@@ -38,10 +38,11 @@ public class SimpleBox : MonoBehaviour
     public static Vector2 rightPixel = Vector2.zero;
     public static Vector2 rightDimensions = Vector2.zero;
     /// <summary>
-    /// This is static too, so each Start overwrites it and every frame offsets from the position of
-    /// the last box that started.
+    /// This is static too, so each Start overwrites it with the position of the last box that
+    /// started; each frame offsets from its own box's start position instead.
     /// </summary>
     public static Vector2 originalPos = Vector2.zero;
+    private Vector3 startPos = Vector3.zero;
 	
 	public float width{
 		get { return background.width; }
@@ -96,6 +97,7 @@ public class SimpleBox : MonoBehaviour
 	
 	void Start () {
         originalPos = myTransform.localPosition;
+        startPos = myTransform.localPosition;
 	}
 
     /// <summary>
@@ -152,7 +154,7 @@ public class SimpleBox : MonoBehaviour
             default:
                 break;
         }
-        myTransform.localPosition = originalPos + new Vector2(0, yOffSet);
+        myTransform.localPosition = startPos + new Vector3(0, yOffSet, 0);
     }
 
 	/// <summary>
