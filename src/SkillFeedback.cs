@@ -62,8 +62,8 @@ public class SkillFeedback : MonoBehaviour
 	public Vector3 originalPosition;
 
 	/// <summary>
-	/// Exactly one mode flag is honoured, checked in the order local, opponent, rotation; each
-	/// picks which child holds the feedback material.
+	/// Exactly one mode flag is honoured, checked in the order local, opponent, rotation, line;
+	/// each picks which child holds the feedback material.
 	/// </summary>
 	void Awake()
 	{
@@ -95,6 +95,11 @@ public class SkillFeedback : MonoBehaviour
 		else
 		{
 			myChild = transform.GetChild(0);
+			if (lineFeedback)
+			{
+				feedbackMaterial = myChild.GetComponent<Renderer>().material;
+				standardTargetFeedback = (Texture2D)feedbackMaterial.mainTexture;
+			}
 		}
 	}
 
@@ -281,7 +286,7 @@ public class SkillFeedback : MonoBehaviour
 						disable.position = disabled;
 						disable.localScale = Vector3.one;
 
-						if (opponentFeedback && validTargetFeedback != null)
+						if (opponentFeedback && validTargetFeedback != null && lstRedAffected.Count == 0 && lstBlueAffected.Count == 0)
 						{
 							feedbackMaterial.mainTexture = standardTargetFeedback;
 						}
@@ -307,7 +312,7 @@ public class SkillFeedback : MonoBehaviour
 						disable.parent = myTransform;
 						disable.position = disabled;
 
-						if (opponentFeedback && validTargetFeedback != null)
+						if (opponentFeedback && validTargetFeedback != null && lstRedAffected.Count == 0 && lstBlueAffected.Count == 0)
 						{
 							feedbackMaterial.mainTexture = standardTargetFeedback;
 						}
@@ -461,10 +466,11 @@ public class SkillFeedback : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// newLayer is not read; the team flags are rebuilt from the stored myLayer.
+	/// newLayer is stored as myLayer, and the team flags are rebuilt from it.
 	/// </summary>
 	void UpdateFeedback(int newLayer)
 	{
+		myLayer = newLayer;
 		enableBlue = false;
 		enableRed = false;
 
