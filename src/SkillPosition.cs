@@ -183,7 +183,7 @@ public class SkillPosition : MonoBehaviour
         {
             if (positionType == Skill.typePosition.Opponent || positionType == Skill.typePosition.WaveOpponent)
             {
-                if (myOpponent != null)
+                if (myOpponent != null && target != null)
                 {
                     tmpLocation = myOpponent.transform.position;
                     target.transform.position = tmpLocation;
@@ -197,8 +197,8 @@ public class SkillPosition : MonoBehaviour
             else
                 return;
 
-            // Arrival is only detected here when the stick is not in use.
-            if (!m_input.joystickInput)
+            // Arrival is only detected here for touch input and items.
+            if (!m_input.joystickInput || skill.isItem)
             {
                 if (tmpDist <= skill.skillRange)
                 {
@@ -409,6 +409,7 @@ public class SkillPosition : MonoBehaviour
                                 skill.heroAttributes.behavior.Fsm.GetFsmGameObject(CURRENT_SKILL).Value = this.transform.parent.gameObject;
                                 skill.heroAttributes.behavior.Fsm.GetFsmInt("indexSkill").Value = skill.indexSkill;
                                 target = skill.heroAttributes.behavior.FsmVariables.GetFsmGameObject("target").Value;
+                                target.transform.position = tmpLocation;
                                 isOutOfRange = true;
                                 skill.heroAttributes.behavior.Fsm.Event("OutOfSkillRange");
                                 skill.SetDidFinishAnticipation(true);
@@ -507,7 +508,7 @@ public class SkillPosition : MonoBehaviour
                             {
                                 Collider obj = objectsAroundMe[i];
 
-                                if (obj.gameObject.layer == tmpLayer)
+                                if (obj.gameObject.layer == tmpLayer && obj.GetComponent<AttributesController>() != null)
                                     if (obj.GetComponent<AttributesController>().behavior.FsmVariables.GetFsmBool(IS_VALID).Value)
                                     {
                                         // Stick candidates are gathered for PickTarget to choose
