@@ -225,7 +225,7 @@ public class TowerBehaviour : MonoBehaviour
                 if (mainTarget == null || mainTarget.gameObject.layer == mortoLayer || (mainTarget != null && Vector3.Distance(mainTarget.position, transform.position) > maxRange) || minionsTargets.Count > 0)
                 {
                     //si había un héroe atacando y aparece un minion en el rango, este debería ser atacado, se añade el héroe a la lista y se da prioridad a los minions
-                    if (mainTarget != null)
+                    if (mainTarget != null && mainTarget.gameObject.layer != mortoLayer)
                     {
                         if (mainTarget.gameObject.CompareTag("Hero"))
                         {

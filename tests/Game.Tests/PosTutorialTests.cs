@@ -51,7 +51,10 @@ namespace Game.Tests
             // one hint at a time: a level up while the warning is open shows nothing, the next one does
             stats.SetBonus(stats.redHeroes[0].gameObject, player.xpNextLevel * 4f, 0f);
             Assert.DoesNotContain(skillPoint, Program.Run("wait 0.5"));
+            // away from the tower, and no longer after it: a hero that walks back to strike it dies under its shots
             player.transform.position = Vector3.zero;
+            player.behavior.FsmVariables.GetFsmGameObject("Opponent").Value = null;
+            player.behavior.Fsm.Event("OnFailSkill");
             Assert.Contains("- " + warn, Program.Run("wait 4"));
             // the skill-use hint (AloneChecker, a learned skill ready) takes its turn before the level up's
             Assert.Contains("- text Text: " + Strings.TUTO_LESSON_SELECTSKILL, Program.Run("wait 4"));
@@ -62,8 +65,14 @@ namespace Game.Tests
             Program.Run("wait 4");
             player.transform.position = tower.transform.position + new Vector3(-1f, 0f, 0f);
             Program.Run("wait 0.5");
+            Assert.NotEqual(LayerMask.NameToLayer("Morto"), player.gameObject.layer);
             Assert.Equal(player.transform, tower.mainTarget);
             Assert.DoesNotContain(warn, Program.Run("screen"));
+
+            // a hero that dies at the tower is no longer its target
+            player.SetCurrentHealth(-100000, true);
+            Program.Run("wait 1");
+            Assert.Null(tower.mainTarget);
         }
     }
 }
