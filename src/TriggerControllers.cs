@@ -64,7 +64,7 @@ public class TriggerControllers : MonoBehaviour {
         AttributesController attrCont = other.GetComponent<AttributesController>();
         if (attrCont != null)
         {
-            if (attrCont.isInvisible) return;
+            if (attrCont.isInvisible || attrCont.behavior == null) return;
 
             otherGameObject = other.gameObject;
             otherLayer = otherGameObject.layer;
@@ -145,7 +145,7 @@ public class TriggerControllers : MonoBehaviour {
 		}
 
         AttributesController attrCont = other.GetComponent<AttributesController>();
-        if (attrCont != null)
+        if (attrCont != null && attrCont.behavior != null)
         {
             otherGameObject = other.gameObject;
             otherLayer = otherGameObject.layer;
@@ -209,6 +209,10 @@ public class TriggerControllers : MonoBehaviour {
 	            behavior.Fsm.Event("OutOfChaseRange");
 	            tmpTimeToQuitChase -= timeToQuitChase;
 	        }
+		}
+		else
+		{
+			tmpTimeToQuitChase = 0f;
 		}
 
 		if (behavior == null)
