@@ -96,7 +96,7 @@ public class TriggerPlayer : MonoBehaviour {
 	/// next step.
 	/// </summary>
 	void OnOpponentDeath() {
-		if ( !m_input.joystickInput ) {
+		if ( m_input == null || !m_input.joystickInput ) {
 			return;
 		}
 		m_pickAnother = true;
@@ -218,7 +218,7 @@ public class TriggerPlayer : MonoBehaviour {
 				// on the next stay.
 				if(attributes.mantainOpponent && attributes.myLastOpponent != null && !attributes.returningToAltar){
 					behavior.FsmVariables.GetFsmGameObject(OPPONENT).Value = attributes.myLastOpponent;
-					m_input.myOpponent = attributes.myLastOpponent;
+					if (m_input != null) m_input.myOpponent = attributes.myLastOpponent;
 					behavior.Fsm.Event(ON_PLAYER_ATTACK_RANGE);
 					attributes.SetOpponentFeedback(attributes.myLastOpponent.transform);
 					attributes.mantainOpponent = false;
@@ -259,7 +259,7 @@ public class TriggerPlayer : MonoBehaviour {
 								// this stay.
 								if(nextTarget != null && behavior.ActiveStateName == IDLE && nextTarget.GetComponent<AttributesController>().behavior.FsmVariables.GetFsmBool(IS_VALID).Value && nextTarget.layer != deathLayer && !attributes.returningToAltar){
 									opponent.Value = nextTarget;
-									m_input.myOpponent = nextTarget;
+									if (m_input != null) m_input.myOpponent = nextTarget;
 									behavior.Fsm.Event(ON_PLAYER_ATTACK_RANGE);
 									attributes.SetOpponentFeedback(opponent.Value.transform);
 								}
