@@ -415,8 +415,9 @@ public class TutorialManager : MonoBehaviour
 
 		if(pointingFinger)
 		{
-			// The finger hides on any touch, or once skill 1's cooldown reaches 1.
-			if(m_input.TouchStart() || HeroAttributes01[0].cooldownSkills[1] >= 1f)
+			// The finger hides on any touch, or once skill 1 is no longer being aimed (cast or
+			// cancelled).
+			if(m_input.TouchStart() || HeroAttributes01[0].skillController.skillState[1] != SkillController.state.Anticipation)
 			{
 				HidePointerFinger();
 			}
