@@ -33,6 +33,13 @@ public class UIPopupExtraParameters : MonoBehaviour
     Melmera.Singleton<Melmera.Game.GameTimerManager>.instance.onTimerUpdate += OnTimerUpdate;
   }
 
+  void OnDestroy()
+  {
+    // The manager may already be destroyed at shutdown.
+    if (Melmera.Singleton<Melmera.Game.GameTimerManager>.instance != null)
+      Melmera.Singleton<Melmera.Game.GameTimerManager>.instance.onTimerUpdate -= OnTimerUpdate;
+  }
+
   /// <summary>
   /// Acts only while the starter pack popup is on screen. When the offer timer reaches 1 the popup
   /// closes; until then the countdown label is refreshed.
