@@ -33,6 +33,8 @@ public class NetPillbugDFirebomb : MonoBehaviour
 	
 
 	private Transform ultimatePivot;
+	private Vector3 ultimatePivotLocalPosition;
+	private Quaternion ultimatePivotLocalRotation;
 	private Renderer ballTrail;
 	private Renderer yellowBall;
 	private Animation arcBall;
@@ -89,6 +91,8 @@ public class NetPillbugDFirebomb : MonoBehaviour
 		skillEffectManager = GetComponentInChildren<SkillEffectManager>();
 		heroCollider = hero.GetComponent<Collider>();
 		ultimatePivot = heroTransform.Find("Graphics/ultimate_ball");
+		ultimatePivotLocalPosition = ultimatePivot.localPosition;
+		ultimatePivotLocalRotation = ultimatePivot.localRotation;
 		yellowBall = heroTransform.Find("Graphics/ultimate_ball/Pillbug_UltimateBall").GetComponent<Renderer>();
 		ballTrail = heroTransform.Find("Graphics/ultimate_ball/Ultimate_BallTrail").GetComponent<Renderer>();
 
@@ -251,6 +255,8 @@ public class NetPillbugDFirebomb : MonoBehaviour
 		if (!isUsed)
 			return;
 		ultimatePivot.parent = heroAnimation.transform;
+		ultimatePivot.localPosition = ultimatePivotLocalPosition;
+		ultimatePivot.localRotation = ultimatePivotLocalRotation;
 
 		arcBall.GetComponent<Renderer>().enabled=false;
 		heroCollider.enabled=true;
