@@ -230,6 +230,12 @@ public class NetGhostEmperorSpiritForm : MonoBehaviour
 			// Cleared again so an early reset cannot leave the hero invincible.
 			skill.heroAttributes.isInvincible = false;
 
+			if(state == SkillState.SkillPass1)
+			{
+				skill.heroAttributes.skins[skill.heroAttributes.skinIndex].SwitchMaterial(standardMaterial);
+				shadow.enabled = true;
+			}
+
 			spriteEffect.parent = null;
 			spriteEffect.position = disposePosition;
 
