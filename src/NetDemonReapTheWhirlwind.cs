@@ -181,6 +181,9 @@ public class NetDemonReapTheWhirlwind : MonoBehaviour
 			this.targetPosition = this.skillPosition.tmpLocation;
 			this.targetPosition = new Vector3(targetPosition.x, 0, targetPosition.z);
 
+			drumSoundPlayed = false;
+			Invoke("PlaySound", 0f);
+
 			Invoke("DisableShock", 2.3f);
 
         }
@@ -241,8 +244,8 @@ public class NetDemonReapTheWhirlwind : MonoBehaviour
 	}
 
     /// <summary>
-    /// The drum clip plays once per component lifetime, since drumSoundPlayed is never cleared;
-    /// later calls play the storm clip.
+    /// The drum clip plays once per activation (the call at activation); the later call from
+    /// SkillPass1 plays the storm clip.
     /// </summary>
     private void PlaySound()
     {
