@@ -106,7 +106,7 @@ public class NetTowerBehaviour : MonoBehaviour
                 // Minions outrank heroes: the current target goes back to its list and the first minion is taken.
                 if (mainTarget == null || mainTarget.gameObject.layer == mortoLayer || Vector3.Distance(mainTarget.position, transform.position) > maxRange || minionsTargets.Count > 0)
                 {
-                    if (mainTarget != null)
+                    if (mainTarget != null && mainTarget.gameObject.layer != mortoLayer)
                     {
                         if (mainTarget.gameObject.CompareTag("Hero"))
                         {
