@@ -131,6 +131,7 @@ public class NetSkillPosition : MonoBehaviour {
 				skill.heroAttributes.behavior.Fsm.GetFsmGameObject(CURRENT_SKILL).Value = transform.parent.gameObject;
 				skill.heroAttributes.behavior.Fsm.GetFsmInt("indexSkill").Value = skill.indexSkill;
 				target = skill.heroAttributes.behavior.FsmVariables.GetFsmGameObject("target").Value;
+				target.transform.position = hitPos;
 				isOutOfRange = true;
 				skill.heroAttributes.behavior.Fsm.Event("OutOfSkillRange");
 				skill.SetDidFinishAnticipation(true);
@@ -489,7 +490,7 @@ public class NetSkillPosition : MonoBehaviour {
 	void FixedUpdate () {
 		if(isOutOfRange) {
 			if(positionType == NetSkill.typePosition.Opponent || positionType == NetSkill.typePosition.WaveOpponent) {
-				if(myOpponent != null) {
+				if(myOpponent != null && target != null) {
 					tmpLocation = myOpponent.transform.position;
 					target.transform.position = tmpLocation;
 				}
