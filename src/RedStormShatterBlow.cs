@@ -208,6 +208,7 @@ public class RedStormShatterBlow : MonoBehaviour {
 				rocks[i].material.SetColor("_Color", new Color(.5f,.5f,.5f,1));
 				rocks[i].enabled = false;
 			}
+			crack.enabled = false;
 			
 			explosion.BroadcastMessage(DEACTIVATE, SendMessageOptions.DontRequireReceiver);
 			dust.BroadcastMessage(DEACTIVATE, SendMessageOptions.DontRequireReceiver);
