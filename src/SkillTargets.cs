@@ -100,9 +100,13 @@ public class SkillTargets : MonoBehaviour {
             skill.OutOfRadius(otherGameObject);
 
 
-            // Only Stay skills get the exit message; other types keep their targets until the
-            // lists are cleared.
+            // Only Stay skills get the exit message.
             skill.SendMessage(UNSET_TARGET_IN_AREA, col.transform, SendMessageOptions.DontRequireReceiver);
+        }
+        else
+        {
+            redTeam.Remove(col.gameObject);
+            blueTeam.Remove(col.gameObject);
         }
     }
 
