@@ -263,7 +263,7 @@ public class AIStats : MonoBehaviour
 					if (redMinionLevelUpTime >= (float)MapInfoLoader.enemyLevelUpTimeMinion)
 					{
 						int j = 0;
-						for (int num = redMinions.Length; j < num; j++)
+						for (int count = redMinions.Length; j < count; j++)
 						{
 							redMinions[j].IncreaseLevel();
 						}
@@ -305,18 +305,18 @@ public class AIStats : MonoBehaviour
 	private void SubTimer()
 	{
 		matchTimer += timeCount;
-		bool flag = MapInfoLoader.primaryObjective == MapInfoLoader.PrimaryObjective.TIMEDSOURCE || MapInfoLoader.primaryObjective == MapInfoLoader.PrimaryObjective.TUTORIAL;
+		bool timedSource = MapInfoLoader.primaryObjective == MapInfoLoader.PrimaryObjective.TIMEDSOURCE || MapInfoLoader.primaryObjective == MapInfoLoader.PrimaryObjective.TUTORIAL;
 		// The countdown colour is white above 30, yellow from 11 to 30, and a blend from red to
 		// yellow at 10 or below. For example, 5 gives the halfway colour. Counting up is always
 		// white.
 		Color32 color = ((timeCount < 0) ? ((matchTimer > 10) ? ((matchTimer > 30) ? new Color32(byte.MaxValue, byte.MaxValue, byte.MaxValue, byte.MaxValue) : new Color32(byte.MaxValue, byte.MaxValue, 0, byte.MaxValue)) : Color32.Lerp(new Color32(byte.MaxValue, 0, 0, byte.MaxValue), new Color32(byte.MaxValue, byte.MaxValue, 0, byte.MaxValue), (float)matchTimer / 10f)) : new Color32(byte.MaxValue, byte.MaxValue, byte.MaxValue, byte.MaxValue));
 		// The else-if chain fires at most one message per tick. The 10-second countdown takes
 		// priority, so the earlier warnings never show during it.
-		if (MapInfoLoader.primaryObjective == MapInfoLoader.PrimaryObjective.TIME_ATTACK || flag)
+		if (MapInfoLoader.primaryObjective == MapInfoLoader.PrimaryObjective.TIME_ATTACK || timedSource)
 		{
 			if (matchTimer <= 0 && !SceneInitializer.instance.matchOver)
 			{
-				if (flag)
+				if (timedSource)
 				{
 					// If OnSourceTimeOver returns false, 30 more seconds are granted and the clock
 					// keeps ticking. Otherwise the side with more trophies gets the victory
@@ -351,7 +351,7 @@ public class AIStats : MonoBehaviour
 					CancelInvoke();
 				}
 			}
-			else if (matchTimer <= 10 && flag)
+			else if (matchTimer <= 10 && timedSource)
 			{
 				SceneInitializer.instance.ShowMessage(matchTimer.ToString(), color, 1f, 1.42f);
 				AudioManager.instance.Play(timeSound);
@@ -361,7 +361,7 @@ public class AIStats : MonoBehaviour
 				bOutOfAttackWarn = true;
 				SceneInitializer.instance.ShowMessage(Strings.EVENT_FEEDBACK_TIME_RUNNING_OUT, Color.yellow, 3f, 1.21f);
 			}
-			else if (flag && matchTimer <= 60 && !oneMinuteRemaining)
+			else if (timedSource && matchTimer <= 60 && !oneMinuteRemaining)
 			{
 				oneMinuteRemaining = true;
 				SceneInitializer.instance.ShowMessage(Strings.MULTIPLAYER_TIME_BUFF, Color.yellow, 5f, 1.1f);
@@ -396,7 +396,7 @@ public class AIStats : MonoBehaviour
 		// "@01:15", and hours are dropped.
 		TimeSpan timeSpan = TimeSpan.FromSeconds(matchTimer);
 		timerLabel.SetColor(color);
-		timerLabel.Text = string.Format("@{1:D2}:{2:D2}", (object)timeSpan.Hours, (object)timeSpan.Minutes, (object)timeSpan.Seconds, (object)timeSpan.Milliseconds);
+		timerLabel.Text = string.Format("@{1:D2}:{2:D2}", timeSpan.Hours, timeSpan.Minutes, timeSpan.Seconds, timeSpan.Milliseconds);
 	}
 
 	/// <summary>
@@ -405,8 +405,8 @@ public class AIStats : MonoBehaviour
 	/// </summary>
 	public void SetLevels()
 	{
-		GameObject gameObject = GameObject.Find("NEXUS E TORRES");
-		AttributesController[] componentsInChildren = gameObject.GetComponentsInChildren<AttributesController>();
+		GameObject structures = GameObject.Find("NEXUS E TORRES");
+		AttributesController[] componentsInChildren = structures.GetComponentsInChildren<AttributesController>();
 		for (int i = 0; i < componentsInChildren.Length; i++)
 		{
 			AttributesController attributesController = componentsInChildren[i];
@@ -496,34 +496,34 @@ public class AIStats : MonoBehaviour
 		if (MapInfoLoader.isArenaMatch)
 		{
 			string key = "analyticsArena" + MapInfoLoader.id.ToString("D2") + "Progression";
-			int @int = PlayerPrefs.GetInt(key, 0);
+			int arenaProgression = PlayerPrefs.GetInt(key, 0);
 			// The net streak is winStreak - loseStreak. For example, 2 wins and 0 losses gives 2,
 			// and 3 losses gives -3.
-			int num4 = Profile.instance.winStreak - Profile.instance.loseStreak;
-			if (@int >= Constants.PRESTREAK)
+			int netStreak = Profile.instance.winStreak - Profile.instance.loseStreak;
+			if (arenaProgression >= Constants.PRESTREAK)
 			{
-				if (num4 >= Constants.WIN_STREAK_TIER_2)
+				if (netStreak >= Constants.WIN_STREAK_TIER_2)
 				{
-					List<AttributesController> list = new List<AttributesController>();
-					list.AddRange(redHeroes);
-					list.AddRange(redMinions);
-					list.AddRange(redTowers);
+					List<AttributesController> redSide = new List<AttributesController>();
+					redSide.AddRange(redHeroes);
+					redSide.AddRange(redMinions);
+					redSide.AddRange(redTowers);
 					int k = 0;
-					for (int count2 = list.Count; k < count2; k++)
+					for (int count2 = redSide.Count; k < count2; k++)
 					{
-						streakBuff.ApplyEffectBuffAgent(list[k].gameObject, -1);
+						streakBuff.ApplyEffectBuffAgent(redSide[k].gameObject, -1);
 					}
 				}
-				else if (num4 <= -Constants.LOSE_STREAK_TIER_1)
+				else if (netStreak <= -Constants.LOSE_STREAK_TIER_1)
 				{
-					List<AttributesController> list2 = new List<AttributesController>();
-					list2.AddRange(blueHeroes);
-					list2.AddRange(blueMinions);
-					list2.AddRange(blueTowers);
+					List<AttributesController> blueSide = new List<AttributesController>();
+					blueSide.AddRange(blueHeroes);
+					blueSide.AddRange(blueMinions);
+					blueSide.AddRange(blueTowers);
 					int l = 0;
-					for (int count3 = list2.Count; l < count3; l++)
+					for (int count3 = blueSide.Count; l < count3; l++)
 					{
-						streakBuff.ApplyEffectBuffAgent(list2[l].gameObject, -1);
+						streakBuff.ApplyEffectBuffAgent(blueSide[l].gameObject, -1);
 					}
 				}
 			}
@@ -534,15 +534,15 @@ public class AIStats : MonoBehaviour
 	{
 		// Levels are set slightly after start. The timer starts at once.
 		Invoke("SetLevels", 0.1f);
-		bool flag = (MapInfoLoader.primaryObjective == MapInfoLoader.PrimaryObjective.TIMEDSOURCE || MapInfoLoader.primaryObjective == MapInfoLoader.PrimaryObjective.TUTORIAL);
-		timedSourceStats.SetActive(flag);
+		bool timedSource = (MapInfoLoader.primaryObjective == MapInfoLoader.PrimaryObjective.TIMEDSOURCE || MapInfoLoader.primaryObjective == MapInfoLoader.PrimaryObjective.TUTORIAL);
+		timedSourceStats.SetActive(timedSource);
 		if (MapInfoLoader.primaryObjective == MapInfoLoader.PrimaryObjective.TUTORIAL)
 		{
 			matchTimer = 0;
 			timeCount = 0;
 			timerLabel.gameObject.SetActive(value: false);
 		}
-		else if (MapInfoLoader.primaryObjective == MapInfoLoader.PrimaryObjective.TIME_ATTACK || MapInfoLoader.primaryObjective == MapInfoLoader.PrimaryObjective.SURVIVAL || flag)
+		else if (MapInfoLoader.primaryObjective == MapInfoLoader.PrimaryObjective.TIME_ATTACK || MapInfoLoader.primaryObjective == MapInfoLoader.PrimaryObjective.SURVIVAL || timedSource)
 		{
 			matchTimer = MapInfoLoader.matchTime;
 			timeCount = -1;
@@ -573,7 +573,7 @@ public class AIStats : MonoBehaviour
 		badgeTextBlue = new SpriteText[badgeEffectBlue.Length];
 		badgeFXBlue = new GameObject[badgeEffectBlue.Length];
 		int i = 0;
-		for (int num = badgeEffectBlue.Length; i < num; i++)
+		for (int count = badgeEffectBlue.Length; i < count; i++)
 		{
 			badgeTextBlue[i] = badgeEffectBlue[i].GetComponentInChildren<SpriteText>();
 			badgeFXBlue[i] = badgeEffectBlue[i].transform.Find("unlocked_fx").gameObject;
@@ -581,7 +581,7 @@ public class AIStats : MonoBehaviour
 		badgeTextRed = new SpriteText[badgeEffectRed.Length];
 		badgeFXRed = new GameObject[badgeEffectRed.Length];
 		int j = 0;
-		for (int num2 = badgeEffectRed.Length; j < num2; j++)
+		for (int count = badgeEffectRed.Length; j < count; j++)
 		{
 			badgeTextRed[j] = badgeEffectRed[j].GetComponentInChildren<SpriteText>();
 			badgeFXRed[j] = badgeEffectRed[j].transform.Find("unlocked_fx").gameObject;
@@ -637,68 +637,68 @@ public class AIStats : MonoBehaviour
 		}
 		for (int i = 0; i < list.Count; i++)
 		{
-			AttributesController component = list[i].GetComponent<AttributesController>();
-			AttributesController component2 = go.GetComponent<AttributesController>();
-			float num = xpBonus;
-			float num2 = component.levelCurrent;
+			AttributesController hero = list[i].GetComponent<AttributesController>();
+			AttributesController victim = go.GetComponent<AttributesController>();
+			float xp = xpBonus;
+			float levelRatio = hero.levelCurrent;
 			// This is the receiver-to-victim level ratio, rounded to two decimals. Experience
 			// scales by 1/sqrt(ratio). For example, level 2 against level 8 gives a ratio of 0.25
 			// and double XP, and level 8 against level 2 gives a ratio of 4 and half XP.
-			num2 /= (float)component2.levelCurrent;
-			num2 *= 100f;
-			num2 = Mathf.Round(num2);
-			num2 /= 100f;
+			levelRatio /= (float)victim.levelCurrent;
+			levelRatio *= 100f;
+			levelRatio = Mathf.Round(levelRatio);
+			levelRatio /= 100f;
 			if (!MapInfoLoader.isQuickMatch)
 			{
-				num *= 1f / Mathf.Sqrt(num2);
+				xp *= 1f / Mathf.Sqrt(levelRatio);
 			}
 			else
 			{
 				// Quick matches give no kill experience.
-				num = 0f;
+				xp = 0f;
 			}
-			if (num > 0f)
+			if (xp > 0f)
 			{
-				if (component.isPlayer)
+				if (hero.isPlayer)
 				{
 					// The player's hero gets an extra multiplier that grows with its level.
-					float num3 = component.levelCurrent / 5 + 1f;
-					component.SetCurrentXP(num3 * num);
-					component.RefreshXPLabel();
+					float levelMultiplier = hero.levelCurrent / 5 + 1f;
+					hero.SetCurrentXP(levelMultiplier * xp);
+					hero.RefreshXPLabel();
 				}
 				else
 				{
-					component.SetCurrentXP(num);
+					hero.SetCurrentXP(xp);
 				}
 			}
 			// At most one level-up happens per call. Any XP beyond the threshold is kept.
-			if (component.xpCurrent >= component.xpNextLevel)
+			if (hero.xpCurrent >= hero.xpNextLevel)
 			{
-				component.SetCurrentXP(0f - component.xpNextLevel);
-				if (component.myLayer == blueSideLayer && analytics != null)
+				hero.SetCurrentXP(0f - hero.xpNextLevel);
+				if (hero.myLayer == blueSideLayer && analytics != null)
 				{
 					analytics.ClearData();
-					analytics.AddData(component.sName, (component.levelCurrent + 1).ToString());
+					analytics.AddData(hero.sName, (hero.levelCurrent + 1).ToString());
 					analytics.SendData(SaveKey.FLURRY_LEVEL_UP);
 				}
-				component.IncreaseLevel();
+				hero.IncreaseLevel();
 				// Non-blue heroes spend skill points automatically. Skill 3 comes first when it
 				// can level, and otherwise a random skill is tried. A failed random pick spends
 				// nothing for that point.
-				if (component.myLayer != blueSideLayer && component.skillPoints > 0)
+				if (hero.myLayer != blueSideLayer && hero.skillPoints > 0)
 				{
-					for (int j = 0; j < component.skillPoints; j++)
+					for (int j = 0; j < hero.skillPoints; j++)
 					{
-						SkillController component3 = (component as Component).GetComponent<SkillController>();
-						if (component3.CheckLevelUp(3))
+						SkillController skillController = hero.GetComponent<SkillController>();
+						if (skillController.CheckLevelUp(3))
 						{
-							component3.LevelUpSkill(3);
+							skillController.LevelUpSkill(3);
 							continue;
 						}
 						random = GameRandom.Range(0, 3);
-						if (component3.CheckLevelUp(random))
+						if (skillController.CheckLevelUp(random))
 						{
-							component3.LevelUpSkill(random);
+							skillController.LevelUpSkill(random);
 						}
 					}
 				}
@@ -890,8 +890,8 @@ public class AIStats : MonoBehaviour
 		}
 		Vector2 viewportPoint = gameCamera.WorldToViewportPoint(target.transform.position);
 		// A target off screen makes the badge start from the first blue hero instead.
-		bool flag = viewportPoint.x <= 1f && viewportPoint.x >= 0f && viewportPoint.y >= 0f && viewportPoint.y <= 1f;
-		iTween.MoveFrom(blue ? badgeEffectBlue[index] : badgeEffectRed[index], iTween.Hash("position", uiCamera.ScreenToWorldPoint(gameCamera.WorldToScreenPoint((!flag) ? blueHeroes[0].transform.position : target.transform.position)), "time", 3.15f, "easyType", iTween.EaseType.linear));
+		bool onScreen = viewportPoint.x <= 1f && viewportPoint.x >= 0f && viewportPoint.y >= 0f && viewportPoint.y <= 1f;
+		iTween.MoveFrom(blue ? badgeEffectBlue[index] : badgeEffectRed[index], iTween.Hash("position", uiCamera.ScreenToWorldPoint(gameCamera.WorldToScreenPoint((!onScreen) ? blueHeroes[0].transform.position : target.transform.position)), "time", 3.15f, "easyType", iTween.EaseType.linear));
 		if (blue)
 		{
 			badgeTextBlue[index].Text = quantity + "x";
@@ -1102,15 +1102,15 @@ public class AIStats : MonoBehaviour
 
 	public float GetBonusInvincibility()
 	{
-		float num = 0f;
+		float bonus = 0f;
 		for (int i = 0; i < SceneInitializer.instance.Heroes01.Count; i++)
 		{
 			if (GetInvincibility(i))
 			{
-				num += goldInvincibility;
+				bonus += goldInvincibility;
 			}
 		}
-		return num;
+		return bonus;
 	}
 
 	/// <summary>
