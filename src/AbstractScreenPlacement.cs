@@ -88,25 +88,25 @@ public class AbstractScreenPlacement : MonoBehaviour
 	{
 		if (AdjustScrollArea && GetComponent<UIScrollList>() != null)
 		{
-			UIScrollList component = GetComponent<UIScrollList>();
-			Camera component2 = GameObject.Find("GUICamera").GetComponent<Camera>();
-			Plane plane = new Plane(component2.transform.forward, component2.transform.position);
+			UIScrollList scrollList = GetComponent<UIScrollList>();
+			Camera namedGuiCamera = GameObject.Find("GUICamera").GetComponent<Camera>();
+			Plane plane = new Plane(namedGuiCamera.transform.forward, namedGuiCamera.transform.position);
 			float distanceToPoint = plane.GetDistanceToPoint(base.transform.position);
 			// World-space height of one screen pixel at this object's depth from the GUI camera;
 			// it converts screen fractions into world units for the scroll list.
-			float num = Vector3.Distance(component2.ScreenToWorldPoint(new Vector3(0f, 1f, distanceToPoint)), component2.ScreenToWorldPoint(new Vector3(0f, 0f, distanceToPoint)));
+			float pixelHeight = Vector3.Distance(namedGuiCamera.ScreenToWorldPoint(new Vector3(0f, 1f, distanceToPoint)), namedGuiCamera.ScreenToWorldPoint(new Vector3(0f, 0f, distanceToPoint)));
 			// Below 640 px tall the width is scaled by height; otherwise by width against a 960 px
 			// reference with a 5% boost. E.g. a 1920x1080 screen with x = 0.5 gives
-			// 0.5*1920*num*1.05/2 = 504*num.
+			// 0.5*1920*pixelHeight*1.05/2 = 504*pixelHeight.
 			if (AutoScale && (float)Screen.height < 640f)
 			{
-				tmpX = scrollViewArea.x * (float)Screen.width * num * (1f / ((float)Screen.height / 640f));
-				tmpY = scrollViewArea.y * (float)Screen.height * num * (1f / ((float)Screen.height / 640f));
+				tmpX = scrollViewArea.x * (float)Screen.width * pixelHeight * (1f / ((float)Screen.height / 640f));
+				tmpY = scrollViewArea.y * (float)Screen.height * pixelHeight * (1f / ((float)Screen.height / 640f));
 			}
 			else
 			{
-				tmpX = scrollViewArea.x * (float)Screen.width * num * (1.05f / ((float)Screen.width / 960f));
-				tmpY = scrollViewArea.y * (float)Screen.height * num * (1f / ((float)Screen.height / 640f));
+				tmpX = scrollViewArea.x * (float)Screen.width * pixelHeight * (1.05f / ((float)Screen.width / 960f));
+				tmpY = scrollViewArea.y * (float)Screen.height * pixelHeight * (1f / ((float)Screen.height / 640f));
 			}
 			// GUICamera is resolved only after the sizes above are computed, so the pixel size
 			// always comes from the object named "GUICamera" regardless of this field.
@@ -125,23 +125,23 @@ public class AbstractScreenPlacement : MonoBehaviour
 			// axis.
 			if (tmpX == 0f)
 			{
-				tmpX = component.viewableArea.x;
+				tmpX = scrollList.viewableArea.x;
 				MonoBehaviour.print("test x0");
 			}
 			if (tmpY == 0f)
 			{
-				tmpY = component.viewableArea.y;
+				tmpY = scrollList.viewableArea.y;
 				MonoBehaviour.print("test y0");
 			}
-			component.SetViewableAreaPixelDimensions(GUICamera, (int)tmpX, (int)tmpY);
-			component.viewableArea = new Vector2(tmpX, tmpY);
+			scrollList.SetViewableAreaPixelDimensions(GUICamera, (int)tmpX, (int)tmpY);
+			scrollList.viewableArea = new Vector2(tmpX, tmpY);
 			// The collider is resized to match so touch input covers the new viewable area.
-			BoxCollider component3 = component.GetComponent<BoxCollider>();
-			if (component3 != null)
+			BoxCollider boxCollider = scrollList.GetComponent<BoxCollider>();
+			if (boxCollider != null)
 			{
-				component3.size = new Vector3(tmpX, tmpY, component3.size.z);
+				boxCollider.size = new Vector3(tmpX, tmpY, boxCollider.size.z);
 			}
-			component.PositionItems();
+			scrollList.PositionItems();
 		}
 		if (AdjustPosition)
 		{
@@ -251,22 +251,22 @@ public class AbstractScreenPlacement : MonoBehaviour
 		// screen edges, then drops the collider. The loop runs within a single frame.
 		if (FullScreen && GetComponent<SimpleSprite>() != null && GetComponent<Collider>() != null)
 		{
-			Vector3 vector = GUICamera.WorldToScreenPoint(new Vector3(GetComponent<Collider>().bounds.center.x + GetComponent<Collider>().bounds.extents.x, GetComponent<Collider>().bounds.center.y, GetComponent<Collider>().bounds.center.z));
-			Vector3 vector2 = GUICamera.WorldToScreenPoint(new Vector3(GetComponent<Collider>().bounds.center.x, GetComponent<Collider>().bounds.center.y + GetComponent<Collider>().bounds.extents.y, GetComponent<Collider>().bounds.center.z));
-			Vector3 translation = new Vector3(0.05f, 0f, 0f);
-			Vector3 translation2 = new Vector3(0f, 0.05f, 0f);
-			while (vector2.y < (float)Screen.height || vector.x < (float)Screen.width)
+			Vector3 rightEdge = GUICamera.WorldToScreenPoint(new Vector3(GetComponent<Collider>().bounds.center.x + GetComponent<Collider>().bounds.extents.x, GetComponent<Collider>().bounds.center.y, GetComponent<Collider>().bounds.center.z));
+			Vector3 topEdge = GUICamera.WorldToScreenPoint(new Vector3(GetComponent<Collider>().bounds.center.x, GetComponent<Collider>().bounds.center.y + GetComponent<Collider>().bounds.extents.y, GetComponent<Collider>().bounds.center.z));
+			Vector3 widthStep = new Vector3(0.05f, 0f, 0f);
+			Vector3 heightStep = new Vector3(0f, 0.05f, 0f);
+			while (topEdge.y < (float)Screen.height || rightEdge.x < (float)Screen.width)
 			{
-				if (vector.x < (float)Screen.width)
+				if (rightEdge.x < (float)Screen.width)
 				{
-					base.transform.localScale += translation;
+					base.transform.localScale += widthStep;
 				}
-				if (vector2.y < (float)Screen.height)
+				if (topEdge.y < (float)Screen.height)
 				{
-					base.transform.localScale += translation2;
+					base.transform.localScale += heightStep;
 				}
-				vector = GUICamera.WorldToScreenPoint(new Vector3(GetComponent<Collider>().bounds.center.x + GetComponent<Collider>().bounds.extents.x, GetComponent<Collider>().bounds.center.y, GetComponent<Collider>().bounds.center.z));
-				vector2 = GUICamera.WorldToScreenPoint(new Vector3(GetComponent<Collider>().bounds.center.x, GetComponent<Collider>().bounds.center.y + GetComponent<Collider>().bounds.extents.y, GetComponent<Collider>().bounds.center.z));
+				rightEdge = GUICamera.WorldToScreenPoint(new Vector3(GetComponent<Collider>().bounds.center.x + GetComponent<Collider>().bounds.extents.x, GetComponent<Collider>().bounds.center.y, GetComponent<Collider>().bounds.center.z));
+				topEdge = GUICamera.WorldToScreenPoint(new Vector3(GetComponent<Collider>().bounds.center.x, GetComponent<Collider>().bounds.center.y + GetComponent<Collider>().bounds.extents.y, GetComponent<Collider>().bounds.center.z));
 			}
 			UnityEngine.Object.Destroy(GetComponent<Collider>());
 		}
@@ -295,7 +295,7 @@ public class AbstractScreenPlacement : MonoBehaviour
 		}
 		if (AdjustScrollArea && GetComponent<UIScrollList>() != null)
 		{
-			UIScrollList component = GetComponent<UIScrollList>();
+			UIScrollList scrollList = GetComponent<UIScrollList>();
 			tmpX = scrollViewArea.x * (float)Screen.width;
 			tmpY = scrollViewArea.y * (float)Screen.height;
 			if (GUICamera == null)
@@ -304,11 +304,11 @@ public class AbstractScreenPlacement : MonoBehaviour
 			}
 			if (tmpX == 0f)
 			{
-				tmpX = component.viewableArea.x;
+				tmpX = scrollList.viewableArea.x;
 			}
 			if (tmpY == 0f)
 			{
-				tmpY = component.viewableArea.y;
+				tmpY = scrollList.viewableArea.y;
 			}
 		}
 	}
