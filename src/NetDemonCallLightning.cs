@@ -95,13 +95,13 @@ public class NetDemonCallLightning : MonoBehaviour
 		this.disposePosition = new Vector3(0f, -5000f, 0f);
 		this.skillTargets = base.GetComponentInChildren<NetSkillTargets>();
 		this.skillPosition = base.GetComponentInChildren<NetSkillPosition>();
-		AudioSource component = this.skillPosition.GetComponent<AudioSource>();
-		if (component != null)
+		AudioSource audioSource = this.skillPosition.GetComponent<AudioSource>();
+		if (audioSource != null)
 		{
 			// Sets up the skill's audio to be heard from three units and fade out by twenty-two.
-			component.dopplerLevel = 1f;
-			component.minDistance = 3f;
-			component.maxDistance = 22f;
+			audioSource.dopplerLevel = 1f;
+			audioSource.minDistance = 3f;
+			audioSource.maxDistance = 22f;
 		}
 		this.skill = base.GetComponent<NetSkill>();
 		this.hero = this.skill.hero;
@@ -150,18 +150,16 @@ public class NetDemonCallLightning : MonoBehaviour
 		this.raiosInicio.localPosition = new Vector3(0f, 0f, 0f);
 		this.raiosCajado.GetComponent<Renderer>().enabled = false;
 		this.cajado.parent = base.transform;
-		Renderer[] componentsInChildren = this.cajadoRaios.GetComponentsInChildren<Renderer>();
-		Renderer[] array = componentsInChildren;
-		for (int i = 0; i < array.Length; i++)
+		Renderer[] rayRenderers = this.cajadoRaios.GetComponentsInChildren<Renderer>();
+		for (int i = 0; i < rayRenderers.Length; i++)
 		{
-			Renderer renderer = array[i];
+			Renderer renderer = rayRenderers[i];
 			renderer.enabled = false;
 		}
-		Renderer[] componentsInChildren2 = this.explosion.GetComponentsInChildren<Renderer>();
-		Renderer[] array2 = componentsInChildren2;
-		for (int j = 0; j < array2.Length; j++)
+		Renderer[] explosionRenderers = this.explosion.GetComponentsInChildren<Renderer>();
+		for (int j = 0; j < explosionRenderers.Length; j++)
 		{
-			Renderer renderer2 = array2[j];
+			Renderer renderer2 = explosionRenderers[j];
 			renderer2.enabled = false;
 		}
 		this.cajado.transform.GetComponent<Renderer>().enabled = false;
@@ -195,11 +193,10 @@ public class NetDemonCallLightning : MonoBehaviour
 		this.raiosInicio.GetComponent<Renderer>().enabled = true;
 		this.raiosInicio.BroadcastMessage("Activate", SendMessageOptions.DontRequireReceiver);
 		this.raiosInicio.GetComponent<Animation>().Play();
-		Renderer[] componentsInChildren = this.cajadoRaios.GetComponentsInChildren<Renderer>();
-		Renderer[] array = componentsInChildren;
-		for (int i = 0; i < array.Length; i++)
+		Renderer[] rayRenderers = this.cajadoRaios.GetComponentsInChildren<Renderer>();
+		for (int i = 0; i < rayRenderers.Length; i++)
 		{
-			Renderer renderer = array[i];
+			Renderer renderer = rayRenderers[i];
 			renderer.enabled = true;
 		}
 		this.cajadoRaios.BroadcastMessage("Activate", SendMessageOptions.DontRequireReceiver);
@@ -217,11 +214,10 @@ public class NetDemonCallLightning : MonoBehaviour
 		{
 			AudioManager.instance.Play(this.skillPosition.GetComponent<AudioSource>(), this.skill.sounds[1], false);
 		}
-		Animation[] componentsInChildren = this.explosion.GetComponentsInChildren<Animation>();
-		Animation[] array = componentsInChildren;
-		for (int i = 0; i < array.Length; i++)
+		Animation[] explosionAnimations = this.explosion.GetComponentsInChildren<Animation>();
+		for (int i = 0; i < explosionAnimations.Length; i++)
 		{
-			Animation animation = array[i];
+			Animation animation = explosionAnimations[i];
 			// Assumes every animation under the explosion has a clip named "plane_explosion".
 			animation.GetComponent<Animation>()["plane_explosion"].speed = 0.5f;
 			animation.Play();
