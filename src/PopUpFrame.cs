@@ -151,23 +151,23 @@ public class PopUpFrame : MonoBehaviour
         // target an object that one of these lists can remove.
         if (Constants.VERSION == Constants.VERSIONS.PREMIUM)
         {
-            foreach (GameObject obj2 in this.notInPremium)
+            foreach (GameObject excludedItem in this.notInPremium)
             {
-                DestroyImmediate(obj2);
+                DestroyImmediate(excludedItem);
             }
         }
         if (Constants.IAP_VERSION == Constants.IAP_VERSIONS.CHINA)
         {
-            foreach (GameObject obj3 in this.notInChina)
+            foreach (GameObject excludedItem in this.notInChina)
             {
-                DestroyImmediate(obj3);
+                DestroyImmediate(excludedItem);
             }
         }
         else if ((Constants.IAP_VERSION == Constants.IAP_VERSIONS.SAFE) || (Constants.IAP_VERSION == Constants.IAP_VERSIONS.CHINESE_SAFE))
         {
-            foreach (GameObject obj4 in this.notInChina)
+            foreach (GameObject excludedItem in this.notInChina)
             {
-                DestroyImmediate(obj4);
+                DestroyImmediate(excludedItem);
             }
         }
         this.ScreenWidth = Screen.width;
@@ -304,8 +304,8 @@ public class PopUpFrame : MonoBehaviour
 		// World units per screen pixel at the frame's depth, measured as the distance between two
 		// points one pixel apart vertically.
 		UnityEngine.Plane plane = new UnityEngine.Plane(this.background.renderCamera.transform.forward, this.background.renderCamera.transform.position);
-		float num = plane.GetDistanceToPoint(base.transform.position);
-		this.localUnitsPerPixel = UnityEngine.Vector3.Distance(this.background.renderCamera.ScreenToWorldPoint(new UnityEngine.Vector3(0f, 1f, num)), this.background.renderCamera.ScreenToWorldPoint(new UnityEngine.Vector3(0f, 0f, num)));
+		float distanceToPoint = plane.GetDistanceToPoint(base.transform.position);
+		this.localUnitsPerPixel = UnityEngine.Vector3.Distance(this.background.renderCamera.ScreenToWorldPoint(new UnityEngine.Vector3(0f, 1f, distanceToPoint)), this.background.renderCamera.ScreenToWorldPoint(new UnityEngine.Vector3(0f, 0f, distanceToPoint)));
 		this.SPACE *= this.localUnitsPerPixel;
 		this.height = 0f;
 		this.text.maxWidth = ((width * this.myTransform.localScale.x) * this.localUnitsPerPixel) - this.SPACE;
@@ -455,8 +455,8 @@ public class PopUpFrame : MonoBehaviour
 		}
 		this.TEXT_OFFSET = textOffset;
 		UnityEngine.Plane plane = new UnityEngine.Plane(this.background.renderCamera.transform.forward, this.background.renderCamera.transform.position);
-		float num = plane.GetDistanceToPoint(base.transform.position);
-		this.localUnitsPerPixel = UnityEngine.Vector3.Distance(this.background.renderCamera.ScreenToWorldPoint(new UnityEngine.Vector3(0f, 1f, num)), this.background.renderCamera.ScreenToWorldPoint(new UnityEngine.Vector3(0f, 0f, num)));
+		float distanceToPoint = plane.GetDistanceToPoint(base.transform.position);
+		this.localUnitsPerPixel = UnityEngine.Vector3.Distance(this.background.renderCamera.ScreenToWorldPoint(new UnityEngine.Vector3(0f, 1f, distanceToPoint)), this.background.renderCamera.ScreenToWorldPoint(new UnityEngine.Vector3(0f, 0f, distanceToPoint)));
 		this.SPACE *= this.localUnitsPerPixel;
 		// A frame without a Buttons child returns here with SPACE still scaled and created left
 		// unchanged.
