@@ -12,8 +12,8 @@ public class AdjustModelScale : MonoBehaviour
 	private void LateUpdate()
 	{
 		Debug.Log(m_sprite.ImageSize + " " + m_sprite.PixelSize + " " + m_sprite.height);
-		float num = Mathf.Sqrt(m_sprite.height) * 0.7f;
-		base.transform.localScale = new Vector3(num, num, num);
+		float scale = Mathf.Sqrt(m_sprite.height) * 0.7f;
+		base.transform.localScale = new Vector3(scale, scale, scale);
 		base.enabled = false;
 	}
 }

@@ -11,14 +11,14 @@ public class AjustTextPosition : MonoBehaviour
             base.enabled = false;
         }
         // Local y of 0.75, or 1 for Russian.
-        float num = 0.75f;
+        float localY = 0.75f;
         if (Constants.LANGUAGE == Constants.LANGUAGES.Russian)
         {
-            num = 1f;
+            localY = 1f;
         }
-        if (base.transform.localPosition.y != num)
+        if (base.transform.localPosition.y != localY)
         {
-            base.transform.localPosition = new Vector3(base.transform.localPosition.x, num, base.transform.localPosition.z);
+            base.transform.localPosition = new Vector3(base.transform.localPosition.x, localY, base.transform.localPosition.z);
         }
         base.enabled = false;
     }

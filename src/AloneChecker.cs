@@ -24,7 +24,7 @@ public class AloneChecker : MonoBehaviour
         m_attributes.onReceiveDamage += OnReceiveDamage;
     }
 
-    private void OnReceiveDamage(int obj)
+    private void OnReceiveDamage(int damage)
     {
         // The byte counts are promoted to int, so the difference can go negative. Three enemies
         // and one ally give 2, which reports the player as alone.

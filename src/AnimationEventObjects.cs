@@ -10,8 +10,8 @@ public class AnimationEventObjects : MonoBehaviour {
 
     void OnPlayAnimation(){
         int index = 0;
-        foreach (Animation obj in objectToActivate) {
-            obj.Play(nomeDaAnimacao[index]);
+        foreach (Animation animation in objectToActivate) {
+            animation.Play(nomeDaAnimacao[index]);
             index++;
         }
     }

@@ -67,9 +67,9 @@ public class NetTowerBehaviour : MonoBehaviour
                 newAmmo.SetActive(false);
                 lstAmmunition.Add(newAmmo.GetComponent<NetAmmunition>());
             }
-            GameObject obj = Instantiate(lstAmmunition[0].gameObject, new Vector3(5000, 5000, 5000), Quaternion.identity);
-            obj.SetActive(false);
-            lstAmmunition[0] = obj.GetComponent<NetAmmunition>();
+            GameObject replacementAmmo = Instantiate(lstAmmunition[0].gameObject, new Vector3(5000, 5000, 5000), Quaternion.identity);
+            replacementAmmo.SetActive(false);
+            lstAmmunition[0] = replacementAmmo.GetComponent<NetAmmunition>();
         }
         // Tower range equals the trigger radius, so resizing the collider changes both.
         maxRange = GetComponent<SphereCollider>().radius;
