@@ -92,7 +92,7 @@ public class NGItemSelectionUI : AbsNGUIPanel
 	void Start ()
 	{
 		SetUpMatch setUp = SetUpMatch.instance;
-		var obj = Resources.LoadAll("ItemsV2", typeof(GameObject));
+		var itemPrefabs = Resources.LoadAll("ItemsV2", typeof(GameObject));
 		
 		List<byte> tempItems = new List<byte> ();
 
@@ -106,9 +106,9 @@ public class NGItemSelectionUI : AbsNGUIPanel
 			tempItems.Add ((byte)Profile.instance.RestoreInt (SaveKey.PLAYER_TAKEN_ITEM_PREFIX + i));
 		}
 
-		for (int i = 0, cnt = obj.Length; i < cnt; i++)
+		for (int i = 0, cnt = itemPrefabs.Length; i < cnt; i++)
 		{
-			Skill item = (obj[i] as GameObject).GetComponent<Skill>();
+			Skill item = (itemPrefabs[i] as GameObject).GetComponent<Skill>();
 			item.itemQuantity = Profile.instance.RestoreInt (SaveKey.ITEMV2_QUANTITY_PREFIX + item.sName);
 
 			// Only items with a saved quantity above zero count as owned. Only owned items can be
@@ -161,20 +161,20 @@ public class NGItemSelectionUI : AbsNGUIPanel
 
 		// The win and lose rewards share the same item and text for each of the two picks. A
 		// missing description entry shows "Missing string" instead of throwing.
-		Skill item2 = setUp.allItemsV2[randomNumbers[0]];
-		string name1 = !Strings.ITEM_DESCRIPTIONV2.ContainsKey(item2.ItemAutoID) ? "Missing string" : Strings.ITEM_DESCRIPTIONV2[item2.ItemAutoID].ItemName;
+		Skill rewardItem = setUp.allItemsV2[randomNumbers[0]];
+		string name1 = !Strings.ITEM_DESCRIPTIONV2.ContainsKey(rewardItem.ItemAutoID) ? "Missing string" : Strings.ITEM_DESCRIPTIONV2[rewardItem.ItemAutoID].ItemName;
 		MapInfoLoader.itemLoseName1 = MapInfoLoader.itemWinName1 = name1;
-		MapInfoLoader.itemWinIcon1 = MapInfoLoader.itemLoseIcon1 = item2.picture;
+		MapInfoLoader.itemWinIcon1 = MapInfoLoader.itemLoseIcon1 = rewardItem.picture;
 
-		string desc1 = !Strings.ITEM_DESCRIPTIONV2.ContainsKey(item2.ItemAutoID) ? "Missing string" : Strings.ITEM_DESCRIPTIONV2[item2.ItemAutoID].ItemHint;
+		string desc1 = !Strings.ITEM_DESCRIPTIONV2.ContainsKey(rewardItem.ItemAutoID) ? "Missing string" : Strings.ITEM_DESCRIPTIONV2[rewardItem.ItemAutoID].ItemHint;
 		MapInfoLoader.itemLoseDesc1 = MapInfoLoader.itemWinDesc1 = desc1;
 
-		item2 = setUp.allItemsV2[randomNumbers[1]];
-		string name2 = !Strings.ITEM_DESCRIPTIONV2.ContainsKey(item2.ItemAutoID) ? "Missing string" : Strings.ITEM_DESCRIPTIONV2[item2.ItemAutoID].ItemName;
+		rewardItem = setUp.allItemsV2[randomNumbers[1]];
+		string name2 = !Strings.ITEM_DESCRIPTIONV2.ContainsKey(rewardItem.ItemAutoID) ? "Missing string" : Strings.ITEM_DESCRIPTIONV2[rewardItem.ItemAutoID].ItemName;
 		MapInfoLoader.itemLoseName2 = MapInfoLoader.itemWinName2 = name2;
-		MapInfoLoader.itemWinIcon2 = MapInfoLoader.itemLoseIcon2 = item2.picture;
+		MapInfoLoader.itemWinIcon2 = MapInfoLoader.itemLoseIcon2 = rewardItem.picture;
 
-		string desc2 = !Strings.ITEM_DESCRIPTIONV2.ContainsKey(item2.ItemAutoID) ? "Missing string" : Strings.ITEM_DESCRIPTIONV2[item2.ItemAutoID].ItemHint;
+		string desc2 = !Strings.ITEM_DESCRIPTIONV2.ContainsKey(rewardItem.ItemAutoID) ? "Missing string" : Strings.ITEM_DESCRIPTIONV2[rewardItem.ItemAutoID].ItemHint;
 		MapInfoLoader.itemLoseDesc2 = MapInfoLoader.itemWinDesc2 = desc2;
 		if (DebugU.enabled)
 			Debug.LogError(MapInfoLoader.itemWinName1 + " " + MapInfoLoader.itemWinIcon1 + " " + MapInfoLoader.itemWinDesc1);
