@@ -224,13 +224,13 @@ public class NetAIStats : MonoBehaviour
 		
 		TimeSpan time = TimeSpan.FromSeconds(matchTimer);
 		
-		string str = string.Format("{1:D2}:{2:D2}",
+		string timeText = string.Format("{1:D2}:{2:D2}",
 	                                    time.Hours, 
 	                                    time.Minutes, 
 	                                    time.Seconds, 
 	                                    time.Milliseconds);
 		
-		timerLabel.Text = "@" + str;
+		timerLabel.Text = "@" + timeText;
 	}
 	public void RemoveTimerText()
 	{

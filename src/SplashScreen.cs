@@ -545,12 +545,12 @@ public class SplashScreen : MonoBehaviour
                     string result = string.Empty;
                     foreach (var r in Fa.charStorage)
                     {
-                        string result2 = char.ConvertFromUtf32(r.Key) + " <-> ";
+                        string line = char.ConvertFromUtf32(r.Key) + " <-> ";
                         var arr = r.Value;
                         // A byte counter here caps the loop at 255 entries per array.
                         for (byte i = 0; i < arr.Length; i++)
-                            result2 += char.ConvertFromUtf32(arr[i]) + (i == arr.Length - 1 ? string.Empty : ", ");
-                        result += result2 + "\n";
+                            line += char.ConvertFromUtf32(arr[i]) + (i == arr.Length - 1 ? string.Empty : ", ");
+                        result += line + "\n";
                     }
                     Debug.Log(result);
                 }
