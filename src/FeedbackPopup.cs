@@ -126,17 +126,17 @@ public class FeedbackPopup : MonoBehaviour
     public void SendFeedback()
     {
         // The suggestion label still holding its placeholder text counts as an empty suggestion.
-        var error = m_labels[0].text.Contains(Strings.FEEDBACK_SUGESTION);
-        var error2 = m_rate <= 0;
+        var noSuggestion = m_labels[0].text.Contains(Strings.FEEDBACK_SUGESTION);
+        var noRating = m_rate <= 0;
 
         // Tweens are rewound first so an error shake replays on every failed press.
         for (int i = 0; i < m_tweens.Length; i++)
             m_tweens[i].ResetToBeginning();
 
-        if (error) m_tweens[0].PlayForward();
-        if (error2) m_tweens[1].PlayForward();
+        if (noSuggestion) m_tweens[0].PlayForward();
+        if (noRating) m_tweens[1].PlayForward();
 
-        if (error || error2)
+        if (noSuggestion || noRating)
             return;
 
         // The blocker stops further presses while the request runs. The waiting popup reports a
