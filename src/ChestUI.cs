@@ -149,7 +149,7 @@ public class ChestUI : AbsNGUIPanel
 	{
 		// The unlocking flag lives in PlayerPrefs per slot, with a two-digit index suffix such as
 		// "ChestUIUnlockingSlot01", so it survives restarts.
-		return PlayerPrefs.GetInt(KEY_UNLOCKING_SLOT + index.ToString("D2"), (int)0) == 1;
+		return PlayerPrefs.GetInt(KEY_UNLOCKING_SLOT + index.ToString("D2"), 0) == 1;
 	}
 
 	public void setUnlockingSlot(int index, bool value)

@@ -58,13 +58,13 @@ public class NetTriggerPlayer : MonoBehaviour {
         // A red trigger looks for blue units and structures and a blue trigger for red ones; any
         // other layer leaves both target layers at 0.
         if (this.gameObject.layer == LayerMask.NameToLayer("TriggerRed")){            
-			this.unitLayer = (int) blueSideLayer;
-			this.structureLayer = (int) blueStructuresLayer;			
+			this.unitLayer = blueSideLayer;
+			this.structureLayer = blueStructuresLayer;			
 		}
         else if (this.gameObject.layer == LayerMask.NameToLayer("TriggerBlue"))
         {			
-			this.unitLayer = (int) redSideLayer;
-			this.structureLayer = (int) redStructuresLayer;			
+			this.unitLayer = redSideLayer;
+			this.structureLayer = redStructuresLayer;			
 		}        
         this.behavior = this.transform.parent.GetComponent<NetAttributesController>().behavior;
 	}
