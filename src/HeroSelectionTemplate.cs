@@ -462,8 +462,8 @@ public class HeroSelectionTemplate : MonoBehaviour
 				int lvlStat = skillsDesc[j].sLevel -1;
 				if(lvlStat <0)
 					lvlStat=0;
-				foreach(SkillStatsStrings ssstr in myHeroStats.heroStrings.SkillsDescriptions[j].SkillStats){
-					skillsDesc[j].sDescription += "\n"+ssstr.SkillStatName+": "+ssstr.SkillStatValues[lvlStat];
+				foreach(SkillStatsStrings skillStat in myHeroStats.heroStrings.SkillsDescriptions[j].SkillStats){
+					skillsDesc[j].sDescription += "\n"+skillStat.SkillStatName+": "+skillStat.SkillStatValues[lvlStat];
 				}
 				
 				skillsDesc[j].sPicture = Constants.UV_SKILL_ICONS[j];

@@ -615,13 +615,13 @@ public class InputController : MonoBehaviour
 
     void OnReleaseSkill(byte index)
     {
-        UICircleSlider component = m_joystickSkill[index - 1];
-        if (component.body.activeSelf)
+        UICircleSlider skillJoystick = m_joystickSkill[index - 1];
+        if (skillJoystick.body.activeSelf)
         {
-            component.body.SetActive(false);
+            skillJoystick.body.SetActive(false);
         }
 
-        if (m_currentSkillJoystick != null && m_currentSkillJoystick.Equals(component))
+        if (m_currentSkillJoystick != null && m_currentSkillJoystick.Equals(skillJoystick))
         {
             // Quick-castable skills fire on a short tap. For longer presses UseSkill was already
             // called when the delay ran out.
@@ -1215,7 +1215,7 @@ public class InputController : MonoBehaviour
 
             SkillController sc = heroInfo.skillController;
 
-            bool flag = false;
+            bool failedAnticipation = false;
             // If any other skill is still in anticipation, it is failed and this press casts
             // nothing.
             for (byte i = 0; i < 4; i++)
@@ -1223,11 +1223,11 @@ public class InputController : MonoBehaviour
                 if (sc.skillState[i] == SkillController.state.Anticipation)
                 {
                     sc.skill[i].GetComponent<Skill>().FailSKill();
-                    flag = true;
+                    failedAnticipation = true;
                 }
             }
 
-            if (flag)
+            if (failedAnticipation)
             {
                 return;
             }
