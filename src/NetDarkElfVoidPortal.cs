@@ -100,11 +100,10 @@ public class NetDarkElfVoidPortal : MonoBehaviour
 		this.stunGraphics = this.targetGraphics.Find("stun");
 		// Only renderers that were already enabled are recorded, so the ones hidden and later
 		// re-enabled are exactly these and nothing that started off stays on.
-		SkinnedMeshRenderer[] componentsInChildren = this.targetGraphics.GetComponentsInChildren<SkinnedMeshRenderer>();
-		SkinnedMeshRenderer[] array = componentsInChildren;
-		for (int i = 0; i < array.Length; i++)
+		SkinnedMeshRenderer[] graphicsRenderers = this.targetGraphics.GetComponentsInChildren<SkinnedMeshRenderer>();
+		for (int i = 0; i < graphicsRenderers.Length; i++)
 		{
-			SkinnedMeshRenderer skinnedMeshRenderer = array[i];
+			SkinnedMeshRenderer skinnedMeshRenderer = graphicsRenderers[i];
 			if (skinnedMeshRenderer.enabled)
 			{
 				this.targetRenderer.Add(skinnedMeshRenderer);
