@@ -91,12 +91,12 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AnArenaEnemyThatIsThePlayersOwnHeroLoadsWhenThePlayerWearsItsOnlyOtherSkin()
+        public async System.Threading.Tasks.Task AnArenaEnemyThatIsThePlayersOwnHeroLoadsWhenThePlayerWearsItsOnlyOtherSkin()
         {
             // arena -2's enemy is the Ghost Emperor; the player's Ghost Emperor on skin 1 left the enemy's
             // re-roll no other skin, and the scene setup never ended
             var launch = System.Threading.Tasks.Task.Run(() => LaunchArena(8, -2, MapInfoLoader.PrimaryObjective.SURVIVAL, 60, 1));
-            Assert.True(launch.Wait(System.TimeSpan.FromSeconds(60)));
+            Assert.Same(launch, await System.Threading.Tasks.Task.WhenAny(launch, System.Threading.Tasks.Task.Delay(60000)));
             Assert.Equal(1, SceneInitializer.instance.aiStats.redHeroes[0].skinIndex);
         }
 
