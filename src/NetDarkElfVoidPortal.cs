@@ -248,7 +248,6 @@ public class NetDarkElfVoidPortal : MonoBehaviour
 	{
 		if (this.isUsed)
 		{
-			NetAttributesController component = (this.target != null) ? this.target.GetComponent<NetAttributesController>() : null;
 			this.handAnimation.Stop();
 			this.voidAnimation.Stop();
 			// The skill object is moved far out of view rather than disabled.

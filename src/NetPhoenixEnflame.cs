@@ -259,8 +259,7 @@ using UnityEngine;
 					didShot = false;
 					shot.position = disposePosition;
 					shot.parent = myTransform;
-					trail.gameObject.SetActive(false);
-					trail.localPosition = Vector3.zero;
+					DismissTrail();
 					ResetScript();
 				}
 				if (didShot)

@@ -186,11 +186,6 @@ public class NetTriggerControllers : MonoBehaviour
                     return;
                 }
 
-                if (other.GetComponent<NetAttributesController>().behavior == null)
-                {
-                    return;
-                }
-
                 if (otherLayer == structureLayer
                     && isValid.Value
                     && behavior.ActiveStateName != "Attack"

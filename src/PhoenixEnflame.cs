@@ -126,8 +126,6 @@ public class PhoenixEnflame : MonoBehaviour {
 		heroTransform.LookAt(target);
 		
 		effectFrequencyTimer = 0f;
-		
-		skillIndex = indexSkill;
 
 		heroAnimation.Play("enflame");
 		fireEffect.position = disposePosition;

@@ -112,8 +112,8 @@ public class TriggerControllers : MonoBehaviour {
                     }
                     break;
                 case tipo.View:
-                    // View range does not interrupt a chase and ignores units without a behaviour.
-                    if (behavior.ActiveStateName == "Chase" || attrCont.behavior == null) return;
+                    // View range does not interrupt a chase.
+                    if (behavior.ActiveStateName == "Chase") return;
 
                     if (otherLayer == structureLayer && isValid.Value == true && behavior.ActiveStateName != "Attack" && opponent.Value != otherGameObject && otherGameObject.CompareTag("Tower") && behavior.gameObject.CompareTag("Minion"))
                     {
