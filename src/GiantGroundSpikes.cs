@@ -97,8 +97,8 @@ public class GiantGroundSpikes : MonoBehaviour
 		// The effect lands 0.21 s after the spikes start, about 0.42 s after activation.
 		skill.Invoke("ApplyEffectCurrent", 0.21f);
 		
-		skillAnimation.Play("spike_skill1");
 		skillAnimation.gameObject.SetActive(true);
+		skillAnimation.Play("spike_skill1");
 			
 		PlaySound(0);
 	}
