@@ -106,7 +106,7 @@ public class Options : MonoBehaviour
     SetUpMatch setupMatch;
     int accountIndex;
     string[] accountIDs = new[] { "PlayerAlpha", "PlayerBravo", "Player-Charlie", "PlayerDelta", "PlayerEcho", "PlayerFoxtrot", "PlayerGolf" };
-    string inputName = string.Empty;
+    string inputName = "Default";
     string current_full_account_ID = string.Empty;
     TouchScreenKeyboard keyboard;
 
@@ -958,7 +958,6 @@ public class Options : MonoBehaviour
     void StartClientMultiplayer()
     {
         this.PlayClickSound();
-        inputName = "Default";
         if (inputName.Length < 1)
         {
             EnterNickname();

@@ -17,7 +17,7 @@ namespace Game.Tests
     [Collection("engine")]
     public class NetTests
     {
-        const string ALICE = "_|#|#|#|#|_11_||||||_Default";
+        const string ALICE = "_|#|#|#|#|_11_||||||_Alice";
 
         /// <summary>
         /// The game server port the lobby hands over: bound and never listening, so the match
