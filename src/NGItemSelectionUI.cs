@@ -122,7 +122,11 @@ public class NGItemSelectionUI : AbsNGUIPanel
 			}
 			else if (tempItems.Contains (item.ItemAutoID))
 			{
-				Profile.instance.Save (SaveKey.PLAYER_TAKEN_ITEM_PREFIX + i, 0, true);
+				for (int slot = 0; slot < setUp.selectedItems.Length; slot++)
+				{
+					if (Profile.instance.RestoreInt (SaveKey.PLAYER_TAKEN_ITEM_PREFIX + slot) == item.ItemAutoID)
+						Profile.instance.Save (SaveKey.PLAYER_TAKEN_ITEM_PREFIX + slot, 0, true);
+				}
 			}
 
 			setUp.allItemsV2.Add (item);
@@ -626,11 +630,13 @@ public class NGItemSelectionUI : AbsNGUIPanel
 
 			if (!canShowReward) 
 			{
+				m_rewardedButtons [0].onClick.Clear ();
 				m_rewardedButtons [0].onClick.Add (new EventDelegate (delegate { 
 					AdsManager.DisplayRewardVideo ("free_powerups");
 					StopCoroutine (routine);
 				}));
 
+				m_rewardedButtons [1].onClick.Clear ();
 				m_rewardedButtons [1].onClick.Add (new EventDelegate (delegate { 
 					m_rewardedContainer.SetActive (false);
 					onRewardVideoCardFinish.Fire ();

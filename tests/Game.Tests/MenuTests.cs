@@ -201,6 +201,15 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ASavedItemSlotOutOfStockIsEmptiedAndTheOtherSlotsKept()
+        {
+            // Regeneration Potion (id 2) has none left; Health Potion (id 1) has two.
+            StartMenu("i\tPLAYER_TAKEN_ITEM_PREFIX0\t2", "i\tPLAYER_TAKEN_ITEM_PREFIX1\t1", "i\tITEMV2_QUANTITY_PREFIXHealthPotion\t2");
+            Assert.Equal(0, Saved(SaveKey.PLAYER_TAKEN_ITEM_PREFIX + 0));
+            Assert.Equal(1, Saved(SaveKey.PLAYER_TAKEN_ITEM_PREFIX + 1));
+        }
+
+        [Fact]
         public void ArenaModeLockedUntilThreeStagesClearedUnlessForced()
         {
             StartMenu("i\tMAP_PREFIX3MAP_MAIN_OBJECTIVE\t0");
