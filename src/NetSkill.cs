@@ -790,7 +790,7 @@ public class NetSkill : MonoBehaviour {
 				}
 
 				//Syncronize over the network
-				heroAttributes.skillController.itemLevels[indexSkill] = indexLevel+1;
+				heroAttributes.skillController.itemLevels[System.Array.IndexOf(heroAttributes.skillController.items, gameObject)] = indexLevel+1;
 			}
 		}
 	}

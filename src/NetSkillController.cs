@@ -383,15 +383,14 @@ public class NetSkillController : MonoBehaviour
                     if (tmpScript.isPassive)
                     {
                         tmpScript.DisablePassive();
-                        // Only the passive branch takes level_quantity as a zero-based index. The
-                        // non-passive branch increments by one instead.
+                        // Both branches take level_quantity as a zero-based index.
                         tmpScript.indexLevel = level_quantity;
                         itemLevels[index] = tmpScript.indexLevel + 1;
                         tmpScript.EnablePassive();
                     }
                     else
                     {
-                        tmpScript.indexLevel++;
+                        tmpScript.indexLevel = level_quantity;
                         itemLevels[index] = tmpScript.indexLevel + 1;
                     }
 
