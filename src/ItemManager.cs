@@ -553,10 +553,13 @@ public class ItemManager : MonoBehaviour
             // use costs nothing persistent.
             if (MapInfoLoader.primaryObjective != MapInfoLoader.PrimaryObjective.TUTORIAL)
             {
-                analytics.ClearData();
+                if (analytics != null)
+                {
+                    analytics.ClearData();
 
-                analytics.AddData(SaveKey.FLURRY_USAGE, lstItens[itemIndex].GetComponent<Skill>().sName);
-                analytics.SendData(SaveKey.FLURRY_ITEMS);
+                    analytics.AddData(SaveKey.FLURRY_USAGE, lstItens[itemIndex].GetComponent<Skill>().sName);
+                    analytics.SendData(SaveKey.FLURRY_ITEMS);
+                }
 
                 Profile.instance.Save(SaveKey.ITEMV2_QUANTITY_PREFIX + lstItens[itemIndex].GetComponent<Skill>().sName, -1, false);
             }
@@ -599,10 +602,13 @@ public class ItemManager : MonoBehaviour
 
                 if (MapInfoLoader.primaryObjective != MapInfoLoader.PrimaryObjective.TUTORIAL)
                 {
-                    analytics.ClearData();
+                    if (analytics != null)
+                    {
+                        analytics.ClearData();
 
-                    analytics.AddData(SaveKey.FLURRY_USAGE, lstItens[itemIndex].GetComponent<Skill>().sName);
-                    analytics.SendData(SaveKey.FLURRY_ITEMS);
+                        analytics.AddData(SaveKey.FLURRY_USAGE, lstItens[itemIndex].GetComponent<Skill>().sName);
+                        analytics.SendData(SaveKey.FLURRY_ITEMS);
+                    }
 
                     Profile.instance.Save(SaveKey.ITEMV2_QUANTITY_PREFIX + lstItens[itemIndex].GetComponent<Skill>().sName, -1, false);
                 }
